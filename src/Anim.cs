@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Ninja.WebExport;
+
+/// <summary>
+/// DynamicActor which can dyscipline LEGACY components into a fixed timeline.
+/// This timeline will NOT repeat or anything, but the GameObject will be
+/// destroyed at the end of the timeline, unless it is re-initialized.
+///
+/// Right now, the component supports Scale, Translation and Euler rotation.
+/// Any player objects or other non-gameobject animatables are out of sight
+/// for the moment. Raw space effects may be added to the effect, but the
+/// effectcast script - which is the only one that knows to reference
+/// resources in the properer way - needs some love to have the ability to
+/// read objects from the animation data.
+///
+/// Also limited to keys with linear interpolation only.
+/// </summary>
+public class Anim: ReloadableMonoBehaviour, System.IDisposable, IDynamicActor {
+    /// Which will do an Animation.Blend:
+    /// NOTE: "Opaque" upon finishing!
+    /// The animation can be constructed so long as it ends with opaque, and has
+    /// no keys on the alpha channel. THIS should allow the player to have
+    /// one animation for screen dazzle, and another for screen fog, because
+    /// either can be played independently!
+    public LoopType loopType;
+
+    /// This is only to expose to the editor that we may have other tracks to queue.
+    public int currentTrackIndex;
+
+    /// NOTE: Public because Fog FX may read this.
+    [System.NonSerialized]
+    public float length;  // this duration.
+
+    // Should be trivial to implement elsewhere:
+    // Multiply by delta track -> clamp to track length -> Apply layers.
+    public float speed;
+
+    // Other users of Anim may sometimes need to know exactly what time this
+    // animation is on. Really, hacks should have prevented this. Make member
+    // public -- (indirect) Dynamically settable.
+    public float time;
+
+    public TimeCategory timeType;  // Game/UI, or anything.
+
+    /// These are here: (Sacled by 1/40)
+    /// - position.x
+    /// - position.y
+    /// - euler.x
+    /// - euler.y
+    /// - euler.z
+    /// - scale.x
+    /// - scale.y
+    /// - color.r
+    /// - color.g
+    /// - color.b
+    /// - opacity.
+    ///
+    /// Nothing more is taken into account. If more effect attributes/options can
+    /// be accomodated by deriving the AnimLayer and adding suitable enum kinds,
+    /// then by all means - derive.
+    SpriteBatch mBatch;
+    AnimLayer[] mLayers = null;  // By default use static data stored in assets.
+    // Map from layer name to index for Anim Layer lookup.
+    Dictionary<string, AnimLayer> mLayerDict;
+
+    // ---------------------------------------------------------------------------
+    // Dynamic member variables for Anim.
+    // ---------------------------------------------------------------------------
+
+    // Enable or disable rendering the FX mesh.
+    bool mRenderEnabled = true;
+
+    // I'm not exactly sure what it is about Anim where we need such semantics, but the whole
+    // point here is to play the track only after the current track is done playing. I earlier used
+    // mEnabled or something similar and results were blasphemous.
+    bool enqueued = false;
+    int nextTrack = 0;
+    float nextTrackSpeed = 0;
+    LoopType nextLoopType = default(LoopType);
+
+    void IDynamicActor.DoAction(Dispatcher sender, string action) {
+    }
+
+    /// This does not let the animation play anymore - and may or may not hide
+    /// the object.
+    public void EnableRendering(bool enable, bool setLayers = true) {
+    }
+
+    /// Must not coexist with SetAnimTrack(string trackName)
+    public void SetAnimTrack(Anim anim, AnimTrack[] tracks, int index) {
+    }
+
+    public void PlayTrack(int index, float speed, LoopType loopType) {
+    }
+
+    public void SetTrackIndex(int index) {
+    }
+
+    public void Reset(float time) {
+    }
+
+    public void RestartTrack(Dispatcher sender) {
+    }
+
+    public void EnableLooping(Dispatcher sender) {
+    }
+
+    public void DisableLooping(Dispatcher sender) {
+    }
+
+    public void SetSpeedForward(Dispatcher sender) {
+    }
+
+    public void SetSpeedPaused(Dispatcher sender) {
+    }
+
+    public void SetSpeedBackward(Dispatcher sender) {
+    }
+
+    /// This is the proper way to play an animation as soon as the current track has finished.
+    /// To make sure that the entire track is used (i.e. to avoid the cutstep) speed, track
+    /// and loop type must be passed.
+    public void SetNextTrack(int track, float speed, LoopType loopType) {
+    }
+
+    public AnimLayer this[string layerName] {
+        get {
+            return mLayerDict[layerName];
+        }
+    }
+
+    void Update() {
+    }
+
+    public void Dispose() {
+    }
+
+    public void Initialize(SpriteBatch batch) {
+      }
+
+    /// AnimTracks can be shared amongstother, or they can be ANIM-SPECIFIC, in which case tracks are reinstantiated
+    /// Each array value will have the SAME LENGTH (this is guaranteed by AnimTrack constructor).
+  internal void UpdateTime() {
+  }
+
+  internal void UpdateLayers() {
+  }
+}

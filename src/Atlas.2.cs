@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Atlas : ReloadableMonoBehaviour
+{
+    internal struct SymbolImpl
+    {
+        public SymbolImpl(Symbol s)
+        {
+        
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AutoTeleporterHelper : Dispatcher
+{
+	public event Callback onTeleport;
+
+	public void Teleport ()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using Welvavia;
+using UnityEngine;
+
+public class BillboardFXHelper : ReloadableMonoBehaviour
+{
+  public BillboardFX parent;
+
+  void OnWillRenderObject()
+  {
+    parent.OnWillRenderObject();
+  }
+}

@@ -1,0 +1,1 @@
+public enum BtnColor { Red, Green, Blue }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CameraFX : ReloadableMonoBehaviour
+{
+  public CordyCamera.Attribs attribs;
+  
+  public void ApplyAttribs(Dispatcher sender)
+  {
+    GameManager.Inst.cordy.cam.ApplyAttribs(attribs);
+  }
+}

@@ -1,0 +1,59 @@
+/*
+ * Declares the grounding state a plane-bound character body tracks: whether and how long it has
+ * been grounded or airborne, its ground transform and distances, and its edge-stick attempts, plus
+ * tunable cast, snap and slope constants.
+ */
+using UnityEngine;
+
+public partial class CharacterBody : PlaneBody
+{
+	public const float kCastSlop = 0.25f;
+	public const float kGroundSlop = 0.1f;
+	public const float kGroundCastDistance = 5f;
+	public const float kWhiskerCastDistance = 0.79999995f;
+	public const float kSnapDistance = 0.4f;
+	
+	public static float kGroundFovCos = Cos(40);
+	public static float kShallowGroundFovCos = Cos(15);
+	public static float kDefaultMinWallStickSpeed = 2f;
+	/// <summary>
+	/// Each instance copies the static default when constructed, so a later change to the default
+	/// affects only bodies created afterwards.
+	/// </summary>
+	internal float minWallStickSpeed = kDefaultMinWallStickSpeed;
+	
+	protected bool mGrounded;
+	protected Transform mGroundTransform;
+	protected float mGroundDistanceFromRoot;
+	protected float mRotatedGroundDistance;
+	protected float mTimeSinceGrounded;
+	protected float mTimeSinceAirborne;
+	protected float mPrevTimeSinceAirborne;
+	protected bool mTryEdgeStick;
+	protected bool mJustDidEdgeStick;
+	protected bool mJustTriedEdgeStick;
+	protected float mTimeSinceEdgeStick;
+	
+	Sensor mNeigh;
+	int mLayerMask;
+
+	public bool IsGrounded {
+		set
+		{
+		}
+	}
+
+	public Vector3 GroundNormal {
+		set
+		{
+		}
+	}
+
+	protected override void Awake ()
+	{
+	}
+
+	public virtual void UpdateGrounded()
+	{
+	}
+}

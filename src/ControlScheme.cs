@@ -1,0 +1,1 @@
+public enum ControlScheme { VirtualGamePad, TouchSlide, Accelerometer, Undecided }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CordyDie : MonoBehaviour
+{
+    public CordyDie()
+    {
+    }
+}

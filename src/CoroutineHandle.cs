@@ -1,0 +1,69 @@
+/*
+ * Holds the run state of one sequenced enumerator: optional target, waits on a time or another
+ * handle, its SequenceType, and zombie, finished and paused flags. Zombify marks the handle and,
+ * through the chain of wait sequences, every handle it waits on.
+ */
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class CoroutineHandle
+{
+    internal GameObject mTarget;
+    internal bool mHasTarget;
+    internal IEnumerator mFunction;
+    internal CoroutineHandle mWaitSequence;
+    internal float mWaitTime;
+    internal bool mWaiting;
+    internal bool mWaitingForTime;
+    internal bool mWaitingForSequence;
+    internal SequenceType mType;
+    internal bool mZombie;
+    internal bool mFinished;
+    internal bool mPaused;
+
+    public CoroutineHandle( GameObject target, IEnumerator function, SequenceType type )
+    {
+        Throw.IfNullAndDebugBreak(function != null);
+        // bail if the target isn't active
+        if( target != null && !target.activeInHierarchy ){ 
+            return;
+        }
+
+
+
+        mTarget = target;
+        mHasTarget = ( target != null );
+        mFunction = function;
+        mWaitSequence = null;
+        mWaitTime = 0.0f;
+        mWaiting = false;
+        mWaitingForTime = false;
+        mWaitingForSequence = false;
+        mType = type;
+        mZombie = false;
+        mFinished = false;
+        mPaused = false;
+    }
+
+    public void Pause( bool pause )
+    {
+        mPaused = pause;
+    }
+
+    private void Zombify()
+    {
+        mZombie = true;
+
+        // zombie out the wait sequences too
+
+        if ( mWaitSequence != null )
+        {
+            mWaitSequence.Zombify();
+        }
+
+        // we could do a make zombie thing on the function object if we wanted to
+        // guarantee above behavior (right now it's reasonably certain no one else
+        // will take reference to same function object)
+    }
+}

@@ -1,0 +1,9 @@
+internal enum CustomKeyCode
+{
+    LeftStickLeft,
+    LeftStickRight,
+    LeftStickUp,
+    LeftStickDown,
+    RightStickAnywhere,
+    Max
+}

@@ -1,0 +1,1 @@
+public delegate Out CustomTypeConverter<Out, In>(In value);

@@ -1,0 +1,1 @@
+public enum DialogIcon { None, Gear, Alert }

@@ -1,0 +1,1 @@
+public enum Difficulty { Easy, Medium, Hard }

@@ -1,0 +1,5 @@
+public enum Difficulty {
+	Normal = 0,
+	Easy = 1,
+	Hard = 2
+}

@@ -1,0 +1,1 @@
+public delegate void FreezeDelegate(bool flag, FreezeTrigger trigger);

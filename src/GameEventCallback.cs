@@ -1,0 +1,1 @@
+public delegate void GameEventCallback(GameEventType type, string data);

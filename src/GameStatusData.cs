@@ -1,0 +1,80 @@
+/*
+ * Persistent progress records. LevelStatusData keeps one level's flags, best time, zap pickups,
+ * tags and play count. GameStatusData keeps the gear total, total time and the level array, saved
+ * under kSaveKey through SaveLoad. Session gear counts go through write-only properties and are
+ * not saved.
+ */
+using UnityEngine;
+
+public class LevelStatusData : IStorable
+{
+	public string sceneName;
+	public bool completed = false;
+	public bool collected = false;
+	public bool speeded = false;
+	public float bestTime = 0;
+	public bool removedBanner = false;
+    public bool[] zapsCollected = new bool[Game.TotalLevelZapsStored];
+    public string[] levelTags = new string[0];
+    public int timesPlayed = 0;
+};
+
+public class GameStatusData : IStorable
+{
+    public const string kSaveKey = "GameStatusData";
+	public int gearCount = 0;
+	public float totalTime = 0;
+	
+	public LevelStatusData[] levelData;
+	int sessionGearEarnedCount_notsaved;
+	int sessionGearSpentOrLostCount_notsaved;
+	
+	public static GameStatusData Inst;
+	// ---------------------------------
+	
+	public static void StaticInitialize()
+	{
+
+	}
+		
+	/// <summary>
+	/// Replaces the session earned count, but adds the same amount to the tap game gear tally.
+	/// </summary>
+	public int sessionGearEarnedCount
+	{ 
+		set {
+			sessionGearEarnedCount_notsaved = value;
+			FlurryHelper.Inst.tapGameGearsEarned += value;
+		}
+	}
+	public int sessionGearSpentOrLostCount
+	{ set {
+			sessionGearSpentOrLostCount_notsaved = value;
+	  	}
+	}
+	
+	public void Clear()
+	{
+		// Copies the defaults from a fresh instance. levelData has no initializer, so it becomes
+		// null.
+		GameStatusData blank = new GameStatusData();
+		levelData = blank.levelData;
+		gearCount = blank.gearCount;
+		totalTime = blank.totalTime;
+	}
+	
+
+	public void ClearStory()
+	{
+		foreach(LevelStatusData level in levelData) level.collected = false;
+		foreach(LevelStatusData level in levelData) level.completed = false;
+		gearCount = 0;
+		totalTime = 0;
+		Save();
+	}
+	
+	public void Save()
+	{
+		SaveLoad.Save( kSaveKey, this);
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class GravitySocketHook : ReloadableMonoBehaviour
+{
+    //? Signifies that some object can be pulled by a GravitySocket.
+
+    IGravitySocketPullee mPullee;
+
+    void Awake(){}
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public interface IDynamicActor {
+    IEnumerable<string> ListDynamicActions();
+    void DoAction(Dispatcher sender, string action);
+}

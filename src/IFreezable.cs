@@ -1,0 +1,3 @@
+public interface IFreezable {
+    void EnableFreeze(bool flag, FreezeTrigger trigger);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IGravitySocketPullee {
+    bool IsPullable();
+    MonoBehaviour GetMonoBehaviour();
+}

@@ -1,0 +1,3 @@
+public interface IPlaneToggle {
+    void UpdateContainedBody(PlaneBody body);
+}

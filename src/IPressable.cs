@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPressable {
+    bool CanPress(Collision presserCollision);
+    void Press();
+    bool ShouldDisableOnPress();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface IThrowable {
+    PlaneBody AsPlaneBody();
+    GameObject GetColliderGroup();
+    bool CanPull();
+    void BeginPull(Plug plug);
+    void BeganPull();
+    bool BeginLift();
+}

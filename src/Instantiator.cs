@@ -1,0 +1,65 @@
+/*
+ * Spawns each configured prefab as a child of this object during Awake, can give the copies this
+ * object's layer, and can then remove its own GameObject.
+ */
+using UnityEngine;
+
+public class Instantiator : ReloadableMonoBehaviour
+{
+	[System.Serializable]
+	public class SpawnInfo
+	{
+		public string name;
+		public Transform prefab;
+		public SpawnInfo[] children;
+	}
+	
+	// -----------------------------
+	public SpawnInfo[] children;
+	public bool deleteSelf = false;
+	public bool childrenInheritLayer = false;
+	public bool spreadOverMultipleFrames = false;
+	
+	private int gradualSpawnCount = 0;
+	
+	// ----------------------------
+	public void SpawnAllOneShot() 
+	{
+		// Only the top level of SpawnInfo is spawned; nested children and names are not read here.
+		// When spreading over frames with a non-empty list, Awake skips this call.
+		foreach( SpawnInfo child in children )
+		{
+			Transform inst = (Transform)Instantiate( child.prefab, transform.position, transform.rotation );
+			// Before parenting, localRotation equals the world rotation, so this replaces the
+			// rotation given to Instantiate with our local rotation. Parenting then keeps that
+			// world pose.
+			inst.localRotation = transform.localRotation;
+			inst.parent = transform;
+            if (childrenInheritLayer)
+            {
+                LayerHelper.SetLayerRecursively(inst.gameObject, gameObject.layer);
+            }
+		}
+	}
+	
+	// ----------------------------
+	void Awake()
+	{
+		// Children are null in Awake sometimes! Thanks Unity!
+		if(children != null && (!spreadOverMultipleFrames || children.Length==0) )
+		{
+			SpawnAllOneShot();
+		}
+
+		// Do we suicide?
+		if(deleteSelf)
+			DestroyImmediate(gameObject);
+	}
+
+	// ----------------------------
+	void Update()
+	{
+
+	}
+	
+}

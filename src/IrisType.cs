@@ -1,0 +1,1 @@
+public enum IrisType { TransitionIn, TransitionOut }

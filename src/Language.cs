@@ -1,0 +1,1 @@
+public enum Language { English, Japanese, Korean, Chinese, French, German, Italian, Spanish }

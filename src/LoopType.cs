@@ -1,0 +1,1 @@
+public enum LoopType { Clamp, Loop, PingPong }

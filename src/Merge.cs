@@ -1,0 +1,1 @@
+public delegate object Merge(object local, object server);

@@ -1,0 +1,140 @@
+using System.Collections;
+using Welvavia;
+using UnityEngine;
+
+public partial class MovementPatrol : EnemyBody
+{
+  private enum Status
+  {
+    Patrol  = 0,
+    Alert   = 1,
+    Engaging= 2,
+    Calm    = 3,
+  };
+
+  public enum PatrolType
+  {
+    StandGuard  = 0,
+    LeftRight   = 1,
+    RightLeft   = 2,
+    UpDown      = 3,
+    DownUp      = 4,
+  };
+
+  private enum Movement
+  {
+    Idle    = 0,
+    GoLeft  = 1,
+    GoRight = 2,
+    GoUp    = 3,
+    GoDown  = 4,
+  };
+
+  PatrolType      currentPatrolType;
+  public PatrolType nextPatrolType;
+  Movement        currentMovement;
+  Movement        nextMovement;
+  bool            turnAround;
+  bool            turnCondition;
+
+  public float    patrolTime;
+  public float    idleTime;
+  public float    acceleration;
+  public float    velocity;
+
+  float           actualVelocity;
+
+  // Use this for initialization
+  void Start()
+  {
+    SetPatrolType(nextPatrolType);
+    blackboard.weakPoint.onWeakPointDestroyed += WeakPointDestroyed;
+  }
+
+  void WeakPointDestroyed()
+  {
+    blackboard.loop = false;
+    gameObject.SetActive(false);
+  }
+
+  void SetPatrolType()
+  {
+    SetPatrolType(nextPatrolType);
+  }
+
+  protected override void FixedUpdate()
+  {
+    float dt = Time.fixedDeltaTime;
+
+    switch ((Status)blackboard.status)
+    {
+      case Status.Patrol:
+        turnCondition = true;
+        switch (currentMovement)
+        {
+          case Movement.Idle:
+            blackboard.idleTimer += dt;
+            actualVelocity = 0;
+            if (blackboard.idleTimer > idleTime)
+            {
+              blackboard.idleTimer -= idleTime;
+              if (currentPatrolType == PatrolType.LeftRight)
+              {
+                currentMovement = Movement.GoLeft;
+              }
+              else if (currentPatrolType == PatrolType.RightLeft)
+              {
+                currentMovement = Movement.GoRight;
+              }
+            }
+            break;
+          case Movement.GoLeft:
+            Movement oldV = currentMovement;
+            currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
+            if (oldV != currentMovement)
+            {
+              StartCoroutine(CoTurnAnim(currentMovement == Movement.GoLeft));
+            }
+            break;
+          case Movement.GoRight:
+            oldV = currentMovement;
+            currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
+            if (oldV != currentMovement)
+            {
+              StartCoroutine(CoTurnAnim(currentMovement == Movement.GoLeft));
+              return;
+            }
+            break;
+        }
+        break;
+      case Status.Alert:
+        break;
+      case Status.Engaging:
+        break;
+      case Status.Calm:
+        break;
+    }
+  }
+
+  IEnumerator CoTurnAnim(bool toLeft)
+  {
+    var model       = transform.GetChild(0) as Transform;
+    var ttt         = 0.0f;
+    var turnDur     = GetComponent<AnimationPlayer>().clips["turnToLeft"].duration;
+
+    while (ttt < turnDur)
+    {
+      model.localRotation       = Quaternion.RotateTowards(model.localRotation,
+                                                           Quaternion.AngleAxis(toLeft ?
+                                                           -90.0f : +90.0f,
+                                                           Vector3.up),
+                                                           360 * Time.deltaTime);
+
+      ttt += Time.deltaTime;
+      yield return new WaitForFixedUpdate();
+    }
+
+    turnAround = toLeft;
+    StopCoroutine(CoTurnAnim(toLeft));
+  }
+}

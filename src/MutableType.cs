@@ -1,0 +1,1 @@
+public enum MutableType { Default, EnemyIntro }

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MuteSFX : ReloadableMonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+
+	void OnDisable() {
+	}
+}

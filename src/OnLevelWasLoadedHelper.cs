@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OnLevelWasLoadedHelper : Dispatcher {
+    public event Delegates.Action onLevelWasLoaded;
+
+    void OnLevelWasLoaded(int level) {
+        DispatchAction();
+    }
+}

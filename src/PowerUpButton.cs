@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PowerUpButton : MonoBehaviour {
+
+  public TextField numUses;
+  public Sprite[] sprites;
+  public AnimLayer[] animLayers;
+  
+}

@@ -1,0 +1,1 @@
+public delegate void PullDelegate(bool flag, IPuller puller);

@@ -1,0 +1,110 @@
+using UnityEngine;
+
+[RequireComponent(typeof(Animation))]
+[RequireComponent(typeof(AnimationPlayer))]
+public class Rig : ReloadableMonoBehaviour {
+    const float defaultRotorBlend = 0.99999f;
+
+    [HideInInspector]
+    public float twist;
+    [HideInInspector]
+    public bool tipsy;
+
+    Transform mRoot;
+    Transform mRotor;
+    Animation mAnim;
+    AnimationPlayer mPlayer;
+    int mEasePauseCount;
+    float mRotationBlend;
+
+    public event Delegates.Action<Rig> onEasedRotor;
+
+    public void EaseTwist() {
+    }
+
+    public void EnableRotor(bool flag) {
+        mRotor.gameObject.SetActive(flag);
+    }
+
+    public void Snap() {
+        bool wasAnimating = mAnim.isPlaying;
+        if (wasAnimating) {
+            mAnim.Stop();
+        }
+
+        mRoot.localPosition = Vector3.zero;
+        mRoot.localEulerAngles = Vector3.zero;
+
+        if (mRotor != null) {
+            mRotor.localPosition = Vector3.zero;
+            mRotor.localEulerAngles = Vector3.zero;
+        }
+
+        if (wasAnimating) {
+            mAnim.Play();
+        }
+    }
+
+    public void SnapToTarget() {
+        // The de-parenting is to stop position propagation, but allow for rotation propagation
+        Transform snapParent = mRoot.parent;
+        mRoot.parent = null;
+
+        Transform rigBase = mRoot.FindChild("base");
+        rigBase.localPosition = Vector3.zero;
+        if (!tipsy) {
+            rigBase.up = snapParent.up;  // just to make sure its aligned.
+        } else {
+            rigBase.localRotation = Quaternion.identity;
+        }
+
+        // The transform for the body is now up to date. So we just need to sync the rotor.
+        Vector3 newEuler = mRotor.eulerAngles;
+        Quaternion newQ = mRotor.rotation;
+        if (Application.isPlaying) {
+            mRoot.rotation = Quaternion.identity;
+        }
+        mRotor.eulerAngles = newEuler;
+        mRotor.rotation = newQ;
+
+        mRoot.parent = snapParent;
+    }
+
+    public void SetRotorTarget(Vector3 position, Quaternion rotation) {
+    }
+
+    public void ResetRotorTarget() {
+    }
+
+    public void SetRotorBlend(float blend) {
+        mRotationBlend = blend;
+    }
+
+    public void ResetRotorBlend() {
+        mRotationBlend = defaultRotorBlend;
+    }
+
+    public void SaveRotor() {
+    }
+
+    public void RestoreRotor() {
+    }
+
+    public void Unparent(Transform toNode) {
+    }
+
+    public void Reparent() {
+    }
+
+    public void EaseRotor() {
+    }
+
+    protected virtual void Awake() {
+        mRoot = TransformPath.Find(transform, "base");
+        mRotor = TransformPath.Find(transform, "rotor");
+        mAnim = GetComponent<Animation>();
+        mPlayer = GetComponent<AnimationPlayer>();
+        twist = 0;
+        ResetRotorBlend();
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class ScaleRandomly : ReloadableMonoBehaviour {
+    public bool nonuniformRandomization = false;
+
+    Transform root;
+
+    void Start() {
+        Awake();
+    }
+
+    void Awake() {
+        root = transform;
+        OnAfterWake(true);
+    }
+
+    void OnAfterWake(bool isFirstTime) {
+        Transform t = root;
+        Vector3 scaleVec = t.localScale;
+        float rand = Random.value;
+        if (nonuniformRandomization) {
+            scaleVec.x = Mathf.Lerp(1, 3, rand);
+            rand = Random.value;
+            scaleVec.y = Mathf.Lerp(1, 3, rand);
+            rand = Random.value;
+            scaleVec.z = Mathf.Lerp(1f, 3, rand);
+            t.localScale = scaleVec;
+        } else {
+            t.localScale = maxVec3(Vector3.one * Mathf.Lerp(1f, 3, rand), Mathf.Epsilon);
+        }
+    }
+}

@@ -1,0 +1,1 @@
+public enum Sensitivity { Low, Medium, High }

@@ -1,0 +1,1 @@
+public enum SequenceType { Normal, RealTime, Max }

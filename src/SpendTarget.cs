@@ -1,0 +1,5 @@
+public interface SpendTarget {
+    void OnSpendButton();
+    bool CanPay();
+    SpendTargetType GetSpendType();
+}

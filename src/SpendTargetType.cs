@@ -1,0 +1,1 @@
+public enum SpendTargetType { SpendGears, GetHint, None }

@@ -1,0 +1,69 @@
+using UnityEngine;
+
+public class Sprite : FlashElement
+{
+    public int symbol = 0;
+    public int zOrder = 0;
+    public float alpha = 1f;
+    [HideInInspector]
+    public bool clickEnabled = true;
+    bool mStoredVisible = false;
+    public bool mVisible = true;
+
+    bool mEnable = true;
+    int mHideCount = 0;
+    
+    // True if this sprite is updated this frame
+    [System.NonSerialized]
+    public bool dirty = false;
+
+    SpriteBatch mBatch;
+    internal Transform mRoot = null;
+
+    public bool visible
+    {
+        set
+        {
+            mVisible = value;
+        }
+    }
+
+    internal void Initialize(SpriteBatch batch)
+    {
+        mBatch = batch;
+        mRoot = transform;
+    }
+
+    public override void EnableRendering(bool enable)
+    {
+        if(enable) {
+            --mHideCount;
+        } else {
+            ++mHideCount;
+        }
+        this.mEnable = mHideCount <= 0;
+        dirty = true;
+    }
+
+    public void SaveVisible() {
+    }
+
+    public void LoadVisible() {
+    }
+
+    public void TempEnableRendering(bool enable) {
+    }
+
+    public void Hide(bool hide) {
+        if(hide) {
+            ++mHideCount;
+        } else {
+            --mHideCount;
+        }
+        this.mEnable = mHideCount <= 0;
+        dirty = true;
+    }
+    
+    // Sprite scales that are tiny don't even need to render at all
+    public const float kMinimumScaleSq = 0.005625f;
+}

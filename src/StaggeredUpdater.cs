@@ -1,0 +1,144 @@
+/*
+ * Spreads enumerators over frames: each StaggeredUpdater keeps a circular doubly linked ring of
+ * nodes, and PerformUpdates advances up to maxUpdatesPerFrame live nodes per call, starting where
+ * the last call stopped. Nodes whose enumerator finished or was cleared are unlinked when the walk
+ * reaches them. Start registers the updater with UpdateMgr, which calls PerformUpdates.
+ * StaggeredUpdaterHelper ties one enumerator to enable and disable events.
+ */
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class StaggeredUpdaterHelper 
+{
+    IEnumerator function;
+    StaggeredUpdater updater;
+    StaggeredUpdater.Node updateNode;
+
+    public static void OnEnable(StaggeredUpdaterHelper updaterHelper)
+    {
+        updaterHelper.Enable();
+    }
+    public static void OnDisable(StaggeredUpdaterHelper updaterHelper)
+    {
+        updaterHelper.Disable();
+    }
+
+    /// <summary>
+    /// Gives the node the enumerator, unlinks the node, clears any ring node still holding that
+    /// enumerator, then runs it through the updater's StartCoroutine.
+    /// </summary>
+    private void Enable()
+    {
+        if( updateNode == null )
+        {
+            updateNode = new StaggeredUpdater.Node();
+        }
+
+        updateNode.function = function;
+        updater.StopUpdating( updateNode );
+        updater.StopUpdating( function );
+        updater.StartCoroutine( function );
+    }
+
+    private void Disable()
+    {
+        if( updateNode == null )
+        {
+            updateNode = new StaggeredUpdater.Node();
+        }
+
+        updateNode.function = null;
+        updater.StopUpdating( updateNode );
+        updater.StopUpdating( function );
+    }
+}
+
+public class StaggeredUpdater : MonoBehaviour
+{
+    public string updaterName = "";
+    public bool updateWhilePaused = false;
+    public int maxUpdatesPerFrame = 10;
+
+    public class Node
+    {
+        public IEnumerator function;
+        public Node prev;
+        public Node next;
+    }
+
+    public void StopUpdating(IEnumerator function)
+    {
+        Node node = mCurNode;
+        if( mNumNodes > 0 )
+        {
+            // Stops at the first node holding this enumerator or holding none; that node is only
+            // cleared, leaving unlinking to PerformUpdates.
+            while( node.function != null && node.function != function )
+            {
+                node = node.next;
+                if( node == mCurNode )
+                {
+                    break;
+                }
+            }
+
+            node.function = null;
+        }
+    }
+
+    public void StopUpdating(Node node)
+    {
+        // mCurNode moves on first so the walk never resumes from an unlinked node; the removed
+        // node is then linked to itself.
+        if( mCurNode == node )
+        {
+            mCurNode = mCurNode.next;
+        }
+
+        node.next.prev = node.prev;
+        node.prev.next = node.next;
+
+        node.next = node;
+        node.prev = node;
+
+        --mNumNodes;
+    }
+
+    private void Start()
+    {
+        mCurNode = new Node();
+        mCurNode.next = mCurNode;
+        mCurNode.prev = mCurNode;
+
+        UpdateMgr.Inst.RegisterStaggeredUpdater( this );
+    }
+
+    public void PerformUpdates()
+    {
+        // Empty nodes are unlinked without using the budget; e.g. a budget of 10 with 3 nodes
+        // allows 3 MoveNext calls.
+        int updates = Mathf.Min( maxUpdatesPerFrame, mNumNodes );
+        while( updates > 0 )
+        {
+            Node node = mCurNode;
+            mCurNode = mCurNode.next;
+
+            if( node.function != null )
+            {
+                if( !node.function.MoveNext() )
+                {
+                    node.function = null;
+                }
+                --updates;
+            }
+            else
+            {
+                StopUpdating( node );
+            }
+        }
+    }
+
+    private int mNumNodes = 0;
+    private Node mCurNode = null;
+}

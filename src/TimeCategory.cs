@@ -1,0 +1,1 @@
+public enum TimeCategory { Real, Game, Fixed }

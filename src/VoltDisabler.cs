@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class VoltDisabler : ReloadableMonoBehaviour 
+{
+	MeshRenderer mMeshRenderer;
+	
+	public VoltDisabler ()
+	{
+	}
+	
+	void Awake ()
+	{
+	}
+	
+	bool disabledVolt;
+	void OnEnable()
+	{
+	}
+	
+	void OnDisable()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+/*
+ * Declares an empty class with no members.
+ */
+using UnityEngine;
+
+public class WaitTimer
+{
+}

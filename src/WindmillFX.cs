@@ -1,0 +1,6 @@
+using Ninja.WebExport;
+using UnityEngine;
+
+public class WindmillFX : ReloadableMonoBehaviour {
+    public Transform rotor;
+}
