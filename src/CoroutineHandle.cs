@@ -51,6 +51,80 @@ public class CoroutineHandle
         mPaused = pause;
     }
 
+    /// <summary>
+    /// Running: it has an enumerator that has neither finished nor been stopped.
+    /// </summary>
+    public bool IsValid
+    {
+        get { return mFunction != null && !mZombie && !mFinished; }
+    }
+
+    /// <summary>
+    /// Running and not paused.
+    /// </summary>
+    public bool IsActive
+    {
+        get { return IsValid && !mPaused; }
+    }
+
+    /// <summary>
+    /// Ends any wait and any pause, so the next update steps the enumerator.
+    /// </summary>
+    public void Continue()
+    {
+        mPaused = false;
+        mWaiting = false;
+        mWaitingForTime = false;
+        mWaitingForSequence = false;
+        mWaitSequence = null;
+        mWaitTime = 0.0f;
+    }
+
+    /// <summary>
+    /// Stops the handle and the chain it waits on; its sequence drops it on its next update.
+    /// </summary>
+    public void Cancel()
+    {
+        Zombify();
+    }
+
+    public void Stop()
+    {
+        Zombify();
+    }
+
+    public void Release()
+    {
+        Zombify();
+    }
+
+    public void Discard()
+    {
+        Zombify();
+    }
+
+    /// <summary>
+    /// Runs the enumerator as a game-time sequence of UpdateMgr, with no target.
+    /// </summary>
+    public static CoroutineHandle Run( IEnumerator function )
+    {
+        CoroutineHandle handle = null;
+        UpdateMgr.Inst.StartSequence( ref handle, null, function );
+        return handle;
+    }
+
+    /// <summary>
+    /// Stops the handle that runs for the object, if any, and clears the reference.
+    /// </summary>
+    public static void DestroyIn( GameObject owner, ref CoroutineHandle handle )
+    {
+        if ( handle != null )
+        {
+            handle.Cancel();
+            handle = null;
+        }
+    }
+
     private void Zombify()
     {
         mZombie = true;

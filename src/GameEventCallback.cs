@@ -1,1 +1,1 @@
-public delegate void GameEventCallback(GameEventType type, string data);
+public delegate void GameEventCallback(GameEventType type, string data, string listenerData);

@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class RealTime : ReloadableMonoBehaviour
 {
-    private float mFixedDeltaTime;
+    private float mFixedDeltaTime = Time.fixedDeltaTime;
     public float fixedDeltaTime
     {
         set { Time.fixedDeltaTime = mFixedDeltaTime = value; }
@@ -51,6 +51,7 @@ public class RealTime : ReloadableMonoBehaviour
             var elapsed = ( Time.realtimeSinceStartup - mCategorizedTimes[ i ] );
             if( elapsed >= 1.0f )
             {
+                mCategorizedTimes[ i ] = Time.realtimeSinceStartup;
                 var count = elapsed - 1.0f;
                 var wait = 1.0f - mCategorizedDeltas[ i ];
                 if( count < wait )

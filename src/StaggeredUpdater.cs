@@ -15,6 +15,12 @@ public class StaggeredUpdaterHelper
     StaggeredUpdater updater;
     StaggeredUpdater.Node updateNode;
 
+    public StaggeredUpdaterHelper(StaggeredUpdater updater, IEnumerator function)
+    {
+        this.updater = updater;
+        this.function = function;
+    }
+
     public static void OnEnable(StaggeredUpdaterHelper updaterHelper)
     {
         updaterHelper.Enable();
@@ -87,8 +93,40 @@ public class StaggeredUpdater : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Adds a node for the enumerator to the ring, just behind the walk's current node; into an
+    /// emptied ring it goes as the only node.
+    /// </summary>
+    public new Node StartCoroutine(IEnumerator function)
+    {
+        Node node = new Node();
+        node.function = function;
+        if( mNumNodes == 0 )
+        {
+            mCurNode = node;
+            node.next = node;
+            node.prev = node;
+        }
+        else
+        {
+            node.next = mCurNode;
+            node.prev = mCurNode.prev;
+            mCurNode.prev.next = node;
+            mCurNode.prev = node;
+        }
+
+        ++mNumNodes;
+        return node;
+    }
+
     public void StopUpdating(Node node)
     {
+        // A node that was never linked into a ring has nothing to unlink.
+        if( node.next == null )
+        {
+            return;
+        }
+
         // mCurNode moves on first so the walk never resumes from an unlinked node; the removed
         // node is then linked to itself.
         if( mCurNode == node )
@@ -110,6 +148,7 @@ public class StaggeredUpdater : MonoBehaviour
         mCurNode = new Node();
         mCurNode.next = mCurNode;
         mCurNode.prev = mCurNode;
+        mNumNodes = 1;
 
         UpdateMgr.Inst.RegisterStaggeredUpdater( this );
     }
@@ -119,7 +158,7 @@ public class StaggeredUpdater : MonoBehaviour
         // Empty nodes are unlinked without using the budget; e.g. a budget of 10 with 3 nodes
         // allows 3 MoveNext calls.
         int updates = Mathf.Min( maxUpdatesPerFrame, mNumNodes );
-        while( updates > 0 )
+        while( updates > 0 && mNumNodes > 0 )
         {
             Node node = mCurNode;
             mCurNode = mCurNode.next;

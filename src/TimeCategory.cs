@@ -1,1 +1,1 @@
-public enum TimeCategory { Real, Game, Fixed }
+public enum TimeCategory { Real, Game, Fixed, Normal = Game, World = Game, Cordy = Game, TIME_GAME = Game, TIME_REAL = Real }

@@ -43,6 +43,7 @@ public class UpdateMgr : ReloadableMonoBehaviour
     public void StartSequence(ref CoroutineHandle coroutineHandle, GameObject target, IEnumerator function, SequenceType type = SequenceType.Normal, bool syncStart = false)
     {
         coroutineHandle = new CoroutineHandle(target, function, type);
+        mSequences[(int)type].mFunctions.Add(coroutineHandle);
         if (syncStart)
         {
             mSequences[(int)type].Update(0);
@@ -51,6 +52,7 @@ public class UpdateMgr : ReloadableMonoBehaviour
 
     public void StopSequence(CoroutineHandle handle)
     {
+        handle.Cancel();
     }
 
     #endregion
@@ -71,9 +73,71 @@ public class UpdateMgr : ReloadableMonoBehaviour
 
 		}
 
+        /// <summary>
+        /// Steps each handle that is not paused, waiting or on an inactive target; a float yielded
+        /// waits that many seconds of this sequence's time, a handle yielded waits for it to end.
+        /// Finished handles and zombies, such as those whose target was destroyed, are dropped.
+        /// </summary>
         public void Update(float delta)
         {
+            for (int i = 0; i < mFunctions.Count; ++i)
+            {
+                CoroutineHandle handle = mFunctions[i];
+                if (handle.mHasTarget && handle.mTarget == null)
+                {
+                    handle.Cancel();
+                }
+                if (handle.mFunction == null)
+                {
+                    handle.mFinished = true;
+                }
+                if (handle.mZombie || handle.mFinished)
+                {
+                    mCleanUpZombies = true;
+                    continue;
+                }
+                if (handle.mPaused || (handle.mHasTarget && !handle.mTarget.activeInHierarchy))
+                {
+                    continue;
+                }
+                if (handle.mWaitingForTime)
+                {
+                    handle.mWaitTime -= delta;
+                    if (handle.mWaitTime > 0.0f)
+                    {
+                        continue;
+                    }
+                }
+                if (handle.mWaitingForSequence && handle.mWaitSequence.IsValid)
+                {
+                    continue;
+                }
+                handle.Continue();
 
+                if (!handle.mFunction.MoveNext())
+                {
+                    handle.mFinished = true;
+                    mCleanUpZombies = true;
+                    continue;
+                }
+                object current = handle.mFunction.Current;
+                if (current is float)
+                {
+                    handle.mWaitTime = (float)current;
+                    handle.mWaiting = handle.mWaitingForTime = true;
+                }
+                else if (current is CoroutineHandle)
+                {
+                    handle.mWaitSequence = (CoroutineHandle)current;
+                    handle.mWaiting = handle.mWaitingForSequence = true;
+                }
+            }
+
+            if (mCleanUpZombies)
+            {
+                mFunctions.RemoveAll(handle => handle.mZombie || handle.mFinished);
+                mCleanUpZombies = false;
+            }
         }
     }
 
@@ -122,6 +186,9 @@ public class UpdateMgr : ReloadableMonoBehaviour
 	void Update ()
 	{
         CheckScreenSizeHack();
+
+        mSequences[(int)SequenceType.RealTime].Update(Time.unscaledDeltaTime);
+        mSequences[(int)SequenceType.Normal].Update(Time.deltaTime);
 
         for ( int i = 0; i < mRealTimeStaggeredUpdaters.Length; ++i )
         {

@@ -1,0 +1,55 @@
+// The start: does the engine player's part. It builds the first level in code the way its scene
+// would hold it, registers it, loads it, runs some seconds of frames and prints what the game's
+// own objects report.
+using System;
+using System.Collections;
+using UnityEngine;
+
+static class Program
+{
+    static int sTicks;
+
+    // A game-time sequence the level runs through UpdateMgr: one tick every half second.
+    static IEnumerator Ticker()
+    {
+        while (true)
+        {
+            ++sTicks;
+            yield return 0.5f;
+        }
+    }
+
+    static void BuildLevel()
+    {
+        var managers = new GameObject("Managers");
+        managers.AddComponent<RealTime>().fixedDeltaTime = 0.02f;
+        managers.AddComponent<UpdateMgr>();
+        managers.AddComponent<GameEventMgr>();
+
+        var camera = new GameObject("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+    }
+
+    static void Main()
+    {
+        Host.RegisterScene("level1", BuildLevel);
+        Application.LoadLevel("level1");
+        Console.WriteLine("loaded level: " + Application.loadedLevelName);
+
+        int collected = 0;
+        Host.RunFrame();
+        GameEventMgr.Inst.ListenForEvent(GameEventType.CollectedGear, (type, data, listenerData) => ++collected);
+        CoroutineHandle ticker = CoroutineHandle.Run(Ticker());
+
+        for (int second = 1; second <= 3; ++second)
+        {
+            Host.RunFrames(60);
+            GameEventMgr.Inst.TriggerEvent(GameEventType.CollectedGear);
+            Console.WriteLine("t=" + Time.time.ToString("0.00") + "s frame " + Time.frameCount + ": ticker ticks " + sTicks
+                + ", gears collected " + collected + ", fixed step " + Time.fixedDeltaTime);
+        }
+        ticker.Cancel();
+        Host.RunFrames(60);
+        Console.WriteLine("ticker stopped: " + !ticker.IsValid + ", ticks " + sTicks);
+    }
+}

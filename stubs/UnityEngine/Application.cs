@@ -1,0 +1,31 @@
+// Stand-in for the Unity engine (UnityEngine): Application loads the levels that the host
+// registered with Host.RegisterScene.
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        internal static LogCallback sLogCallback;
+
+        public static string loadedLevelName { get; internal set; } = "";
+        public static int loadedLevel { get; internal set; } = -1;
+
+        public static void RegisterLogCallback(LogCallback handler)
+        {
+            sLogCallback = handler;
+        }
+
+        // Loads at the end of the current frame, or at once outside a frame.
+        public static void LoadLevel(string name)
+        {
+            Host.LoadLevel(name);
+        }
+
+        internal static void Reset()
+        {
+            loadedLevelName = "";
+            loadedLevel = -1;
+            sLogCallback = null;
+        }
+    }
+}
