@@ -26,6 +26,14 @@ static class Program
         managers.AddComponent<UpdateMgr>();
         managers.AddComponent<GameEventMgr>();
 
+        // The level database and the game, which loads the saved progress; then the level status.
+        var levels = new GameObject("Levels");
+        levels.SetActive(false);
+        levels.AddComponent<LevelDatabase>().data = new[] { new LevelData { levelName = "Level 1", levelFileName = "level1" } };
+        levels.SetActive(true);
+        managers.AddComponent<Game>();
+        managers.AddComponent<GameStatus>();
+
         var camera = new GameObject("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
     }
@@ -38,7 +46,7 @@ static class Program
 
         int collected = 0;
         Host.RunFrame();
-        GameEventMgr.Inst.ListenForEvent(GameEventType.CollectedGear, (type, data, listenerData) => ++collected);
+        GameEventMgr.Inst.ListenForEvent(GameEventType.CollectedGear, (type, data, listenerData) => { ++collected; GameStatus.Inst.gearCount = GameStatusData.Inst.gearCount + 1; });
         CoroutineHandle ticker = CoroutineHandle.Run(Ticker());
 
         for (int second = 1; second <= 3; ++second)
@@ -46,8 +54,10 @@ static class Program
             Host.RunFrames(60);
             GameEventMgr.Inst.TriggerEvent(GameEventType.CollectedGear);
             Console.WriteLine("t=" + Time.time.ToString("0.00") + "s frame " + Time.frameCount + ": ticker ticks " + sTicks
-                + ", gears collected " + collected + ", fixed step " + Time.fixedDeltaTime);
+                + ", gears collected " + collected + ", fixed step " + Time.fixedDeltaTime
+                + "; level time " + GameStatus.Inst.levelTime.ToString("0.00") + "s, saved gear count " + GameStatusData.Inst.gearCount);
         }
+        GameStatusData.Inst.Save();
         ticker.Cancel();
         Host.RunFrames(60);
         Console.WriteLine("ticker stopped: " + !ticker.IsValid + ", ticks " + sTicks);

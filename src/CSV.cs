@@ -49,12 +49,12 @@ public class CSV {
 					if(source[i] == '[')
 					{
 						shouldBeginBracket = true;
-						delimeterHit = true;
+						newString += source[i];
 					}
 					else if(source[i] == '{')
 					{
 						shouldBeginBrace = true;
-						delimeterHit = true;
+						newString += source[i];
 					}
 					else if(newString.Length > 0 && (source[i] == ',' || source[i] == '\n' || source[i] == ']' || source[i] == '}' || i+1 == source.Length))
 					{
@@ -62,7 +62,8 @@ public class CSV {
                         {
                             array.Add(newString);
                             newString = "";
-                            delimeterHit = true;
+                            // A record ends with its line.
+                            delimeterHit = source[i] == '\n' || i + 1 == source.Length;
                         }
                         else
                         {
@@ -100,7 +101,8 @@ public class CSV {
 			try {
 				reader = new StreamReader(new FileStream(absolutePath, FileMode.Open, FileAccess.Read));
 				string input = reader.ReadToEnd();
-				output = Deserialize(input);
+				// A closing line break, so the last field ends at a delimiter like the others.
+				output = Deserialize(input.EndsWith("\n") ? input : input + "\n");
 			}
 			finally {
 				if (reader != null) reader.Close();

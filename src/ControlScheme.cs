@@ -1,1 +1,1 @@
-public enum ControlScheme { VirtualGamePad, TouchSlide, Accelerometer, Undecided }
+public enum ControlScheme { VirtualGamePad, TouchSlide, Accelerometer, Undecided, ScreenTiltsSteers = Accelerometer, Unset = Undecided }

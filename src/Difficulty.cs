@@ -1,5 +1,6 @@
 public enum Difficulty {
 	Normal = 0,
 	Easy = 1,
-	Hard = 2
+	Hard = 2,
+	Medium = 3
 }

@@ -87,6 +87,8 @@ public class FlurryHelper : MonoBehaviour
 	/// </summary>
 	public class SavedData : IStorable
 	{
+        public object Clone() { return MemberwiseClone(); }
+
         // General Game Stats
 		public int timesPlayed = 0;
 		public int gearCountLifetime = 0;
@@ -130,8 +132,16 @@ public class FlurryHelper : MonoBehaviour
 	// ---------------------------------------
 
 	// ---------------------------------------
+	/// <summary>
+	/// Creates the helper, kept across scenes, with the saved tallies or fresh ones.
+	/// </summary>
 	public static void StaticInitialize() 
-	{}
+	{
+		if (Inst != null) return;
+		Inst = new GameObject("FlurryHelper").AddComponent<FlurryHelper>();
+		DontDestroyOnLoad(Inst);
+		Inst.savedData = SaveLoad.Load<SavedData>(KEY) ?? new SavedData();
+	}
 	// ---------------------------------------
 	
 	
@@ -152,7 +162,7 @@ public class FlurryHelper : MonoBehaviour
         // Example: with timesPlayed at 3, the key starts with _ControlsUsed_3_ and ends with the
         // scheme's name, so each scheme is counted separately for each game count.
         string key1 = "_ControlsUsed_" + savedData.timesPlayed + "_";
-        string key2 = key1 + Control.Inst.config.scheme.ToString();
+        string key2 = key1 + Options.Inst.mControlScheme.ToString();
         // A missing key starts at 1; an existing key is read and raised by one.
         if (PlayerPrefs.HasKey(key2))
         {

@@ -10,6 +10,8 @@ using System.Reflection;
 [Serializable]
 public class SyncedFloat : IStorable
 {
+    public object Clone() { return MemberwiseClone(); }
+
     public SyncedFloat original = null;
     public float synced;
     public float current;
@@ -41,6 +43,8 @@ public class SyncedFloat : IStorable
 [Serializable]
 public class SyncedInt : IStorable
 {
+    public object Clone() { return MemberwiseClone(); }
+
     public SyncedInt original = null;
     public int synced;
     public int current;
@@ -74,7 +78,7 @@ public class SyncedInt : IStorable
 public partial class GamePrefs
 {
     private const string GAME_NAME = "CordySky_Enc";
-    private static Dictionary<string, Merge> sMergeMap = null;
+    private static Dictionary<string, Merge> sMergeMap = new Dictionary<string, Merge>();
 
     private static Dictionary<string, Node> sCache = new Dictionary<string, Node>();
     public static bool sIsLoaded = false;
@@ -121,7 +125,7 @@ public partial class GamePrefs
             if (mergeMethod != null)
             {
                 // First arg is always the new object (which is created from the second in this case)
-                storeType = (T) mergeMethod(Activator.CreateInstance(typeof(T)), value);
+                storeType = (T) mergeMethod(System.Activator.CreateInstance(typeof(T)), value);
                 hasCast = true;
             }
             if (!hasCast)
@@ -232,7 +236,66 @@ public partial class GamePrefs
         }
         #endregion
     }
-    static Dictionary<string, System.Type> sTypeMap = null;
+    /// <summary>
+    /// Sets the value, and with forceNow writes every value to the save file at once.
+    /// </summary>
+    public static void Set<T>(string key, T value, bool forceNow)
+    {
+        Set(key, value);
+        if (forceNow)
+        {
+            SaveForce();
+        }
+    }
+
+    /// <summary>
+    /// The value under the key as T, or T's default when there is none.
+    /// </summary>
+    public static T Get<T>(string key)
+    {
+        T value;
+        TryParse(key, out value);
+        return value;
+    }
+
+    /// <summary>
+    /// Reads the key as T: the cached value, else the text written to PlayerPrefs, parsed. Values
+    /// loaded from the save file before their type was known are turned into T here.
+    /// </summary>
+    public static bool TryParse<T>(string key, out T value)
+    {
+        value = default(T);
+        Node node;
+        object data;
+        if (sCache.TryGetValue(key, out node))
+        {
+            data = node.data;
+        }
+        else if (PlayerPrefs.HasKey(key))
+        {
+            data = JSON.Input.Json.fromJson(new StringReader(PlayerPrefs.GetString(key)));
+        }
+        else
+        {
+            return false;
+        }
+
+        if (data is T)
+        {
+            value = (T)data;
+        }
+        else if (typeof(T).IsEnum)
+        {
+            value = (T)JSON.Input.Json.enumFromJson(typeof(T), data);
+        }
+        else
+        {
+            value = (T)JSON.Input.Json.toObject(typeof(T), data);
+        }
+        return true;
+    }
+
+    static Dictionary<string, System.Type> sTypeMap = new Dictionary<string, System.Type>();
 
     public class FileArgs
     {
@@ -297,7 +360,7 @@ public partial class GamePrefs
 				}
                 n.Add(pair.Key, pair.Value.data);
             }
-            n.Add("JSON_Encoding", r.Next(0, 20));
+            n["JSON_Encoding"] = r.Next(0, 20);
             var sb = new StringWriter();
             JSON.Output.toJson(n, sb);
             arg = new FileArgs(GAME_NAME, Encoding.UTF8.GetBytes(sb.ToString()));

@@ -8,6 +8,8 @@ using UnityEngine;
 
 public class LevelStatusData : IStorable
 {
+	public object Clone() { return MemberwiseClone(); }
+
 	public string sceneName;
 	public bool completed = false;
 	public bool collected = false;
@@ -21,6 +23,8 @@ public class LevelStatusData : IStorable
 
 public class GameStatusData : IStorable
 {
+    public object Clone() { return MemberwiseClone(); }
+
     public const string kSaveKey = "GameStatusData";
 	public int gearCount = 0;
 	public float totalTime = 0;
@@ -32,9 +36,17 @@ public class GameStatusData : IStorable
 	public static GameStatusData Inst;
 	// ---------------------------------
 	
+	/// <summary>
+	/// Loads the saved progress into Inst, or starts it afresh with one record per level of the
+	/// level database.
+	/// </summary>
 	public static void StaticInitialize()
 	{
-
+		Inst = SaveLoad.Load<GameStatusData>( kSaveKey ) ?? new GameStatusData();
+		if( Inst.levelData == null )
+		{
+			Inst.levelData = System.Array.ConvertAll( LevelDatabase.Inst.data, level => new LevelStatusData { sceneName = level.levelFileName } );
+		}
 	}
 		
 	/// <summary>

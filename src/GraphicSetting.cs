@@ -1,1 +1,1 @@
-public enum GraphicSetting { High, Low, NoDeco, NoOutline, NoOutline2, NotSet }
+public enum GraphicSetting { High, Low, NoDeco, NoOutline, NoOutline2, NotSet, Medium, Unset = NotSet }

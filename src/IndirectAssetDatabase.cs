@@ -12,6 +12,26 @@ public class IndirectAssetDatabase : MonoBehaviour
 	private Dictionary<string, Object> dict;
 	
 	public static IndirectAssetDatabase Inst;
+
+	// The asset registered under the name; null when none is.
+	public Object this[string name]
+	{
+		get
+		{
+			Object value;
+			return dict.TryGetValue(name, out value) ? value : null;
+		}
+	}
+
+	// Registers the asset under its name and gives the reference that name as its key.
+	public IndirectReference this[Object asset]
+	{
+		set
+		{
+			value.key = asset.name;
+			dict[asset.name] = asset;
+		}
+	}
 	
 	public void Awake()
     {

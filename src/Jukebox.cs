@@ -35,6 +35,8 @@ public class Jukebox : ReloadableMonoBehaviour {
   // Static Members
 
   private static Jukebox sInst = null;
+
+  public static Jukebox Inst { get { return sInst; } }
   
   // Private Members
   private Dictionary<string, AudioData> mIdToData;
@@ -88,6 +90,12 @@ public class Jukebox : ReloadableMonoBehaviour {
   // Create / Destroy
 
   void Awake() {
+    sInst = this;
+    mMusicSource = GetComponent<AudioSource>();
+    mIdToMusic = new Dictionary<string, Music>();
+    foreach (Music m in music ?? new Music[0]) {
+      mIdToMusic[m.id] = m;
+    }
   }
  
 
@@ -95,6 +103,7 @@ public class Jukebox : ReloadableMonoBehaviour {
   }
 
   void OnDestroy() {
+    if (sInst == this) sInst = null;
   }
   
   public void Initialize() {
@@ -127,6 +136,14 @@ public class Jukebox : ReloadableMonoBehaviour {
   }
   
   public void PlayMusic(string name, float fadeSeconds = kDefaultMusicBlendTime) {
+    mLastPlayedMusic = name;
+    Music m;
+    if (name == null || !mIdToMusic.TryGetValue(name, out m)) return;
+    mMusicSource.clip = m.clip;
+    mMusicSource.loop = true;
+    mMusicSource.volume = 0;
+    mMusicSource.Play();
+    StartCoroutine(BlendToMusic(m, fadeSeconds));
   }
   
   private bool mBlendingMusic = false;

@@ -43,9 +43,39 @@ public class LevelDatabase : ReloadableMonoBehaviour
 
     public void ClearBuildConfigChanged(){}
 
-    public LevelData this[string levelName]{get{return null;}}
+    public static LevelDatabase Inst { get { return sInst; } }
 
-    void Awake(){}
+    /// <summary>
+    /// The level by its name, else by its scene's file name; null when neither is known.
+    /// </summary>
+    public LevelData this[string levelName]
+    {
+        get
+        {
+            LevelData level;
+            if (mLevelDict.TryGetValue(levelName, out level) || mSceneDict.TryGetValue(levelName, out level))
+            {
+                return level;
+            }
+            return null;
+        }
+    }
 
-    void OnDestroy(){}
+    void Awake()
+    {
+        sInst = this;
+        mLevelDict = new Dictionary<string, LevelData>();
+        mSceneDict = new Dictionary<string, LevelData>();
+        for (int i = 0; i < data.Length; ++i)
+        {
+            data[i].globalLevelNumber = i;
+            mLevelDict[data[i].levelName] = data[i];
+            mSceneDict[data[i].levelFileName ?? ""] = data[i];
+        }
+    }
+
+    void OnDestroy()
+    {
+        sInst = null;
+    }
 }

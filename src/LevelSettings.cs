@@ -38,11 +38,11 @@ public class LevelSettings : ReloadableMonoBehaviour
 		// HACK: Asteroid means don't use Earth, and vice-versa.
 		if( musicId != "asteroids" && Game.Inst.isEarthMusic == true )
 		{
-			AudioMgr.Inst.PlayMusic( musicId );			
+			Jukebox.Inst.PlayMusic( musicId );			
 		}
 		else if( musicId == "asteroids" && Game.Inst.isWorldMusic == true )
 		{
-			AudioMgr.Inst.PlayMusic( musicId );
+			Jukebox.Inst.PlayMusic( musicId );
 		}
 	}
 }

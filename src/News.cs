@@ -92,6 +92,8 @@ public class News : ReloadableMonoBehaviour
 	/// </summary>
 	public class SavedData : IStorable
 	{
+		public object Clone() { return MemberwiseClone(); }
+
 		public string ID;
 		public FeedState State;
 		public int LastDayShowed;

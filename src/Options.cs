@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public partial class Options : IStorable {
+	public object Clone() { return MemberwiseClone(); }
+
 	public static Options Inst;
 
 	public event Delegates.Action onControlSchemeChanged;
@@ -27,6 +29,11 @@ public partial class Options : IStorable {
 	public bool showedFirstCutscene = false;
 	
 	public bool unlockAllCode = false;
+
+	// Screen hue tints for the graphics setting: the default, and those for the opening, the start
+	// and the end of a level, each with its blend time.
+	public Color DefaultHueColor, OpeningHueColor, StartHueColor, FinalHueColor;
+	public float DefaultHueTime, OpeningHueTime, StartHueTime, FinalHueTime;
 	
     public static void StaticInitialize() {
         if (Inst == null) Inst = new Options();
@@ -67,6 +74,11 @@ public partial class Options : IStorable {
 		PlayerPrefsX.SetXmlDocument(kSaveKey, s.doc);
 	}
 	
+	// Writes the settings into the serializer's document.
+	public void Store(Serializer s) {
+		s.Store(this);
+	}
+
 	public void Clear() {
         soundOn = true;
 		musicOn = true;
@@ -160,7 +172,7 @@ public partial class Options : IStorable {
 	private void ApplyNewControlSetting() {
 		switch (mControlScheme) {
 		case ControlScheme.ScreenTiltsSteers:
-			PhoneMotion.instance.ResetAccelerometerCalibration();
+			RawInputMgr.Inst.ResetAccelerometer();
 			break;
 		default:
 			break;

@@ -12,7 +12,7 @@ public partial class RawInputMgr : MonoBehaviour {
 		internal bool mReady = false;
 	}
 
-	private CoroutineHandle activeCoroutine;
+	private Coroutine activeCoroutine;
 
 	IEnumerator CheckAccelerometerFrozen() {
 		float threshold = 0.01f;
@@ -50,13 +50,23 @@ public partial class RawInputMgr : MonoBehaviour {
 		}
 	}
 
+	// Creates the manager when the scene has none.
+	public static void Init() {
+		if (Inst == null) new GameObject("RawInputMgr").AddComponent<RawInputMgr>();
+	}
+
+	// Asks the device to restart its accelerometer. This build runs on no device (the engine
+	// stand-in's readings come from the host), so there is nothing to restart.
+	public void ResetAccelerometer() {
+	}
+
 	void Awake() {
 		Inst = this;
 		activeCoroutine = this.StartCoroutine(CheckAccelerometerFrozen());
 	}
 
 	void OnDestroy() {
-		activeCoroutine.Stop();
+		StopCoroutine(activeCoroutine);
 		Inst = null;
 	}
 }

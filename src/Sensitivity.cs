@@ -1,1 +1,1 @@
-public enum Sensitivity { Low, Medium, High }
+public enum Sensitivity { Low, Medium, High, Unset, Normal = Medium }

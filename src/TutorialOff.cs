@@ -4,7 +4,7 @@ public class TutorialOff : Dispatcher
 {
 	public void Trigger(Dispatcher sender)
 	{
-		Game.save.tutorial = false;
+		Game.save.tutorialOn = false;
 		SpecialLevelProgress.removeMeFromPlayeableLevels.RemoveAt(0);
 	}
 }

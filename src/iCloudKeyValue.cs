@@ -32,39 +32,47 @@ public class iCloudKeyValue
     private static extern void IC_SetStringForKey(string key, string value);
     #else
 
+	// Without the cloud, values are read back from the local GamePrefs the setters write.
 	public static bool GetBool(string key, bool defaultValue)
 	{
-		return false;
+		bool value;
+		return GamePrefs.TryParse(key, out value) ? value : defaultValue;
 	}
 
 	public static float GetFloat(string key, float defaultValue)
 	{
-		return 0.0f;
+		float value;
+		return GamePrefs.TryParse(key, out value) ? value : defaultValue;
 	}
 
 	public static int GetInt(string key, int defaultValue)
 	{
-		return 0;
+		int value;
+		return GamePrefs.TryParse(key, out value) ? value : defaultValue;
 	}
 
 	public static string GetString(string key, string defaultValue)
 	{
-		return null;
+		string value;
+		return GamePrefs.TryParse(key, out value) ? value : defaultValue;
 	}
 
 	public static bool DeleteKey(string key)
 	{
-		return false;
+		GamePrefs.DeleteKey(key);
+		return true;
 	}
 
 	public static bool HasKey(string key)
 	{
-		return false;
+		object value;
+		return GamePrefs.TryParse(key, out value);
 	}
 
 	public static bool DeleteAll()
 	{
-		return false;
+		GamePrefs.DeleteAll();
+		return true;
 	}
     #endif
 

@@ -10,6 +10,21 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; } = -1;
 
+        // The folder named by GAME_DATA_DIR, else one under the user's home.
+        public static string persistentDataPath
+        {
+            get
+            {
+                string dir = System.Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (string.IsNullOrEmpty(dir))
+                {
+                    dir = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile), ".game-data");
+                }
+                System.IO.Directory.CreateDirectory(dir);
+                return dir;
+            }
+        }
+
         public static void RegisterLogCallback(LogCallback handler)
         {
             sLogCallback = handler;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): assets that hold what is set and draw nothing, and
 // Resources, which returns what the host registered under a path, else a blank placeholder.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -10,10 +11,45 @@ namespace UnityEngine
 
     public class Shader : Object
     {
+        internal static readonly Dictionary<string, Texture> sGlobalTextures = new Dictionary<string, Texture>();
+
+        public static int globalMaximumLOD = int.MaxValue;
+
+        public static void SetGlobalTexture(string name, Texture texture)
+        {
+            sGlobalTextures[name] = texture;
+        }
     }
 
     public class Material : Object
     {
+        readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
+
+        public Shader shader;
+
+        public Texture GetTexture(string name)
+        {
+            Texture texture;
+            return mTextures.TryGetValue(name, out texture) ? texture : null;
+        }
+
+        public void SetTexture(string name, Texture texture)
+        {
+            mTextures[name] = texture;
+        }
+    }
+
+    public class Texture : Object
+    {
+    }
+
+    public class Texture2D : Texture
+    {
+    }
+
+    public class TextAsset : Object
+    {
+        public string text = "";
     }
 
     public static class Resources

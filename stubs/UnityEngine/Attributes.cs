@@ -22,8 +22,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
+        public readonly Type requiredType;
+
         public RequireComponent(Type type)
         {
+            requiredType = type;
         }
     }
 

@@ -3,8 +3,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    public enum CameraClearFlags { Skybox = 1, Color = 2, Depth = 3, Nothing = 4 }
+
     public class Camera : Behaviour
     {
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public Color backgroundColor;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
         public Matrix4x4 projectionMatrix;

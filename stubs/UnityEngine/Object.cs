@@ -224,8 +224,16 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
+        // Components the type requires are added first, as the engine does.
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (GetComponent(required.requiredType) == null)
+                {
+                    AddComponent(required.requiredType);
+                }
+            }
             var c = (Component)System.Activator.CreateInstance(type, true);
             c.mGameObject = this;
             mComponents.Add(c);

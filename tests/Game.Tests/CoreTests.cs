@@ -18,6 +18,18 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
         Host.Clear();
+        Restart();
+    }
+
+    // What a new run of the program starts from: GamePrefs' memory is gone, its storage stays.
+    protected static void Restart()
+    {
+        foreach (string name in new[] { "sCache", "sTypeMap" })
+        {
+            var map = (System.Collections.IDictionary)typeof(GamePrefs).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            map.Clear();
+        }
+        GamePrefs.sIsLoaded = false;
     }
 
     public void Dispose()

@@ -1,1 +1,0 @@
-public enum Difficulty { Easy, Medium, Hard }

@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine (UnityEngine): quality and render settings, which keep what is set.
+namespace UnityEngine
+{
+    public static class QualitySettings
+    {
+        public static int pixelLightCount = 2;
+    }
+
+    public static class RenderSettings
+    {
+        public static bool fog;
+        public static float fogEndDistance = 300f;
+    }
+}
