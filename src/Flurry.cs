@@ -69,7 +69,7 @@ public class Flurry : MonoBehaviour
     static Flurry mInst;
     bool mInSession;
 
-#if !UNITY_EDITOR && USE_FLURRY
+#if !UNITY_EDITOR
 	[DllImport ("__Internal")]
 	public static extern void FA_StartSession( string apiKey,  bool log );
 	

@@ -207,10 +207,22 @@ public class FlurryHelper : MonoBehaviour
 
 	public void flurryLogEventTimed(string eventId, params KeyValuePair<string,string>[] paramList)
     {
+		flurryLogEventInternal(eventId, paramList, true);
     }
 
+	/// <summary>
+	/// Sends the event with its parameters, keys and values each joined with commas, to Flurry.
+	/// </summary>
 	public void flurryLogEventInternal(	string eventId, KeyValuePair<string,string>[] paramList, bool timed)
     {
+		var keys = new List<string>();
+		var values = new List<string>();
+		foreach (KeyValuePair<string,string> pair in paramList)
+		{
+			keys.Add(pair.Key);
+			values.Add(pair.Value);
+		}
+		Flurry.FA_LogEventWithParametersTimed(eventId, string.Join(",", keys.ToArray()), string.Join(",", values.ToArray()), timed);
     }
 
 	public void ClearSessionData()

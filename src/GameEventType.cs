@@ -1,1 +1,1 @@
-public enum GameEventType { Nothing, CollectedGear, HitBumper, EnteredLoop, ExitedLoop, MovedSideways, Achievement, RabbitHole, Max }
+public enum GameEventType { Nothing, CollectedGear, HitBumper, EnteredLoop, ExitedLoop, MovedSideways, Achievement, RabbitHole, GearPurchased, Max }

@@ -10,7 +10,21 @@ public class GearbotMerchant : Dispatcher, SpendTarget {
     public string textPaidKey;
     public event Callback onPaymentReceived;
 
-    void SpendTarget.OnSpendButton(){}
+    int mPayments;
+
+    // Takes the cost from the player's gears and reports the payment.
+    void SpendTarget.OnSpendButton(){
+        if (!((SpendTarget)this).CanPay()) return;
+        Purchase.Inst.SpendMoney(cost);
+        ++mPayments;
+        if (onPaymentReceived != null) onPaymentReceived(this);
+    }
+    bool SpendTarget.CanPay(){
+        return mPayments < maxPayments && Purchase.Inst.savedGearData.sync_gearCount.current >= cost;
+    }
+    SpendTargetType SpendTarget.GetSpendType(){
+        return SpendTargetType.SpendGears;
+    }
 
     public void MerchantActivate(Dispatcher sender){}
 

@@ -7,6 +7,7 @@
  * BillingMgr or an UpdateMgr sequence.
  */
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public partial class Purchase : LocalizableText
@@ -88,6 +89,8 @@ public partial class Purchase : LocalizableText
 
     [System.Serializable]
     public class GearData : IStorable {
+        public object Clone() { return MemberwiseClone(); }
+
         public SyncedInt sync_gearCount = new SyncedInt();
         public SyncedInt sync_lifetimeGearCount = new SyncedInt();
     }
@@ -95,6 +98,8 @@ public partial class Purchase : LocalizableText
     [System.Serializable]
     public class Data : IStorable
     {
+        public object Clone() { return MemberwiseClone(); }
+
         public bool previousFullGame = false;
         public bool likeUsOnFacebook = false;
 
@@ -116,6 +121,7 @@ public partial class Purchase : LocalizableText
     public Data savedData;
     public GearData savedGearData;
     private static Purchase sInst = null;
+    public static Purchase Inst { get { return sInst; } }
     bool mIsReady = false;
     bool mIsAnnouncing = false;
     bool mIsDummy = false;
@@ -237,6 +243,91 @@ public partial class Purchase : LocalizableText
         // ?? gives a fresh record when nothing is stored, so both fields are non-null after Awake.
         savedData = GamePrefs.Get<Data>(KEY) ?? new Data();
         savedGearData = GamePrefs.Get<GearData>(KEY_GEAR) ?? new GearData();
+
+        sInst = this;
+        mItemDataDict = new Dictionary<string, ItemData>();
+        foreach (ItemData item in DB ?? new ItemData[0])
+        {
+            mItemDataDict[item.ID] = item;
+        }
+        mIsReady = true;
+    }
+
+    /// <summary>
+    /// Buys the item through the store and waits, up to the purchase timeout, for its answer. A
+    /// purchase the store reports is added to the record, which is saved when recordPurchase is
+    /// set, before onResult hears whether the item was bought.
+    /// </summary>
+    IEnumerator Process(string id, bool recordPurchase, Delegates.Action<bool> onResult)
+    {
+        mCurrentPID = id;
+        mState = BillingMgr.IAP_Buy(id) ? State.WAITING : State.FAIL;
+        float deadline = Time.realtimeSinceStartup + kPurchaseTimeoutSeconds;
+        while (mState == State.WAITING && Time.realtimeSinceStartup < deadline)
+        {
+            yield return null;
+            BillingMgr.Result result = BillingMgr.PopResult();
+            if (result.mId != id)
+            {
+                continue;
+            }
+            if (result.mType == BillingMgr.ResultType.PURCHASE_STATE_CHANGED)
+            {
+                mState = result.mCode == BillingMgr.ResultCode.PURCHASED ? State.SUCESS : State.FAIL;
+            }
+            else if (result.mCode != BillingMgr.ResultCode.RESULT_OK)
+            {
+                mState = result.mCode == BillingMgr.ResultCode.RESULT_USER_CANCELED ? State.CANCEL : State.FAIL;
+            }
+        }
+
+        bool bought = mState == State.SUCESS;
+        mState = State.IDLE;
+        if (bought)
+        {
+            savedData.hasPurchasedAnything = true;
+            savedData.timesPurchased++;
+            savedData.purchases = new List<string>(savedData.purchases ?? new string[0]) { id }.ToArray();
+            if (recordPurchase)
+            {
+                Save(true);
+            }
+        }
+        if (onResult != null)
+        {
+            onResult(bought);
+        }
+    }
+
+    /// <summary>
+    /// Waits, up to the purchase timeout, for the store's earlier purchases to end with its restore
+    /// answer, looking for the expected result among them; the full game found is recorded and
+    /// saved before onResult hears whether it was.
+    /// </summary>
+    IEnumerator Process(BillingMgr.Result expected, Delegates.Action<bool> onResult)
+    {
+        bool found = false;
+        float deadline = Time.realtimeSinceStartup + kPurchaseTimeoutSeconds;
+        while (!found && Time.realtimeSinceStartup < deadline)
+        {
+            yield return null;
+            BillingMgr.Result result = BillingMgr.PopResult();
+            if (result.mType == BillingMgr.ResultType.RESTORE_REQUEST_RECEIVED)
+            {
+                break;
+            }
+            found = result.Matches(expected);
+        }
+
+        if (found)
+        {
+            savedData.previousFullGame = true;
+            Save(true);
+        }
+        if (onResult != null)
+        {
+            onResult(found);
+        }
     }
 
     private void OnDestroy()

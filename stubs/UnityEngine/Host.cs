@@ -191,10 +191,6 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
-                if (!sInFrame)
-                {
-                    throw e.InnerException;
-                }
                 return null;
             }
         }

@@ -16,7 +16,10 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
+        // Set for the native stand-in too, which reads the process environment.
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+        setenv("GAME_DATA_DIR", dataDir, 1);
+        Directory.CreateDirectory(dataDir);
         Host.Clear();
         Restart();
     }
@@ -31,6 +34,9 @@ public abstract class GameTest : IDisposable
         }
         GamePrefs.sIsLoaded = false;
     }
+
+    [System.Runtime.InteropServices.DllImport("libc")]
+    static extern int setenv(string name, string value, int overwrite);
 
     public void Dispose()
     {

@@ -188,7 +188,6 @@ public class SaveTests : GameTest
     public void MiscSaversWriteAndReadTheirFiles()
     {
         string csv = Path.Combine(dataDir, "levels.csv");
-        Directory.CreateDirectory(dataDir);
         File.WriteAllText(csv, "[Levels]\nintro,3,{a,b}\nforest,5");
         Assert.Equal(new[] { new[] { "[Levels]" }, new[] { "intro", "3", "{a,b}" }, new[] { "forest", "5" } }, CSV.Load(csv));
 

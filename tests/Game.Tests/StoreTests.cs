@@ -1,0 +1,117 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests : GameTest
+{
+    static Purchase MakeStore()
+    {
+        Make<UpdateMgr>("Managers");
+        Make<GameEventMgr>("Events");
+        Make<BillingMgr>("Billing");
+        return Make<Purchase>("Purchase", p => p.DB = new[] { new Purchase.ItemData { ID = "hat", Price = 40 } });
+    }
+
+    [Fact]
+    public void GearsAreSpentSavedAndReported()
+    {
+        Purchase purchase = MakeStore();
+        purchase.savedGearData.sync_gearCount.current = 100;
+        purchase.savedGearData.sync_lifetimeGearCount.current = 100;
+        var reported = new List<int>();
+        purchase.onEarnedGears += (gears, announcing) => reported.Add(gears);
+        var bought = new List<string>();
+        GameEventMgr.Inst.ListenForEvent(GameEventType.GearPurchased, (type, data, listener) => bought.Add(data));
+
+        purchase.SpendMoney(30);
+        purchase.BuyPurchase("hat");
+        Host.RunFrames(2);
+        purchase.NotifyEquippedCostume("plush", "e");
+        purchase.ApplyEquipped();
+
+        Assert.Equal(new[] { -30 }, reported);
+        Assert.Equal(new[] { "40" }, bought);
+        Assert.Equal("e", Config.Inst.settings["plush"]);
+        Restart();
+        Assert.Equal(70, GamePrefs.Get<Purchase.GearData>(Purchase.KEY_GEAR).sync_gearCount.current);
+        Assert.Equal("plush", GamePrefs.Get<Purchase.Data>(Purchase.KEY).equippedCostumeID);
+    }
+
+    [Fact]
+    public void BuyingAndRestoringEndUnpaidAndTheGameStaysLocked()
+    {
+        Purchase purchase = MakeStore();
+        var results = new List<bool>();
+        purchase.BuyFullGame(true, results.Add);
+        Host.RunFrames(5);
+        purchase.RestoreTransaction(results.Add);
+        Host.RunFrames(5);
+
+        Assert.Equal(new[] { false, false }, results);
+        Assert.False(purchase.savedData.previousFullGame);
+        Assert.False(purchase.savedData.hasPurchasedAnything);
+        Assert.Equal(0, purchase.savedData.timesPurchased);
+    }
+
+    [Fact]
+    public void AnalyticsRecordEventsAndSaveTallies()
+    {
+        Make<Flurry>("Flurry").logEvent("LevelStart", new Dictionary<string, string> { { "level", "1" } });
+        FlurryHelper.StaticInitialize();
+        FlurryHelper.Inst.flurryLogEventTimed("Store", new KeyValuePair<string, string>("item", "hat"));
+        FlurryHelper.Inst.RecordGearPackPurchase("com.velrebex.zapfast_pack2");
+        FlurryHelper.Inst.Save();
+
+        string log = File.ReadAllText(Path.Combine(dataDir, "analytics.log"));
+        Assert.Contains("event LevelStart keys=level values=1 timed=0", log);
+        Assert.Contains("event Store keys=item values=hat timed=1", log);
+        Restart();
+        Assert.Equal(1, SaveLoad.Load<FlurryHelper.SavedData>(FlurryHelper.KEY).timesGearPack2Purchased);
+    }
+
+    [Fact]
+    public void PlatformServicesAnswerLocallyAndConfigComesFromThisMachine()
+    {
+        Assert.False(GameCenter.GC_SignIn());
+        RateMe.Initialize();
+        Assert.False(RateMe.RM_DidSignificantEvent());
+        Assert.False(RateMe.RM_IsRating());
+        Make<PlatformDialog>("Dialogs");
+
+        string config = Path.Combine(dataDir, "config.json");
+        File.WriteAllText(config, "{\"Version\": 3}");
+        WWWConfig www = Make<WWWConfig>("Config", c => { c.url = "file://" + config; c.MaxWaitSec = 5; });
+        for (int i = 0; i < 300 && www.status == WWWConfig.Status.Pending; ++i)
+        {
+            Host.RunFrame();
+        }
+        Assert.Equal(WWWConfig.Status.Success, www.status);
+        Assert.Equal(3L, www.data["Version"]);
+        Assert.StartsWith("market://", (string)www.data[WWWConfig.kMarketKey]);
+
+        WWWConfig remote = Make<WWWConfig>("Remote", c => { c.url = "http://config.example/config.json"; c.MaxWaitSec = 5; });
+        Host.RunFrames(2);
+        Assert.Equal(WWWConfig.Status.Failure, remote.status);
+    }
+
+    [Fact]
+    public void MerchantTakesGearsUntilPaidOff()
+    {
+        Purchase purchase = MakeStore();
+        purchase.savedGearData.sync_gearCount.current = 25;
+        GearbotMerchant merchant = Make<GearbotMerchant>("Merchant", m => { m.cost = 10; m.maxPayments = 3; });
+        int payments = 0;
+        merchant.onPaymentReceived += d => ++payments;
+        SpendTarget target = merchant;
+
+        for (int i = 0; i < 4; ++i)
+        {
+            target.OnSpendButton();
+        }
+        Assert.Equal(2, payments);
+        Assert.Equal(5, purchase.savedGearData.sync_gearCount.current);
+        Assert.False(target.CanPay());
+        Assert.Equal(SpendTargetType.SpendGears, target.GetSpendType());
+    }
+}
