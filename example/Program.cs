@@ -33,6 +33,8 @@ static class Program
         levels.SetActive(true);
         managers.AddComponent<Game>();
         managers.AddComponent<GameStatus>();
+        managers.AddComponent<BillingMgr>();
+        managers.AddComponent<Purchase>();
 
         var camera = new GameObject("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
@@ -58,6 +60,7 @@ static class Program
                 + "; level time " + GameStatus.Inst.levelTime.ToString("0.00") + "s, saved gear count " + GameStatusData.Inst.gearCount);
         }
         GameStatusData.Inst.Save();
+        Purchase.Inst.BuyFullGame(false, bought => Console.WriteLine("full game bought: " + bought));
         ticker.Cancel();
         Host.RunFrames(60);
         Console.WriteLine("ticker stopped: " + !ticker.IsValid + ", ticks " + sTicks);
