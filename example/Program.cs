@@ -36,6 +36,20 @@ static class Program
 
         var camera = new GameObject("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
+
+        // Events wired as a level designer wires them: a heartbeat, counted to two, opens the gate.
+        var gate = new GameObject("Gate");
+        gate.SetActive(false);
+        var events = new GameObject("Events");
+        events.SetActive(false);
+        events.AddComponent<Activator>().target = gate;
+        EventCounter counter = events.AddComponent<EventCounter>();
+        counter.count = 2;
+        counter.defaultEvents = new[] { new Dispatcher.Event { name = "onCounted", target = events, actionName = "ActivateTarget" } };
+        Heartbeat heartbeat = events.AddComponent<Heartbeat>();
+        heartbeat.periodSeconds = 0.75f;
+        heartbeat.defaultEvents = new[] { new Dispatcher.Event { name = "onHearbeat", target = events, actionName = "Increment" } };
+        events.SetActive(true);
     }
 
     static void Main()
@@ -55,7 +69,8 @@ static class Program
             GameEventMgr.Inst.TriggerEvent(GameEventType.CollectedGear);
             Console.WriteLine("t=" + Time.time.ToString("0.00") + "s frame " + Time.frameCount + ": ticker ticks " + sTicks
                 + ", gears collected " + collected + ", fixed step " + Time.fixedDeltaTime
-                + "; level time " + GameStatus.Inst.levelTime.ToString("0.00") + "s, saved gear count " + GameStatusData.Inst.gearCount);
+                + "; level time " + GameStatus.Inst.levelTime.ToString("0.00") + "s, saved gear count " + GameStatusData.Inst.gearCount
+                + "; gate open: " + (GameObject.Find("Gate") != null));
         }
         GameStatusData.Inst.Save();
         ticker.Cancel();

@@ -5,16 +5,16 @@ public class ActivationPropagator : ReloadableMonoBehaviour
     private Transform root;
     void Awake()
     {
-        root = Utils.FindEnabledRootGameObject(gameObject.GetComponentsInChildren<Collider>());
+        root = Util.FindEnabledRootGameObject(gameObject.GetComponentsInChildren<Collider>());
     }
 
     void OnEnable()
     {
-        Utils.EnableLayer(this.gameObject, LayerNum.Collision);
+        Util.EnableLayer(this.gameObject, LayerNum.Collision);
     }
 
     void OnDisable()
     {
-        Utils.DisableLayer(this.gameObject, LayerNum.Collision);
+        Util.DisableLayer(this.gameObject, LayerNum.Collision);
     }
 }

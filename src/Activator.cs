@@ -32,10 +32,18 @@ public class Activator : Dispatcher
 	public void ActivateTarget(Dispatcher d)
 	{
 		SetTargetActive(true);
+		if (onActivateTarget != null)
+		{
+			onActivateTarget(this);
+		}
 	}
 
 	public void DeactivateTarget(Dispatcher d)
 	{
 		SetTargetActive(false);
+		if (onDeactivateTarget != null)
+		{
+			onDeactivateTarget(this);
+		}
 	}
 }

@@ -1,1 +1,1 @@
-public delegate void BeforeWake<T>(T target, bool firstTime) where T : Spawnable;
+public delegate void BeforeWake<T>(T target, bool firstTime) where T : PoolObject;

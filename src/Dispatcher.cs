@@ -1,6 +1,7 @@
 /*
  * Base for components that fire events: defaultEvents lists named events with a target object and
- * action name, and Callback is the delegate type that subclass events use.
+ * action name, and Callback is the delegate type that subclass events use. MakeSetter finds a float
+ * member of a component by name for Signal.
  */
 using UnityEngine;
 using System;
@@ -41,11 +42,22 @@ public class Dispatcher : ReloadableMonoBehaviour
 	}
 
 	// Calls the action on the target's components: a public `actionName(Dispatcher)` method, else the
-	// DoAction of an IDynamicActor that lists it.
+	// DoAction of an IDynamicActor that lists it. A target with an EventRelay passes it to the
+	// relay's target instead.
 	public static void Send(GameObject target, string actionName, Dispatcher sender)
 	{
 		if (target == null)
 		{
+			return;
+		}
+		EventRelay relay = target.GetComponent<EventRelay>();
+		if (relay != null)
+		{
+			if (!relay.targetSet)
+			{
+				relay.SetTarget();
+			}
+			Send(relay.directTarget, actionName, sender);
 			return;
 		}
 		foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
@@ -87,6 +99,68 @@ public class Dispatcher : ReloadableMonoBehaviour
 		foreach (Event e in defaultEvents ?? new Event[0])
 		{
 			Send(e.target, e.actionName, this);
+		}
+	}
+
+	// A float member of one of the target's components, found by name: a method that returns a float
+	// and takes nothing, a method that takes one float (unless marked NotSignal), or a float field or
+	// property. It casts to the Signal.Getter and Signal.Setter that reach it; null when none is found.
+	public static FloatMember MakeSetter(GameObject target, string memberName)
+	{
+		foreach (Component c in target.GetComponents<Component>())
+		{
+			Component owner = c;
+			var found = new FloatMember();
+			foreach (MethodInfo m in c.GetType().GetMethods())
+			{
+				MethodInfo method = m;
+				ParameterInfo[] ps = m.GetParameters();
+				if (m.Name != memberName)
+				{
+					continue;
+				}
+				if (ps.Length == 0 && m.ReturnType == typeof(float))
+				{
+					found.getter = () => (float)method.Invoke(owner, null);
+				}
+				else if (ps.Length == 1 && ps[0].ParameterType == typeof(float) && !m.IsDefined(typeof(NotSignal), true))
+				{
+					found.setter = u => method.Invoke(owner, new object[] { u });
+				}
+			}
+			FieldInfo field = c.GetType().GetField(memberName);
+			if (field != null && field.FieldType == typeof(float))
+			{
+				found.getter = () => (float)field.GetValue(owner);
+				found.setter = u => field.SetValue(owner, u);
+			}
+			PropertyInfo property = c.GetType().GetProperty(memberName);
+			if (property != null && property.PropertyType == typeof(float))
+			{
+				found.getter = property.CanRead ? () => (float)property.GetValue(owner) : found.getter;
+				found.setter = property.CanWrite ? u => property.SetValue(owner, u) : found.setter;
+			}
+			if (found.getter != null || found.setter != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	public class FloatMember
+	{
+		public Signal.Getter getter;
+		public Signal.Setter setter;
+
+		public static explicit operator Signal.Getter(FloatMember member)
+		{
+			return member == null ? null : member.getter;
+		}
+
+		public static explicit operator Signal.Setter(FloatMember member)
+		{
+			return member == null ? null : member.setter;
 		}
 	}
 

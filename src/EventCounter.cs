@@ -11,13 +11,40 @@ public class EventCounter : Dispatcher
 
     int mCount;
 
-    protected override void Awake(){}
+    protected override void Awake()
+    {
+        mCount = startingCount;
+        base.Awake();
+    }
 
-    public void Reset(Dispatcher sender){}
+    public void Reset(Dispatcher sender)
+    {
+        mCount = startingCount;
+    }
 
-    public void Increment(Dispatcher sender){}
+    public void Increment(Dispatcher sender)
+    {
+        mCount++;
+        CheckCount();
+    }
 
-    public void Decrement(Dispatcher sender){}
+    public void Decrement(Dispatcher sender)
+    {
+        mCount--;
+        CheckCount();
+    }
 
-    public void UnSet(Dispatcher sender){}
+    // Clears the count to zero.
+    public void UnSet(Dispatcher sender)
+    {
+        mCount = 0;
+    }
+
+    void CheckCount()
+    {
+        if (mCount == count && onCounted != null)
+        {
+            onCounted(this);
+        }
+    }
 }

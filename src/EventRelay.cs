@@ -17,5 +17,14 @@ public class EventRelay : ReloadableMonoBehaviour
 	[NonSerialized]
 	public bool targetSet;
 
-    public void SetTarget(){}
+    // Dispatcher.Send passes what reaches this object on to directTarget; an indirect target of Cordy
+    // is the player.
+    public void SetTarget()
+    {
+        if (indirectTarget == IndirectTarget.Cordy)
+        {
+            directTarget = GameObject.FindWithTag("Player");
+        }
+        targetSet = true;
+    }
 }

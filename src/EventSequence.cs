@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 public class EventSequence : DynamicDispatcher
@@ -31,5 +32,51 @@ public class EventSequence : DynamicDispatcher
     
     public event Callback didComplete;
 
-    public void StartSequence(Dispatcher sender){}
+    public void StartSequence(Dispatcher sender)
+    {
+        if (!isRunning)
+        {
+            StartCoroutine(RunSequence());
+        }
+    }
+
+    // Each step sends its event as an output, then waits its duration in timeType's time, which goes
+    // on while the game is paused only when it is real time.
+    IEnumerator RunSequence()
+    {
+        isRunning = true;
+        if (willBegin != null)
+        {
+            willBegin(this);
+        }
+        IDisposable pause = pauseGame ? PauseManager.Pause() : null;
+        for (int i = 0; i < sequence.Length; ++i)
+        {
+            if (pause != null && unpauseBeforeLastStep && i == sequence.Length - 1)
+            {
+                pause.Dispose();
+                pause = null;
+            }
+            SendOutput(sequence[i].eventName);
+            float end = Now() + sequence[i].duration;
+            while (Now() < end)
+            {
+                yield return null;
+            }
+        }
+        if (pause != null)
+        {
+            pause.Dispose();
+        }
+        isRunning = false;
+        if (didComplete != null)
+        {
+            didComplete(this);
+        }
+    }
+
+    float Now()
+    {
+        return timeType == TimeCategory.Real ? Time.realtimeSinceStartup : Time.time;
+    }
 }

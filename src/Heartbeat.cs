@@ -13,11 +13,31 @@ public class Heartbeat : Dispatcher
 
     public event Callback onHearbeat;
 
-    public void Enable(Dispatcher sender){}
+    public void Enable(Dispatcher sender)
+    {
+        enabled = true;
+    }
 
-    public void Disable(Dispatcher sender){}
+    public void Disable(Dispatcher sender)
+    {
+        enabled = false;
+    }
 
-    void Start(){}
+    void Start()
+    {
+        mTimer = initialElapsedSeconds;
+    }
 
-    void Update(){}
+    void Update()
+    {
+        mTimer += Time.deltaTime;
+        if (mTimer >= periodSeconds)
+        {
+            mTimer -= periodSeconds;
+            if (onHearbeat != null)
+            {
+                onHearbeat(this);
+            }
+        }
+    }
 }

@@ -1,6 +1,7 @@
 /*
- * Spawns each configured prefab as a child of this object during Awake, can give the copies this
- * object's layer, and can then remove its own GameObject.
+ * Spawns each configured prefab as a child of this object during Awake, or one a frame when
+ * spreading over frames, can give the copies this object's layer, and can then remove its own
+ * GameObject.
  */
 using UnityEngine;
 
@@ -29,17 +30,23 @@ public class Instantiator : ReloadableMonoBehaviour
 		// When spreading over frames with a non-empty list, Awake skips this call.
 		foreach( SpawnInfo child in children )
 		{
-			Transform inst = (Transform)Instantiate( child.prefab, transform.position, transform.rotation );
-			// Before parenting, localRotation equals the world rotation, so this replaces the
-			// rotation given to Instantiate with our local rotation. Parenting then keeps that
-			// world pose.
-			inst.localRotation = transform.localRotation;
-			inst.parent = transform;
-            if (childrenInheritLayer)
-            {
-                LayerHelper.SetLayerRecursively(inst.gameObject, gameObject.layer);
-            }
+			Spawn( child );
 		}
+	}
+	
+	// ----------------------------
+	void Spawn( SpawnInfo child )
+	{
+		Transform inst = (Transform)Instantiate( child.prefab, transform.position, transform.rotation );
+		// Before parenting, localRotation equals the world rotation, so this replaces the
+		// rotation given to Instantiate with our local rotation. Parenting then keeps that
+		// world pose.
+		inst.localRotation = transform.localRotation;
+		inst.parent = transform;
+        if (childrenInheritLayer)
+        {
+            LayerHelper.SetLayerRecursively(inst.gameObject, gameObject.layer);
+        }
 	}
 	
 	// ----------------------------
@@ -59,7 +66,11 @@ public class Instantiator : ReloadableMonoBehaviour
 	// ----------------------------
 	void Update()
 	{
-
+		// Spreading over frames spawns one entry a frame.
+		if( spreadOverMultipleFrames && children != null && gradualSpawnCount < children.Length )
+		{
+			Spawn( children[gradualSpawnCount++] );
+		}
 	}
 	
 }

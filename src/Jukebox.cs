@@ -61,7 +61,40 @@ public class Jukebox : ReloadableMonoBehaviour {
       this.sfx = sfx;
     }
   
+    // Makes repeatCount sources for the clip, at least one, on a child of the jukebox.
     public void Preload() {
+      if (sources != null) return;
+      GameObject go = new GameObject(sfx.id);
+      go.transform.parent = sInst.transform;
+      sources = new AudioSource[Mathf.Max(1, sfx.repeatCount)];
+      for (int i = 0; i < sources.Length; ++i) {
+        sources[i] = go.AddComponent<AudioSource>();
+        sources[i].clip = sfx.clip;
+      }
+    }
+
+    // Plays on the next of its sources in turn.
+    public void Play(float pitch, float volume, bool loop) {
+      Preload();
+      AudioSource source = sources[nextToPlay];
+      nextToPlay = (nextToPlay + 1) % sources.Length;
+      source.pitch = pitch;
+      source.volume = volume;
+      source.loop = loop;
+      source.mute = sInst.mMuteSfxCount > 0;
+      source.Play();
+    }
+
+    public void Stop() {
+      foreach (AudioSource source in sources ?? new AudioSource[0]) {
+        source.Stop();
+      }
+    }
+
+    public void Mute(bool flag) {
+      foreach (AudioSource source in sources ?? new AudioSource[0]) {
+        source.mute = flag;
+      }
     }
     
     public void FadeOutSFX(float fadeSeconds) {
@@ -96,6 +129,10 @@ public class Jukebox : ReloadableMonoBehaviour {
     foreach (Music m in music ?? new Music[0]) {
       mIdToMusic[m.id] = m;
     }
+    mIdToData = new Dictionary<string, AudioData>();
+    foreach (SoundEffect s in sfx ?? new SoundEffect[0]) {
+      mIdToData[s.id] = new AudioData(s);
+    }
   }
  
 
@@ -124,12 +161,30 @@ public class Jukebox : ReloadableMonoBehaviour {
   }
   
   public void PreloadSFX(string key) {
+    AudioData data;
+    if (key != null && mIdToData.TryGetValue(key, out data)) data.Preload();
+  }
+
+  // Plays the sound effect with the id on the next of its sources.
+  public void PlaySFX(string id, float pitch = 1f, float volume = 1f, bool loop = false) {
+    AudioData data;
+    if (id != null && mIdToData.TryGetValue(id, out data)) data.Play(pitch, volume, loop);
+  }
+
+  public void StopSFX(string id) {
+    AudioData data;
+    if (id != null && mIdToData.TryGetValue(id, out data)) data.Stop();
   }
   
   public void Mute(bool flag = true) {
   }
   
+  // Counts the calls: sound effects stay muted while more muted than unmuted.
   public void MuteSFXOnly(bool flag = true) {
+    mMuteSfxCount += flag ? 1 : -1;
+    foreach (AudioData data in mIdToData.Values) {
+      data.Mute(mMuteSfxCount > 0);
+    }
   }
 
   public void PlayLastAttemptedMusic() {

@@ -1,6 +1,6 @@
 /*
  * Stores the lookup paths for an asset, with a private slot for the loaded Object and a flag for a
- * failed load.
+ * failed load. Converting it to a GameObject loads the prefab from Resources once.
  */
 using UnityEngine;
 
@@ -14,4 +14,19 @@ public class LazyAsset : ReloadableMonoBehaviour
 	private bool failed = false;
 	public string resourcePath;
     public string path;
+
+	// The prefab at resourcePath, loaded from Resources on first use; null when it is not there.
+	public static implicit operator GameObject(LazyAsset lazy)
+	{
+		if (lazy == null)
+		{
+			return null;
+		}
+		if (lazy.asset == null && !lazy.failed)
+		{
+			lazy.asset = Resources.Load(lazy.resourcePath, typeof(GameObject));
+			lazy.failed = lazy.asset == null;
+		}
+		return lazy.asset as GameObject;
+	}
 }

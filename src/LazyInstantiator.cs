@@ -22,7 +22,7 @@ public class LazyInstantiator : ReloadableMonoBehaviour
 	{
 		Object loaded = null;
 		
-		loaded = prefabAsset;
+		loaded = (GameObject)prefabAsset;
 		
 		if( loaded == null )
 		{

@@ -5,5 +5,6 @@ public class OnLevelWasLoadedHelper : Dispatcher {
 
     void OnLevelWasLoaded(int level) {
         DispatchAction();
+        if (onLevelWasLoaded != null) onLevelWasLoaded();
     }
 }

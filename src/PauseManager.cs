@@ -16,6 +16,26 @@ public class PauseManager : ReloadableMonoBehaviour {
 
 	public int mPauseCount = 0;
 
+	public static PauseManager instance {
+		get { return mInst; }
+	}
+
+	public bool isPaused {
+		get { return mPauseCount > 0; }
+	}
+
+	// Stops game time and locks the input; the first pause keeps the time scale that Unpause
+	// restores. Disposing the result unpauses.
+	public static IDisposable Pause() {
+		if (mInst != null) {
+			if (mInst.mPauseCount == 0) mInst.mUnpausedTimeScale = Time.timeScale;
+			mInst.mPauseCount++;
+			PlayerInput.Lock();
+			Time.timeScale = 0f;
+		}
+		return new PauseGuard();
+	}
+
 	public void SetUnpausedTimeScale(float s) {
 			mUnpausedTimeScale = s;
 	}

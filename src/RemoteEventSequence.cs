@@ -27,7 +27,7 @@ public class RemoteEventSequence : DynamicDispatcher
 
 		if (currentSequenceIndex >= sequence.Length)
 		{
-			onSequenceEnd();
+			onSequenceEnd(this);
 			return;
 		}
 		
@@ -52,6 +52,7 @@ public class RemoteEventSequence : DynamicDispatcher
     public void ResetSequence(Dispatcher sender)
     {
         currentSequenceIndex = 0;
+        isRunning = true;
     }
 
 	public void SendAndRemove(Dispatcher sender)

@@ -19,7 +19,7 @@ public class TapIndicatorTrigger : ReloadableMonoBehaviour {
 
 	private void Awake () {
 		if (minGears > 0) {
-			if (GameData.Inst.Local.gears < minGears) {
+			if (GameStatusData.Inst.gearCount < minGears) {
 				enabled = false;
 				return;
 			}

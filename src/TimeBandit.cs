@@ -47,7 +47,7 @@ public class TimeBandit : ReloadableMonoBehaviour
         Time.timeScale = 1f;
 
         yield return new WaitForSeconds(timeout);
-        ReleaseTimeScale(this);
+        ReleaseTimeScale(null);
     }
     
     IEnumerator DoResetTime(TimeBandit toThis)

@@ -36,6 +36,12 @@ namespace UnityEngine
             Host.LoadLevel(name);
         }
 
+        // Levels are all in the build; none streams in.
+        public static float GetStreamProgressForLevel(int levelIndex)
+        {
+            return 1f;
+        }
+
         internal static void Reset()
         {
             loadedLevelName = "";

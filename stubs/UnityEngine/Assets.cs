@@ -27,6 +27,12 @@ namespace UnityEngine
 
         public Shader shader;
 
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
         public Texture GetTexture(string name)
         {
             Texture texture;
@@ -71,6 +77,12 @@ namespace UnityEngine
         }
 
         public static void UnloadUnusedAssets()
+        {
+        }
+
+        // Frees an asset's loaded data, which loads again when next used; the stand-in's assets
+        // hold none, so the asset stays as it is.
+        public static void UnloadAsset(Object assetToUnload)
         {
         }
     }

@@ -13,7 +13,9 @@ namespace UnityEngine
 
         public AudioClip clip;
         public float volume = 1f;
+        public float pitch = 1f;
         public bool loop;
+        public bool mute;
 
         public bool isPlaying
         {

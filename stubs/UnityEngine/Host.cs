@@ -126,6 +126,7 @@ namespace UnityEngine
             sResources.Clear();
             sPendingLevel = null;
             Time.Reset();
+            Physics.Reset();
             Application.Reset();
         }
 

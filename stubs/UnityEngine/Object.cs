@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -99,6 +100,135 @@ namespace UnityEngine
             {
                 go.transform.root.gameObject.mKeepOnLoad = true;
             }
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            Transform from = original is GameObject ? ((GameObject)original).transform : ((Component)original).transform;
+            return Instantiate(original, from.position, from.rotation);
+        }
+
+        // Copies the game object of the original, or the original game object, with its children and
+        // the fields of their components: the public and [SerializeField] ones of the game's scripts,
+        // the public ones of the engine's. References into the original hierarchy point into the
+        // copy. The copy wakes once it is complete; the copy of the original is returned.
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            GameObject from = original as GameObject ?? ((Component)original).gameObject;
+            var copies = new Dictionary<Object, Object>();
+            GameObject root = CopyHierarchy(from, null, copies);
+            foreach (KeyValuePair<Object, Object> pair in copies)
+            {
+                if (pair.Key is Component && !(pair.Key is Transform))
+                {
+                    CopyFields(pair.Key, pair.Value, copies);
+                }
+            }
+            root.name = from.name + "(Clone)";
+            root.transform.position = position;
+            root.transform.rotation = rotation;
+            root.SetActive(from.activeSelf);
+            return copies[original];
+        }
+
+        // Built inactive, so nothing wakes before its fields are set.
+        static GameObject CopyHierarchy(GameObject from, Transform parent, Dictionary<Object, Object> copies)
+        {
+            var go = new GameObject(from.name) { layer = from.layer, tag = from.tag };
+            go.mActiveSelf = false;
+            go.transform.SetParent(parent, false);
+            go.transform.localPosition = from.transform.localPosition;
+            go.transform.localRotation = from.transform.localRotation;
+            go.transform.localScale = from.transform.localScale;
+            copies[from] = go;
+            copies[from.transform] = go.transform;
+            foreach (Component c in from.mComponents.Where(c => !(c is Transform) && !c.mDestroyed).ToArray())
+            {
+                Component copy = go.AddComponentAlone(c.GetType());
+                if (c is Behaviour)
+                {
+                    ((Behaviour)copy).enabled = ((Behaviour)c).enabled;
+                }
+                copies[c] = copy;
+            }
+            foreach (Transform child in from.transform.mChildren.ToArray())
+            {
+                CopyHierarchy(child.gameObject, go.transform, copies).mActiveSelf = child.gameObject.mActiveSelf;
+            }
+            return go;
+        }
+
+        static readonly object kNotCopied = new object();
+
+        // The fields the engine keeps for a type and its bases up to the engine's own component types.
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                bool engine = t.Assembly == typeof(Object).Assembly;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool kept = f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute), false) : !engine && f.IsDefined(typeof(SerializeField), false);
+                    if (kept && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    {
+                        yield return f;
+                    }
+                }
+            }
+        }
+
+        static void CopyFields(object from, object to, Dictionary<Object, Object> copies)
+        {
+            foreach (FieldInfo f in SerializedFields(from.GetType()))
+            {
+                object value = CopyValue(f.GetValue(from), copies);
+                if (value != kNotCopied)
+                {
+                    f.SetValue(to, value);
+                }
+            }
+        }
+
+        // Values, strings and references outside the copy as they are; arrays, lists and
+        // [Serializable] classes copied in depth; other classes are left as the copy made them.
+        static object CopyValue(object value, Dictionary<Object, Object> copies)
+        {
+            Type type = value == null ? null : value.GetType();
+            if (value == null || value is string || type.IsValueType)
+            {
+                return value;
+            }
+            if (value is Object)
+            {
+                Object copy;
+                return copies.TryGetValue((Object)value, out copy) ? copy : value;
+            }
+            if (value is Array)
+            {
+                var from = (Array)value;
+                Array to = Array.CreateInstance(type.GetElementType(), from.Length);
+                for (int i = 0; i < from.Length; ++i)
+                {
+                    to.SetValue(CopyValue(from.GetValue(i), copies), i);
+                }
+                return to;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var to = (IList)System.Activator.CreateInstance(type);
+                foreach (object item in (IList)value)
+                {
+                    to.Add(CopyValue(item, copies));
+                }
+                return to;
+            }
+            if (type.IsDefined(typeof(SerializableAttribute), false))
+            {
+                object to = System.Activator.CreateInstance(type, true);
+                CopyFields(value, to, copies);
+                return to;
+            }
+            return kNotCopied;
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -234,6 +364,11 @@ namespace UnityEngine
                     AddComponent(required.requiredType);
                 }
             }
+            return AddComponentAlone(type);
+        }
+
+        internal Component AddComponentAlone(Type type)
+        {
             var c = (Component)System.Activator.CreateInstance(type, true);
             c.mGameObject = this;
             mComponents.Add(c);
@@ -336,6 +471,12 @@ namespace UnityEngine
             BroadcastMessage(methodName, null, options);
         }
 
+        // The first active object with the tag.
+        public static GameObject FindWithTag(string tag)
+        {
+            return Host.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
+        }
+
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
@@ -372,6 +513,12 @@ namespace UnityEngine
         {
             get { return mGameObject.name; }
             set { mGameObject.name = value; }
+        }
+
+        // The legacy particle emitter beside this component.
+        public ParticleEmitter particleEmitter
+        {
+            get { return GetComponent<ParticleEmitter>(); }
         }
 
         public string tag
@@ -463,5 +610,10 @@ namespace UnityEngine
         {
             get { return mEnabled && !mDestroyed && mGameObject.activeInHierarchy; }
         }
+    }
+
+    // An asset holding data that is not attached to a game object.
+    public class ScriptableObject : Object
+    {
     }
 }

@@ -102,6 +102,7 @@ public class CoreTests : GameTest
         Assert.Contains("loaded level: level1", text);
         Assert.Contains("frame 181: ticker ticks 6, gears collected 3", text);
         Assert.Contains("ticker stopped: True, ticks 6", text);
+        Assert.Contains("gate open: True", text);
     }
 
     [Fact]

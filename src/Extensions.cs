@@ -1,0 +1,49 @@
+/*
+ * Extension methods on the engine's types: running a coroutine under a CoroutineHandle, switching
+ * the descendants of an object, and putting a transform back to its parent's origin.
+ */
+using System;
+using System.Collections;
+using UnityEngine;
+
+public static class Extensions
+{
+	// Runs the coroutine on the behaviour; the handle stays valid until it ends or is cancelled.
+	public static CoroutineHandle DoCoroutine(this MonoBehaviour owner, Func<IEnumerator> coroutine)
+	{
+		var handle = new CoroutineHandle(owner.gameObject, coroutine(), SequenceType.Normal);
+		owner.StartCoroutine(RunHandle(handle));
+		return handle;
+	}
+
+	static IEnumerator RunHandle(CoroutineHandle handle)
+	{
+		while (handle.IsValid && handle.mFunction.MoveNext())
+		{
+			yield return handle.mFunction.Current;
+		}
+		handle.mFinished = true;
+	}
+
+	// Sets the object and every descendant.
+	public static void ActivateChildrenRecursively(this GameObject go, bool active)
+	{
+		Util.SetActiveRecursively(go, active);
+	}
+
+	// Deactivates every descendant; the object itself stays as it is.
+	public static void DeactivateChildrenRecursively(this Transform t)
+	{
+		foreach (Transform child in t)
+		{
+			Util.SetActiveRecursively(child.gameObject, false);
+		}
+	}
+
+	public static void Reset(this Transform t)
+	{
+		t.localPosition = Vector3.zero;
+		t.localRotation = Quaternion.identity;
+		t.localScale = Vector3.one;
+	}
+}

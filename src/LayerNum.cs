@@ -1,0 +1,7 @@
+/*
+ * Layers named by their use: Collision is the layer of the solid things others collide with.
+ */
+public enum LayerNum
+{
+	Collision = LayerHelper.kObstacle,
+}
