@@ -109,6 +109,7 @@ public class CoreTests : GameTest
         Assert.Contains("frame 181: ticker ticks 6, gears collected 3", text);
         Assert.Contains("full game bought: False", text);
         Assert.Contains("ticker stopped: True, ticks 6", text);
+        Assert.Contains("gate open: True", text);
     }
 
     [Fact]
