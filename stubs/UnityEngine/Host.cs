@@ -73,6 +73,7 @@ namespace UnityEngine
             {
                 Time.BeginFixedStep();
                 Broadcast("FixedUpdate");
+                Physics.Step(Time.fixedDeltaTime);
                 ResumeCoroutines(c => c.mWait is WaitForFixedUpdate);
                 Time.EndFixedStep();
             }

@@ -515,6 +515,17 @@ namespace UnityEngine
             set { mGameObject.name = value; }
         }
 
+        // Unity 4's shortcuts to the components beside this one.
+        public Rigidbody rigidbody
+        {
+            get { return GetComponent<Rigidbody>(); }
+        }
+
+        public Collider collider
+        {
+            get { return GetComponent<Collider>(); }
+        }
+
         // The legacy particle emitter beside this component.
         public ParticleEmitter particleEmitter
         {

@@ -15,6 +15,15 @@ namespace UnityEngine
         // The acceleration of the bodies that use gravity.
         public static Vector3 gravity = kGravity;
 
+        // One fixed step of every active body.
+        internal static void Step(float dt)
+        {
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
+            {
+                body.Step(dt);
+            }
+        }
+
         internal static void Reset()
         {
             gravity = kGravity;
