@@ -25,6 +25,9 @@ public class Block : PlaneBody
 	protected float mWarmUp;
 	protected float mTimeSinceLastAudioPlay;
 	protected float mFallPowerExtra;
+	protected int mGroundCount;
+	protected int mLastGroundCount;
+	protected float mGroundSlop;
 
 	public void AddPusher()
 	{
@@ -39,6 +42,13 @@ public class Block : PlaneBody
 		{
 			mPusherCount = 0;
 		}
+	}
+
+	// Whether the root stands on this block's plane.
+	public bool IsOnMyPlane (Transform root)
+	{
+		Plane p;
+		return GetPlane(out p) && Mathf.Abs(p.SignedDistanceAlongNormalTo(root.position)) <= kPositionSlop;
 	}
 
 	public override void SetPlane (Plane p, bool force = false)

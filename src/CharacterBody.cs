@@ -37,20 +37,33 @@ public partial class CharacterBody : PlaneBody
 	Sensor mNeigh;
 	int mLayerMask;
 
+	Vector3 mGroundNormal;
+
+	// The cosine of an angle in degrees.
+	static float Cos(float degrees)
+	{
+		return Mathf.Cos(degrees * Mathf.Deg2Rad);
+	}
+
 	public bool IsGrounded {
+		get { return mGrounded; }
 		set
 		{
+			mGrounded = value;
 		}
 	}
 
 	public Vector3 GroundNormal {
+		get { return mGroundNormal; }
 		set
 		{
+			mGroundNormal = value;
 		}
 	}
 
 	protected override void Awake ()
 	{
+		base.Awake();
 	}
 
 	public virtual void UpdateGrounded()

@@ -4,6 +4,7 @@
  * OnEnable launches it again on later enables.
  */
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public partial class CircleTrapRegion : ReloadableMonoBehaviour
@@ -35,6 +36,29 @@ public partial class CircleTrapRegion : ReloadableMonoBehaviour
 		}
 	}
 	
+	// While they are inside, the trapped bodies float free of gravity and are held within radius of
+	// the region's centre.
+	IEnumerator IE_Update ()
+	{
+		while (true)
+		{
+			foreach (BodyInfo info in mBodies)
+			{
+				if (info.body == null)
+				{
+					continue;
+				}
+				info.body.useGravity = false;
+				Vector3 offset = info.body.position - transform.position;
+				if (offset.magnitude > radius)
+				{
+					info.body.position = transform.position + offset.normalized * radius;
+				}
+			}
+			yield return null;
+		}
+	}
+
 	void OnEnter (Collider c)
 	{
 		Rigidbody rb = c.GetComponentInChildren<Rigidbody>();

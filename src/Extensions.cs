@@ -8,6 +8,24 @@ using UnityEngine;
 
 public static class Extensions
 {
+	// The object the collider belongs to: its rigidbody's, or its own when it has none.
+	public static Transform GetParent(this Collider c)
+	{
+		Rigidbody body = c.attachedRigidbody;
+		return body != null ? body.transform : c.transform;
+	}
+
+	// The transform's rigidbody, woken so it simulates again.
+	public static Rigidbody wakeUpRigidbody(this Transform t)
+	{
+		Rigidbody body = t.GetComponent<Rigidbody>();
+		if (body != null)
+		{
+			body.WakeUp();
+		}
+		return body;
+	}
+
 	// Runs the coroutine on the behaviour; the handle stays valid until it ends or is cancelled.
 	public static CoroutineHandle DoCoroutine(this MonoBehaviour owner, Func<IEnumerator> coroutine)
 	{

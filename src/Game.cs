@@ -11,6 +11,8 @@ public class Game : ReloadableMonoBehaviour
 	// Zap pickups a level's saved status keeps one flag for.
 	public const int TotalLevelZapsStored = 3;
 
+	public static WakeUpManager WakeUpManager = new WakeUpManager();
+
 	public bool isEarthMusic = true;
 	public bool isWorldMusic = true;
 

@@ -5,6 +5,12 @@ using UnityEngine;
 
 public class Particles
 {
+	// The effect prefab of that name from the resources.
+	public static Transform ForceInstantiate(string name)
+	{
+		return ForceInstantiate(((GameObject)Resources.Load(name, typeof(GameObject))).transform);
+	}
+
 	public static Transform ForceInstantiate(Transform prefab)
 	{
 		Transform t = (Transform)Object.Instantiate(prefab);

@@ -17,6 +17,7 @@ public class PlaneBody : Dispatcher
 	public int underwaterness;
 
 	protected Transform mRoot;
+	protected Transform mParent;
 	protected Rigidbody mBody;
 	private Plane mPlane;
 	private bool mArc;
@@ -36,6 +37,23 @@ public class PlaneBody : Dispatcher
 	public int mIgnorePlaneCount;
 	[System.NonSerialized]
 	public float capSpeedOverride;
+
+	public Rigidbody body
+	{
+		get { return mBody; }
+	}
+
+	public Plane plane
+	{
+		get { return mPlane; }
+	}
+
+	// The plane to keep to, when one is set and not ignored.
+	public bool GetPlane(out Plane plane)
+	{
+		plane = mPlane;
+		return mIgnorePlaneCount == 0 && mPlane.normal != Vector3.zero;
+	}
 
 	public Vector3 HiddenVelocity
 	{
@@ -151,6 +169,7 @@ public class PlaneBody : Dispatcher
 	}
 	public virtual void ApplyConstraint()
 	{
+		mBody.constraints = mRotationConstraints;
 	}
 	
 	// make sure we are on the plane, e.g. after a discontinuity

@@ -41,6 +41,31 @@ public class PullableBlock : Block, IPullable
 
     IPuller mPuller;
 
+    public float GetPullDistance()
+    {
+        return pullDistance;
+    }
+
+    public bool IsGrounded
+    {
+        get { return mGrounded; }
+    }
+
+    public Rigidbody Body
+    {
+        get { return body; }
+    }
+
+    public Plane Plane
+    {
+        get { return plane; }
+    }
+
+    public Transform Root
+    {
+        get { return mRoot; }
+    }
+
     public void EnablePull(bool flag, IPuller puller)
     {
         if (flag)

@@ -122,12 +122,12 @@ public class SimpleSpin : Dispatcher
             if(!Util.ApproxZero(rotationDegreesPerSecond))
             { 
                 rotationPaused = true;
-                onPauseBegin();
+                onPauseBegin(this);
 
                 yield return new WaitForSeconds(Mathf.Abs((Mathf.Round(pauseSnapToAngle / rotationDegreesPerSecond * 24f) / 24f)));
                 yield return new WaitForSeconds(pauseTime);
                 rotationPaused = false;
-                onPauseEnd();
+                onPauseEnd(this);
             }
         }
     }

@@ -131,7 +131,6 @@ public class SpringPad : Dispatcher
 		{
 			OnAfterWake(false);
 		}
-		enabled = false;
 	}
 
 	void OnAfterWake(bool firstTime)
@@ -172,7 +171,7 @@ public class SpringPad : Dispatcher
 		if(!isEnabled && mLastSproingBody != launchee)
 			return;
 		if(onSproing != null)
-			onSproing();
+			onSproing(this);
 		Ray ray = new Ray(launchee.position, -myTransform.up);
 		RaycastHit hit;
 
@@ -223,7 +222,7 @@ public class SpringPad : Dispatcher
 				string clip = "spring";
 				if(effect == EffectType.BumperBlue || effect == EffectType.Bumper2 || effect == EffectType.Bumper)
 					clip = "spring2";
-				Game.Audio2D.PlayClip(clip);
+				Jukebox.Inst.PlaySFX(clip);
 			}
 
             launchee.velocity = new Vector3(launchee.velocity.x, force, launchee.velocity.z);

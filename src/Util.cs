@@ -28,6 +28,46 @@ public class Util
 		return null;
 	}
 
+	// The nearest transform at or above t that has a rigidbody, or null.
+	public static Transform FindParentWithBody(Transform t)
+	{
+		Rigidbody body = t.GetComponentInParent<Rigidbody>();
+		return body == null ? null : body.transform;
+	}
+
+	// The plane body at or above t, or null.
+	public static PlaneBody SearchPlaneBody(Transform t)
+	{
+		return t.GetComponentInParent<PlaneBody>();
+	}
+
+	// The rectangle a flat object covers in the world, across the axes other than the given normal:
+	// its collider's bounds seen along that normal.
+	public static Rect PlaneParameters(Transform t, Vector3 normal)
+	{
+		Bounds b = t.GetComponent<Collider>().bounds;
+		Vector3 min = b.center - b.extents, size = b.size;
+		return normal == Vector3.up ? new Rect(min.x, min.z, size.x, size.z) : new Rect(min.x, min.y, size.x, size.y);
+	}
+
+	// Awake: active in the scene, so woken.
+	public static bool IsAwake(GameObject go)
+	{
+		return go.activeInHierarchy;
+	}
+
+	// The renderers under the component that draw with one of the materials, or all of them when no
+	// materials are given.
+	public static Renderer[] FindMaterials(Component root, Material[] materials)
+	{
+		return System.Array.FindAll(root.GetComponentsInChildren<Renderer>(), r => materials == null || System.Array.Exists(r.sharedMaterials, m => System.Array.IndexOf(materials, m) >= 0));
+	}
+
+	public static bool ApproxZero(float value)
+	{
+		return Mathf.Approximately(value, 0f);
+	}
+
 	public static void EnableLayer(GameObject go, LayerNum layer)
 	{
 		go.layer = (int)layer;

@@ -25,7 +25,15 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
 
+        readonly Dictionary<string, Color> mColors = new Dictionary<string, Color>();
+
         public Shader shader;
+        public Vector2 mainTextureOffset;
+
+        public void SetColor(string name, Color color)
+        {
+            mColors[name] = color;
+        }
 
         public Texture mainTexture
         {
@@ -63,7 +71,16 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             Object asset = Host.LoadResource(path, type);
-            if (asset == null && typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+            if (asset == null && type == typeof(GameObject))
+            {
+                // A blank prefab: an inactive object that stands for the missing one from now on.
+                var prefab = new GameObject(path);
+                prefab.SetActive(false);
+                Object.DontDestroyOnLoad(prefab);
+                Host.RegisterResource(path, prefab);
+                asset = prefab;
+            }
+            else if (asset == null && typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
             {
                 asset = (Object)System.Activator.CreateInstance(type, true);
                 asset.name = path;

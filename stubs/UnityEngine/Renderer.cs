@@ -6,8 +6,28 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
+        Material mMaterial;
+
         public bool enabled = true;
         public Material[] sharedMaterials = new Material[0];
+
+        // The renderer's own material, first made from its first shared one.
+        public Material material
+        {
+            get
+            {
+                if (mMaterial == null)
+                {
+                    mMaterial = new Material { name = sharedMaterials.Length > 0 ? sharedMaterials[0].name + " (Instance)" : "Default", shader = sharedMaterials.Length > 0 ? sharedMaterials[0].shader : null };
+                }
+                return mMaterial;
+            }
+            set { mMaterial = value; }
+        }
+    }
+
+    public class MeshRenderer : Renderer
+    {
     }
 
     // Legacy particles: while enabled and emitting, it emits between minEmission and maxEmission

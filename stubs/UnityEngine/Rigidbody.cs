@@ -86,6 +86,12 @@ namespace UnityEngine
             }
         }
 
+        // Back to the centre of its shape; the stand-in's bodies have it at their origin.
+        public void ResetCenterOfMass()
+        {
+            centerOfMass = Vector3.zero;
+        }
+
         public void Sleep()
         {
             mSleeping = true;
