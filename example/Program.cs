@@ -52,6 +52,12 @@ static class Program
         heartbeat.periodSeconds = 0.75f;
         heartbeat.defaultEvents = new[] { new Dispatcher.Event { name = "onHearbeat", target = events, actionName = "Increment" } };
         events.SetActive(true);
+
+        // A pushable block, set 6 units off its plane (z = 0), which it drives itself back onto.
+        var block = new GameObject("Block");
+        block.transform.position = new Vector3(3, 0, 6);
+        block.AddComponent<Rigidbody>().useGravity = false;
+        block.AddComponent<Block>().SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.back));
     }
 
     static void Main()
@@ -72,7 +78,8 @@ static class Program
             Console.WriteLine("t=" + Time.time.ToString("0.00") + "s frame " + Time.frameCount + ": ticker ticks " + sTicks
                 + ", gears collected " + collected + ", fixed step " + Time.fixedDeltaTime
                 + "; level time " + GameStatus.Inst.levelTime.ToString("0.00") + "s, saved gear count " + GameStatusData.Inst.gearCount
-                + "; gate open: " + (GameObject.Find("Gate") != null));
+                + "; gate open: " + (GameObject.Find("Gate") != null)
+                + "; block off its plane by " + GameObject.Find("Block").transform.position.z.ToString("0.00"));
         }
         GameStatusData.Inst.Save();
         Purchase.Inst.BuyFullGame(false, bought => Console.WriteLine("full game bought: " + bought));

@@ -236,6 +236,7 @@ public class PullableBlock : Block, IPullable
                     ++mGroundCount;
             }
         }
+        mGrounded = mGroundCount > 0;
     }
 
     void ComputeWheelStiffness(float stiffness)

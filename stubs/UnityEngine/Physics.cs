@@ -70,7 +70,8 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        // Where the ray enters the box, by the slabs of its three axes.
+        // Where the ray enters the box, by the slabs of its three axes; a ray that starts inside never
+        // enters it.
         static bool Enter(Ray ray, Bounds box, ref float far, out float near, out Vector3 normal)
         {
             near = 0f;
@@ -101,7 +102,7 @@ namespace UnityEngine
                 far = Mathf.Min(far, t1);
                 if (near > far) return false;
             }
-            return true;
+            return near > 0f;
         }
 
         static readonly System.Collections.Generic.HashSet<int> sIgnoredLayerPairs = new System.Collections.Generic.HashSet<int>();

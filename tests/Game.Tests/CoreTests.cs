@@ -107,6 +107,7 @@ public class CoreTests : GameTest
         string text = output.ToString();
         Assert.Contains("loaded level: level1", text);
         Assert.Contains("frame 181: ticker ticks 6, gears collected 3", text);
+        Assert.Contains("block off its plane by 0.00", text);
         Assert.Contains("full game bought: False", text);
         Assert.Contains("ticker stopped: True, ticks 6", text);
         Assert.Contains("gate open: True", text);

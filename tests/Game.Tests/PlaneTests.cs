@@ -1,0 +1,203 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class PlaneTests : GameTest
+{
+    // The body a plane toggle switches when it asks to, as the character does on a corner.
+    public class TogglingBody : PlaneBody
+    {
+        public void AskToToggle()
+        {
+            mWantsToggle = 1;
+        }
+    }
+
+    // A body with its rigidbody, free of gravity (there is no ground to stand on here).
+    static T MakeBody<T>(string name, Vector3 position) where T : Component
+    {
+        return Make<T>(name, c =>
+        {
+            c.transform.position = position;
+            (c.GetComponent<Rigidbody>() ?? c.gameObject.AddComponent<Rigidbody>()).useGravity = false;
+        });
+    }
+
+    static void Touch(Component receiver, Component other, string message = "OnTriggerEnter")
+    {
+        receiver.SendMessage(message, other.GetComponent<Collider>() ?? other.gameObject.AddComponent<BoxCollider>(), SendMessageOptions.DontRequireReceiver);
+    }
+
+    [Fact]
+    public void BodyKeepsToItsPlaneSwitchesAtTogglesAndIgnoresOnRequest()
+    {
+        TogglingBody body = MakeBody<TogglingBody>("Body", new Vector3(1, 2, 0.5f));
+        body.SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.forward));
+        body.Snap();
+        Assert.Equal(new Vector3(1, 2, 0), body.body.position);
+
+        PlaneToggle corner = Make<PlaneToggle>("Corner", t => { t.degrees1 = 0; t.degrees2 = 90; });
+        Host.RunFrame();
+        Touch(corner, body);
+        body.AskToToggle();
+        Host.RunFrames(2);
+        Assert.True(Vector3.right == body.plane.normal);
+        Assert.True(Vector3.right == -body.transform.forward);
+
+        body.IgnorePlane(null);
+        body.SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.back));
+        Plane kept;
+        Assert.False(body.GetPlane(out kept));
+        body.RestorePlane(null);
+        Assert.True(body.GetPlane(out kept));
+        Assert.True(Vector3.right == kept.normal);
+    }
+
+    [Fact]
+    public void BlockReturnsToItsPlaneUnlessPushed()
+    {
+        Block block = MakeBody<Block>("Block", new Vector3(0, 0, 10));
+        block.SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.back));
+        var rotor = new GameObject("Rotor");
+        rotor.transform.parent = block.transform;
+
+        AutoPusher pusher = Make<AutoPusher>("Pusher");
+        Touch(pusher, block);
+        Host.RunFrames(30);
+        Assert.Equal(10f, block.body.position.z, 3);
+
+        block.RemovePusher();
+        Host.RunFrames(10);
+        Assert.InRange(block.body.position.z, 9.5f, 10f);
+        Host.RunFrames(200);
+        Assert.Equal(0f, block.body.position.z, 3);
+        Assert.NotNull(GameObject.Find("RotorShockWave(Clone)"));
+
+        var player = MakeBody<CordyPlaneMan>("Player", new Vector3(0, 0, 5));
+        Touch(pusher, player);
+        Host.RunFrames(2);
+        Assert.Equal(10f, player.GetComponent<Rigidbody>().velocity.y, 3);
+    }
+
+    class Hand : IPuller
+    {
+        public Vector3 LinearVelocity { get { return new Vector3(2, 0, 0); } }
+    }
+
+    [Fact]
+    public void PullableBlockFollowsItsPullerOnItsWheels()
+    {
+        var ground = new GameObject("Ground", typeof(BoxCollider));
+        ground.GetComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+        PullableBlock block = MakeBody<PullableBlock>("Cart", new Vector3(0, 1, 0));
+        block.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        var wheel = new GameObject("Wheel", typeof(WheelCollider));
+        wheel.transform.parent = block.transform;
+        wheel.transform.localPosition = new Vector3(0, -0.3f, 0);
+        block.SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.back));
+        Host.RunFrames(3);
+        Assert.True(((IPullable)block).IsGrounded);
+
+        block.EnablePull(true, new Hand());
+        Host.RunFrames(60);
+        Assert.Equal(2f, block.body.position.x, 1);
+        block.EnablePull(false, null);
+        Host.RunFrames(10);
+        Assert.True(block.body.isKinematic);
+        Assert.Equal(2f, block.body.position.x, 1);
+    }
+
+    [Fact]
+    public void SurfacesCarryScrollFloatAndTrapBodies()
+    {
+        Conveyor belt = Make<Conveyor>("Belt", c => c.gameObject.AddComponent<MeshRenderer>());
+        Host.RunFrames(50, 0.02f);
+        Assert.Equal(-4f, belt.GetComponent<MeshRenderer>().material.mainTextureOffset.y, 3);
+
+        Make<UpdateMgr>("Managers");
+        Host.RunFrame();
+        WaterRegion water = Make<WaterRegion>("Water", w =>
+        {
+            w.gameObject.AddComponent<BoxCollider>().size = new Vector3(10, 4, 10);
+            w.gameObject.AddComponent<CollisionListener>();
+        });
+        Block floater = MakeBody<Block>("Floater", new Vector3(0, -1, 0));
+        floater.body.useGravity = true;
+        Touch(water, floater);
+        Host.RunFrames(30, 0.02f);
+        Assert.True(floater.body.velocity.y > 0);
+
+        CircleTrapRegion trap = Make<CircleTrapRegion>("Trap", t => t.radius = 2);
+        Block caught = MakeBody<Block>("Caught", new Vector3(1, 0, 0));
+        caught.body.useGravity = true;
+        caught.body.velocity = new Vector3(10, 0, 0);
+        trap.SendMessage("OnEnter", caught.gameObject.AddComponent<SphereCollider>());
+        Host.RunFrames(30, 0.02f);
+        Assert.False(caught.body.useGravity);
+        Assert.InRange(caught.body.position.magnitude, 1.9f, 2.01f);
+        trap.Clear();
+        Assert.True(caught.body.useGravity);
+
+        var sine = new RollingSineSurface { halfWidth = 10, flatDist = 1, magnitude = 2, limit = 1.5f, frequency = 1, speed = 0, contactBodies = new List<ContactBody>() };
+        Assert.Equal(1.5f, sine.GetLocalYAt(Mathf.PI / 2), 4);
+        Assert.Equal(0f, sine.GetLocalYAt(9.5f));
+    }
+
+    [Fact]
+    public void TuningLimitsSpinsAndSetsTheCentreOfMass()
+    {
+        VelocityLimiter limiter = MakeBody<VelocityLimiter>("Limited", Vector3.zero);
+        limiter.maxSpeed = 3;
+        limiter.rigidbody.velocity = new Vector3(6, 8, 0);
+        SimpleSpin spin = MakeBody<SimpleSpin>("Spinner", Vector3.zero);
+        spin.rotationDegreesPerSecond = 90;
+        CenterOfMass com = Make<CenterOfMass>("Weighted", c =>
+        {
+            c.gameObject.AddComponent<Rigidbody>();
+            c.overrideCenterOfMass = true;
+            c.center = new GameObject("Low").transform;
+            c.center.localPosition = new Vector3(0, -1, 0);
+        });
+        Host.RunFrames(50, 0.02f);
+
+        Assert.Equal(3f, limiter.rigidbody.velocity.magnitude, 3);
+        Assert.Equal(90f, spin.transform.eulerAngles.y, 0);
+        Assert.True(new Vector3(0, -1, 0) == com.rigidbody.centerOfMass);
+    }
+
+    [Fact]
+    public void SpringPadLaunchesWhatLandsOnIt()
+    {
+        Jukebox jukebox = Make<Jukebox>("Jukebox");
+        var platform = new GameObject("Platform", typeof(Rigidbody));
+        platform.GetComponent<Rigidbody>().useGravity = false;
+        SpringPad pad = Make<SpringPad>("Pad", p =>
+        {
+            p.transform.parent = platform.transform;
+            p.power = 12;
+            p.triggerOnlyOnFall = true;
+            p.retractDelay = 0.1f;
+            p.extendTime = 0.1f;
+            p.retractTime = 0.1f;
+            p.effect = SpringPad.EffectType.Spring;
+            p.gameObject.AddComponent<BoxCollider>();
+            new GameObject("plunger").transform.parent = p.transform;
+        });
+        int sproings = 0;
+        pad.onSproing += d => ++sproings;
+        Host.RunFrame();
+        // The ball touches with its trigger; its solid feet below are what the pad's cast finds.
+        Rigidbody ball = MakeBody<Rigidbody>("Ball", new Vector3(0, 1.2f, 0));
+        var feet = new GameObject("Feet", typeof(BoxCollider));
+        feet.GetComponent<BoxCollider>().size = Vector3.one * 0.4f;
+        feet.transform.parent = ball.transform;
+        feet.transform.localPosition = new Vector3(0, -0.5f, 0);
+        var touch = ball.gameObject.AddComponent<SphereCollider>();
+        touch.isTrigger = true;
+        Touch(pad, touch);
+        Host.RunFrames(30, 0.02f);
+
+        Assert.Equal(1, sproings);
+        Assert.Equal(12f, ball.velocity.y, 3);
+    }
+}
