@@ -10,4 +10,13 @@ public class ExplodeOnContact : ReloadableMonoBehaviour
     public bool delete;
 
     private bool already;
+
+    void OnCollisionEnter(Collision collision)
+    {
+        if (already) return;
+        already = true;
+        Transform explosion = Particles.ForceInstantiate(explosionParticlePrefab);
+        explosion.position = transform.position;
+        if (delete) gameObject.SetActive(false);
+    }
 }

@@ -17,7 +17,28 @@ public class Physicsifier : ReloadableMonoBehaviour
 	
 	bool added;
 
-	public void Physicsify(Dispatcher sender){}
+	public void Physicsify(Dispatcher sender)
+	{
+		if (!added) AddRigidbody();
+	}
 	
-	void AddRigidbody(){}
+	// A body of the given mass, held on its plane (no motion along z, no turning out of it) when
+	// asked, with a sphere collider when asked.
+	void AddRigidbody()
+	{
+		added = true;
+		Rigidbody body = gameObject.AddComponent<Rigidbody>();
+		body.mass = mass;
+		body.angularDrag = angularDrag;
+		if (constrainToPlane)
+		{
+			body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationY;
+		}
+		if (addSphereCollider)
+		{
+			SphereCollider sphere = gameObject.AddComponent<SphereCollider>();
+			sphere.radius = radius;
+			sphere.material = new PhysicMaterial { bounciness = bounciness };
+		}
+	}
 }

@@ -6,6 +6,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
+        public PhysicMaterial material;
 
         // The box around the collider in the world; a collider of no shape is a point.
         public virtual Bounds bounds
@@ -27,6 +28,12 @@ namespace UnityEngine
             Vector3 extents = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
             return new Bounds(transform.TransformPoint(center), extents * 2f);
         }
+    }
+
+    // How a collider's surface bounces; kept, as there is no collision response.
+    public class PhysicMaterial : Object
+    {
+        public float bounciness;
     }
 
     public struct RaycastHit

@@ -32,6 +32,7 @@ namespace UnityEngine
         public bool useGravity = true;
         public float mass = 1f;
         public float drag;
+        public float angularDrag = 0.05f;
         public RigidbodyConstraints constraints;
         public Vector3 centerOfMass;
 
@@ -127,6 +128,7 @@ namespace UnityEngine
             }
             velocity += (mAcceleration + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
             velocity *= Mathf.Clamp01(1f - drag * dt);
+            angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
             mAcceleration = Vector3.zero;
             velocity = Free(velocity, constraints, (int)RigidbodyConstraints.FreezePositionX);
             angularVelocity = Free(angularVelocity, constraints, (int)RigidbodyConstraints.FreezeRotationX);

@@ -158,9 +158,19 @@ public class PlaneTests : GameTest
             c.center = new GameObject("Low").transform;
             c.center.localPosition = new Vector3(0, -1, 0);
         });
+        Physicsifier lego = Make<Physicsifier>("Lego", p => { p.mass = 2; p.constrainToPlane = true; p.addSphereCollider = true; });
+        lego.Physicsify(null);
+        lego.rigidbody.velocity = new Vector3(1, 0, 1);
+        ExplodeOnContact bomb = Make<ExplodeOnContact>("Bomb", b => { b.delete = true; b.explosionParticlePrefab = new GameObject("Boom").transform; });
+        bomb.SendMessage("OnCollisionEnter", new Collision());
         Host.RunFrames(50, 0.02f);
 
         Assert.Equal(3f, limiter.rigidbody.velocity.magnitude, 3);
+        Assert.Equal(2f, lego.rigidbody.mass);
+        Assert.Equal(0f, lego.transform.position.z);
+        Assert.NotNull(lego.GetComponent<SphereCollider>());
+        Assert.False(bomb.gameObject.activeSelf);
+        Assert.NotNull(GameObject.Find("Boom(Clone)"));
         Assert.Equal(90f, spin.transform.eulerAngles.y, 0);
         Assert.True(new Vector3(0, -1, 0) == com.rigidbody.centerOfMass);
     }
