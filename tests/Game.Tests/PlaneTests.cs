@@ -51,6 +51,14 @@ public class PlaneTests : GameTest
         body.RestorePlane(null);
         Assert.True(body.GetPlane(out kept));
         Assert.True(Vector3.right == kept.normal);
+
+        PlaneArcToggle turn = Make<PlaneArcToggle>("Turn", t => { t.radius = 4; t.transform.position = new Vector3(1, 2, -5); });
+        Host.RunFrame();
+        Touch(turn, body);
+        body.Snap();
+        Assert.Equal(4f, Vector3.Distance(body.body.position, new Vector3(1, 2, -5)), 3);
+        Touch(turn, body, "OnTriggerExit");
+        Assert.True(Vector3.forward == body.plane.normal);
     }
 
     [Fact]
