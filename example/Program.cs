@@ -39,7 +39,24 @@ static class Program
         var camera = new GameObject("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
 
-        // Events wired as a level designer wires them: a heartbeat, counted to two, opens the gate.
+        // A lift: a generator carries, through a signal, a kinematic platform up a 4 m line.
+        var lift = new GameObject("Lift");
+        lift.SetActive(false);
+        Line line = lift.AddComponent<Line>();
+        line.start = new GameObject("Bottom").transform;
+        line.end = new GameObject("Top").transform;
+        line.end.position = new Vector3(0f, 4f, 0f);
+        var platform = new GameObject("Platform", typeof(Rigidbody));
+        platform.AddComponent<ParametricKinematic>().curve = line;
+        lift.AddComponent<LinearGenerator>().duration = 2f;
+        Signal signal = lift.AddComponent<Signal>();
+        signal.isActive = true;
+        signal.source = new Signal.SerializedCallback { target = lift, methodName = "ratio" };
+        signal.sinks = new[] { new Signal.SerializedCallback { target = platform, methodName = "SetPosition" } };
+        lift.SetActive(true);
+
+        // Events wired as a level designer wires them: a heartbeat, counted to two, opens the gate
+        // and starts the lift.
         var gate = new GameObject("Gate");
         gate.SetActive(false);
         var events = new GameObject("Events");
@@ -47,7 +64,8 @@ static class Program
         events.AddComponent<Activator>().target = gate;
         EventCounter counter = events.AddComponent<EventCounter>();
         counter.count = 2;
-        counter.defaultEvents = new[] { new Dispatcher.Event { name = "onCounted", target = events, actionName = "ActivateTarget" } };
+        counter.defaultEvents = new[] { new Dispatcher.Event { name = "onCounted", target = events, actionName = "ActivateTarget" },
+            new Dispatcher.Event { name = "onCounted", target = lift, actionName = "SeesawLoop" } };
         Heartbeat heartbeat = events.AddComponent<Heartbeat>();
         heartbeat.periodSeconds = 0.75f;
         heartbeat.defaultEvents = new[] { new Dispatcher.Event { name = "onHearbeat", target = events, actionName = "Increment" } };
@@ -72,7 +90,8 @@ static class Program
             Console.WriteLine("t=" + Time.time.ToString("0.00") + "s frame " + Time.frameCount + ": ticker ticks " + sTicks
                 + ", gears collected " + collected + ", fixed step " + Time.fixedDeltaTime
                 + "; level time " + GameStatus.Inst.levelTime.ToString("0.00") + "s, saved gear count " + GameStatusData.Inst.gearCount
-                + "; gate open: " + (GameObject.Find("Gate") != null));
+                + "; gate open: " + (GameObject.Find("Gate") != null)
+                + ", lift platform at " + GameObject.Find("Platform").transform.position.y.ToString("0.00") + " m");
         }
         GameStatusData.Inst.Save();
         Purchase.Inst.BuyFullGame(false, bought => Console.WriteLine("full game bought: " + bought));

@@ -16,7 +16,15 @@ public class CompositeSpline : Parametric {
 			u -= segmentWeights[i];
 			index++;
 		}
-		u = segmentWeights[segmentWeights.Length-1];
+		index--;
+		u = 1;
+	}
+
+	// Along each segment in turn, each taking the share of u its arc length has of the whole.
+	public override void GetPositionAndDerivAt( float u, out Vector3 pos, out Vector3 deriv ) {
+		int index;
+		GlobalToLocal( ref u, out index );
+		segments[index].GetPositionAndDerivAt( u, out pos, out deriv );
 	}
 
 	private void Awake() {

@@ -64,6 +64,8 @@ public class Cordy : CharacterBody
     [NonSerialized] public bool smashOn;
     [NonSerialized] public bool magnetOn;
     [NonSerialized] public bool copterOn;
+    [NonSerialized] public bool startCovered;
+    [NonSerialized] public bool endCovered;
     [NonSerialized] public Transform origParent;
     [NonSerialized] public Cordy swapTarget;
 

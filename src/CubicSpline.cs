@@ -11,6 +11,10 @@ public class CubicSpline : Parametric {
         mRoot = transform.parent;
     }
 
+    void Start() {
+        CacheTransform();
+    }
+
     /// <summary>
     /// This method can be called before Start to ensure that during Start the Curve's points are up to date.
     /// </summary>
@@ -26,14 +30,14 @@ public class CubicSpline : Parametric {
         CubicBezier curve;
         GlobalToLocal(ref u, out curve);
         Vector3 tempPos;
-        curve.GetPositionAndDerivAt(u, out tempPos, out deriv);
+        curve.ValueAndDerivAt(u, out tempPos, out deriv);
         pos = transform.InverseTransformPoint(tempPos);
     }
 
-    public void GetPositionAndDerivAt(float u, out Vector3 pos, out Vector3 deriv) {
+    public override void GetPositionAndDerivAt(float u, out Vector3 pos, out Vector3 deriv) {
         CubicBezier curve;
         GlobalToLocal(ref u, out curve);
-        curve.GetPositionAndDerivAt(u, out pos, out deriv);
+        curve.ValueAndDerivAt(u, out pos, out deriv);
     }
 
     private void GlobalToLocal(ref float u, out CubicBezier curve) {
@@ -44,12 +48,12 @@ public class CubicSpline : Parametric {
         }
         int curveCount = nodes.Length - 1 + ((closed) ? 1 : 0);
         float floatingPoint = (u * curveCount);
-        float index = Mathf.Floor(floatingPoint);
+        float index = Mathf.Min(Mathf.Floor(floatingPoint), curveCount - 1);
         u = floatingPoint - index;
         curve = new CubicBezier(
             nodes[(int)Mathf.Min(index, nodes.Length - 1)].transformed.pos,
             nodes[(int)Mathf.Min(index, nodes.Length - 1)].transformed.rhandle,
-            nodes[(int)Mathf.Min(index + 1 - ((closed) ? 0 : 1), nodes.Length - 1)].transformed.lhandle,
-            nodes[(int)Mathf.Min(index + 1 - ((closed) ? 0 : 1), nodes.Length - 1)].transformed.pos);
+            nodes[(int)(index + 1) % nodes.Length].transformed.lhandle,
+            nodes[(int)(index + 1) % nodes.Length].transformed.pos);
     }
 }

@@ -57,9 +57,9 @@ public class FastOscillationGenerator : ReloadableMonoBehaviour
 			mCurrent = mCurrent.Multiplied(mDelta);
 		}
 
-		mValue = Mathf.Sin(mTimer * oscillationsPerSecond * 2 * Mathf.PI + ((mPrev < 0) ? Mathf.PI : 0));
+		mValue = mCurrent.sin;
 		
-		if (mPrev * mValue < 0 && mValue < 0)
+		if (mPrev * mValue < 0 && mValue > 0)
 		{
 			mCurrent.cos = 1;
 			mCurrent.sin = 0;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [AddComponentMenu("Signals/Global Linear Generator")]
 public class GlobalLinearGenerator : Dispatcher, IDynamicActor
@@ -44,6 +45,15 @@ public class GlobalLinearGenerator : Dispatcher, IDynamicActor
     public float[] durations;
 
     const string kPrefix = "SetDurationTo";
+
+    // One SetDurationTo action for each of the preset durations.
+    IEnumerable<string> IDynamicActor.ListDynamicActions()
+    {
+        for (int i = 0; i < n; ++i)
+        {
+            yield return kPrefix + durations[i];
+        }
+    }
 
     void IDynamicActor.DoAction(Dispatcher sender, string action)
     {

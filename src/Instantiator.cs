@@ -1,7 +1,7 @@
 /*
  * Spawns each configured prefab as a child of this object during Awake, or one a frame when
  * spreading over frames, can give the copies this object's layer, and can then remove its own
- * GameObject.
+ * GameObject. Tinkerer turns it on and off by its id.
  */
 using UnityEngine;
 
@@ -20,6 +20,7 @@ public class Instantiator : ReloadableMonoBehaviour
 	public bool deleteSelf = false;
 	public bool childrenInheritLayer = false;
 	public bool spreadOverMultipleFrames = false;
+	public int id = 0;
 	
 	private int gradualSpawnCount = 0;
 	
@@ -49,6 +50,17 @@ public class Instantiator : ReloadableMonoBehaviour
         }
 	}
 	
+	// Spreading over frames goes on only while turned on.
+	public void Turnon()
+	{
+		enabled = true;
+	}
+
+	public void Turnoff()
+	{
+		enabled = false;
+	}
+
 	// ----------------------------
 	void Awake()
 	{

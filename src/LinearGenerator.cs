@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 [AddComponentMenu("Signals/Linear Generator")]
 public class LinearGenerator : Dispatcher, IDynamicActor
@@ -49,7 +50,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 
     public void PlayAndStop(Dispatcher sender)
 	{
-		paused = true;
+		paused = false;
 
         StopAllSequences();
 
@@ -58,7 +59,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 
 	public void RewindAndStop(Dispatcher sender)
 	{
-		paused = true;
+		paused = false;
 
         StopAllSequences();
 
@@ -67,7 +68,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 
 	public void PlayAndLoop(Dispatcher sender)
 	{
-		paused = true;
+		paused = false;
 
         StopAllSequences();
 
@@ -76,7 +77,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 
 	public void RewindAndLoop(Dispatcher sender)
 	{
-		paused = true;
+		paused = false;
 
         StopAllSequences();
 
@@ -85,7 +86,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 	
 	public void Seesaw (Dispatcher sender)
 	{
-		paused = true;
+		paused = false;
 		
         StopAllSequences();
 
@@ -94,7 +95,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 
 	public void SeesawLoop(Dispatcher sender)
 	{
-		paused = true;
+		paused = false;
 		
         StopAllSequences();
 
@@ -120,6 +121,15 @@ public class LinearGenerator : Dispatcher, IDynamicActor
         if (action.StartsWith(kPrefix))
         {
             duration = float.Parse(action.Substring(kPrefix.Length));
+        }
+    }
+
+    // One SetDurationTo action for each of the preset durations.
+    IEnumerable<string> IDynamicActor.ListDynamicActions()
+    {
+        for (int i = 0; i < n; ++i)
+        {
+            yield return kPrefix + durations[i];
         }
     }
 
@@ -167,6 +177,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
     IEnumerator AnimatePlayAndStop()
     {
         ratio = 0;
+        onPlayStart(this);
 
         while (ratio < 1)
         {
@@ -191,6 +202,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
         }
 
         ratio = 0;
+        onPlayEnd(this);
 
         yield break;
     }
@@ -222,6 +234,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 		}
 		
 		ratio = 1;
+		onRewindEnd(this);
 		
 		yield break;
 	}

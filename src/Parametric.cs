@@ -13,11 +13,34 @@ public abstract class Parametric : ReloadableMonoBehaviour {
     protected Parametric() {
     }
 
-    private bool mArcLengthDirty = false;
+    private bool mArcLengthDirty = true;
 
     private float mArcLength = 0;
 
     public void SetArcLengthDirty() {
         mArcLengthDirty = true;
     }
+
+    // World position and derivative along the curve; u runs from 0 at the start to 1 at the end.
+    public abstract void GetPositionAndDerivAt(float u, out Vector3 pos, out Vector3 deriv);
+
+    // The length along the curve, summed over kArcLengthSteps chords and kept until set dirty.
+    public float arcLength {
+        get {
+            if (mArcLengthDirty) {
+                mArcLength = 0;
+                Vector3 prev, pos, deriv;
+                GetPositionAndDerivAt(0, out prev, out deriv);
+                for (int i = 1; i <= kArcLengthSteps; i++) {
+                    GetPositionAndDerivAt((float)i / kArcLengthSteps, out pos, out deriv);
+                    mArcLength += (pos - prev).magnitude;
+                    prev = pos;
+                }
+                mArcLengthDirty = false;
+            }
+            return mArcLength;
+        }
+    }
+
+    const int kArcLengthSteps = 1000;
 }

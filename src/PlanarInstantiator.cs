@@ -14,6 +14,8 @@ public partial class PlanarInstantiator : ReloadableMonoBehaviour
     private Transform root = null;
 
     public bool isDecoration = false;
+    public bool zBuffering = false;
+    public int level = 0;
 
     void Awake()
     {
@@ -27,7 +29,12 @@ public partial class PlanarInstantiator : ReloadableMonoBehaviour
 
                 for (int i = 0; i < spawnInfo.Length; ++i)
                 {
-                    var templatesRoot = gameObject.transform;
+                    var templatesRoot = gameObject.transform.Find(fakePrefabsRootName);
+                    if (templatesRoot == null)
+                    {
+                        templatesRoot = new GameObject(fakePrefabsRootName).transform;
+                        templatesRoot.SetParent(gameObject.transform, false);
+                    }
 
                     var fakePrefabInstance = spawnInfo[i].template;
                     var fakeinstance = fakePrefabInstance.gameObject;
@@ -95,13 +102,13 @@ public partial class PlanarInstantiator : ReloadableMonoBehaviour
                     var templatesRoot = root.Find("FakePrefabs");
                     if (templatesRoot != null)
                     {
-                        var fakeName = "Fake_" + spawnInfo[i].template.gameObject.name;
+                        var fakeName = spawnInfo[i].template.gameObject.name;
                         var fakeInstanceTransform = templatesRoot.transform.Find(fakeName);
 
                         if (fakeInstanceTransform != null)
                         {
                             var go = fakeInstanceTransform.gameObject;
-                            bool isActiveGrr = Utils.IsActive(go);
+                            bool isActiveGrr = Util.IsActive(go);
 
                             if (!isActiveGrr)
                             {

@@ -6,4 +6,10 @@ public class Point : Parametric {
 
     void Awake() {
     }
+
+    // Stays on the point.
+    public override void GetPositionAndDerivAt(float u, out Vector3 pos, out Vector3 deriv) {
+        pos = point.position;
+        deriv = Vector3.zero;
+    }
 }

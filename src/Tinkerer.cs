@@ -16,6 +16,8 @@ public partial class Tinkerer : ReloadableMonoBehaviour {
     private float curFPS;
     private List<float> lastFewFPS = new List<float>();
 	private PlanarInstantiator[] planes;
+	public GameObject currentRoom;
+	public Room[] neighbors;
 	private int planeIndex;
  
 	void Awake() {

@@ -47,4 +47,14 @@ public class TubeSpline : Parametric {
         }
         u = u - index;
     }
+
+    // The tube's centre line, straight from knot to knot, each span taking an equal share of u.
+    public override void GetPositionAndDerivAt(float u, out Vector3 pos, out Vector3 deriv) {
+        int index;
+        u *= knots.Length - 1;
+        GlobalToLocal(ref u, out index);
+        int next = Mathf.Min(index + 1, knots.Length - 1);
+        deriv = (knots[next].position - knots[next - 1].position) * (knots.Length - 1);
+        pos = Vector3.Lerp(knots[index].position, knots[next].position, u);
+    }
 }

@@ -1,6 +1,7 @@
 /*
  * Helpers on game objects: switching an object with all its descendants, moving an object onto or
- * off a layer, and finding the root of the enabled colliders.
+ * off a layer, finding the root of the enabled colliders, stripping an object down to one kind of
+ * component, and whether an object is switched on.
  */
 using UnityEngine;
 
@@ -26,6 +27,23 @@ public class Util
 			}
 		}
 		return null;
+	}
+
+	// Destroys every component of the object except those of the given type.
+	public static void DestroyExceptFor(GameObject go, System.Type keep)
+	{
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			if (!keep.IsInstanceOfType(c))
+			{
+				Object.Destroy(c);
+			}
+		}
+	}
+
+	public static bool IsActive(GameObject go)
+	{
+		return go.activeSelf;
 	}
 
 	public static void EnableLayer(GameObject go, LayerNum layer)

@@ -5,11 +5,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Mesh : Object
+    public partial class Mesh : Object
     {
     }
 
-    public class Shader : Object
+    public partial class Shader : Object
     {
         internal static readonly Dictionary<string, Texture> sGlobalTextures = new Dictionary<string, Texture>();
 
@@ -21,7 +21,7 @@ namespace UnityEngine
         }
     }
 
-    public class Material : Object
+    public partial class Material : Object
     {
         readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
 

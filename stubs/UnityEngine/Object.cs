@@ -246,7 +246,7 @@ namespace UnityEngine
             return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         }
 
-        // Active objects only, as the engine finds them.
+        // Active objects only, as the engine finds them, in an array of the asked type.
         public static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
@@ -262,13 +262,15 @@ namespace UnityEngine
                 }
                 found.AddRange(go.mComponents.Where(c => type.IsInstanceOfType(c)));
             }
-            return found.ToArray();
+            var typed = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), found.Count);
+            found.CopyTo(typed);
+            return typed;
         }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-    public sealed class GameObject : Object
+    public sealed partial class GameObject : Object
     {
         internal readonly List<Component> mComponents = new List<Component>();
         internal bool mActiveSelf = true;

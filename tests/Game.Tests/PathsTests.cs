@@ -1,0 +1,177 @@
+using UnityEngine;
+using Xunit;
+
+// Signals, generators and parametric paths, driven as a level wires them: dispatcher actions,
+// signal bindings and frames.
+public class PathsTests : GameTest
+{
+    static void Send(Component target, string action)
+    {
+        Make<Dispatcher>("Lever", d => d.defaultEvents = new[] {
+            new Dispatcher.Event { name = "pulled", target = target.gameObject, actionName = action } }).DispatchAction();
+    }
+
+    static Transform At(string name, Vector3 position, Transform parent = null)
+    {
+        var t = new GameObject(name).transform;
+        t.parent = parent;
+        t.position = position;
+        return t;
+    }
+
+    static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True((expected - actual).magnitude < 1e-4f, "expected " + expected + ", got " + actual);
+    }
+
+    [Fact]
+    public void GeneratorsProduceTheirValuesOverTime()
+    {
+        Receiver done = Make<Receiver>("Done");
+        LinearGenerator linear = Make<LinearGenerator>("Linear", g => { g.duration = 2f;
+            g.defaultEvents = new[] { new Dispatcher.Event { name = "onPlayEnd", target = done.gameObject, actionName = "Hit" } }; });
+        GlobalLinearGenerator global = Make<GlobalLinearGenerator>("Global", g => g.durations = new[] { 4f });
+        OscillationGenerator cosine = Make<OscillationGenerator>("Cosine");
+        FastOscillationGenerator sine = Make<FastOscillationGenerator>("Sine", f => f.resolution = 4);
+
+        Send(linear, "PlayAndStop");
+        Send(global, "SetDurationTo4");
+        Send(global, "PlayAndLoop");
+        Host.RunFrames(2, 0.25f);
+        Assert.Equal(1f, sine.value, 4); // a quarter turn: one step of four
+        Host.RunFrame(0.25f);
+        Assert.Equal(-1f, cosine.value, 4); // cos(2 pi * 0.5 s), the time before this frame
+        Host.RunFrame(0.25f);
+        Assert.Equal(-1f, sine.value, 4);
+        Assert.Equal(0.5f, linear.ratio, 4); // 1 s of 2 s
+        Assert.Equal(0.25f, global.ratio, 4); // 1 s of 4 s
+
+        Host.RunFrames(5, 0.25f);
+        Assert.Equal(0f, linear.ratio);
+        Assert.Equal(new[] { "Hit from Linear" }, done.calls);
+    }
+
+    [Fact]
+    public void CurvesGivePositionDerivativeAndArcLength()
+    {
+        CubicSpline spline = Make<CubicSpline>("Spline", s => { s.transform.position = new Vector3(10, 0, 0);
+            s.nodes = new[] { new BezierNode { pos = Vector3.zero, rhandle = new Vector3(1, 2, 0) },
+                new BezierNode { lhandle = new Vector3(3, 2, 0), pos = new Vector3(4, 0, 0) } }; });
+        Circle circle = Make<Circle>("Circle", c => { c.turnAmount = 1; c.transform.localScale = Vector3.one * 2; });
+        Line first = Make<Line>("First", l => { l.start = At("A", Vector3.zero); l.end = At("B", new Vector3(3, 0, 0)); });
+        Line second = Make<Line>("Second", l => { l.start = first.end; l.end = At("C", new Vector3(3, 1, 0)); });
+        CompositeSpline path = Make<CompositeSpline>("Path", c => c.segments = new Parametric[] { first, second });
+        Host.RunFrame();
+
+        Vector3 pos, deriv;
+        // (P0 + 3 P1 + 3 P2 + P3) / 8 and 3/4 (P1 - P0) + 3/2 (P2 - P1) + 3/4 (P3 - P2), moved by (10, 0, 0)
+        spline.GetPositionAndDerivAt(0.5f, out pos, out deriv);
+        Near(new Vector3(12, 1.5f, 0), pos);
+        Near(new Vector3(4.5f, 0, 0), deriv);
+        circle.GetPositionAndDerivAt(0.25f, out pos, out deriv);
+        Near(new Vector3(0, 2, 0), pos);
+        Assert.InRange(circle.arcLength, 4 * Mathf.PI - 1e-3f, 4 * Mathf.PI + 1e-3f);
+        // The first segment takes 3/4 of the way: u = 0.5 is 2/3 along it; past the end stays at the end.
+        path.GetPositionAndDerivAt(0.5f, out pos, out deriv);
+        Near(new Vector3(2, 0, 0), pos);
+        path.GetPositionAndDerivAt(1.5f, out pos, out deriv);
+        Near(new Vector3(3, 1, 0), pos);
+    }
+
+    [Fact]
+    public void MoversFollowTheirCurvesOnASignal()
+    {
+        Line line = Make<Line>("Line", l => { l.start = At("A", Vector3.zero); l.end = At("B", new Vector3(4, 0, 0)); });
+        ParametricKinematic body = Make<ParametricKinematic>("Body", k => { k.curve = line; k.useMovePosition = true;
+            k.gameObject.AddComponent<Rigidbody>(); });
+        TransformInterpolator lift = Make<TransformInterpolator>("Lift", t => { t.nodeFrom = At("Down", Vector3.zero);
+            t.nodeTo = At("Up", new Vector3(0, 8, 0)); });
+        LinearGenerator lever = Make<LinearGenerator>("Lever");
+        Make<Signal>("Signal", s => { s.isActive = true; s.scale = 0.25f;
+            s.source = new Signal.SerializedCallback { target = lever.gameObject, methodName = "ratio" };
+            s.sinks = new[] { new Signal.SerializedCallback { target = body.gameObject, methodName = "SetPositionAndOrientation" },
+                new Signal.SerializedCallback { target = lift.gameObject, methodName = "Interpolate" } }; });
+
+        Send(lever, "SetToEnd");
+        Host.RunFrame(0.02f);
+        Near(new Vector3(0, 2, 0), lift.transform.position);
+        Near(Vector3.zero, body.transform.position); // moved at the next physics step
+        Host.RunFrame(0.02f);
+        Near(new Vector3(1, 0, 0), body.transform.position);
+        Near(Vector3.right, body.transform.rotation * Vector3.forward);
+    }
+
+    [Fact]
+    public void FollowersTrackTheirTargets()
+    {
+        Transform root = At("Root", new Vector3(10, 0, 0));
+        root.rotation = Quaternion.AngleAxis(90, Vector3.forward);
+        Transform target = At("Target", Vector3.zero);
+        target.localPosition = new Vector3(1, 2, 0);
+        Follower follower = Make<Follower>("Follower", f => { f.transform.parent = root; f.target = target; });
+        FollowerGlobal global = Make<FollowerGlobal>("Global", f => f.target = target);
+        Host.RunFrame();
+        Near(new Vector3(8, 1, 0), follower.transform.position); // (1, 2, 0) turned a quarter about z
+        Near(new Vector3(1, 2, 0), global.transform.position);
+
+        target.localPosition = new Vector3(0, 3, 0);
+        target.rotation = Quaternion.AngleAxis(30, Vector3.up);
+        Host.RunFrame();
+        Near(new Vector3(7, 0, 0), follower.transform.position);
+        Near(new Vector3(0, 3, 0), global.transform.position);
+        Near(target.rotation * Vector3.forward, global.transform.rotation * Vector3.forward);
+
+        Object.Destroy(target.gameObject);
+        Host.RunFrames(2);
+        Assert.True(follower == null && global == null);
+    }
+
+    [Fact]
+    public void InstancersPlaceTheirInstances()
+    {
+        Transform bush = At("Bush", Vector3.zero);
+        bush.gameObject.AddComponent<Collider>();
+        bush.gameObject.AddComponent<ObscuringMesh>();
+        bush.gameObject.AddComponent<Renderer>();
+        PlanarInstantiator decor = Make<PlanarInstantiator>("Decor", p => { p.transform.position = new Vector3(0, 5, 0);
+            bush.parent = p.transform; bush.localPosition = new Vector3(0, 2, 0);
+            p.isDecoration = true; p.level = 1; p.spawnInfo = new[] { new PlanarStream.SpawnInfo { template = bush } }; });
+        PlanarInstantiator far = Make<PlanarInstantiator>("Far", p => { p.level = 2; p.spawnInfo = new PlanarStream.SpawnInfo[0]; });
+        Instantiator near = Make<Instantiator>("Near", i => { i.id = 1; i.enabled = false; });
+        Instantiator distant = Make<Instantiator>("Distant", i => { i.id = 2; i.enabled = false; });
+        Make<Partner>("Partner").synNode.connectionActive = true;
+        Make<PauseManager>("Pause");
+        Monster monster = Make<Monster>("Monster");
+        Make<Tinkerer>("Tinkerer");
+        Host.RunFrames(2);
+
+        Assert.Equal("Fake_Bush", bush.name);
+        Assert.Equal("FakePrefabs", bush.parent.name);
+        Assert.Equal(-8f, bush.localPosition.y); // 10 below the plane's side it was on
+        Assert.True(bush.GetComponent<Collider>() == null && bush.GetComponent<ObscuringMesh>() == null);
+        Assert.Equal(0f, bush.GetComponent<Renderer>().material.color.a);
+        Assert.True(near.enabled && !distant.enabled);
+
+        var stream = decor.GetComponent<PlanarStream>();
+        var instances = new PlanarStream.Instances { mask = new byte[3] };
+        foreach (var p in new[] { new Vector3(1, 4, 0), new Vector3(2, 6, 0), new Vector3(3, 5, 0) })
+        {
+            instances.items.Add(new PlanarStream.Instance { worldPoint = p, sourceIndex = instances.count });
+        }
+        stream.instances = new[] { instances };
+        decor.ShowPlane();
+        Host.RunFrame();
+        Assert.Equal(new byte[] { 1, 0, 1 }, instances.mask); // the one above the plane is hidden
+        decor.HidePlane();
+        Assert.Equal(new byte[] { 0, 0, 0 }, instances.mask);
+
+        Host.RunFrames(60, 0.1f); // the next plane after 5 s
+        Assert.True(distant.enabled);
+        Assert.Equal(2, monster.satisfyReport.planeNumber);
+
+        var mesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.up } };
+        MeshExtrusion.ExtrudeMesh(mesh, new Mesh(), new Matrix4x4[0], false);
+        Near(Vector3.forward, mesh.normals[2]);
+        Assert.Equal(1 / 3f, mesh.uv[0].x, 5);
+    }
+}
