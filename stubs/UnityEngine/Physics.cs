@@ -121,6 +121,14 @@ namespace UnityEngine
             if (ignore) sIgnoredLayerPairs.Add(pair); else sIgnoredLayerPairs.Remove(pair);
         }
 
+        static readonly System.Collections.Generic.HashSet<(Collider, Collider)> sIgnoredPairs = new System.Collections.Generic.HashSet<(Collider, Collider)>();
+
+        // Colliders whose collisions with each other are ignored; kept, as above.
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+        {
+            if (ignore) sIgnoredPairs.Add((collider1, collider2)); else sIgnoredPairs.Remove((collider1, collider2));
+        }
+
         // One fixed step of every active body.
         internal static void Step(float dt)
         {
