@@ -79,7 +79,24 @@ public class Anim: ReloadableMonoBehaviour, System.IDisposable, IDynamicActor {
     float nextTrackSpeed = 0;
     LoopType nextLoopType = default(LoopType);
 
+    // Its dynamic actions are the names of its tracks: each plays its track forward.
+    IEnumerable<string> IDynamicActor.ListDynamicActions() {
+        if (mLayers == null || mLayers.Length == 0) {
+            yield break;
+        }
+        foreach (AnimTrack track in mLayers[0].tracks) {
+            yield return track.name;
+        }
+    }
+
     void IDynamicActor.DoAction(Dispatcher sender, string action) {
+        AnimTrack[] tracks = mLayers[0].tracks;
+        for (int i = 0; i < tracks.Length; ++i) {
+            if (tracks[i].name == action) {
+                PlayTrack(i, 1f, loopType);
+                return;
+            }
+        }
     }
 
     /// This does not let the animation play anymore - and may or may not hide
@@ -91,37 +108,63 @@ public class Anim: ReloadableMonoBehaviour, System.IDisposable, IDynamicActor {
     public void SetAnimTrack(Anim anim, AnimTrack[] tracks, int index) {
     }
 
+    /// Plays the track from its start (from its end when the speed is negative).
     public void PlayTrack(int index, float speed, LoopType loopType) {
+        enqueued = false;
+        SetTrackIndex(index);
+        this.speed = speed;
+        this.loopType = loopType;
+        Reset(speed < 0f ? length : 0f);
     }
 
+    /// The anim is as long as its layers' longest track of this index.
     public void SetTrackIndex(int index) {
+        currentTrackIndex = index;
+        length = 0f;
+        foreach (AnimLayer layer in mLayers) {
+            if (layer.tracks != null && index < layer.tracks.Length) {
+                length = Mathf.Max(length, layer.tracks[index].length);
+            }
+        }
     }
 
     public void Reset(float time) {
+        this.time = time;
+        UpdateLayers();
     }
 
     public void RestartTrack(Dispatcher sender) {
+        Reset(speed < 0f ? length : 0f);
     }
 
     public void EnableLooping(Dispatcher sender) {
+        loopType = LoopType.Loop;
     }
 
     public void DisableLooping(Dispatcher sender) {
+        loopType = LoopType.Clamp;
     }
 
     public void SetSpeedForward(Dispatcher sender) {
+        speed = 1f;
     }
 
     public void SetSpeedPaused(Dispatcher sender) {
+        speed = 0f;
     }
 
     public void SetSpeedBackward(Dispatcher sender) {
+        speed = -1f;
     }
 
     /// This is the proper way to play an animation as soon as the current track has finished.
     /// To make sure that the entire track is used (i.e. to avoid the cutstep) speed, track
     /// and loop type must be passed.
     public void SetNextTrack(int track, float speed, LoopType loopType) {
+        enqueued = true;
+        nextTrack = track;
+        nextTrackSpeed = speed;
+        nextLoopType = loopType;
     }
 
     public AnimLayer this[string layerName] {
@@ -131,19 +174,59 @@ public class Anim: ReloadableMonoBehaviour, System.IDisposable, IDynamicActor {
     }
 
     void Update() {
+        if (mLayers == null) {
+            return;
+        }
+        UpdateTime();
+        UpdateLayers();
     }
 
     public void Dispose() {
     }
 
+    /// Takes the layers below it, named, and sets them to the current track's time.
     public void Initialize(SpriteBatch batch) {
+        mBatch = batch;
+        mLayers = GetComponentsInChildren<AnimLayer>(true);
+        mLayerDict = new Dictionary<string, AnimLayer>();
+        foreach (AnimLayer layer in mLayers) {
+            layer.mAnim = this;
+            layer.Initialize();
+            mLayerDict[layer.name] = layer;
+        }
+        SetTrackIndex(currentTrackIndex);
+        UpdateLayers();
       }
 
     /// AnimTracks can be shared amongstother, or they can be ANIM-SPECIFIC, in which case tracks are reinstantiated
     /// Each array value will have the SAME LENGTH (this is guaranteed by AnimTrack constructor).
+  /// Moves the time on by the speed; past either end of the track it stops there, wraps round or
+  /// turns back by the loop type, and a track queued by SetNextTrack starts.
   internal void UpdateTime() {
+    time += speed * (timeType == TimeCategory.Real ? Time.unscaledDeltaTime : Time.deltaTime);
+    if (time >= 0f && time <= length) {
+      return;
+    }
+    switch (loopType) {
+      case LoopType.Clamp:
+        time = Mathf.Clamp(time, 0f, length);
+        break;
+      case LoopType.Loop:
+        time = Mathf.Repeat(time, length);
+        break;
+      case LoopType.PingPong:
+        time = time > length ? 2f * length - time : -time;
+        speed = -speed;
+        break;
+    }
+    if (enqueued) {
+      PlayTrack(nextTrack, nextTrackSpeed, nextLoopType);
+    }
   }
 
   internal void UpdateLayers() {
+    foreach (AnimLayer layer in mLayers) {
+      layer.UpdateNode(currentTrackIndex);
+    }
   }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public partial class AnimLayer : FlashElement
@@ -59,37 +60,37 @@ public partial class AnimLayer : FlashElement
     }
 
     public void OverridePlay() {
-        mActiveOverride.Cancel();
+        if (mActiveOverride != null) mActiveOverride.Cancel();
         mActiveOverride = this.StartCoroutine(PlayForward());
     }
 
     public void OverrideRewind() {
-        mActiveOverride.Cancel();
+        if (mActiveOverride != null) mActiveOverride.Cancel();
         mActiveOverride = this.StartCoroutine(PlayReverse());
     }
 
     public void OverrideSeesaw() {
-        mActiveOverride.Cancel();
+        if (mActiveOverride != null) mActiveOverride.Cancel();
         mActiveOverride = this.StartCoroutine(SeesawUntilDisabled());
     }
 
     public void OverrideLoopForever(float rate=1f) {
-        mActiveOverride.Cancel();
+        if (mActiveOverride != null) mActiveOverride.Cancel();
         mActiveOverride = this.StartCoroutine(LoopForever(rate));
     }
 
     public void OverridePlayAtRate(float rate) {
-        mActiveOverride.Cancel();
+        if (mActiveOverride != null) mActiveOverride.Cancel();
         mActiveOverride = this.StartCoroutine(PlayAtRate(rate));
     }
 
     public void OverrideFreeze() {
-        mActiveOverride.Cancel();
+        if (mActiveOverride != null) mActiveOverride.Cancel();
         mActiveOverride = this.StartCoroutine(Freeze());
     }
     
     public void DeactivateOverrides() {
-        mActiveOverride.Cancel();
+        if (mActiveOverride != null) mActiveOverride.Cancel();
     }
 
     List<OverlayInfo> mOverlays = new List<OverlayInfo>();
@@ -112,10 +113,70 @@ public partial class AnimLayer : FlashElement
         RemoveOverlays();
     }
 
+    // Takes the sprites and text fields below it and readies its tracks; what it holds now is
+    // where a track without a curve for a property leaves it.
     internal void Initialize() {
+        mRoot = transform;
+        mSprites = GetComponentsInChildren<Sprite>(true);
+        mTextFields = GetComponentsInChildren<TextField>(true);
+        if (tracks != null) {
+            foreach (AnimTrack track in tracks) {
+                track.Initialize();
+            }
+        }
+        prevLocalPosX = mRoot.localPosition.x;
+        prevLocalPosY = mRoot.localPosition.y;
+        prevLocalRotationAngle = mRoot.localEulerAngles.z;
+        prevLocalScaleX = mRoot.localScale.x;
+        prevLocalScaleY = mRoot.localScale.y;
     }
 
+    // Sets the node to its track at the anim's time (or to the track and time it is overridden
+    // to): position, rotation and scale go to its transform where they moved past the snapping
+    // thresholds, the alpha to its sprites, which are then redrawn. A property the track has no
+    // curve for stays as it is.
     internal void UpdateNode(int currentTrack) {        
+        int track = trackOverride.HasValue ? trackOverride.Value : currentTrack;
+        float t = timeOverride.HasValue ? timeOverride.Value : mAnim.time;
+        if (track == mPrevTrack && Mathf.Abs(t - mPrevTime) < epsilon) {
+            return;
+        }
+        mPrevTrack = track;
+        mPrevTime = t;
+        if (tracks == null || track < 0 || track >= tracks.Length) {
+            return;
+        }
+        AnimTrack at = tracks[track];
+        float posX = Sample(at.positionX, t, prevLocalPosX);
+        float posY = Sample(at.positionY, t, prevLocalPosY);
+        float angle = Sample(at.rotation, t, prevLocalRotationAngle);
+        float scaleX = Sample(at.scaleX, t, prevLocalScaleX);
+        float scaleY = Sample(at.scaleY, t, prevLocalScaleY);
+
+        float dx = posX - prevLocalPosX, dy = posY - prevLocalPosY;
+        if (dx * dx + dy * dy > updateThresholdDistSq) {
+            mRoot.localPosition = new Vector3(posX, posY, mRoot.localPosition.z);
+            prevLocalPosX = posX;
+            prevLocalPosY = posY;
+        }
+        if (Mathf.Abs(angle - prevLocalRotationAngle) > updateThresholdAngle) {
+            mRoot.localRotation = Quaternion.Euler(0f, 0f, angle);
+            prevLocalRotationAngle = angle;
+        }
+        float sx = scaleX - prevLocalScaleX, sy = scaleY - prevLocalScaleY;
+        if (sx * sx + sy * sy > updateThresholdScaleSq) {
+            mRoot.localScale = new Vector3(scaleX, scaleY, mRoot.localScale.z);
+            prevLocalScaleX = scaleX;
+            prevLocalScaleY = scaleY;
+        }
+        foreach (Sprite sprite in mSprites) {
+            sprite.alpha = Sample(at.alpha, t, sprite.alpha);
+            sprite.dirty = true;
+        }
+    }
+
+    static float Sample(AnimationCurve curve, float t, float otherwise) {
+        return curve == null || curve.length == 0 ? otherwise : curve.Evaluate(t);
     }
 
     void ApplyAdditiveOverlay(OverlayInfo info, ref Vector3 position, ref float rotationAngle, ref Vector3 scale, ref Color color) {        
@@ -131,8 +192,73 @@ public partial class AnimLayer : FlashElement
     }
 
     void Awake() {
+        ApplyTracksRef();
     }
 
+    // A layer that names an entry of a library plays that entry's tracks.
     public void ApplyTracksRef() {
+        if (tracksRef != null) {
+            tracks = tracksRef.data[tracksRefIndex].data;
+        }
+    }
+
+    float DeltaTime() {
+        return mAnim.timeType == TimeCategory.Real ? Time.unscaledDeltaTime : Time.deltaTime;
+    }
+
+    // The time the layer shows now, and the length of the track it shows.
+    float LayerTime() {
+        return timeOverride.HasValue ? timeOverride.Value : mAnim.time;
+    }
+
+    float TrackLength() {
+        return tracks[trackOverride.HasValue ? trackOverride.Value : mAnim.currentTrackIndex].length;
+    }
+
+    IEnumerator PlayForward() {
+        return PlayAtRate(1f);
+    }
+
+    IEnumerator PlayReverse() {
+        return PlayAtRate(-1f);
+    }
+
+    // The layer keeps its own time, run at the rate from where it is to the end of its track (to
+    // the start when the rate is negative), and stays there.
+    IEnumerator PlayAtRate(float rate) {
+        float length = TrackLength();
+        float t = LayerTime();
+        while (true) {
+            timeOverride = new FastNullable<float>(t);
+            if (rate >= 0f ? t >= length : t <= 0f) {
+                yield break;
+            }
+            yield return null;
+            t = Mathf.Clamp(t + rate * DeltaTime(), 0f, length);
+        }
+    }
+
+    IEnumerator SeesawUntilDisabled() {
+        while (true) {
+            yield return PlayForward();
+            yield return PlayReverse();
+            yield return null;
+        }
+    }
+
+    IEnumerator LoopForever(float rate) {
+        float length = TrackLength();
+        float t = LayerTime();
+        while (true) {
+            timeOverride = new FastNullable<float>(t);
+            yield return null;
+            t = Mathf.Repeat(t + rate * DeltaTime(), length);
+        }
+    }
+
+    // Holds the layer at the time it shows now.
+    IEnumerator Freeze() {
+        timeOverride = new FastNullable<float>(LayerTime());
+        yield break;
     }
 }

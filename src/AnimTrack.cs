@@ -39,6 +39,15 @@ public class AnimTrack {
     public AnimationCurve b;
     public AnimationCurve alpha;
 
+    // A track given no length is as long as its longest curve.
     public void Initialize() {
+        if (length > 0f) {
+            return;
+        }
+        foreach (AnimationCurve curve in new AnimationCurve[] { positionX, positionY, rotation, scaleX, scaleY, r, g, b, alpha }) {
+            if (curve != null && curve.length > 0) {
+                length = Mathf.Max(length, curve.keys[curve.length - 1].time);
+            }
+        }
     }
 }

@@ -1,7 +1,8 @@
 /*
  * Holds the run state of one sequenced enumerator: optional target, waits on a time or another
  * handle, its SequenceType, and zombie, finished and paused flags. Zombify marks the handle and,
- * through the chain of wait sequences, every handle it waits on.
+ * through the chain of wait sequences, every handle it waits on. A coroutine the engine runs for a
+ * behaviour converts to a handle, which stops it when cancelled.
  */
 using UnityEngine;
 using System.Collections;
@@ -21,6 +22,7 @@ public class CoroutineHandle
     internal bool mZombie;
     internal bool mFinished;
     internal bool mPaused;
+    internal Coroutine mCoroutine;
 
     public CoroutineHandle( GameObject target, IEnumerator function, SequenceType type )
     {
@@ -44,6 +46,19 @@ public class CoroutineHandle
         mZombie = false;
         mFinished = false;
         mPaused = false;
+    }
+
+    private CoroutineHandle( Coroutine coroutine )
+    {
+        mCoroutine = coroutine;
+    }
+
+    /// <summary>
+    /// Holds a coroutine started with StartCoroutine, so that it stops when the handle is cancelled.
+    /// </summary>
+    public static implicit operator CoroutineHandle( Coroutine coroutine )
+    {
+        return coroutine == null ? null : new CoroutineHandle( coroutine );
     }
 
     public void Pause( bool pause )
@@ -128,6 +143,12 @@ public class CoroutineHandle
     private void Zombify()
     {
         mZombie = true;
+
+        // the engine stops a coroutine by its Coroutine; UpdateMgr, which runs the sequences, asks it
+        if ( mCoroutine != null )
+        {
+            UpdateMgr.Inst.StopCoroutine( mCoroutine );
+        }
 
         // zombie out the wait sequences too
 

@@ -28,6 +28,21 @@ public class FontAtlas : ReloadableMonoBehaviour {
     public void ReleaseTexture() {
     }
 
+    // Files the glyphs by their letter for GetGlyph.
     public void SortGlyphs() {
+        mDict = new Dictionary<char, Glyph>();
+        foreach (Glyph glyph in glyphs) {
+            mDict[glyph.letter[0]] = glyph;
+        }
+    }
+
+    // The glyph of the letter, or null when the font has none.
+    public Glyph GetGlyph(char letter) {
+        if (mDict == null) {
+            SortGlyphs();
+        }
+        Glyph glyph;
+        mDict.TryGetValue(letter, out glyph);
+        return glyph;
     }
 }

@@ -16,6 +16,9 @@ public class Rig : ReloadableMonoBehaviour {
     AnimationPlayer mPlayer;
     int mEasePauseCount;
     float mRotationBlend;
+    bool mHasRotorTarget;
+    Vector3 mRotorTargetPosition;
+    Quaternion mRotorTargetRotation;
 
     public event Delegates.Action<Rig> onEasedRotor;
 
@@ -70,10 +73,15 @@ public class Rig : ReloadableMonoBehaviour {
         mRoot.parent = snapParent;
     }
 
+    // Where the rotor eases to until the target is reset; without one it eases to the base.
     public void SetRotorTarget(Vector3 position, Quaternion rotation) {
+        mHasRotorTarget = true;
+        mRotorTargetPosition = position;
+        mRotorTargetRotation = rotation;
     }
 
     public void ResetRotorTarget() {
+        mHasRotorTarget = false;
     }
 
     public void SetRotorBlend(float blend) {
@@ -96,7 +104,18 @@ public class Rig : ReloadableMonoBehaviour {
     public void Reparent() {
     }
 
+    // Moves and turns the rotor toward its target by the part of the way the rotor blend gives for
+    // the frame's time (the blend is the part of the way it goes in a second).
     public void EaseRotor() {
+        if (mEasePauseCount > 0) {
+            return;
+        }
+        float t = 1f - Mathf.Pow(1f - mRotationBlend, Time.deltaTime);
+        mRotor.position = Vector3.Lerp(mRotor.position, mHasRotorTarget ? mRotorTargetPosition : mRoot.position, t);
+        mRotor.rotation = Quaternion.Slerp(mRotor.rotation, mHasRotorTarget ? mRotorTargetRotation : mRoot.rotation, t);
+        if (onEasedRotor != null) {
+            onEasedRotor(this);
+        }
     }
 
     protected virtual void Awake() {

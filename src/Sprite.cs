@@ -10,7 +10,7 @@ public class Sprite : FlashElement
     bool mStoredVisible = false;
     public bool mVisible = true;
 
-    bool mEnable = true;
+    internal bool mEnable = true;
     int mHideCount = 0;
     
     // True if this sprite is updated this frame

@@ -10,6 +10,12 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; } = -1;
 
+        // The game runs in a player, never in the editor.
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
         // The folder named by GAME_DATA_DIR, else one under the user's home.
         public static string persistentDataPath
         {

@@ -53,7 +53,7 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
+    public partial class Texture : Object
     {
     }
 

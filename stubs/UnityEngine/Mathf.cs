@@ -25,6 +25,8 @@ namespace UnityEngine
 
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
+        public static float Pow(float f, float p) => MathF.Pow(f, p);
+
         // Unity rounds halves to even, as Math.Round does.
         public static float Round(float f) => MathF.Round(f);
         public static int RoundToInt(float f) => (int)MathF.Round(f);

@@ -117,9 +117,11 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
         }
 
+        // Setting it turns the transform the shortest way that points its up along the direction.
         public Vector3 up
         {
             get { return rotation * Vector3.up; }
+            set { rotation = Quaternion.FromToRotation(up, value) * rotation; }
         }
 
         public Vector3 InverseTransformDirection(Vector3 direction)
