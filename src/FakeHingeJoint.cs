@@ -7,7 +7,20 @@ public class FakeHingeJoint : ReloadableMonoBehaviour
 
     Transform root;
 
-    void Awake(){}
+    Vector3 mLocalPosition;
+    Quaternion mLocalRotation;
 
-    void Update () {}
+    void Awake()
+    {
+        root = transform.parent;
+        mLocalPosition = transform.localPosition;
+        mLocalRotation = transform.localRotation;
+    }
+
+    // Puts the body back where it hangs on its host, whatever its simulation did.
+    void Update ()
+    {
+        transform.position = root.TransformPoint(mLocalPosition);
+        transform.rotation = root.rotation * mLocalRotation;
+    }
 }

@@ -10,7 +10,20 @@ public class HingeLocker : Dispatcher
     HingeJoint hingeJoint;
     public event Callback onLocked;
 
-    void Start(){}
+    void Start()
+    {
+        hingeJoint = GetComponent<HingeJoint>();
+    }
 
-    void Update(){}
+    // At the chosen limit the body is held where it is, once.
+    void Update()
+    {
+        float angle = hingeJoint.angle;
+        if ((lockAtMin && angle <= hingeJoint.limits.min) || (lockAtMax && angle >= hingeJoint.limits.max))
+        {
+            rigidbody.isKinematic = true;
+            enabled = false;
+            if (onLocked != null) onLocked(this);
+        }
+    }
 }

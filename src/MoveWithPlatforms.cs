@@ -23,28 +23,115 @@ public class MoveWithPlatforms : ReloadableMonoBehaviour
     public const float fallingSpeedCheckTime = 0.125f; // If this percentage of a second elapses while we're falling faster than 'assumeFallingIfSpeedExceeds', we probably fell off something.
     
     //? Choose whether or not to move with the ground (set in Awake when melee changes levels)
-    public void Disable(bool transferVelocity = false){}
-	public void Enable(){}
+    public void Disable(bool transferVelocity = false)
+    {
+        // The platform's last step of motion goes on as the body's own velocity.
+        if (transferVelocity && activePlatform != null && Time.deltaTime > 0)
+        {
+            mBody.velocity += (activePlatform.position - mLastPlatformPosition) / Time.deltaTime;
+        }
+        moveWithPlatforms = false;
+        activePlatform = nextActivePlatform = null;
+    }
+	public void Enable()
+    {
+        moveWithPlatforms = true;
+    }
 
     // NOTE: When a platform segments and we're still standing on it, we need our reference to the platform to update.
-    public void OnColliderBecameInvalid(Transform colliderTransform) {}
+    public void OnColliderBecameInvalid(Transform colliderTransform)
+    {
+        if (activePlatform == colliderTransform || nextActivePlatform == colliderTransform)
+        {
+            activePlatform = nextActivePlatform = null;
+        }
+    }
 
-    void Start () {}
+    void Start ()
+    {
+        PostAwake();
+    }
     
-    void PostAwake(){}
+    void PostAwake()
+    {
+        OnRestart();
+    }
 
-    void Update () {}
+    // Carries the body by the platform's motion since the last frame (and its turn about the
+    // vertical), and lets go of a platform the body is plainly falling away from.
+    void Update ()
+    {
+        if (!moveWithPlatforms || nextActivePlatform == null)
+        {
+            return;
+        }
+        if (activePlatform != nextActivePlatform)
+        {
+            activePlatform = nextActivePlatform;
+            mLastPlatformPosition = activePlatform.position;
+            mLastPlatformRotation = activePlatform.rotation;
+            return;
+        }
 
-    void OnCollisionEnter(Collision collision) {}
+        Vector3 carried = activePlatform.position - mLastPlatformPosition;
+        if (rotateWithPlatforms)
+        {
+            Quaternion turn = activePlatform.rotation * Quaternion.Inverse(mLastPlatformRotation);
+            carried += turn * (mBodyTransform.position - mLastPlatformPosition) - (mBodyTransform.position - mLastPlatformPosition);
+            mBodyTransform.rotation = Quaternion.Euler(0, turn.eulerAngles.y, 0) * mBodyTransform.rotation;
+        }
+        mBodyTransform.position += carried;
+        mLastPlatformPosition = activePlatform.position;
+        mLastPlatformRotation = activePlatform.rotation;
+
+        bool fallingFast = -mBody.velocity.y > assumeFallingIfSpeedExceeds;
+        if (!fallingFast || Time.time - timeLastLanded < fallingSpeedCheckGracePeriodSinceLandingOnPlatform)
+        {
+            mFalling = false;
+        }
+        else if (!mFalling)
+        {
+            mFalling = true;
+            timeLastStartedFalling = Time.time;
+        }
+        else if (Time.time - timeLastStartedFalling > fallingSpeedCheckTime)
+        {
+            activePlatform = nextActivePlatform = null;
+        }
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+        SetFloor(collision.transform);
+    }
     
-    public void SetFloor(Transform t){}
+    // The floor the body now stands on, and the conveyor it is part of, if any.
+    public void SetFloor(Transform t)
+    {
+        nextActivePlatform = t;
+        activeConveyor = t == null ? null : t.GetComponentInParent<Conveyor>();
+        timeLastLanded = Time.time;
+        mFalling = false;
+    }
     
     Transform root;
     Rigidbody mBody;
     Transform mBodyTransform;
+    Vector3 mLastPlatformPosition;
+    Quaternion mLastPlatformRotation;
     
-    void Awake(){}
+    void Awake()
+    {
+        root = transform.root;
+        mBody = GetComponentInParent<Rigidbody>();
+        mBodyTransform = mBody.transform;
+    }
 
-    void OnRestart(bool firstTime = true){}
+    void OnRestart(bool firstTime = true)
+    {
+        activePlatform = nextActivePlatform = null;
+        activeConveyor = null;
+        mFalling = false;
+    }
 
 }

@@ -87,8 +87,36 @@ namespace UnityEngine
         }
     }
 
+    public struct JointLimits
+    {
+        public float min;
+        public float max;
+    }
+
+    // A hinge's angle is how far its body has turned about the axis since the joint was made.
     public class HingeJoint : Component
     {
+        Quaternion? mStartRotation;
+
         public Rigidbody connectedBody;
+        public Vector3 axis = Vector3.right;
+        public JointLimits limits;
+        public bool useLimits;
+
+        public float angle
+        {
+            get
+            {
+                if (!mStartRotation.HasValue)
+                {
+                    mStartRotation = transform.rotation;
+                }
+                Quaternion turn = transform.rotation * Quaternion.Inverse(mStartRotation.Value);
+                Vector3 turnAxis = new Vector3(turn.x, turn.y, turn.z);
+                float degrees = 2f * System.MathF.Atan2(turnAxis.magnitude, Mathf.Abs(turn.w)) * Mathf.Rad2Deg;
+                float sign = Vector3.Dot(turnAxis, transform.rotation * axis) * (turn.w < 0 ? -1f : 1f);
+                return sign < 0 ? -degrees : degrees;
+            }
+        }
     }
 }

@@ -146,6 +146,15 @@ public class PlaneTests : GameTest
         trap.Clear();
         Assert.True(caught.body.useGravity);
 
+        var lift = new GameObject("Lift", typeof(BoxCollider));
+        MoveWithPlatforms rider = MakeBody<MoveWithPlatforms>("Rider", new Vector3(0, 1, 0));
+        Host.RunFrame();
+        rider.SendMessage("OnCollisionEnter", new Collision { collider = lift.GetComponent<Collider>() });
+        Host.RunFrame();
+        lift.transform.position = new Vector3(2, 3, 0);
+        Host.RunFrame();
+        Assert.True(new Vector3(2, 4, 0) == rider.transform.position);
+
         var sine = new RollingSineSurface { halfWidth = 10, flatDist = 1, magnitude = 2, limit = 1.5f, frequency = 1, speed = 0, contactBodies = new List<ContactBody>() };
         Assert.Equal(1.5f, sine.GetLocalYAt(Mathf.PI / 2), 4);
         Assert.Equal(0f, sine.GetLocalYAt(9.5f));
@@ -171,8 +180,26 @@ public class PlaneTests : GameTest
         lego.rigidbody.velocity = new Vector3(1, 0, 1);
         ExplodeOnContact bomb = Make<ExplodeOnContact>("Bomb", b => { b.delete = true; b.explosionParticlePrefab = new GameObject("Boom").transform; });
         bomb.SendMessage("OnCollisionEnter", new Collision());
+        HingeLocker leg = Make<HingeLocker>("Leg", h =>
+        {
+            h.lockAtMax = true;
+            h.gameObject.AddComponent<Rigidbody>().angularVelocity = new Vector3(Mathf.PI / 2, 0, 0);
+            h.gameObject.AddComponent<HingeJoint>().limits = new JointLimits { min = -10, max = 30 };
+        });
+        int locks = 0;
+        leg.onLocked += d => ++locks;
+        var host = new GameObject("Host");
+        var hanging = new GameObject("Hanging", typeof(Rigidbody));
+        hanging.transform.parent = host.transform;
+        hanging.transform.localPosition = new Vector3(0, -1, 0);
+        hanging.AddComponent<FakeHingeJoint>();
+        host.transform.position = new Vector3(5, 0, 0);
         Host.RunFrames(50, 0.02f);
 
+        Assert.Equal(1, locks);
+        Assert.True(leg.rigidbody.isKinematic);
+        Assert.InRange(leg.GetComponent<HingeJoint>().angle, 30f, 32f);
+        Assert.True(new Vector3(5, -1, 0) == hanging.transform.position);
         Assert.Equal(3f, limiter.rigidbody.velocity.magnitude, 3);
         Assert.Equal(2f, lego.rigidbody.mass);
         Assert.Equal(0f, lego.transform.position.z);
