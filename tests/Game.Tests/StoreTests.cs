@@ -114,4 +114,27 @@ public class StoreTests : GameTest
         Assert.False(target.CanPay());
         Assert.Equal(SpendTargetType.SpendGears, target.GetSpendType());
     }
+
+    [Fact]
+    public void AchievementsUnlockOnEventsPopUpAndAreSaved()
+    {
+        Make<GameEventMgr>("Events");
+        System.Func<Achievement> make = () => Make<Achievement>("Achievements", a => a.DB = new[] { new Achievement.Data { ID = "gear" }, new Achievement.Data { ID = "jump" } });
+        Achievement achievements = make();
+        GameEventMgr.Inst.TriggerEvent(GameEventType.CollectedGear, "5");
+        GameEventMgr.Inst.TriggerEvent(GameEventType.Achievement, "gear");
+        GameEventMgr.Inst.TriggerEvent(GameEventType.Achievement, "gear");
+        Host.RunFrames(100, 0.02f);
+        Assert.Equal(Achievement.State.Unlocked, achievements.DB[0].state);
+        Host.RunFrames(60, 0.02f);
+        Assert.Equal(new[] { "gear" }, achievements.mPopped.ConvertAll(d => d.ID));
+
+        Object.Destroy(achievements.gameObject);
+        Host.RunFrame();
+        Restart();
+        Achievement reloaded = make();
+        Assert.Equal(Achievement.State.Popped, reloaded.DB[0].state);
+        Assert.Equal(Achievement.State.Locked, reloaded.DB[1].state);
+        Assert.Equal(5, reloaded.mStats.gearCount);
+    }
 }
