@@ -76,6 +76,9 @@ static class Program
         block.transform.position = new Vector3(3, 0, 6);
         block.AddComponent<Rigidbody>().useGravity = false;
         block.AddComponent<Block>().SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.back));
+
+        // A breakable block left of the start.
+        new GameObject("Breakable", typeof(MeshRenderer), typeof(BoxCollider), typeof(DamageArea), typeof(Breakable2)).transform.position = new Vector3(-3, 0, 0);
     }
 
     static void Main()
@@ -100,6 +103,10 @@ static class Program
                 + ", lift platform at " + GameObject.Find("Platform").transform.position.y.ToString("0.00") + " m"
                 + "; block off its plane by " + GameObject.Find("Block").transform.position.z.ToString("0.00"));
         }
+        // A breaker's hook touches the breakable block, which breaks: no longer solid, still shown.
+        GameObject breakable = GameObject.Find("Breakable");
+        breakable.SendMessage("OnTriggerEnter", new GameObject("Hook", typeof(BoxCollider), typeof(BreakerHook)).collider);
+        Console.WriteLine("breakable broken: solid " + breakable.collider.enabled + ", shown " + breakable.renderer.enabled);
         GameStatusData.Inst.Save();
         Purchase.Inst.BuyFullGame(false, bought => Console.WriteLine("full game bought: " + bought));
         ticker.Cancel();

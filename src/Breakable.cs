@@ -2,7 +2,8 @@
  * Breaks an object into physics pieces supplied by its Whole component and can rewind them,
  * tracked by a small state value. A Break request outside Idle is stored and retried from
  * FixedUpdate at the current position. Rewind restores pieces only from Broken. Start initializes
- * the Whole and subscribes to Core.Events.BreakableAwake, which resets the state to Idle.
+ * the Whole and the BreakableSensors under it and subscribes to Core.Events.BreakableAwake, which
+ * resets the state to Idle.
  */
 using UnityEngine;
 using System;
@@ -104,6 +105,11 @@ public class Breakable : ReloadableMonoBehaviour
 		mState = State.Idle;
 
 		sfx = GetComponentInChildren<SharedSoundFX>();
+
+		foreach (BreakableSensor sensor in GetComponentsInChildren<BreakableSensor>(true))
+		{
+			sensor.Initialize(this);
+		}
 		
 		Core.Events.BreakableAwake += OnAfterWake;
 	}

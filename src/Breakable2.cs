@@ -106,14 +106,14 @@ public class Breakable2 : Dispatcher
 
 		GetComponent<DamageArea>().onDamageDealt += OnBreakerCollided;
 
+		intialized = true;
+
 		if (startBroken)
 		{
 			Break();
 			ActivateGraphicsOnly(true);
 			ActivateCollidersOnly(false);
 		}
-
-		intialized = true;
 	}
 
 	void PopulateNeighborArray(Vector3 direction, NeighborEffect effect)
@@ -125,7 +125,9 @@ public class Breakable2 : Dispatcher
 		Sort.Merge(hits,
 				   delegate(RaycastHit a, RaycastHit b) {return (a.distance < b.distance);});
 
-		bool foundSelfNextFrame = false;
+		// The ray starts inside this block, whose own collider is then not among the hits, and the
+		// nearest hit is the adjacent one.
+		bool foundSelfNextFrame = !System.Array.Exists(hits, h => h.collider.GetComponent<Breakable2>() == this);
 		foreach (RaycastHit hit in hits)
 		{
 			Breakable2 neighbor = hit.collider.GetComponent<Breakable2>();
@@ -226,7 +228,7 @@ public class Breakable2 : Dispatcher
 		}
 		processedFrame = Time.frameCount;
 
-		bool showSequenceActive = showSequence.IsValid && showSequence.IsActive;
+		bool showSequenceActive = showSequence != null && showSequence.IsValid && showSequence.IsActive;
 		// Switches at once when inactive, when no show sequence is running, or when already
 		// broken; otherwise it advances the show sequence.
 		bool mustBreakImmediately = 
@@ -271,7 +273,7 @@ public class Breakable2 : Dispatcher
 
 		// Without a running show sequence, renderers are hidden and only this object's own
 		// collider is turned back on.
-		if (!showSequence.IsActive)
+		if (showSequence == null || !showSequence.IsActive)
 		{
 			ActivateGraphicsOnly(false);
 			collider.enabled = true;

@@ -1,6 +1,6 @@
 /*
- * On a BreakerHook entry, breaks the Breakable set by Initialize at this position, then recentres
- * the sensor on its parent.
+ * On a BreakerHook entry, breaks the Breakable set by Initialize at this position, tells the hook
+ * it broke something, then recentres the sensor on its parent.
  */
 using UnityEngine;
 
@@ -18,6 +18,7 @@ public class BreakableSensor : Trigger<BreakerHook>
 	{
 		mBreakable.transform.position = transform.position;
 		mBreakable.Break(0, breaker.transform.position, 1);
+		breaker.OnBreak();
 		transform.localPosition = Vector3.zero;
 	}
 }

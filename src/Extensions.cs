@@ -1,6 +1,7 @@
 /*
  * Extension methods on the engine's types: running a coroutine under a CoroutineHandle, switching
- * the descendants of an object, and putting a transform back to its parent's origin.
+ * the descendants of an object, getting or adding a component, and putting a transform back to its
+ * parent's origin.
  */
 using System;
 using System.Collections;
@@ -56,6 +57,13 @@ public static class Extensions
 		{
 			Util.SetActiveRecursively(child.gameObject, false);
 		}
+	}
+
+	// The object's component of the type, added when it has none.
+	public static T GetOrSpawnComponent<T>(this GameObject go) where T : Component
+	{
+		T c = go.GetComponent<T>();
+		return c != null ? c : go.AddComponent<T>();
 	}
 
 	public static void Reset(this Transform t)

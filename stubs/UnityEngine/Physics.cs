@@ -44,7 +44,7 @@ namespace UnityEngine
         public Collider collider;
     }
 
-    public static class Physics
+    public static partial class Physics
     {
         static readonly Vector3 kGravity = new Vector3(0f, -9.81f, 0f);
 

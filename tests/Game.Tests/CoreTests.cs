@@ -111,6 +111,7 @@ public class CoreTests : GameTest
         Assert.Contains("full game bought: False", text);
         Assert.Contains("ticker stopped: True, ticks 6", text);
         Assert.Contains("gate open: True", text);
+        Assert.Contains("breakable broken: solid False, shown True", text);
     }
 
     [Fact]

@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine (UnityEngine): ParticleSystem, which keeps whether it emits and
+// draws nothing.
+namespace UnityEngine
+{
+    public class ParticleSystem : Component
+    {
+        public bool enableEmission = true;
+    }
+}
