@@ -102,6 +102,12 @@ namespace UnityEngine
             }
         }
 
+        // Input the device would give: the accelerometer's reading.
+        public static void SetAcceleration(Vector3 acceleration)
+        {
+            Input.acceleration = acceleration;
+        }
+
         public static void RunFrames(int count, float deltaSeconds = 1f / 60f)
         {
             for (int i = 0; i < count; ++i)
