@@ -54,19 +54,43 @@ public class HUD : Dispatcher {
 	}
 
 	void Update () {
+		if (mDisplayedGearCount != mTargetGearCount) {
+			SetGearText (mTargetGearCount);
+		}
+		if (GameStatus.Inst != null) {
+			int time = (int)GameStatus.Inst.levelTime;
+			if (time != mCurrentTime) {
+				mCurrentTime = time;
+				SetTimeText (time);
+			}
+			SetZapText (GameStatus.Inst.zapCount, maxZaps);
+		}
+	}
+
+	// The layers "gear", "time" and "zaps" of the HUD anim each hold a text field.
+	void SetText (string layerName, string text) {
+		anim[layerName].GetComponentInChildren<TextField> ().text = text;
 	}
 
 	void SetGearText (int count) {
+		mPrevGearCount = mDisplayedGearCount;
+		SetGearTextDirect (count);
 	}
 	void SetGearTextDirect (int count) { // no animation
+		mDisplayedGearCount = count;
+		SetText ("gear", count.ToString ());
 	}
 	void SetTimeText (int time) {
+		SetText ("time", string.Format ("{0}:{1:00}", time / 60, time % 60));
 	}
 
 	void SetZapText (int cur, int max) {
+		mDisplayedMaxZaps = max;
+		SetText ("zaps", cur + "/" + max);
 	}
 
 	void OnEarnedGears (int count, bool doNotCountForAchievement) {
+		mTargetGearCount += count;
 	}
 	void OnCharge (int count) {
 	}
@@ -80,10 +104,19 @@ public class HUD : Dispatcher {
 
 	void Start () {
 		anim = AnimUtil.AddChild (gameObject, hudPrefab);
-
+		mInst = this;
+		mCurrentTime = -1;
+		mDisplayedGearCount = -1;
+		if (Purchase.Inst != null) {
+			Purchase.Inst.onEarnedGears += OnEarnedGears;
+			mTargetGearCount = Purchase.Inst.savedGearData.sync_gearCount.current;
+		}
 	}
 
 	void OnDestroy () {
+		if (Purchase.Inst != null) {
+			Purchase.Inst.onEarnedGears -= OnEarnedGears;
+		}
 		if (mInst == this) {
 			mInst = null;
 		}
