@@ -173,6 +173,10 @@ public class Anim: ReloadableMonoBehaviour, System.IDisposable, IDynamicActor {
         }
     }
 
+    public AnimLayer GetLayer(string layerName) {
+        return this[layerName];
+    }
+
     void Update() {
         if (mLayers == null) {
             return;

@@ -45,6 +45,32 @@ public partial class AnimLayer : FlashElement
         set { mSprites = value; }
     }
 
+    public Sprite[] sprites {
+        get { return mSprites; }
+    }
+
+    // The one of its sprites the layer shows; the others are hidden.
+    public Sprite currentSprite {
+        set {
+            foreach (Sprite sprite in mSprites) {
+                sprite.visible = sprite == value;
+            }
+        }
+    }
+
+    public bool visible {
+        set {
+            foreach (Sprite sprite in mSprites) {
+                sprite.visible = value;
+            }
+        }
+    }
+
+    // Puts the layer at (x, y) in its parent, keeping its depth.
+    public void Position(float x, float y) {
+        transform.localPosition = new Vector3(x, y, transform.localPosition.z);
+    }
+
     public class OverlayInfo {
         public int track = -1;
         public float time = 0f;

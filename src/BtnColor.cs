@@ -1,1 +1,1 @@
-public enum BtnColor { Red, Green, Blue }
+public enum BtnColor { Red, Green, Blue, Orange, Purple }

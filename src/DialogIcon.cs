@@ -1,1 +1,1 @@
-public enum DialogIcon { None, Gear, Alert }
+public enum DialogIcon { None, Gear, Alert, Dead, Fire, Cook, Candle }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Wage;
 
 public class UIButtonInfo {
 
