@@ -17,7 +17,10 @@ public class LoadingUI : ReloadableMonoBehaviour {
 
 	private static int cPrev = 0;
 
+	// The screen goes out by playing its appearance backwards.
 	public void Hide (Dispatcher sender = null) {
+		mHideRequested = true;
+		anim.PlayTrack (kTrackAppear, -1f, LoopType.Clamp);
 	}
 	
 	void Awake () {
@@ -32,7 +35,10 @@ public class LoadingUI : ReloadableMonoBehaviour {
 		}
 	}
 
+	// The loader hands over the anim (InitializeAnim) before the first frame: it appears, then loops.
 	void Start () {
+		anim.PlayTrack (kTrackAppear, 1f, LoopType.Clamp);
+		anim.SetNextTrack (kTrackLoop, 1f, LoopType.Loop);
 	}
 
 	public void InitializeAnim(Anim loadingAnim, bool isFirstTime)

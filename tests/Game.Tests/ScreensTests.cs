@@ -12,8 +12,8 @@ public class ScreensTests : GameTest
         return go.AddComponent<T>();
     }
 
-    // An anim prefab with one layer per name, each holding a text field.
-    static Anim AnimPrefab(params string[] layers)
+    // An anim with one layer per name, each holding a text field and playing the tracks given.
+    static Anim AnimPrefab(AnimTrack[] tracks, params string[] layers)
     {
         return Make<SpriteBatch>("Prefab", b =>
         {
@@ -23,7 +23,9 @@ public class ScreensTests : GameTest
             b.gameObject.AddComponent<Anim>();
             foreach (string name in layers)
             {
-                Child<TextField>(Child<AnimLayer>(b, name), name + "Text");
+                AnimLayer layer = Child<AnimLayer>(b, name);
+                layer.tracks = tracks;
+                Child<TextField>(layer, name + "Text");
             }
         }).GetComponent<Anim>();
     }
@@ -43,7 +45,7 @@ public class ScreensTests : GameTest
         purchase.savedGearData.sync_gearCount.current = 100;
         purchase.savedGearData.sync_lifetimeGearCount.current = 100;
         GameStatus status = Make<GameStatus>("Status");
-        Anim prefab = AnimPrefab("gear", "time", "zaps");
+        Anim prefab = AnimPrefab(null, "gear", "time", "zaps");
         HUD hud = Make<HUD>("HUD", h => { h.hudPrefab = prefab; h.maxZaps = 3; });
         Host.RunFrames(2, 0.01f);
         Assert.Equal("100", Text(hud, "gear"));
@@ -54,5 +56,41 @@ public class ScreensTests : GameTest
         Assert.Equal("70", Text(hud, "gear"));
         Assert.Equal("1:05", Text(hud, "time"));
         Assert.Equal("1/3", Text(hud, "zaps"));
+    }
+
+    [Fact]
+    public void LoadingScreenAppearsLoopsAndHidesOnItsAction()
+    {
+        Anim anim = AnimPrefab(new[] {
+            new AnimTrack { name = "Appear", positionY = new AnimationCurve(new Keyframe(0, -100), new Keyframe(1, 0)) },
+            new AnimTrack { name = "Loop", positionY = new AnimationCurve(new Keyframe(0, 0), new Keyframe(2, 10)) } }, "tip");
+        LoadingUI loading = Make<LoadingUI>("Loading");
+        loading.InitializeAnim(anim, true);
+        Host.RunFrames(15, 0.1f);
+        Assert.Equal(1, anim.currentTrackIndex);
+
+        Make<Dispatcher>("Loaded", d => d.defaultEvents = new[] {
+            new Dispatcher.Event { name = "done", target = loading.gameObject, actionName = "Hide" } }).DispatchAction();
+        Host.RunFrames(15, 0.1f);
+        Assert.Equal(0, anim.currentTrackIndex);
+        Assert.Equal(-100f, anim["tip"].transform.localPosition.y, 3);
+    }
+
+    [Fact]
+    public void ArrowMovesToItsSenderAndHides()
+    {
+        ArrowFX arrow = Make<ArrowFX>("Arrow");
+        GameObject pointer = new GameObject("Pointer");
+        pointer.transform.parent = arrow.transform;
+        Dispatcher there = Make<Dispatcher>("There", d => d.defaultEvents = new[] {
+            new Dispatcher.Event { name = "show", target = arrow.gameObject, actionName = "MoveTo" } });
+        there.transform.position = new Vector3(3, 4, 0);
+        Host.RunFrame();
+
+        there.DispatchAction();
+        Assert.Equal(new Vector3(3, 4, 0), arrow.transform.position);
+        Make<Dispatcher>("Done", d => d.defaultEvents = new[] {
+            new Dispatcher.Event { name = "hide", target = arrow.gameObject, actionName = "Hide" } }).DispatchAction();
+        Assert.False(pointer.activeSelf);
     }
 }
