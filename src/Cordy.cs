@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Manager;
-using Delegates;
 
 public class Cordy : CharacterBody
 {

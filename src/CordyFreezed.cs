@@ -1,5 +1,4 @@
 using UnityEngine;
-using Delegates;
 using System.Runtime.CompilerServices;
 using System.Runtime;
 using System;
@@ -27,6 +26,21 @@ public class CordyFreezed : ReloadableMonoBehaviour, ICordyController, IFreezabl
 
     public void EnableFreeze(bool flag, FreezeTrigger trigger)
     {
+    }
+
+    public MonoBehaviour AsBehaviour
+    {
+        get { return this; }
+    }
+
+    public bool CanEnterController(ICordyController previousController)
+    {
+        return true;
+    }
+
+    public bool CanLeaveController(ICordyController nextController)
+    {
+        return true;
     }
 
     public void InitializeController(Cordy cordy)

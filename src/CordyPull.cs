@@ -36,6 +36,21 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 	{
 	}
 
+	public MonoBehaviour AsBehaviour
+	{
+		get { return this; }
+	}
+
+	public bool CanEnterController(ICordyController previousController)
+	{
+		return true;
+	}
+
+	public bool CanLeaveController(ICordyController nextController)
+	{
+		return true;
+	}
+
 	public void InitializeController(Cordy cordy)
 	{
 		mCordy = cordy;
