@@ -40,6 +40,8 @@ public class Cordy : CharacterBody
     private bool mSnapToPlane;
     private Sensor mSensor;
     private SpawnPoint mSpawnPoint;
+    private Vector3 mSpawnPosition;
+    private Plane mSpawnPlane;
 
     [NonSerialized] public bool respawning;
     [NonSerialized] public bool attachingRobot;
@@ -90,14 +92,17 @@ public class Cordy : CharacterBody
 
     public void RunToTheRight(Dispatcher sender)
     {
+        inputDirection = InputDirection.Right;
     }
 
     public void RunToTheLeft(Dispatcher sender)
     {
+        inputDirection = InputDirection.Left;
     }
 
     public void StopRunning(Dispatcher sender)
     {
+        inputDirection = InputDirection.None;
     }
 
     public void EnableInert(bool flag)
@@ -112,6 +117,15 @@ public class Cordy : CharacterBody
     {
         set
         {
+            if (value == mInputDirection)
+                return;
+
+            mInputDirection = value;
+
+            if (value == InputDirection.Left && onLeftTurn != null)
+                onLeftTurn();
+            else if (value == InputDirection.Right && onRightTurn != null)
+                onRightTurn();
         }
     }
 
@@ -119,6 +133,8 @@ public class Cordy : CharacterBody
     {
         set
         {
+            mInputDirectionAnalog = value;
+            inputDirection = value > 0f ? InputDirection.Right : value < 0f ? InputDirection.Left : InputDirection.None;
         }
     }
 
@@ -136,22 +152,33 @@ public class Cordy : CharacterBody
 
     public void RequestController<T>() where T : MonoBehaviour, ICordyController
     {
+        RequestController<T>(false);
     }
 
     public void RequestController<T>(bool force) where T : MonoBehaviour, ICordyController
     {
+        RequestController(GetComponent<T>(), force);
     }
 
     public void RequestController(ICordyController next, bool force)
     {
+        mLastRequestedController = next;
+        mNextControllers.Add(new ControllerRequest { controller = next, force = force });
     }
 
     public void SaveSpawnPoint()
     {
+        mSpawnPosition = mRoot.position;
+        mSpawnPlane = plane;
     }
 
     public void SetSpawnPoint(Dispatcher sender)
     {
+        var spawnPoint = sender.GetComponent<SpawnPoint>();
+        SpawnPoint.OnSwitchedActiveSpawnPoint(mSpawnPoint, spawnPoint);
+        mSpawnPoint = spawnPoint;
+        hitSpawnPoint = true;
+        SaveSpawnPoint();
     }
     
     public void RegisterCordySFX(bool boolean)
@@ -160,6 +187,17 @@ public class Cordy : CharacterBody
 
     public void Respawn()
     {
+        respawning = true;
+        mRoot.position = mSpawnPosition;
+        mBody.position = mSpawnPosition;
+        ClearVelocity();
+        SetPlane(mSpawnPlane, true);
+
+        if (mSpawnPoint != null)
+            mSpawnPoint.OnRespawn();
+
+        RequestController(controller_walk, true);
+        respawning = false;
     }
 
     public void DetachStuff(Dispatcher sender)
@@ -168,6 +206,21 @@ public class Cordy : CharacterBody
 
     protected override void Awake()
     {
+        base.Awake();
+        Inst = this;
+        mNextControllers = new List<ControllerRequest>();
+        mCollider = GetComponentInChildren<Collider>();
+        mThrow = GetComponent<CordyThrow>();
+        mRig = GetComponentInChildren<CordyRig>();
+        mSensor = GetComponentInChildren<Sensor>();
+
+        controller_freefall = GetComponent<CordyFreefall>();
+        controller_jump = GetComponent<CordyJump>();
+        controller_puppet = GetComponent<CordyPuppet>();
+        controller_stunned = GetComponent<CordyStunned>();
+        controller_walk = GetComponent<CordyWalk>();
+        controller_swing = GetComponent<CordySwing>();
+        controllersCached = true;
     }
 
     void OnDisable()
@@ -176,6 +229,18 @@ public class Cordy : CharacterBody
 
     void Start()
     {
+        foreach (var controller in GetComponents<ICordyController>())
+        {
+            controller.InitializeController(this);
+            controller.AsBehaviour.enabled = false;
+        }
+
+        SaveSpawnPoint();
+
+        if (controller_walk != null)
+            RequestController(controller_walk, true);
+
+        mIsStarted = true;
     }
 
     void LateUpdate()
@@ -184,10 +249,17 @@ public class Cordy : CharacterBody
 
     protected override void FixedUpdate()
     {
+        base.FixedUpdate();
+        HandleControllerChange();
+
+        if (mCurrentController != null)
+            mCurrentController.FixedUpdateController();
     }
 
     void OnDestroy()
     {
+        if (Inst == this)
+            Inst = null;
     }
 
     public void SetPlaneNoSideEffects(Plane plane)
@@ -196,18 +268,48 @@ public class Cordy : CharacterBody
 
     public override void SetPlane(Plane plane, bool force = false)
     {
+        base.SetPlane(plane, force);
     }
 
     void HandleControllerChange()
     {
+        for (int i = 0; i < mNextControllers.Count; i++)
+        {
+            var request = mNextControllers[i];
+            var next = request.controller;
+
+            if (next == mCurrentController)
+                continue;
+
+            if (!request.force && ((mCurrentController != null && !mCurrentController.CanLeaveController(next)) || !next.CanEnterController(mCurrentController)))
+                continue;
+
+            var prev = mCurrentController;
+
+            if (prev != null)
+                prev.LeaveController(next);
+
+            mCurrentController = next;
+            mCurrentControllerMB = next.AsBehaviour;
+            next.EnterController(prev);
+
+            if (onControllerDidChange != null)
+                onControllerDidChange(prev, next);
+        }
+
+        mNextControllers.Clear();
     }
 
     public void Hide(Dispatcher sender = null)
     {
+        foreach (var r in GetComponentsInChildren<Renderer>())
+            r.enabled = false;
     }
 
     public void Show(Dispatcher sender = null)
     {
+        foreach (var r in GetComponentsInChildren<Renderer>())
+            r.enabled = true;
     }
 
     public void DisablePOI(Dispatcher sender = null)

@@ -1,0 +1,19 @@
+// Stand-in for the Unity engine (UnityEngine): a material made as a copy of another, with its
+// shader, colours, textures and name.
+namespace UnityEngine
+{
+    public partial class Material
+    {
+        public Material(Material source)
+        {
+            name = source.name;
+            shader = source.shader;
+            color = source.color;
+            mainTextureOffset = source.mainTextureOffset;
+            foreach (var pair in source.mTextures)
+                mTextures[pair.Key] = pair.Value;
+            foreach (var pair in source.mColors)
+                mColors[pair.Key] = pair.Value;
+        }
+    }
+}

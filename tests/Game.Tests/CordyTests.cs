@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class CordyTests : GameTest
+{
+    [Fact]
+    public void CordySwitchesControllersTakesDirectionRespawnsAndHides()
+    {
+        Cordy cordy = Make<Cordy>("Cordy", c =>
+        {
+            c.transform.position = new Vector3(1, 2, 0);
+            c.gameObject.AddComponent<Rigidbody>().useGravity = false;
+            c.gameObject.AddComponent<CordyPuppet>();
+            c.gameObject.AddComponent<CordyFreezed>();
+            new GameObject("Body").AddComponent<MeshRenderer>().transform.parent = c.transform;
+        });
+        var changes = new List<ICordyController>();
+        cordy.onControllerDidChange += (prev, next) => changes.Add(next);
+        Host.RunFrames(3);
+        Assert.Same(cordy, Cordy.Inst);
+
+        cordy.RequestController<CordyPuppet>();
+        Host.RunFrames(3);
+        var puppet = cordy.GetComponent<CordyPuppet>();
+        Assert.Equal(new ICordyController[] { puppet }, changes);
+        Assert.True(puppet.enabled);
+        cordy.RequestController(cordy.GetComponent<CordyFreezed>(), true);
+        Host.RunFrames(3);
+        Assert.False(puppet.enabled);
+        Assert.Equal(2, changes.Count);
+
+        int rightTurns = 0;
+        cordy.onRightTurn += () => rightTurns++;
+        Dispatcher.Send(cordy.gameObject, "RunToTheRight", null);
+        Dispatcher.Send(cordy.gameObject, "RunToTheRight", null);
+        Assert.Equal(1, rightTurns);
+
+        cordy.body.velocity = new Vector3(3, 0, 0);
+        Host.RunFrames(10);
+        Assert.True(cordy.body.position.x > 1.2f);
+        cordy.Respawn();
+        Assert.Equal(new Vector3(1, 2, 0), cordy.body.position);
+        Assert.Equal(Vector3.zero, cordy.body.velocity);
+
+        Dispatcher.Send(cordy.gameObject, "Hide", null);
+        Assert.False(cordy.GetComponentInChildren<Renderer>().enabled);
+        Dispatcher.Send(cordy.gameObject, "Show", null);
+        Assert.True(cordy.GetComponentInChildren<Renderer>().enabled);
+    }
+}
