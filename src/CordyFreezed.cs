@@ -18,14 +18,29 @@ public class CordyFreezed : ReloadableMonoBehaviour, ICordyController, IFreezabl
 
     public void Freeze(Dispatcher dispatcher)
     {
+        EnableFreeze(true, null);
     }
 
     public void Unfreeze(Dispatcher dispatcher)
     {
+        EnableFreeze(false, null);
     }
 
     public void EnableFreeze(bool flag, FreezeTrigger trigger)
     {
+        if (flag)
+        {
+            if (mFreezeCount++ == 0)
+            {
+                mTrigger = trigger;
+                mCordy.RequestController(this, true);
+            }
+        }
+        else if (mFreezeCount > 0 && --mFreezeCount == 0)
+        {
+            mTrigger = null;
+            mCordy.RequestController(mCordy.controller_walk, true);
+        }
     }
 
     public MonoBehaviour AsBehaviour
@@ -45,17 +60,25 @@ public class CordyFreezed : ReloadableMonoBehaviour, ICordyController, IFreezabl
 
     public void InitializeController(Cordy cordy)
     {
+        mCordy = cordy;
     }
 
     public void EnterController(ICordyController previousController)
     {
+        enabled = true;
+        mCordy.ClearVelocity();
+
+        if (onFreezed != null)
+            onFreezed();
     }
 
     public void FixedUpdateController()
     {
+        mCordy.ClearVelocity();
     }
 
     public void LeaveController(ICordyController nextController)
     {
+        enabled = false;
     }
 }

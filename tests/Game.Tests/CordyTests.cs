@@ -29,6 +29,7 @@ public class CordyTests : GameTest
         Host.RunFrames(3);
         Assert.False(puppet.enabled);
         Assert.Equal(2, changes.Count);
+        cordy.RequestController<CordyPuppet>(true);
 
         int rightTurns = 0;
         cordy.onRightTurn += () => rightTurns++;
@@ -47,5 +48,24 @@ public class CordyTests : GameTest
         Assert.False(cordy.GetComponentInChildren<Renderer>().enabled);
         Dispatcher.Send(cordy.gameObject, "Show", null);
         Assert.True(cordy.GetComponentInChildren<Renderer>().enabled);
+    }
+
+    [Fact]
+    public void CordyStaysFrozenWhileFrozen()
+    {
+        Cordy cordy = Make<Cordy>("Cordy", c =>
+        {
+            c.gameObject.AddComponent<Rigidbody>().useGravity = false;
+            c.gameObject.AddComponent<CordyFreezed>();
+        });
+        int freezes = 0;
+        cordy.GetComponent<CordyFreezed>().onFreezed += () => freezes++;
+        Host.RunFrames(3);
+
+        Dispatcher.Send(cordy.gameObject, "Freeze", null);
+        cordy.body.velocity = new Vector3(3, 0, 0);
+        Host.RunFrames(10);
+        Assert.Equal(1, freezes);
+        Assert.Equal(Vector3.zero, cordy.body.position);
     }
 }
