@@ -68,6 +68,19 @@ public class Cordy : CharacterBody
     [NonSerialized] public bool endCovered;
     [NonSerialized] public Transform origParent;
     [NonSerialized] public Cordy swapTarget;
+    [NonSerialized] public CordyFX fx;
+    [NonSerialized] public CordyInput input;
+    [NonSerialized] public bool direction = true;
+
+    public CordyRig rig
+    {
+        get { return mRig; }
+    }
+
+    public bool inputDirectionIsRight
+    {
+        get { return mInputDirection == InputDirection.Right; }
+    }
 
     // controllers
 
@@ -79,6 +92,11 @@ public class Cordy : CharacterBody
     [NonSerialized] public CordySwing controller_swing;
 
     private bool controllersCached;
+
+    public ICordyController controller
+    {
+        get { return mCurrentController; }
+    }
 
     // Events
     //
@@ -122,10 +140,18 @@ public class Cordy : CharacterBody
 
             mInputDirection = value;
 
-            if (value == InputDirection.Left && onLeftTurn != null)
-                onLeftTurn();
-            else if (value == InputDirection.Right && onRightTurn != null)
-                onRightTurn();
+            if (value == InputDirection.Left)
+            {
+                direction = false;
+                if (onLeftTurn != null)
+                    onLeftTurn();
+            }
+            else if (value == InputDirection.Right)
+            {
+                direction = true;
+                if (onRightTurn != null)
+                    onRightTurn();
+            }
         }
     }
 
@@ -148,6 +174,7 @@ public class Cordy : CharacterBody
 
     public void RegisterInputModule()
     {
+        input = CordyInput.Inst;
     }
 
     public void RequestController<T>() where T : MonoBehaviour, ICordyController
@@ -212,6 +239,8 @@ public class Cordy : CharacterBody
         mCollider = GetComponentInChildren<Collider>();
         mThrow = GetComponent<CordyThrow>();
         mRig = GetComponentInChildren<CordyRig>();
+        fx = GetComponentInChildren<CordyFX>();
+        mCamera = FindObjectOfType<CordyCamera>();
         mSensor = GetComponentInChildren<Sensor>();
 
         controller_freefall = GetComponent<CordyFreefall>();
@@ -235,7 +264,14 @@ public class Cordy : CharacterBody
             controller.AsBehaviour.enabled = false;
         }
 
+        RegisterInputModule();
         SaveSpawnPoint();
+
+        BroadcastMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
+        if (mCamera != null)
+            mCamera.SendMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
+        if (input != null)
+            input.SendMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
 
         if (controller_walk != null)
             RequestController(controller_walk, true);

@@ -99,7 +99,7 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 		mMaxJumpHeight = mCordy.plane.pos.y + 0.25f;
 
 		if (doCheck)
-			mCordy.SetController(mCordy.walkController != null ? mCordy.walkController as ICordyController : mCordy.noneController);
+			mCordy.RequestController(mCordy.controller_walk != null ? mCordy.controller_walk as ICordyController : mCordy.controller_jump, false);
 
 		enabled = false;
 		mTick = 0f;
@@ -190,7 +190,7 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 		mSuperFactor = superFactor;
 
 		if (doCheck)
-			mCordy.SetController(mCordy.walkController != null ? mCordy.walkController as ICordyController : mCordy.noneController);
+			mCordy.RequestController(mCordy.controller_walk != null ? mCordy.controller_walk as ICordyController : mCordy.controller_jump, false);
 
 		enabled = false;
 		mTick = 0f;

@@ -75,11 +75,11 @@ public class CordySwing : ReloadableMonoBehaviour, ICordyController
 			if (enabled)
 			{
 				Unswing();
-				mCordy.controller = mCordy.noneController;
+				mCordy.RequestController(mCordy.controller_jump, false);
 			}
 			else
 			{
-				mCordy.controller = mCordy.walkController ? mCordy.walkController as ICordyController: mCordy.noneController;
+				mCordy.RequestController(mCordy.controller_walk ? mCordy.controller_walk as ICordyController: mCordy.controller_jump, false);
 			}
 
 			return;

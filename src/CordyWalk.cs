@@ -191,7 +191,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 		{
 			mCordy.plane.body.gravityMultiplier = 2f;
 
-			var esp = inversedRun || mCordy.breakDancing ? naturalMaxSpeed : mCordy.isStickedToWalls || mSpeedCap.mCurrentCap > 0 || Mathf.Abs(mCordy.plane.vel.x) > mCordy.walkController.naturalMaxSpeed * 1.025f ? Mathf.Max(Mathf.Abs(mCordy.plane.vel.x), naturalMaxSpeed) : naturalMaxSpeed;
+			var esp = inversedRun || mCordy.breakDancing ? naturalMaxSpeed : mCordy.isStickedToWalls || mSpeedCap.mCurrentCap > 0 || Mathf.Abs(mCordy.plane.vel.x) > mCordy.controller_walk.naturalMaxSpeed * 1.025f ? Mathf.Max(Mathf.Abs(mCordy.plane.vel.x), naturalMaxSpeed) : naturalMaxSpeed;
 
 			if (Mathf.Abs(mCordy.plane.vel.x) > esp)
 				mCordy.plane.vel = new Vector3(Mathf.Sign(mCordy.plane.vel.x) * esp, mCordy.plane.vel.y);
@@ -205,7 +205,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 		{
 			if (!mCordyInput.ButtonStay(Cordy.InputButtons.jump))
 			{
-				if ((mCordy.controller == mCordy.walkController || mCordy.controller == mCordy.swingController) && mCordy.IsGrounded)
+				if ((mCordy.controller == mCordy.controller_walk || mCordy.controller == mCordy.controller_swing) && mCordy.IsGrounded)
 				{
 					if (mCordy.breakDancing)
 					{
@@ -297,9 +297,9 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 				mJumpQueued = false;
 				
 				if (direction != inversedRun)
-					mCordy.noneController.SuperJump();
+					mCordy.controller_jump.SuperJump();
 				else
-					mCordy.noneController.Jump();
+					mCordy.controller_jump.Jump();
 
 				fx.PlayBreak();
 			}
@@ -317,7 +317,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 
 				mCordy.plane.vel = new Vector3(0f, currentPlane.vel.y, 0f);
 
-				mCordy.noneController.Jump();
+				mCordy.controller_jump.Jump();
 
 				mJumpQueued = false;
 			}

@@ -33,9 +33,12 @@ public class CordyTests : GameTest
 
         int rightTurns = 0;
         cordy.onRightTurn += () => rightTurns++;
+        Dispatcher.Send(cordy.gameObject, "RunToTheLeft", null);
+        Assert.False(cordy.direction);
         Dispatcher.Send(cordy.gameObject, "RunToTheRight", null);
         Dispatcher.Send(cordy.gameObject, "RunToTheRight", null);
         Assert.Equal(1, rightTurns);
+        Assert.True(cordy.direction && cordy.inputDirectionIsRight);
 
         cordy.body.velocity = new Vector3(3, 0, 0);
         Host.RunFrames(10);
