@@ -51,6 +51,11 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 		return true;
 	}
 
+	public Vector3 LinearVelocity
+	{
+		get { return mCordy.body.velocity; }
+	}
+
 	public void InitializeController(Cordy cordy)
 	{
 		mCordy = cordy;
