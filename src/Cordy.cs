@@ -41,7 +41,6 @@ public class Cordy : CharacterBody
     private Sensor mSensor;
     private SpawnPoint mSpawnPoint;
     private Vector3 mSpawnPosition;
-    private Plane mSpawnPlane;
 
     [NonSerialized] public bool respawning;
     [NonSerialized] public bool attachingRobot;
@@ -196,7 +195,6 @@ public class Cordy : CharacterBody
     public void SaveSpawnPoint()
     {
         mSpawnPosition = mRoot.position;
-        mSpawnPlane = plane;
     }
 
     public void SetSpawnPoint(Dispatcher sender)
@@ -218,7 +216,6 @@ public class Cordy : CharacterBody
         mRoot.position = mSpawnPosition;
         mBody.position = mSpawnPosition;
         ClearVelocity();
-        SetPlane(mSpawnPlane, true);
 
         if (mSpawnPoint != null)
             mSpawnPoint.OnRespawn();
