@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Manager;
-using Delegates;
 
 public class Cordy : CharacterBody
 {
@@ -42,6 +40,7 @@ public class Cordy : CharacterBody
     private bool mSnapToPlane;
     private Sensor mSensor;
     private SpawnPoint mSpawnPoint;
+    private Vector3 mSpawnPosition;
 
     [NonSerialized] public bool respawning;
     [NonSerialized] public bool attachingRobot;
@@ -68,6 +67,19 @@ public class Cordy : CharacterBody
     [NonSerialized] public bool endCovered;
     [NonSerialized] public Transform origParent;
     [NonSerialized] public Cordy swapTarget;
+    [NonSerialized] public CordyFX fx;
+    [NonSerialized] public CordyInput input;
+    [NonSerialized] public bool direction = true;
+
+    public CordyRig rig
+    {
+        get { return mRig; }
+    }
+
+    public bool inputDirectionIsRight
+    {
+        get { return mInputDirection == InputDirection.Right; }
+    }
 
     // controllers
 
@@ -79,6 +91,11 @@ public class Cordy : CharacterBody
     [NonSerialized] public CordySwing controller_swing;
 
     private bool controllersCached;
+
+    public ICordyController controller
+    {
+        get { return mCurrentController; }
+    }
 
     // Events
     //
@@ -92,14 +109,17 @@ public class Cordy : CharacterBody
 
     public void RunToTheRight(Dispatcher sender)
     {
+        inputDirection = InputDirection.Right;
     }
 
     public void RunToTheLeft(Dispatcher sender)
     {
+        inputDirection = InputDirection.Left;
     }
 
     public void StopRunning(Dispatcher sender)
     {
+        inputDirection = InputDirection.None;
     }
 
     public void EnableInert(bool flag)
@@ -114,6 +134,23 @@ public class Cordy : CharacterBody
     {
         set
         {
+            if (value == mInputDirection)
+                return;
+
+            mInputDirection = value;
+
+            if (value == InputDirection.Left)
+            {
+                direction = false;
+                if (onLeftTurn != null)
+                    onLeftTurn();
+            }
+            else if (value == InputDirection.Right)
+            {
+                direction = true;
+                if (onRightTurn != null)
+                    onRightTurn();
+            }
         }
     }
 
@@ -121,6 +158,8 @@ public class Cordy : CharacterBody
     {
         set
         {
+            mInputDirectionAnalog = value;
+            inputDirection = value > 0f ? InputDirection.Right : value < 0f ? InputDirection.Left : InputDirection.None;
         }
     }
 
@@ -134,26 +173,37 @@ public class Cordy : CharacterBody
 
     public void RegisterInputModule()
     {
+        input = CordyInput.Inst;
     }
 
     public void RequestController<T>() where T : MonoBehaviour, ICordyController
     {
+        RequestController<T>(false);
     }
 
     public void RequestController<T>(bool force) where T : MonoBehaviour, ICordyController
     {
+        RequestController(GetComponent<T>(), force);
     }
 
     public void RequestController(ICordyController next, bool force)
     {
+        mLastRequestedController = next;
+        mNextControllers.Add(new ControllerRequest { controller = next, force = force });
     }
 
     public void SaveSpawnPoint()
     {
+        mSpawnPosition = mRoot.position;
     }
 
     public void SetSpawnPoint(Dispatcher sender)
     {
+        var spawnPoint = sender.GetComponent<SpawnPoint>();
+        SpawnPoint.OnSwitchedActiveSpawnPoint(mSpawnPoint, spawnPoint);
+        mSpawnPoint = spawnPoint;
+        hitSpawnPoint = true;
+        SaveSpawnPoint();
     }
     
     public void RegisterCordySFX(bool boolean)
@@ -162,6 +212,16 @@ public class Cordy : CharacterBody
 
     public void Respawn()
     {
+        respawning = true;
+        mRoot.position = mSpawnPosition;
+        mBody.position = mSpawnPosition;
+        ClearVelocity();
+
+        if (mSpawnPoint != null)
+            mSpawnPoint.OnRespawn();
+
+        RequestController(controller_walk, true);
+        respawning = false;
     }
 
     public void DetachStuff(Dispatcher sender)
@@ -170,6 +230,23 @@ public class Cordy : CharacterBody
 
     protected override void Awake()
     {
+        base.Awake();
+        Inst = this;
+        mNextControllers = new List<ControllerRequest>();
+        mCollider = GetComponentInChildren<Collider>();
+        mThrow = GetComponent<CordyThrow>();
+        mRig = GetComponentInChildren<CordyRig>();
+        fx = GetComponentInChildren<CordyFX>();
+        mCamera = FindObjectOfType<CordyCamera>();
+        mSensor = GetComponentInChildren<Sensor>();
+
+        controller_freefall = GetComponent<CordyFreefall>();
+        controller_jump = GetComponent<CordyJump>();
+        controller_puppet = GetComponent<CordyPuppet>();
+        controller_stunned = GetComponent<CordyStunned>();
+        controller_walk = GetComponent<CordyWalk>();
+        controller_swing = GetComponent<CordySwing>();
+        controllersCached = true;
     }
 
     void OnDisable()
@@ -178,6 +255,25 @@ public class Cordy : CharacterBody
 
     void Start()
     {
+        foreach (var controller in GetComponents<ICordyController>())
+        {
+            controller.InitializeController(this);
+            controller.AsBehaviour.enabled = false;
+        }
+
+        RegisterInputModule();
+        SaveSpawnPoint();
+
+        BroadcastMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
+        if (mCamera != null)
+            mCamera.SendMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
+        if (input != null)
+            input.SendMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
+
+        if (controller_walk != null)
+            RequestController(controller_walk, true);
+
+        mIsStarted = true;
     }
 
     void LateUpdate()
@@ -186,10 +282,17 @@ public class Cordy : CharacterBody
 
     protected override void FixedUpdate()
     {
+        base.FixedUpdate();
+        HandleControllerChange();
+
+        if (mCurrentController != null)
+            mCurrentController.FixedUpdateController();
     }
 
     void OnDestroy()
     {
+        if (Inst == this)
+            Inst = null;
     }
 
     public void SetPlaneNoSideEffects(Plane plane)
@@ -198,18 +301,48 @@ public class Cordy : CharacterBody
 
     public override void SetPlane(Plane plane, bool force = false)
     {
+        base.SetPlane(plane, force);
     }
 
     void HandleControllerChange()
     {
+        for (int i = 0; i < mNextControllers.Count; i++)
+        {
+            var request = mNextControllers[i];
+            var next = request.controller;
+
+            if (next == mCurrentController)
+                continue;
+
+            if (!request.force && ((mCurrentController != null && !mCurrentController.CanLeaveController(next)) || !next.CanEnterController(mCurrentController)))
+                continue;
+
+            var prev = mCurrentController;
+
+            if (prev != null)
+                prev.LeaveController(next);
+
+            mCurrentController = next;
+            mCurrentControllerMB = next.AsBehaviour;
+            next.EnterController(prev);
+
+            if (onControllerDidChange != null)
+                onControllerDidChange(prev, next);
+        }
+
+        mNextControllers.Clear();
     }
 
     public void Hide(Dispatcher sender = null)
     {
+        foreach (var r in GetComponentsInChildren<Renderer>())
+            r.enabled = false;
     }
 
     public void Show(Dispatcher sender = null)
     {
+        foreach (var r in GetComponentsInChildren<Renderer>())
+            r.enabled = true;
     }
 
     public void DisablePOI(Dispatcher sender = null)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Delegates;
 using System.Runtime.CompilerServices;
 using System.Runtime;
 using System;
@@ -19,29 +18,67 @@ public class CordyFreezed : ReloadableMonoBehaviour, ICordyController, IFreezabl
 
     public void Freeze(Dispatcher dispatcher)
     {
+        EnableFreeze(true, null);
     }
 
     public void Unfreeze(Dispatcher dispatcher)
     {
+        EnableFreeze(false, null);
     }
 
     public void EnableFreeze(bool flag, FreezeTrigger trigger)
     {
+        if (flag)
+        {
+            if (mFreezeCount++ == 0)
+            {
+                mTrigger = trigger;
+                mCordy.RequestController(this, true);
+            }
+        }
+        else if (mFreezeCount > 0 && --mFreezeCount == 0)
+        {
+            mTrigger = null;
+            mCordy.RequestController(mCordy.controller_walk, true);
+        }
+    }
+
+    public MonoBehaviour AsBehaviour
+    {
+        get { return this; }
+    }
+
+    public bool CanEnterController(ICordyController previousController)
+    {
+        return true;
+    }
+
+    public bool CanLeaveController(ICordyController nextController)
+    {
+        return true;
     }
 
     public void InitializeController(Cordy cordy)
     {
+        mCordy = cordy;
     }
 
     public void EnterController(ICordyController previousController)
     {
+        enabled = true;
+        mCordy.ClearVelocity();
+
+        if (onFreezed != null)
+            onFreezed();
     }
 
     public void FixedUpdateController()
     {
+        mCordy.ClearVelocity();
     }
 
     public void LeaveController(ICordyController nextController)
     {
+        enabled = false;
     }
 }

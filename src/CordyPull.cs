@@ -36,6 +36,26 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 	{
 	}
 
+	public MonoBehaviour AsBehaviour
+	{
+		get { return this; }
+	}
+
+	public bool CanEnterController(ICordyController previousController)
+	{
+		return true;
+	}
+
+	public bool CanLeaveController(ICordyController nextController)
+	{
+		return true;
+	}
+
+	public Vector3 LinearVelocity
+	{
+		get { return mCordy.body.velocity; }
+	}
+
 	public void InitializeController(Cordy cordy)
 	{
 		mCordy = cordy;
