@@ -24,7 +24,7 @@ public class AmbientFX : ReloadableMonoBehaviour
   // Update is called once per frame
   void Update()
   {
-    float dt = Time.deltaTime / ((timeType == TimeCategory.TIME_GAME) ? Time.timeScale : 1);
+    float dt = (timeType == TimeCategory.TIME_REAL) ? Time.unscaledDeltaTime : Time.deltaTime;
 
     mTime += dt * speed;
     Vector3 eulerAngle;

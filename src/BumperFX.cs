@@ -49,7 +49,7 @@ public class BumperFX : ReloadableMonoBehaviour
         var child         = item;
         var scale         = Vector3.zero;
         var origScale     = child.localScale;
-        var displace      = 0.0f;
+        var displace      = 1.0f;
         var velocity      = 0.0f;
         var force         = 0.0f;
 

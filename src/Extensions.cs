@@ -1,7 +1,7 @@
 /*
  * Extension methods on the engine's types: running a coroutine under a CoroutineHandle, switching
- * the descendants of an object, getting or adding a component, and putting a transform back to its
- * parent's origin.
+ * the descendants of an object, getting or adding a component, putting a transform back to its
+ * parent's origin, and a transform's time step for a time category.
  */
 using System;
 using System.Collections;
@@ -71,5 +71,11 @@ public static class Extensions
 		t.localPosition = Vector3.zero;
 		t.localRotation = Quaternion.identity;
 		t.localScale = Vector3.one;
+	}
+
+	// The frame's time step on the clock of the category: unscaled for real time, scaled otherwise.
+	public static float GetTimeDelta(this Transform t, TimeCategory timeType)
+	{
+		return timeType == TimeCategory.Real ? Time.unscaledDeltaTime : Time.deltaTime;
 	}
 }

@@ -6,8 +6,11 @@ public class FaceFrontOnSpawn : ReloadableMonoBehaviour {
   // Create / Destroy
 
   void Awake() {
+    root = transform;
+    OnAfterWake(true);
   }
 
   void OnAfterWake(bool isFirstTime) {
+    root.rotation = Quaternion.identity;
   }
 }

@@ -29,4 +29,9 @@ public class ScaleRandomly : ReloadableMonoBehaviour {
             t.localScale = maxVec3(Vector3.one * Mathf.Lerp(1f, 3, rand), Mathf.Epsilon);
         }
     }
+
+    // The vector with each component raised to at least min.
+    static Vector3 maxVec3(Vector3 v, float min) {
+        return new Vector3(Mathf.Max(v.x, min), Mathf.Max(v.y, min), Mathf.Max(v.z, min));
+    }
 }

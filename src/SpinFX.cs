@@ -12,7 +12,7 @@ public class SpinFX : ReloadableMonoBehaviour {
     }
 
     void Update() {
-        if (time.timeScale == 0) {
+        if (Time.timeScale == 0) {
             // timeScale is 0 during fade animations, and the time delta does not
             // respect this, so we just skip if timeScale = 0.
             return;

@@ -15,12 +15,12 @@ public class SpinOscFX : ReloadableMonoBehaviour {
     }
 
     void Update() {
-        if (time.timeScale == 0) {
+        if (Time.timeScale == 0) {
             // timeScale is 0 during fade animations, and the time delta does not
             // respect this, so we just skip if timeScale = 0.
             return;
         }
-        mTime += time.smoothDeltaTime;
+        mTime += Time.smoothDeltaTime;
         Quaternion r = mRoot.localRotation;
         Vector3 euler = r.eulerAngles;
         euler.z = angleRange * Mathf.Sin(sweepsPerSecond * Mathf.Deg2Rad * mTime);

@@ -91,7 +91,7 @@ namespace UnityEngine
         }
     }
 
-    public class Animation : Behaviour
+    public partial class Animation : Behaviour
     {
         readonly List<AnimationState> mStates = new List<AnimationState>();
 

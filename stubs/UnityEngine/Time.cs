@@ -13,6 +13,8 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float fixedTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
+        // The scaled delta eased over the last frames (each frame moves it a fifth of the way).
+        public static float smoothDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeSinceLevelLoad { get { return time - sLevelLoadTime; } }
         public static int frameCount { get; private set; }
@@ -31,6 +33,7 @@ namespace UnityEngine
             realtimeSinceStartup += realDelta;
             sDeltaTime = realDelta * timeScale;
             time += sDeltaTime;
+            smoothDeltaTime = frameCount == 1 ? sDeltaTime : smoothDeltaTime + (sDeltaTime - smoothDeltaTime) * 0.2f;
         }
 
         internal static void BeginFixedStep()
@@ -51,7 +54,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = fixedTime = unscaledDeltaTime = realtimeSinceStartup = sDeltaTime = sLevelLoadTime = 0f;
+            time = fixedTime = unscaledDeltaTime = smoothDeltaTime = realtimeSinceStartup = sDeltaTime = sLevelLoadTime = 0f;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
