@@ -24,8 +24,11 @@ public class MaterialChangeList : ReloadableMonoBehaviour {
 	// Create / Destroy
 
 	void Awake() {
+		Inst = this;
 	}
 
 	void OnDestroy() {
+		if (Inst == this)
+			Inst = null;
 	}
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
         public static int pixelLightCount = 2;
     }
 
-    public static class RenderSettings
+    public static partial class RenderSettings
     {
         public static bool fog;
         public static float fogEndDistance = 300f;

@@ -179,7 +179,7 @@ namespace UnityEngine
             string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
     }
 
-    public struct Vector4
+    public partial struct Vector4
     {
         public float x;
         public float y;

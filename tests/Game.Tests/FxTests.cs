@@ -14,4 +14,24 @@ public class FxTests : GameTest
         Host.RunFrames(30, 1f / 60f);
         Assert.Equal(45f, spinner.transform.localEulerAngles.y, 2);
     }
+
+    [Fact]
+    public void MaterialChangeTakesTheListsMaterialForItsHeight()
+    {
+        var stone = new Material { name = "Stone" };
+        var moss = new Material { name = "Moss" };
+        var snow = new Material { name = "Snow" };
+        Make<MaterialChangeList>("Materials", l => l.param = new[] { new MaterialChangeList.SourceMatChangeParam
+        {
+            sourceMaterial = stone,
+            newMatChangeParam = new[] { new MaterialChangeList.MatChangeParam { height = 0, newMaterial = moss }, new MaterialChangeList.MatChangeParam { height = 10, newMaterial = snow } },
+        } });
+
+        MaterialChange rock = Make<MaterialChange>("Rock", c =>
+        {
+            c.transform.position = new Vector3(3, 5, 0);
+            c.gameObject.AddComponent<MeshRenderer>().sharedMaterial = stone;
+        });
+        Assert.Same(moss, rock.GetComponent<Renderer>().sharedMaterial);
+    }
 }
