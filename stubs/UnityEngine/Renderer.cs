@@ -17,7 +17,7 @@ namespace UnityEngine
     // Legacy particles: while enabled and emitting, it emits between minEmission and maxEmission
     // particles a second, each living between minEnergy and maxEnergy seconds of game time;
     // particleCount counts the living ones.
-    public class ParticleEmitter : Behaviour
+    public partial class ParticleEmitter : Behaviour
     {
         readonly List<float> mDeathTimes = new List<float>();
         float mCountedUntil = Time.time;

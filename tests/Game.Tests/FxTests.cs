@@ -34,4 +34,25 @@ public class FxTests : GameTest
         });
         Assert.Same(moss, rock.GetComponent<Renderer>().sharedMaterial);
     }
+
+    [Fact]
+    public void EmitterFXBurstsACopyOfItsEmitterUnderItself()
+    {
+        var prefab = new GameObject("Sparks").AddComponent<ParticleEmitter>();
+        prefab.emit = false;
+        prefab.minEmission = prefab.maxEmission = 12;
+        prefab.minEnergy = prefab.maxEnergy = 1;
+        EmitterFX fx = Make<EmitterFX>("Hit", e =>
+        {
+            e.parented = true;
+            e.emitterPrefabs = new[] { new EmitterId { emitterPrefab = prefab } };
+        });
+        Host.RunFrame();
+
+        fx.Emit(null);
+        ParticleEmitter burst = fx.GetComponentInChildren<ParticleEmitter>();
+        Assert.Equal(12, burst.particleCount);
+        Host.RunFrames(61);
+        Assert.Equal(0, burst.particleCount);
+    }
 }
