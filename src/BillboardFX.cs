@@ -30,7 +30,7 @@ public class BillboardFX : ReloadableMonoBehaviour
   {
     if (transform.childCount > 1)
     {
-      DebugHelper.Fatal("parent should not have multiple children");
+      DebugUtils.Fatal("parent should not have multiple children");
     }
     root = transform.root;
   }

@@ -51,7 +51,7 @@ public class ConfettiFX : Dispatcher
   public void Enable(Dispatcher sender)
   {
     if (piecePrefabs.Length == 0)
-      DebugHelper.Fatal("confetti effect has no prefabs assigned!");
+      DebugUtils.Fatal("confetti effect has no prefabs assigned!");
 
     numPiecesActive = 0;
 
@@ -61,7 +61,7 @@ public class ConfettiFX : Dispatcher
 
       if (piecePrefabs.Length == 0)
       {
-        DebugHelper.Warning("A confetti prefab references zero prefabs!");
+        DebugUtils.Warning("A confetti prefab references zero prefabs!");
       }
       else
       {
@@ -75,7 +75,7 @@ public class ConfettiFX : Dispatcher
 
         if (numPieceTypesActive == 0)
         {
-          DebugHelper.Warning("A confetti prefab has no active element!");
+          DebugUtils.Warning("A confetti prefab has no active element!");
         }
         else
         {

@@ -112,6 +112,12 @@ public static class DebugUtils
     public static void Error(string msg) { UnityEngine.Debug.LogError(msg); }
 
     /// <summary>
+    /// Log as error, for a setup the caller cannot go on with
+    /// </summary>	
+    [Conditional("DEVELOPMENT_BUILD")]
+    public static void Fatal(string msg) { UnityEngine.Debug.LogError(msg); }
+
+    /// <summary>
     /// Log, just in the editor
     /// </summary>
     [Conditional("UNITY_EDITOR")]

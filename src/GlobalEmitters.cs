@@ -60,26 +60,55 @@ public class GlobalEmitters : ReloadableMonoBehaviour {
   }
 
   public void ClearParticles(Emitter emitter) {
+    emitter.emitter.ClearParticles();
   }
 
+  // Emits continuously at the emitter's place, then stops after a while.
   public void EmitGradually(Emitter emitter) {
+    emitter.emitter.emit = true;
+    StartCoroutine(EmitCoroutine(emitter, 0));
   }
 
   // Create / Destroy
 
   void Awake() {
+    Inst = this;
+    Initialize();
   }
   
   void OnDestroy() {
+    if (Inst == this)
+      Inst = null;
   }
 
+  // Puts a copy of the emitter's prefab under this object, not emitting until asked.
   void InitializeEmitter(Emitter emitter, ParticleEmitter particleEmitter) {
+    ParticleEmitter copy = (ParticleEmitter)Instantiate(particleEmitter);
+    copy.transform.parent = transform;
+    copy.emit = false;
+    emitter.emitter = copy;
+    emitter.renderer = copy.GetComponent<ParticleRenderer>();
+    emitter.animator = copy.GetComponent<ParticleAnimator>();
+    emitter.transform = copy.transform;
   }
 
   void SetEnabled(Emitter emitter, bool enabled) {
+    emitter.enabled = enabled;
+    emitter.emitter.enabled = enabled;
+    if (emitter.renderer != null)
+      emitter.renderer.enabled = enabled;
   }
 
   public void Initialize() {
+    emitters = new Emitter[] { blockBreak, blockBreakSmall, blockUnBreak, blockUnBreakSmall, zapBurst, zapBurstBig,
+      land, bigLand, jump, kaboom, smashShockwave, bubbles, blockBreakLarge, blockBreakHuge, blockUnBreakLarge,
+      blockUnBreakHuge, splash, sparkBurstDark, wetLand, checkpoint, gearGet, bigGearGet, spring, bumper2, bumperBlue };
+    foreach (Emitter emitter in emitters) {
+      if (emitter != null && emitter.emitterPrefab != null) {
+        InitializeEmitter(emitter, emitter.emitterPrefab);
+        SetEnabled(emitter, true);
+      }
+    }
   }
   
   // Private Helpers.

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine (UnityEngine): the legacy particle renderer and animator that sit
+// beside a ParticleEmitter; they hold nothing the game reads and draw nothing.
+namespace UnityEngine
+{
+    public class ParticleRenderer : Renderer
+    {
+    }
+
+    public class ParticleAnimator : Component
+    {
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine (UnityEngine): Transform.Rotate, turning by Euler angles in degrees
+// about the transform's own axes.
+namespace UnityEngine
+{
+    public partial class Transform
+    {
+        public void Rotate(Vector3 eulerAngles)
+        {
+            localRotation = localRotation * Quaternion.Euler(eulerAngles);
+        }
+    }
+}
