@@ -33,10 +33,14 @@ public class CoronaFX : ReloadableMonoBehaviour
   {
     mEmitters = GetComponentsInChildren<ParticleEmitter>();
     mRoot = transform.root;
+    if (FlareMgr.Inst != null)
+      FlareMgr.Inst.RegisterFlare(this);
   }
 
   void OnDestroy()
   {
+    if (FlareMgr.Inst != null)
+      FlareMgr.Inst.UnregisterFlare(this);
     Dictionary<KeyValuePair<Material, int>, Material> tab = BatchManager.Inst.mutableMaterialLookup;
     List<KeyValuePair<Material, int>> lst = new List<KeyValuePair<Material, int>>();
 

@@ -9,31 +9,57 @@ public class FlareMgr : ReloadableMonoBehaviour {
   private int mDisableRefCount;
 
   public void RegisterFlare(LensFlareFX flare) {
+    mFlares.Add(flare);
   }
 
   public void UnregisterFlare(LensFlareFX flare) {
+    mFlares.Remove(flare);
   }
 
   public void RegisterFlare(CoronaFX corona) {
+    mCoronas.Add(corona);
   }
 
   public void UnregisterFlare(CoronaFX corona) {
+    mCoronas.Remove(corona);
   }
 
+  // Each flare at its own brightness times the multiplier.
   public void SetBrightness(float brightnessMultiplier) {
+    StopAllCoroutines();
+    foreach (var flare in FindLensFlares()) {
+      flare.mFlare.brightness = flare.mBrightness * brightnessMultiplier;
+    }
   }
 
   public void FadeToBrightness(float brightnessMultiplier, float fadeSeconds) {
+    StopAllCoroutines();
+    foreach (var flare in FindLensFlares()) {
+      StartCoroutine(FadeFlare(flare, flare.mFlare.brightness, flare.mBrightness * brightnessMultiplier, fadeSeconds));
+    }
   }
 
+  // Disabling is counted: the flares and coronas come back once every disable is enabled again.
   public void Enable(bool enable, float fadeSeconds = 0f) {
+    mDisableRefCount = enable ? Mathf.Max(0, mDisableRefCount - 1) : mDisableRefCount + 1;
+    float brightness = mDisableRefCount == 0 ? 1f : 0f;
+    if (fadeSeconds > 0f)
+      FadeToBrightness(brightness, fadeSeconds);
+    else
+      SetBrightness(brightness);
+    EnableCoronas(mDisableRefCount == 0);
   }
 
   // Create/Destroy
   void Awake() {
+    Inst = this;
+    mFlares = new List<LensFlareFX>();
+    mCoronas = new List<CoronaFX>();
   }
   
   void OnDestroy() {
+    if (Inst == this)
+      Inst = null;
   }
 
   List<LensFlareFX> FindLensFlares() {
@@ -57,6 +83,9 @@ public class FlareMgr : ReloadableMonoBehaviour {
   }
 
   void EnableCoronas(bool flag) {
+    foreach (var corona in mCoronas) {
+      corona.Enable(flag);
+    }
   }
 
   System.Collections.IEnumerator FadeFlare(

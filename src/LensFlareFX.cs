@@ -9,11 +9,17 @@ public class LensFlareFX : ReloadableMonoBehaviour {
   // Create/Destroy
 
   void Awake() {
+    mFlare = GetComponent<LensFlare>();
+    mBrightness = mFlare.brightness;
   }
 
   void Start() {
+    if (FlareMgr.Inst != null)
+      FlareMgr.Inst.RegisterFlare(this);
   }
 
   void OnDestroy() {
+    if (FlareMgr.Inst != null)
+      FlareMgr.Inst.UnregisterFlare(this);
   }
 }

@@ -1,9 +1,13 @@
-// Stand-in for the Unity engine (UnityEngine): a legacy ParticleEmitter's bursts and clearing. A
-// burst adds its particles at once, each living between minEnergy and maxEnergy seconds.
+// Stand-in for the Unity engine (UnityEngine): a legacy ParticleEmitter's bursts and clearing, and
+// the starting velocities it keeps. A burst adds its particles at once, each living between
+// minEnergy and maxEnergy seconds.
 namespace UnityEngine
 {
     public partial class ParticleEmitter
     {
+        public Vector3 worldVelocity;
+        public Vector3 localVelocity;
+
         // A burst of between minEmission and maxEmission particles.
         public void Emit()
         {
