@@ -19,7 +19,8 @@ public class ManualRender
         }
 
         mStop = false;
-        RunCoroutine.Start(RenderLoop(root));
+        mRenderers = root.GetComponentsInChildren<MeshRenderer>();
+        CoroutineHandle.Run(RenderLoop(root));
     }
 
     public void Stop()

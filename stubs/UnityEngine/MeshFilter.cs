@@ -3,7 +3,7 @@
 // what is set and draw nothing.
 namespace UnityEngine
 {
-    public class MeshFilter : Component
+    public partial class MeshFilter : Component
     {
         public Mesh sharedMesh;
     }
