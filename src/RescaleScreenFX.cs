@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public partial class RescaleScreenFX : ReloadableMonoBehaviour {
@@ -110,13 +111,13 @@ public partial class RescaleScreenFX : ReloadableMonoBehaviour {
                 break;
         }
         Root.localPosition = pos;
-        batch.boundsCheckEnabled = xAnchor != XAnchor.Stretch && yAnchor != YAnchor.Stretch;
+        batch.doOffscreenChecks = xAnchor != XAnchor.Stretch && yAnchor != YAnchor.Stretch;
 
         int targetWidth = ortho.width;
         // width of the possible man-made borders that would cause the game to exceed the max size.
         float bleed = (ortho.orthoWidth - maxFactor) * 50.0f;
         if (scaleMaxByDPI) {
-            bleed *= Display.dpi * 0.00026457345f;  // 1/3780
+            bleed *= Screen.dpi * 0.00026457345f;  // 1/3780
         }
         if (bleed > 0) {
             // Can round, it is only either 1 or 2
@@ -136,6 +137,12 @@ public partial class RescaleScreenFX : ReloadableMonoBehaviour {
                 break;
         }
         Root.localScale = localScale;
+    }
+
+    // Applies once the other objects have started.
+    IEnumerator ApplyOnce() {
+        yield return null;
+        Apply();
     }
 
     public void MarkDirty() {

@@ -12,7 +12,7 @@ public class TextField : FlashElement {
         Center,
     };
 
-    //private RescaleScreenFX mScalerParent;  (comes back when area fx brings RescaleScreenFX into the build)
+    private RescaleScreenFX mScalerParent;
     private float mFontScale = 1f;
     private Material mMaterial;
     private MeshRenderer mRenderer;

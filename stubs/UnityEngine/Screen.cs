@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): the screen's size, set with SetResolution.
 namespace UnityEngine
 {
-    public static class Screen
+    public static partial class Screen
     {
         public static int width { get; private set; } = 960;
         public static int height { get; private set; } = 640;
