@@ -10,6 +10,7 @@ public class LightningController : ReloadableMonoBehaviour {
   private Material mMat;
 
   public void DampAndDestroy() {
+    StartCoroutine(DampAndDestroyCoroutine());
   }
 
   private IEnumerator DampAndDestroyCoroutine() {
@@ -29,15 +30,26 @@ public class LightningController : ReloadableMonoBehaviour {
   }
 
   public void Damp() {
+    foreach (var fx in mEffects) {
+      fx.damp = 15.0f;
+    }
   }
 
   public void Hide() {
+    foreach (var fx in mEffects) {
+      fx.gameObject.SetActive(false);
+    }
   }
 
+  // The bolts under this object, and the material they share, which fades as it goes.
   public void Initialize() {
+    mEffects = GetComponentsInChildren<LightningFX>();
+    mMat = mEffects.Length > 0 ? mEffects[0].lightningMaterial : null;
   }
 
   // Create / Destroy
   void Awake() {
+    mRoot = transform;
+    Initialize();
   }
 }
