@@ -38,9 +38,28 @@ public class GroundFX : ReloadableMonoBehaviour {
 
   // Create / Destroy
 
+  // Gives each grid cell its own object under this one, drawing the cell's mesh with the
+  // ground's material.
   void Awake() {
+    root = transform;
+    if (entries == null)
+      return;
+    foreach (Entry e in entries) {
+      GameObject go = new GameObject("Ground " + e.gridX + "," + e.gridY);
+      e.transform = go.transform;
+      e.transform.parent = root;
+      e.meshFilter = go.AddComponent<MeshFilter>();
+      e.meshFilter.sharedMesh = e.sharedMesh;
+      e.meshRenderer = go.AddComponent<MeshRenderer>();
+      e.meshRenderer.sharedMaterial = material;
+      UpdateMatrix(e);
+    }
   }
 
+  // Puts the cell at its place on the grid, gridSize apart along x and z, moved by zOffset.
   void UpdateMatrix(Entry e) {
+    e.transform.localPosition = new Vector3(e.gridX * gridSize, 0, e.gridY * gridSize + zOffset);
+    e.transform.localRotation = Quaternion.identity;
+    e.transform.localScale = Vector3.one;
   }
 }
