@@ -79,6 +79,9 @@ static class Program
 
         // A breakable block left of the start.
         new GameObject("Breakable", typeof(MeshRenderer), typeof(BoxCollider), typeof(DamageArea), typeof(Breakable2)).transform.position = new Vector3(-3, 0, 0);
+
+        // A fan that spins 45 degrees a second.
+        new GameObject("Fan").AddComponent<SpinFX>().degreesPerSecond = 45;
     }
 
     static void Main()
@@ -112,5 +115,6 @@ static class Program
         ticker.Cancel();
         Host.RunFrames(60);
         Console.WriteLine("ticker stopped: " + !ticker.IsValid + ", ticks " + sTicks);
+        Console.WriteLine("fan turned to " + GameObject.Find("Fan").transform.localEulerAngles.y.ToString("0") + " degrees");
     }
 }
