@@ -23,20 +23,6 @@ public class CordyFreefall : ReloadableMonoBehaviour, ICordyController
         }
     }
 
-    public MonoBehaviour AsBehaviour
-    {
-        get { return this; }
-    }
-
-    public bool CanEnterController(ICordyController previousController)
-    {
-        return true;
-    }
-
-    public bool CanLeaveController(ICordyController nextController)
-    {
-        return true;
-    }
 
     public void InitializeController(Cordy cordy)
     {

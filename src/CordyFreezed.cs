@@ -43,20 +43,6 @@ public class CordyFreezed : ReloadableMonoBehaviour, ICordyController, IFreezabl
         }
     }
 
-    public MonoBehaviour AsBehaviour
-    {
-        get { return this; }
-    }
-
-    public bool CanEnterController(ICordyController previousController)
-    {
-        return true;
-    }
-
-    public bool CanLeaveController(ICordyController nextController)
-    {
-        return true;
-    }
 
     public void InitializeController(Cordy cordy)
     {

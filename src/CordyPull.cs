@@ -36,20 +36,6 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 	{
 	}
 
-	public MonoBehaviour AsBehaviour
-	{
-		get { return this; }
-	}
-
-	public bool CanEnterController(ICordyController previousController)
-	{
-		return true;
-	}
-
-	public bool CanLeaveController(ICordyController nextController)
-	{
-		return true;
-	}
 
 	public Vector3 LinearVelocity
 	{

@@ -4,20 +4,6 @@ public class CordyPuppet : ReloadableMonoBehaviour, ICordyController
 {
 	private Cordy mCordy;
 
-	public MonoBehaviour AsBehaviour
-	{
-		get { return this; }
-	}
-
-	public bool CanEnterController(ICordyController previousController)
-	{
-		return true;
-	}
-
-	public bool CanLeaveController(ICordyController nextController)
-	{
-		return true;
-	}
 
 	public void InitializeController(Cordy cordy)
 	{

@@ -16,20 +16,6 @@ public class CordyStomp : ReloadableMonoBehaviour, ICordyController, IBreaker
 		//Do nothing
 	}
 
-	public MonoBehaviour AsBehaviour
-	{
-		get { return this; }
-	}
-
-	public bool CanEnterController(ICordyController previousController)
-	{
-		return true;
-	}
-
-	public bool CanLeaveController(ICordyController nextController)
-	{
-		return true;
-	}
 
 	public void InitializeController(Cordy cordy)
 	{

@@ -45,20 +45,6 @@ public class CordyStunned : Dispatcher, ICordyController
 	{
 	}
 
-	public MonoBehaviour AsBehaviour
-	{
-		get { return this; }
-	}
-
-	public bool CanEnterController(ICordyController previousController)
-	{
-		return true;
-	}
-
-	public bool CanLeaveController(ICordyController nextController)
-	{
-		return true;
-	}
 
 	public void InitializeController(Cordy cordy)
 	{

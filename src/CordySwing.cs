@@ -32,20 +32,6 @@ public class CordySwing : ReloadableMonoBehaviour, ICordyController
 	{
 	}
 
-	public MonoBehaviour AsBehaviour
-	{
-		get { return this; }
-	}
-
-	public bool CanEnterController(ICordyController previousController)
-	{
-		return true;
-	}
-
-	public bool CanLeaveController(ICordyController nextController)
-	{
-		return true;
-	}
 
 	public void InitializeController(Cordy cordy)
 	{

@@ -72,20 +72,6 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 	{
 	}
 
-	public MonoBehaviour AsBehaviour
-	{
-		get { return this; }
-	}
-
-	public bool CanEnterController(ICordyController previousController)
-	{
-		return true;
-	}
-
-	public bool CanLeaveController(ICordyController nextController)
-	{
-		return true;
-	}
 
 	public void InitializeController(Cordy cordy)
 	{
