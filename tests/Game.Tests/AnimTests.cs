@@ -6,13 +6,6 @@ using Xunit;
 // below it; and a rig whose animation player blends the clip and move states below it.
 public class AnimTests : GameTest
 {
-    static T Child<T>(Component parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
-
     // A 128x64 sheet with one 16x8 symbol at (32, 0) from its top left.
     static SpriteBatch Menu(System.Action<SpriteBatch> setup)
     {

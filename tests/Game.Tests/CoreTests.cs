@@ -58,6 +58,14 @@ public abstract class GameTest : IDisposable
         return c;
     }
 
+    // A component on a new child object of the parent.
+    protected static T Child<T>(Component parent, string name) where T : Component
+    {
+        var go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go.AddComponent<T>();
+    }
+
     protected static IEnumerator Count(List<int> log, int id, int steps, object wait = null)
     {
         for (int i = 0; i < steps; ++i)

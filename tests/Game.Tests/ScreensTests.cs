@@ -5,13 +5,6 @@ using Xunit;
 // and text fields below a sprite batch.
 public class ScreensTests : GameTest
 {
-    static T Child<T>(Component parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go.AddComponent<T>();
-    }
-
     // An anim with one layer per name, each holding a text field and playing the tracks given.
     static Anim AnimPrefab(AnimTrack[] tracks, params string[] layers)
     {
