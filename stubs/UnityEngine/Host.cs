@@ -29,7 +29,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float rate;
         }
 
         // ---- the host's calls
@@ -322,7 +321,7 @@ namespace UnityEngine
                     Call(mb, "OnDestroy");
                 }
                 StopCoroutines(co => co.mOwner == mb);
-                CancelInvokes(mb, null);
+                sInvokes.RemoveAll(i => i.owner == mb);
             }
             c.mDestroyed = true;
             c.gameObject.mComponents.Remove(c);
@@ -406,33 +405,16 @@ namespace UnityEngine
             sScheduled.Add(new KeyValuePair<float, Action>(time, action));
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            sInvokes.Add(new Invocation { owner = owner, method = method, time = Time.time + delay, rate = rate });
-        }
-
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            sInvokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return sInvokes.Any(i => i.owner == owner && i.method == method);
+            sInvokes.Add(new Invocation { owner = owner, method = method, time = Time.time + delay });
         }
 
         static void RunInvokes()
         {
             foreach (Invocation inv in sInvokes.Where(i => i.time <= Time.time).ToArray())
             {
-                if (inv.rate > 0f)
-                {
-                    inv.time += inv.rate;
-                }
-                else
-                {
-                    sInvokes.Remove(inv);
-                }
+                sInvokes.Remove(inv);
                 if (!inv.owner.mDestroyed)
                 {
                     Call(inv.owner, inv.method);

@@ -21,11 +21,6 @@ namespace UnityEngine
             set { mName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return mId;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().Name + ")";
