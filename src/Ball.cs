@@ -40,11 +40,42 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 		rigidbody.isKinematic = true;
 		rigidbody.velocity = Vector3.zero;
 	}
+
+	bool IGravitySocketPullee.IsPullable ()
+	{
+		return mIsPullable;
+	}
+
+	MonoBehaviour IGravitySocketPullee.GetMonoBehaviour ()
+	{
+		return this;
+	}
 	// END IGravitySocketPullee interface
 
 
 
 	// START IThrowable interface
+	PlaneBody IThrowable.AsPlaneBody ()
+	{
+		return this;
+	}
+
+	GameObject IThrowable.GetColliderGroup ()
+	{
+		return gameObject;
+	}
+
+	bool IThrowable.CanPull ()
+	{
+		return !mIsHeld;
+	}
+
+	bool IThrowable.BeginLift ()
+	{
+		mIsHeld = true;
+		return true;
+	}
+
 	void IThrowable.BeginPull (Plug plug)
 	{
 		// The plug is kept so Throw can read its pull speed, so BeginPull must run before Throw.

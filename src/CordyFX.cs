@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Delegates;
 
 
 public class CordyFX : CharacterFX

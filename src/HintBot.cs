@@ -47,6 +47,12 @@ public class HintBot : Dispatcher, SpendTarget
     public event Callback onHintStart;
     public event Callback onHintEnd;
     void SpendTarget.OnSpendButton(){}
+    bool SpendTarget.CanPay(){
+        return !alreadyShown;
+    }
+    SpendTargetType SpendTarget.GetSpendType(){
+        return SpendTargetType.GetHint;
+    }
 
     public void HintActivate(Dispatcher sender){}
 

@@ -7,4 +7,5 @@ public interface IThrowable {
     void BeginPull(Plug plug);
     void BeganPull();
     bool BeginLift();
+    void Throw(Vector3 direction);
 }

@@ -14,6 +14,8 @@ public enum IrisType
 {
     In,
     Out,
+    TransitionIn,
+    TransitionOut,
 };
 
 public class Iris : ReloadableMonoBehaviour

@@ -31,4 +31,12 @@ public class LauncherButton: Dispatcher, IPressable {
     public void InitiateLaunch(Dispatcher sender = null){}
     
     public void Press(){}
+
+    public bool CanPress(Collision presserCollision){
+        return !mPressed;
+    }
+
+    public bool ShouldDisableOnPress(){
+        return true;
+    }
 }

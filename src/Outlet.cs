@@ -54,6 +54,11 @@ public class Outlet : Dispatcher, ITouchable
 		priorityBoost = 0f;
 	}
 
+	MonoBehaviour ITouchable.GetMonoBehavior ()
+	{
+		return this;
+	}
+
 	Rigidbody		mParentDynamicRigidbody;
 	bool mIsOnscreen;
 

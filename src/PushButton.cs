@@ -233,4 +233,14 @@ public class PushButton : Dispatcher, IPressable
         pressed = false;
         onReset();
     }
+
+    public bool CanPress(Collision presserCollision)
+    {
+        return !pressed;
+    }
+
+    public bool ShouldDisableOnPress()
+    {
+        return !autoReset;
+    }
 }

@@ -124,5 +124,9 @@ public partial class ShaderLod : ReloadableMonoBehaviour {
 
     partial class LodDistFarToNear : IComparer {
         public LodDistFarToNear() {}
+
+        public int Compare(object a, object b) {
+            return ((ShaderLodLevel)b).minDist.CompareTo(((ShaderLodLevel)a).minDist);
+        }
     }
 }

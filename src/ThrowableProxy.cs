@@ -6,6 +6,26 @@ public class ThrowableProxy : ReloadableMonoBehaviour, IThrowable
 
     ProxyPullHelper mThrower;
 
+    PlaneBody IThrowable.AsPlaneBody()
+    {
+        return throwRoot.GetComponent<PlaneBody>();
+    }
+
+    GameObject IThrowable.GetColliderGroup()
+    {
+        return throwRoot.gameObject;
+    }
+
+    bool IThrowable.CanPull()
+    {
+        return mThrower == null;
+    }
+
+    bool IThrowable.BeginLift()
+    {
+        return false;
+    }
+
     void IThrowable.BeginPull(Plug plug)
     {
     }

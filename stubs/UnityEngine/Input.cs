@@ -5,4 +5,11 @@ namespace UnityEngine
     {
         public static Vector3 acceleration { get; internal set; }
     }
+
+    public enum KeyCode { None }
+
+    public struct Touch
+    {
+        public int fingerId;
+    }
 }

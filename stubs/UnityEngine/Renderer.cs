@@ -14,6 +14,10 @@ namespace UnityEngine
     {
     }
 
+    public class SkinnedMeshRenderer : Renderer
+    {
+    }
+
     // Legacy particles: while enabled and emitting, it emits between minEmission and maxEmission
     // particles a second, each living between minEnergy and maxEnergy seconds of game time;
     // particleCount counts the living ones.

@@ -1,1 +1,0 @@
-public enum IrisType { TransitionIn, TransitionOut }

@@ -1,0 +1,3 @@
+namespace System.Collections.Generic.Extensions
+{
+}
