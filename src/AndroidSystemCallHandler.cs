@@ -11,7 +11,17 @@ public class AndroidSystemCallHandler : ReloadableMonoBehaviour
     private static AndroidSystemCallHandler sInst;
 
 
+    void Awake()
+    {
+        sInst = this;
+    }
+
+    // The device's back key comes as Escape, its menu key as Menu.
     void Update()
     {
+        if (Input.GetKeyDown(KeyCode.Escape) && onBackButton != null)
+            onBackButton();
+        if (Input.GetKeyDown(KeyCode.Menu) && onMenuButton != null)
+            onMenuButton();
     }
 }

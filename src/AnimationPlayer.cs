@@ -137,6 +137,47 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
         mCurrentAnimation[(int)layer] = null;
     }
 
+    // How many layers play a state; Stop() stops the highest of them.
+    public int playCount
+    {
+        get
+        {
+            int count = 0;
+            foreach (IAnimationState state in mCurrentAnimation)
+            {
+                if (state != null)
+                {
+                    ++count;
+                }
+            }
+            return count;
+        }
+    }
+
+    public void Stop()
+    {
+        for (int i = kLayerCount; i-- > 0;)
+        {
+            if (mCurrentAnimation[i] != null)
+            {
+                Stop((Layer)i);
+                return;
+            }
+        }
+    }
+
+    public bool IsPlaying(string name)
+    {
+        foreach (IAnimationState state in mCurrentAnimation)
+        {
+            if (state != null && state.GetName() == name)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
     // The base state is kept while disabled and played again when enabled; the first time, the
     // default animation plays.
     private void OnDisable()

@@ -70,6 +70,8 @@ public class AppDrop : Dispatcher
 			return;
 		}
 
+		alreadyCollected = true;
+
 		// The analytics string is sent as an output name with no extra data, ahead of the fixed
 		// onCollected output.
 		SendOutput(analyticsData, null);

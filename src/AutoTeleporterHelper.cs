@@ -6,5 +6,9 @@ public class AutoTeleporterHelper : Dispatcher
 
 	public void Teleport ()
 	{
+		if (onTeleport != null)
+		{
+			onTeleport(this);
+		}
 	}
 }

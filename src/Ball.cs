@@ -85,6 +85,7 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 	void IThrowable.BeganPull ()
 	{
 		rigidbody.isKinematic = false;
+		mIsPullable = true;
 
 		// The plane faces the parent's up axis, or world up when unparented, and passes through
 		// the ball's current position.
@@ -163,7 +164,7 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 		// (1,1,1).
 		plane.distance = -0.5f * transform.localScale.magnitude;
 		rigidbody.isKinematic = true;
-		mThrower = new ThrowHelper(this, rigidbody);
+		mThrower = new ThrowHelper(this);
 
 		// Steps the plane forward a quarter unit at a time until the ball's position is no longer
 		// behind it.

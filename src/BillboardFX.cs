@@ -49,15 +49,11 @@ public class BillboardFX : ReloadableMonoBehaviour
 
     switch (Camera.current.name)
     {
-      case "BackCamera":
-        cam = GameManager.Inst.love.GetComponent<LoveController>().cam.transform;
-        break;
-
       case "CordyCameraMini":
       case "CordyCamera":
       case "PlaneScratch":
       case "Minimize Capture Camera":
-        cam = GameManager.Inst.cordy.cam.transform;
+        cam = Cordy.Inst.cam.transform;
         break;
 
       default:

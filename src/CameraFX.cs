@@ -6,6 +6,6 @@ public class CameraFX : ReloadableMonoBehaviour
   
   public void ApplyAttribs(Dispatcher sender)
   {
-    GameManager.Inst.cordy.cam.ApplyAttribs(attribs);
+    CordyCamera.Inst.SetAttrib(attribs);
   }
 }

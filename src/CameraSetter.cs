@@ -11,16 +11,16 @@ public class CameraSetter : ReloadableMonoBehaviour
 
   public void PushCamera(Dispatcher sender)
   {
-    AppManager.Inst.mainCam.Push(attribs);
+    CordyCamera.Inst.PushAttribs2(attribs);
   }
 
   public void PopCamera(Dispatcher sender)
   {
-    AppManager.Inst.mainCam.Pop();
+    CordyCamera.Inst.PopAttribs2(attribs);
   }
 
   public void ReplaceCamera(Dispatcher sender)
   {
-    AppManager.Inst.mainCam.Replace(attribs);
+    CordyCamera.Inst.SetAttrib(attribs);
   }
 }

@@ -64,9 +64,48 @@ public partial class CharacterBody : PlaneBody
 	protected override void Awake ()
 	{
 		base.Awake();
+		mLayerMask = Layers.DefaultMask;
 	}
 
+	protected override void FixedUpdate()
+	{
+		base.FixedUpdate();
+		UpdateGrounded();
+	}
+
+	// Casts down from just above the root along the plane's up. Ground within the snap distance
+	// grounds the body and stands it on the ground, unless it is rising from a jump.
 	public virtual void UpdateGrounded()
 	{
+		var plane = wrapper;
+		var up = plane.axisY;
+		var dt = Time.fixedDeltaTime;
+		RaycastHit hit;
+		bool found = Physics.Raycast(new Ray(mRoot.position + up * kCastSlop, -up), out hit, kGroundCastDistance, mLayerMask);
+		mGroundDistanceFromRoot = found ? hit.distance - kCastSlop : kGroundCastDistance;
+
+		if (mRising && plane.vel.y <= kVelocitySlop)
+			mRising = false;
+
+		bool wasGrounded = mGrounded;
+		IsGrounded = found && !mRising && mGroundDistanceFromRoot <= kSnapDistance;
+
+		if (mGrounded)
+		{
+			mGroundTransform = hit.collider.transform;
+			GroundNormal = hit.normal;
+			mRotatedGroundDistance = mGroundDistanceFromRoot;
+			mBody.position -= up * mGroundDistanceFromRoot;
+			if (plane.vel.y < 0f)
+				plane.vel = new Vector3(plane.vel.x, 0f, plane.vel.z);
+			mTimeSinceGrounded = 0f;
+			mPrevTimeSinceAirborne = mTimeSinceAirborne;
+			mTimeSinceAirborne = wasGrounded ? mTimeSinceAirborne + dt : 0f;
+		}
+		else
+		{
+			mGroundTransform = null;
+			mTimeSinceGrounded += dt;
+		}
 	}
 }

@@ -1,9 +1,11 @@
 /*
  * A gear pickup that spins its meshes and flies toward the character that touches it. The first
  * collider whose rigidbody's root has a CordyJump becomes the collector. Update then pulls the
- * gear toward it once within magnetRadius, with a step that grows every frame, and sends the
- * gearEarnAward output when within radius. PlaySoundAndParticles plays the skin's gem sound, or
- * alternates two default sounds, at a fixed pitch and spawns the effect at the character.
+ * gear toward it once within magnetRadius, with a step that grows every frame, and collects it
+ * when within radius: once only, it adds gearEarnAmount to GameStatus and Purchase, tells of it
+ * through the CollectedGear game event, sends the gearEarnAward output, plays the sound and particles and hides the gear. PlaySoundAndParticles
+ * plays the skin's gem sound, or alternates two default sounds, at a fixed pitch and spawns the
+ * effect at the character.
  */
 using UnityEngine;
 using System;
@@ -45,6 +47,11 @@ public class CollectibleGear : Dispatcher
 	public float spawnedTime;
 	bool mNonPlayerCollector = false;
 
+	// The gear's model, whose hierarchy holds its springy parts (SpringSnapFX).
+	public Transform Gear
+	{
+		get { return transform; }
+	}
 
 
 	void OnRestart(bool firstTime = true)
@@ -73,13 +80,28 @@ public class CollectibleGear : Dispatcher
 	
 	void GetCollected()
 	{
+		mCollected = true;
+		if (onPreCollected != null)
+		{
+			onPreCollected(this);
+		}
+		GameStatus.Inst.gearCount = GameStatusData.Inst.gearCount + gearEarnAmount;
+		Purchase.Inst.savedGearData.sync_gearCount.current += gearEarnAmount;
+		Purchase.Inst.SaveGear();
+		GameEventMgr.Inst.TriggerEvent(GameEventType.CollectedGear, gearEarnAmount.ToString());
 		SendOutput("gearEarnAward");
+		PlaySoundAndParticles(transform.position);
+		if (onCollected != null)
+		{
+			onCollected(this);
+		}
+		gameObject.SetActive(false);
 	}
 	
 	void OnTriggerEnter(Collider c)
 	{
 		// prevent multiple collector
-		if (mCollected || mCollector != null)
+		if (mCollected || mCollectorTransform != null)
 		{
 			return;
 		}
@@ -102,7 +124,7 @@ public class CollectibleGear : Dispatcher
 	
 	void Update()
 	{
-		if (mCollector == null)
+		if (mCollected || mCollectorTransform == null)
 		{
 			return;
 		}

@@ -3,6 +3,7 @@
  * current local position as the interpolator's initial value.
  */
 using UnityEngine;
+using System.Collections;
 
 public class ConstrainedPushBlock : Dispatcher
 {
@@ -22,11 +23,31 @@ public class ConstrainedPushBlock : Dispatcher
 
 	void Start ()
 	{
+		root = transform;
 		pushMovement.initialValue = root.localPosition;
 	}
 
+	// The first body to hit the block pushes it once along its interpolator.
 	void OnCollisionEnter(Collision collision)
 	{
+		if (alreadyPushed || collision.rigidbody == null)
+			return;
+		alreadyPushed = true;
+		pusher = collision.rigidbody;
+		StartCoroutine(Push());
+	}
 
+	IEnumerator Push()
+	{
+		if (onPushStarted != null)
+			onPushStarted(this);
+		for (pushMovement.interpolant = 0f; pushMovement.interpolant < 1f; )
+		{
+			pushMovement.interpolant = Mathf.Min(1f, pushMovement.interpolant + Time.deltaTime / pushMovement.Duration);
+			root.localPosition = pushMovement.Get();
+			yield return null;
+		}
+		if (onPushEnded != null)
+			onPushEnded(this);
 	}
 }

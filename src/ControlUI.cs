@@ -21,6 +21,7 @@ public class ControlUI : ReloadableMonoBehaviour {
 	public Anim prefab;
 
 	private static ControlUI sInst;
+	public static ControlUI Inst { get { return sInst; } }
 
 	private Anim mArrows;
 	private Cordy mCordy;
@@ -123,9 +124,7 @@ public class ControlUI : ReloadableMonoBehaviour {
 				break;
 			}
 		}
-		Invoker.DoAfter (new Participant (), 0.2f, () => {
-			mBadMultiTouch = false;
-		});
+		StartCoroutine (ClearBadMultiTouch (0.2f));
 
 		for (int i = mButtons.Length; i-- > 0;) {
 			if (mButtons[i].mTouch == touch) {
@@ -138,6 +137,34 @@ public class ControlUI : ReloadableMonoBehaviour {
 			}
 		}
 	}
+	private System.Collections.IEnumerator ClearBadMultiTouch (float delay) {
+		yield return new WaitForSeconds (delay);
+		mBadMultiTouch = false;
+	}
+
+	// A new touch presses the nearest pressable button in the buttons' range, else the screen.
+	private bool OnTouchBegin (TouchRef touch) {
+		int hit = (int)ButtonName.Screen;
+		float height = ScreenUtil.portMode ? ScreenUtil.realHeight : ScreenUtil.realWidth;
+		float offset = -this.transform.position.y * (UnityEngine.Screen.height / height);
+		if (InputUtil.KeepInputPressedWithinRange (ref touch, extraTouchRangeFactor, offset)) {
+			float best = float.MaxValue;
+			for (int i = (int)ButtonName.ActionA + 1; i-- > (int)ButtonName.WalkL;) {
+				if (!mButtons[i].mInputPressable || mButtons[i].mLayer == null) { continue; }
+				float d = ((Vector2)(mButtons[i].mLayer.transform.position - touch.position)).sqrMagnitude;
+				if (d < best) { best = d; hit = i; }
+			}
+		}
+		if (!mButtons[hit].mInputPressable || mButtons[hit].mTouch != null) { return false; }
+		mButtons[hit].mTouch = touch;
+		touch.onRelease += OnTouchEnd;
+		return true;
+	}
+
+	public AnimLayer GetButtonLayer (ButtonName name) {
+		return mButtons[(int)name].mLayer;
+	}
+
 	private void OnTouchMove (TouchRef touch) {
 		Debug.LogError ("Don't apply to Control UI!");
 	}
@@ -183,6 +210,13 @@ public class ControlUI : ReloadableMonoBehaviour {
 	}
 
 	private void Update () {
+		for (int i = mButtons.Length; i-- > 0;) {
+			bool pressed = mButtons[i].mTouch != null;
+			if (mButtons[i].mGameButton != null && pressed != mButtons[i].mPressed) {
+				if (pressed) { mButtons[i].mGameButton.SimulatePress (); } else { mButtons[i].mGameButton.SimulateRelease (); }
+			}
+			mButtons[i].mPressed = pressed;
+		}
 		if (mButtons[(int)ButtonName.WalkL].mTouch != null || mButtons[(int)ButtonName.WalkR].mTouch != null) {
 			mJump.Charge (Vector2.zero);
 		} else {
@@ -227,8 +261,36 @@ public class ControlUI : ReloadableMonoBehaviour {
 		}
 	}
 	
+	private void Awake () {
+		sInst = this;
+		mArrows = AnimUtil.AddChild (gameObject, prefab);
+		mCanceledTouch = new List<TouchRef> ();
+		mSliderTouches = new List<TouchRef> ();
+		mButtons = new Button[cTypeCount];
+		AnimLayer[] layers = mArrows.GetComponentsInChildren<AnimLayer> (true);
+		for (int i = cTypeCount; i-- > 0;) {
+			mButtons[i].mName = (ButtonName)i;
+			string layerName = mButtons[i].mName.ToString ();
+			mButtons[i].mLayer = System.Array.Find (layers, l => l.name == layerName);
+		}
+		AppPauser.onPauseToggle += OnSystemPaused;
+	}
+
 	private void Start () {
+		mCordy = Cordy.Inst;
+		mJump = mCordy.controller_jump;
+		mCordyInput = CordyInput.Inst;
+		ButtonMgr buttons = ButtonMgr.Inst;
+		mButtons[(int)ButtonName.WalkL].mGameButton = buttons.leftButton;
+		mButtons[(int)ButtonName.WalkR].mGameButton = buttons.rightButton;
+		mButtons[(int)ButtonName.JumpJ].mGameButton = buttons.jumpButton;
+		mButtons[(int)ButtonName.ActionA].mGameButton = buttons.actionButton;
+		mButtons[(int)ButtonName.Screen].mGameButton = buttons.screenButton;
 		SwapButtonSpritesIfNecessary (DefaultMap.JumpButtonOutlet.Inst);
+		for (int i = cTypeCount; i-- > 0;) {
+			mButtons[i].mInputPressable = mButtons[i].mGameButton != null && mButtons[i].mGameButton.canInput;
+		}
+		InputMgr.Inst.onTouchBegin.Add (OnTouchBegin);
 	}
 	
 	private void OnDestroy () {
@@ -237,6 +299,9 @@ public class ControlUI : ReloadableMonoBehaviour {
 		}
 
 		AppPauser.onPauseToggle -= OnSystemPaused;
+		if (InputMgr.Inst != null) {
+			InputMgr.Inst.onTouchBegin.Remove (OnTouchBegin);
+		}
 	}
 
 	private void OnSystemPaused (bool paused)

@@ -17,6 +17,11 @@ public class Cordy : CharacterBody
         None = 0, Left = 1, Right = 2
     }
 
+    public enum InputButtons
+    {
+        jump, grab
+    }
+
     [Serializable]
     public class InertParams
     {
@@ -70,10 +75,46 @@ public class Cordy : CharacterBody
     [NonSerialized] public CordyFX fx;
     [NonSerialized] public CordyInput input;
     [NonSerialized] public bool direction = true;
+    [NonSerialized] public AnimationPlayer anim;
+    [NonSerialized] public bool breakDancing;
+    [NonSerialized] public PlaneWrapper breakDancingTargetPlatform;
+    [NonSerialized] public bool isStickedToWalls;
+    [NonSerialized] public bool LiftingSomething;
+
+    // animation states of the rig's AnimationPlayer
+    public IAnimationState idleState;
+    public IAnimationState walkState;
+    public IAnimationState runState;
+    public IAnimationState turn;
+    public IAnimationState decelerate;
+    public IAnimationState jumpState;
+    public IAnimationState superJumpState;
+    public IAnimationState superJumpSpecialState;
+
+    [NonSerialized] public Parametric involuntaryParametric;
+    [NonSerialized] public float involuntaryParametricUV;
+
+    public new PlaneWrapper plane { get { return wrapper; } }
+
+    public Vector3 up
+    {
+        get { return transform.up; }
+    }
+
+    // The path of the ground it stands on, if that ground is one.
+    public Parametric groundedSurface
+    {
+        get { return mGrounded && mGroundTransform != null ? mGroundTransform.GetComponentInParent<Parametric>() : null; }
+    }
 
     public CordyRig rig
     {
         get { return mRig; }
+    }
+
+    public Camera cam
+    {
+        get { return mCamera != null ? mCamera.GetComponentInChildren<Camera>() : Camera.main; }
     }
 
     public bool inputDirectionIsRight
@@ -89,6 +130,7 @@ public class Cordy : CharacterBody
     [NonSerialized] public CordyStunned controller_stunned;
     [NonSerialized] public CordyWalk controller_walk;
     [NonSerialized] public CordySwing controller_swing;
+    [NonSerialized] public ICordyController magnetController;
 
     private bool controllersCached;
 
@@ -163,6 +205,29 @@ public class Cordy : CharacterBody
         }
     }
 
+    public static Vector2 ConvertPointToLocalSpace(Vector3 point)
+    {
+        return Inst.transform.InverseTransformPoint(point);
+    }
+
+    public float ManySpeed(float speed)
+    {
+        return speed;
+    }
+
+    // Plays the state in place of the one given (or whatever plays).
+    public void ReplaceAnimation(IAnimationState next, IAnimationState prev)
+    {
+        if (anim != null && next != null && !anim.IsPlaying(next.logicId))
+            anim.BlendTo(next);
+    }
+
+    public void RemoveAnimation(IAnimationState state)
+    {
+        if (anim != null && state != null && anim.IsPlaying(state.logicId))
+            anim.Stop(AnimationPlayer.Layer.Base);
+    }
+
     public void EnableSnapToPlane(bool enable)
     {
     }
@@ -206,8 +271,10 @@ public class Cordy : CharacterBody
         SaveSpawnPoint();
     }
     
+    // Hooks the player's sounds to its jump and cord events, or unhooks them.
     public void RegisterCordySFX(bool boolean)
     {
+        BroadcastMessage(boolean ? "OnCordySFXOn" : "OnCordySFXOff", this, SendMessageOptions.DontRequireReceiver);
     }
 
     public void Respawn()
@@ -224,8 +291,14 @@ public class Cordy : CharacterBody
         respawning = false;
     }
 
+    // Lets go of what it holds and takes the cord back.
     public void DetachStuff(Dispatcher sender)
     {
+        if (mThrow != null)
+        {
+            mThrow.DropHeldObject();
+            mThrow.Leave();
+        }
     }
 
     protected override void Awake()
@@ -236,9 +309,16 @@ public class Cordy : CharacterBody
         mCollider = GetComponentInChildren<Collider>();
         mThrow = GetComponent<CordyThrow>();
         mRig = GetComponentInChildren<CordyRig>();
+        anim = GetComponentInChildren<AnimationPlayer>();
         fx = GetComponentInChildren<CordyFX>();
         mCamera = FindObjectOfType<CordyCamera>();
         mSensor = GetComponentInChildren<Sensor>();
+        if (mSensor != null)
+        {
+            mSensor.onSensorEnter += c => { SendMessage("OnSensorEnter", c, SendMessageOptions.DontRequireReceiver); SendMessage("OnSensorEnterOrStay", c, SendMessageOptions.DontRequireReceiver); };
+            mSensor.onSensorStay += c => SendMessage("OnSensorEnterOrStay", c, SendMessageOptions.DontRequireReceiver);
+            mSensor.onSensorExit += c => SendMessage("OnSensorExit", c, SendMessageOptions.DontRequireReceiver);
+        }
 
         controller_freefall = GetComponent<CordyFreefall>();
         controller_jump = GetComponent<CordyJump>();
@@ -255,13 +335,14 @@ public class Cordy : CharacterBody
 
     void Start()
     {
+        RegisterInputModule();
+
         foreach (var controller in GetComponents<ICordyController>())
         {
             controller.InitializeController(this);
             controller.AsBehaviour.enabled = false;
         }
 
-        RegisterInputModule();
         SaveSpawnPoint();
 
         BroadcastMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
@@ -347,9 +428,13 @@ public class Cordy : CharacterBody
 
     public void DisablePOI(Dispatcher sender = null)
     {
+        foreach (var poi in GetComponentsInChildren<PoiResponder>())
+            poi.enabled = false;
     }
 
     public void EnablePOI(Dispatcher sender = null)
     {
+        foreach (var poi in GetComponentsInChildren<PoiResponder>())
+            poi.enabled = true;
     }
 }

@@ -33,6 +33,7 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 	{
 		set
 		{
+			mDoubleJumps = value;
 		}
 	}
 
@@ -40,6 +41,7 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 	{
 		set
 		{
+			mJumpAssists = value;
 		}
 	}
 
@@ -68,6 +70,7 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 	int mDoubleJumps;
 	int mJumpAssists;
 	float mPendingExtraVelocity;
+	Vector2 mCharge;
 
 	public void Jump(bool doCheck, bool forceAlreadyApplied = false)
 	{
@@ -89,7 +92,7 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 
 		mCordy.plane.body.Off();
 
-		mPendingExtraVelocity = mCordy.plane.pushVelocity;
+		mPendingExtraVelocity = mCordy.plane.pushVelocity.x;
 		mIsUltraJump = false;
 		mIsSuperJump = false;
 		mIsLongJump = false;
@@ -179,7 +182,7 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 
 		mCordy.plane.body.Off();
 
-		mPendingExtraVelocity = mCordy.plane.pushVelocity;
+		mPendingExtraVelocity = mCordy.plane.pushVelocity.x;
 		mIsUltraJump = true;
 		mIsSuperJump = false;
 		mIsLongJump = false;
@@ -249,7 +252,14 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 	public bool LandBoost
 	{
 		set {
+			mLandBoost = value;
 		}
+	}
+
+	// Where the jump touch aims, in the player's local space (zero while walking).
+	public void Charge(Vector2 charge)
+	{
+		mCharge = charge;
 	}
 
 
@@ -314,6 +324,9 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 		}
 
 		mTick += FixedUpdateHandler.DeltaTime;
+
+		if (mCordy.IsGrounded && mTick > minimumJumpDuration)
+			mCordy.RequestController(mCordy.controller_walk, false);
 	}
 
 	public void LeaveController(ICordyController nextController)

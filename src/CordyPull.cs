@@ -46,10 +46,17 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 	{
 		mCordy = cordy;
 		mOrigDrag = mCordy.plane.body.drag;
+		mPullHook = cordy.GetComponentInChildren<PullHook>();
 	}
 
+	// The hooked target follows the player, from the side it is on.
 	void CheckPullDirection()
 	{
+		if (mPullTarget == null || !mPullHook.isActiveAndEnabled)
+			return;
+
+		mIsLeftFromCordy = mPullTarget.Root.position.x < mCordy.transform.position.x;
+		mPullTarget.EnablePull(true, this);
 	}
 
 	public void EnterController(ICordyController previousController)
@@ -119,7 +126,7 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 
 		if (body != null)
 		{
-			var plat = body.GetComponent<Plane>();
+			var plat = body.GetComponent<PlaneWrapper>();
 
 			if (plat != null && !plat.worldObject)
 				mCordy.plane.onGroundPlane = plat;

@@ -8,6 +8,8 @@ public class CordyScreenShaderFX : ReloadableMonoBehaviour
 
 	void Awake()
 	{
+		root = transform.root;
+		parent = transform.parent;
 	}
 
 	void OnWillRenderObject()

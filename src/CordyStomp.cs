@@ -26,14 +26,31 @@ public class CordyStomp : ReloadableMonoBehaviour, ICordyController, IBreaker
 	public void EnterController(ICordyController previousController)
 	{
 		enabled = true;
+		preparing = preStompDuration;
 	}
 	
+	// Hangs still while it prepares, then drives straight down until it stands, and walks on.
 	public void FixedUpdateController()
 	{
+		if (preparing > 0f)
+		{
+			preparing -= FixedUpdateHandler.DeltaTime;
+			mCordy.plane.vel = Vector3.zero;
+			return;
+		}
+
+		if (mCordy.IsGrounded)
+		{
+			mCordy.RequestController(mCordy.controller_walk, false);
+			return;
+		}
+
+		mCordy.plane.vel = new Vector3(0f, -CordyJump.ultraJumpForce, 0f);
 	}
 	
 	public void LeaveController(ICordyController nextController)
 	{
 		enabled = false;
+		timeLastExited = Time.time;
 	}
 }

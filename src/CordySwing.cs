@@ -24,18 +24,32 @@ public class CordySwing : ReloadableMonoBehaviour, ICordyController
 	float pullTime;
 	bool justBrokeObject;
 
+	// Hangs on the outlet the plug went into: it pulls the player to it.
 	public void SwingTo(Outlet outlet)
 	{
+		mTarget = outlet;
+		mTargetCollider = outlet.GetComponent<Collider>();
+		pullTime = 0f;
+		pullSpeedFactor = outlet.swingPullSpeedFactor > 0f ? outlet.swingPullSpeedFactor : 1f;
+		mCordy.RequestController(this, true);
 	}
 
+	// Lets go of the outlet; the cord comes back.
 	public void Unswing()
 	{
+		if (mTarget == null)
+			return;
+
+		mTarget = null;
+		mTargetCollider = null;
+		mCordyThrow.Leave();
 	}
 
 
 	public void InitializeController(Cordy cordy)
 	{
 		mCordy = cordy;
+		mCordyThrow = cordy.GetComponent<CordyThrow>();
 	}
 	
 	public void EnterController(ICordyController previousController)
@@ -82,11 +96,29 @@ public class CordySwing : ReloadableMonoBehaviour, ICordyController
 		Unswing();
 	}
 
+	// The cord pulls like a critically damped spring, stiffer the more upright it is, against the
+	// extra gravity, lifting the player off the ground; at the outlet, or after maxPullTime, it lets go.
 	void PullCordy()
 	{
+		float dt = FixedUpdateHandler.DeltaTime;
+		Vector3 toOutlet = mTarget.transform.position - mCordy.transform.position;
+		pullTime += dt;
+
+		if (toOutlet.magnitude < 0.5f || pullTime >= maxPullTime)
+		{
+			Unswing();
+			return;
+		}
+
+		if (mCordy.IsGrounded && toOutlet.y > 0f)
+			mCordy.plane.body.Off();
+
+		float hooke = Mathf.Lerp(plugHookeWhenHorizontal, plugHookeWhenVertical, Mathf.Abs(toOutlet.normalized.y));
+		mCordy.body.velocity += (toOutlet * hooke * pullSpeedFactor - mCordy.body.velocity * 2f * Mathf.Sqrt(hooke * pullSpeedFactor) + Vector3.down * extraGravity) * dt;
 	}
 
 	void AirControl()
 	{
+		mCordy.plane.vel += new Vector3(mCordy.input.power * airControlHorizontalAcceleration * FixedUpdateHandler.DeltaTime, 0f, 0f);
 	}
 }

@@ -70,6 +70,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 
 	public void Smack(Vector3 force, ForceMode mode)
 	{
+		mCordy.body.AddForce(force, mode);
 	}
 
 
@@ -114,6 +115,9 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x - upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
 		else if (direction && mCordy.plane.vel.x < 0f)
 			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x + upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
+
+		if (inputSensed)
+			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x + (direction ? 1f : -1f) * Mathf.Abs(mCordyInput.power) * forceXAccelerate * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
 
 		bool curDirection = direction;
 		float maxSpeed = mCordy.breakDancing ? naturalMaxSpeed : mCordy.isStickedToWalls ? slopeMaxSpeed * 0.5f : slopeMaxSpeed;
@@ -210,10 +214,10 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 					if (noInputDecelerate)
 					{
 						if (mCordy.plane.vel.x < 0f)
-							toSlopeVector2 = new Vector3(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, 0f, 0f);
+							toSlopeVector2 = new Vector3(Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, -mCordy.plane.vel.x), 0f, 0f);
 						else if (mCordy.plane.vel.x > 0f)
 						{
-							toSlopeVector2 = new Vector3(-upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, 0f, 0f);
+							toSlopeVector2 = new Vector3(-Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.x), 0f, 0f);
 						}
 						else
 						{
@@ -283,9 +287,9 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 				mJumpQueued = false;
 				
 				if (direction != inversedRun)
-					mCordy.controller_jump.SuperJump();
+					mCordy.controller_jump.SuperJump(false);
 				else
-					mCordy.controller_jump.Jump();
+					mCordy.controller_jump.Jump(false);
 
 				fx.PlayBreak();
 			}
@@ -303,7 +307,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 
 				mCordy.plane.vel = new Vector3(0f, currentPlane.vel.y, 0f);
 
-				mCordy.controller_jump.Jump();
+				mCordy.controller_jump.Jump(false);
 
 				mJumpQueued = false;
 			}
@@ -403,7 +407,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 		{
 			var body = c.GetComponentInParent<PlaneBody>();
 
-			var plat = body != null && body.wrapper.enabled ? body.GetComponent<Plane>() : null;
+			var plat = body != null && body.wrapper.enabled ? body.GetComponent<PlaneWrapper>() : null;
 
 			if (plat != null)
 				mCordy.plane.onGroundPlane = plat;
@@ -412,17 +416,24 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 	
 	void OnSensorExit(Collider c)
 	{
+		var body = c.GetComponentInParent<PlaneBody>();
+
+		if (body != null && mCordy.plane.onGroundPlane == body.GetComponent<PlaneWrapper>())
+			mCordy.plane.onGroundPlane = null;
 	}
 
 	void ResetSpeedCap()
 	{
+		mSpeedCap = new SpeedCap();
 	}
 
 	public void StickToWalls(Dispatcher sender)
 	{
+		mCordy.isStickedToWalls = true;
 	}
 
 	public void UnstickFromWalls(Dispatcher sender)
 	{
+		mCordy.isStickedToWalls = false;
 	}
 }

@@ -9,4 +9,8 @@ public class Delegates
     public delegate void Action<T, T2>(T obj1, T2 obj2);
     public delegate void Action<T, T2, T3>(T obj1, T2 obj2, T3 obj3);
     public delegate void Action<T, T2, T3, T4>(T obj1, T2 obj2, T3 obj3, T4 obj4);	
+
+    // Game-wide calls: take the player's input away; lay the controls out again.
+    public static Action DisableInput;
+    public static Action RefreshControls;
 }

@@ -209,7 +209,7 @@ public class DemoRecorder : ReloadableMonoBehaviour
 	{
 		// These bot, HUD and control messages are sent again on every applied frame, not just the
 		// first one.
-		Messenger<Equippable>.Invoke("BotChanged",null,Equippable.SpawnWithExitDoor(startWithBot) );
+		Messenger<EquippableBot>.Invoke("BotChanged",null,EquippableBot.SpawnWithExitDoor(startWithBot) );
 		
 		if(hideHUD)
 			Messenger<bool>.Invoke("HideHUD",null,false);
@@ -240,19 +240,19 @@ public class DemoRecorder : ReloadableMonoBehaviour
 	// ----------------------------------------------
 	private void ApplyInput(FrameData data)
 	{
-		ApplyButton( Control.Inst.leftButton, 	data.left, ref left_on );
-		ApplyButton( Control.Inst.rightButton, 	data.right, ref right_on );
-		ApplyButton( Control.Inst.jumpButton, 	data.jump, ref jump_on );
-		ApplyButton( Control.Inst.actionButton, data.action, ref action_on );
+		ApplyButton( ButtonMgr.Inst.leftButton, 	data.left, ref left_on );
+		ApplyButton( ButtonMgr.Inst.rightButton, 	data.right, ref right_on );
+		ApplyButton( ButtonMgr.Inst.jumpButton, 	data.jump, ref jump_on );
+		ApplyButton( ButtonMgr.Inst.actionButton, data.action, ref action_on );
 	}
 	
 	// ----------------------------------------------
 	private void UnApplyInput()
 	{
-		ApplyButton( Control.Inst.leftButton, 	false, ref left_on );
-		ApplyButton( Control.Inst.rightButton,	false, ref right_on );
-		ApplyButton( Control.Inst.jumpButton, 	false, ref jump_on );
-		ApplyButton( Control.Inst.actionButton, false, ref action_on );
+		ApplyButton( ButtonMgr.Inst.leftButton, 	false, ref left_on );
+		ApplyButton( ButtonMgr.Inst.rightButton,	false, ref right_on );
+		ApplyButton( ButtonMgr.Inst.jumpButton, 	false, ref jump_on );
+		ApplyButton( ButtonMgr.Inst.actionButton, false, ref action_on );
 	}
 	
 	// ----------------------------------------------
@@ -266,7 +266,7 @@ public class DemoRecorder : ReloadableMonoBehaviour
 		if(wasOn != on)
 		{
 			button.pressed = on;
-			button.InvokeOnTouch(null,button.pressed?Touch.Begin:Touch.End);
+			button.InvokeOnTouch(null,button.pressed?TouchPhase.Began:TouchPhase.Ended);
 			wasOn = on;
 		}
 	}

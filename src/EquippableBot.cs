@@ -39,6 +39,18 @@ public abstract class EquippableBot : Dispatcher
 	[System.NonSerialized]	// don't overwrite instances created at edit time
 	public bool forceSkipAttachShow;
 
+	// The bot a demo starts with unless it names one: none, the player as it is.
+	public static EquippableBot mini;
+
+	// The scene's bot of the prefab's kind, spawned from the prefab when there is none yet.
+	public static EquippableBot SpawnWithExitDoor (EquippableBot prefab)
+	{
+		if (prefab == null)
+			return null;
+		var existing = (EquippableBot)FindObjectOfType (prefab.GetType ());
+		return existing != null ? existing : (EquippableBot)Instantiate (prefab);
+	}
+
 	#region Base class
 
 	protected void Awake ()

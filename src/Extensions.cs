@@ -1,7 +1,7 @@
 /*
  * Extension methods on the engine's types: running a coroutine under a CoroutineHandle, switching
  * the descendants of an object, getting or adding a component, putting a transform back to its
- * parent's origin, and a transform's time step for a time category.
+ * parent's origin, a transform's time step for a time category, and a transform's whole hierarchy.
  */
 using System;
 using System.Collections;
@@ -77,5 +77,18 @@ public static class Extensions
 	public static float GetTimeDelta(this Transform t, TimeCategory timeType)
 	{
 		return timeType == TimeCategory.Real ? Time.unscaledDeltaTime : Time.deltaTime;
+	}
+
+	// The transform and every transform under it, parents before their children.
+	public static System.Collections.Generic.IEnumerable<Transform> GetHierarchy(this Transform t)
+	{
+		yield return t;
+		foreach (Transform child in t)
+		{
+			foreach (Transform d in child.GetHierarchy())
+			{
+				yield return d;
+			}
+		}
 	}
 }

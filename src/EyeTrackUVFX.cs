@@ -20,11 +20,38 @@ public class EyeTrackUVFX : ReloadableMonoBehaviour {
   // Create / Destroy
   
   void Start() {
+    root = transform.root;
+    mRenderer = GetComponent<Renderer>();
+    material = mRenderer.material;
+    blinkTimerMax = Random.Range(1f, 5f);
   }
   
   void OnDestroy() {
+    if (material != null)
+      Destroy(material);
   }
 
+  // The eyes' texture slides toward the target, the farther off the more, up to maxDist; every few
+  // seconds they close for a blink.
   void Update() {  
+    if (target != null) {
+      Vector3 look = Vector3.ClampMagnitude(root.InverseTransformDirection(target.position - transform.position) / maxDist, 1f);
+      material.mainTextureOffset = new Vector2(lessX ? look.x * 0.5f : look.x, Mathf.Clamp(look.y, -maxYLookDir, maxYLookDir));
+    }
+
+    if (!blinking) {
+      blinkTimer += Time.deltaTime;
+      if (blinkTimer >= blinkTimerMax) {
+        blinking = true;
+        blinkingTimer = blinkingTimerMax;
+        blinkTimer = 0;
+        blinkTimerMax = Random.Range(1f, 5f);
+      }
+    } else {
+      blinkingTimer -= Time.deltaTime;
+      if (blinkingTimer <= 0)
+        blinking = false;
+    }
+    mRenderer.enabled = !blinking;
   }
 }

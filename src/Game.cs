@@ -2,6 +2,7 @@
  * The game's level-wide singleton: Inst is the running game, set in Awake, which also loads the
  * saved progress. The statics answer questions about levels and the saved settings.
  */
+using System.Collections.Generic;
 using UnityEngine;
 
 public class Game : ReloadableMonoBehaviour
@@ -15,6 +16,46 @@ public class Game : ReloadableMonoBehaviour
 
 	public bool isEarthMusic = true;
 	public bool isWorldMusic = true;
+
+	// The level's objects, the player's spawn point, the editor's player spawner and the endless
+	// ground plane, as the scene sets them.
+	public GameObject levelRoot;
+	public Transform playerSpawnPoint;
+	public OopsSpawner ed_oopsSpawner;
+	public Infiniplane infiniplane;
+
+	// Called with the game when the level ends.
+	public Delegates.Action<Game> at_LevelEnds = delegate {};
+
+	public static Cordy Player
+	{
+		get { return Cordy.Inst; }
+	}
+
+	// Sounds without a place in the world.
+	public static class Audio2D
+	{
+		public static void PlayClip(AudioSource source)
+		{
+			source.Play();
+		}
+	}
+
+	// The developer's restart controls: callbacks that put things back as they started.
+	public static class DevControls
+	{
+		static List<Delegates.Action<bool>> sControls = new List<Delegates.Action<bool>>();
+
+		public static void AddControl(Delegates.Action<bool> control)
+		{
+			sControls.Add(control);
+		}
+
+		public static void RemoveControl(Delegates.Action<bool> control)
+		{
+			sControls.Remove(control);
+		}
+	}
 
 	// The saved player settings.
 	public static Options save

@@ -26,9 +26,14 @@ public class GearbotMerchant : Dispatcher, SpendTarget {
         return SpendTargetType.SpendGears;
     }
 
-    public void MerchantActivate(Dispatcher sender){}
+    // While active, the player's action button pays this merchant.
+    public void MerchantActivate(Dispatcher sender){
+        CordyInput.Inst.PushSpendTarget(this);
+    }
 
-    public void MerchantDeactivate(Dispatcher sender){}
+    public void MerchantDeactivate(Dispatcher sender){
+        CordyInput.Inst.PopSpendTarget(this);
+    }
 
     void Start(){}
 }

@@ -7,9 +7,22 @@ public class GravitySocketCordySensor : TagTrigger
 
     public GravitySocketCordySensor() : base() {}
 
-    void Start(){}
+    // The socket it tells is its own or its parent's.
+    void Start(){
+        Initialize();
+        mSocket = GetComponentInParent<GravitySocket>();
+    }
 
-    protected override void OnTagEnter(Collider c){}
+    // The socket pulls while the player is near.
+    protected override void OnTagEnter(Collider c){
+        if (c.GetComponentInParent<Cordy>() != null || c.CompareTag("Player")) {
+            mSocket.SetEnable(true);
+        }
+    }
 
-    protected override void OnTagExit(Collider c){}
+    protected override void OnTagExit(Collider c){
+        if (c.GetComponentInParent<Cordy>() != null || c.CompareTag("Player")) {
+            mSocket.SetEnable(false);
+        }
+    }
 }

@@ -7,5 +7,10 @@ public class GravitySocketHook : ReloadableMonoBehaviour
 
     IGravitySocketPullee mPullee;
 
-    void Awake(){}
+    // What the socket pulls: the pullee on this object or above it.
+    public IGravitySocketPullee pullee { get { return mPullee; } }
+
+    void Awake(){
+        mPullee = GetComponentInParent<IGravitySocketPullee>();
+    }
 }

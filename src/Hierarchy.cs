@@ -1,6 +1,7 @@
 /*
  * Questions about the object hierarchy: HasDescendent tells whether an object is the given one or
- * lies somewhere under it.
+ * lies somewhere under it; GetParentTransformWithTag finds the nearest of a transform and its
+ * parents that carries a tag.
  */
 using UnityEngine;
 
@@ -16,5 +17,17 @@ public class Hierarchy
 			}
 		}
 		return false;
+	}
+
+	public static Transform GetParentTransformWithTag(Transform t, string tag)
+	{
+		for (; t != null; t = t.parent)
+		{
+			if (t.CompareTag(tag))
+			{
+				return t;
+			}
+		}
+		return null;
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -46,7 +47,11 @@ public class HintBot : Dispatcher, SpendTarget
     public event Callback onHintPreStart;
     public event Callback onHintStart;
     public event Callback onHintEnd;
-    void SpendTarget.OnSpendButton(){}
+    // The player takes the hint: the demo plays once.
+    void SpendTarget.OnSpendButton(){
+        if (!((SpendTarget)this).CanPay()) return;
+        StartCoroutine(PlayHint());
+    }
     bool SpendTarget.CanPay(){
         return !alreadyShown;
     }
@@ -54,9 +59,17 @@ public class HintBot : Dispatcher, SpendTarget
         return SpendTargetType.GetHint;
     }
 
-    public void HintActivate(Dispatcher sender){}
+    // The player is at the hint: it talks and the spend button offers it.
+    public void HintActivate(Dispatcher sender){
+        gotDeactivate = false;
+        ShowText(alreadyShown ? textKeySubsequent : textKey);
+        CordyInput.Inst.PushSpendTarget(this);
+    }
 
-    public void HintDeactivate(Dispatcher sender){}
+    public void HintDeactivate(Dispatcher sender){
+        gotDeactivate = true;
+        CordyInput.Inst.PopSpendTarget(this);
+    }
 
     DialogFX dialog;
 
@@ -68,13 +81,78 @@ public class HintBot : Dispatcher, SpendTarget
 
     void OnDisable(){}
 
-    static void SwapRigs(CordyRig a, CordyRig b){}
+    // Keeps the player's look for the hintbot's while the demo drives the player, and hides the hide
+    // roots; the preserved roots are put back as they were once the recording has played out.
+    IEnumerator PlayHint(){
+        alreadyShown = true;
+        demoActive = hintbotActive = true;
+        if (onHintPreStart != null) onHintPreStart(this);
+        PreserveRoots();
+        foreach (Transform root in hideRoots) root.gameObject.SetActive(false);
+        if (irisPrefab != null) Instantiate(irisPrefab);
+        SwapRigs(hintbotRig, cordyRig);
+        DemoRecorder recording = recordings[randomizeRecordings ? Random.Range(0, recordings.Length) : recordingIndex];
+        recordingIndex = (recordingIndex + 1) % recordings.Length;
+        if (onHintStart != null) onHintStart(this);
+        recording.StartPlaying(this);
+        while (DemoRecorder.playbackOrRecordingActive > 0)
+            yield return null;
+        SwapRigs(hintbotRig, cordyRig);
+        foreach (Transform root in hideRoots) root.gameObject.SetActive(true);
+        RestoreRoots();
+        ShowText(textKeyAfter);
+        demoActive = hintbotActive = false;
+        demoEndedTime = Time.time;
+        if (onHintEnd != null) onHintEnd(this);
+    }
 
-    void PreserveRoots(){}
+    void ShowText(string key){
+        if (dialog == null || string.IsNullOrEmpty(key)) return;
+        dialog.textKey = key;
+        dialog.Enable(this);
+    }
 
-    void RestoreRoots(){}
+    // The two rigs trade looks: their bodies' and screens' materials.
+    static void SwapRigs(CordyRig a, CordyRig b){
+        if (a == null || b == null) return;
+        Material body = a.body.sharedMaterial;
+        a.body.sharedMaterial = b.body.sharedMaterial;
+        b.body.sharedMaterial = body;
+        Material screen = a.screen.sharedMaterial;
+        a.screen.sharedMaterial = b.screen.sharedMaterial;
+        b.screen.sharedMaterial = screen;
+    }
+
+    // An inactive copy of each preserved root, made while the root is off so the copy does not wake.
+    void PreserveRoots(){
+        preserveRootTemplates = new Transform[preserveRoots.Length];
+        for (int i = 0; i < preserveRoots.Length; ++i) {
+            Transform root = preserveRoots[i];
+            bool wasActive = root.gameObject.activeSelf;
+            root.gameObject.SetActive(false);
+            Transform copy = (Transform)Instantiate(root, root.position, root.rotation);
+            root.gameObject.SetActive(wasActive);
+            copy.parent = root.parent;
+            copy.name = root.name;
+            preserveRootTemplates[i] = copy;
+        }
+    }
+
+    // The copies take the places of the roots the demo played with.
+    void RestoreRoots(){
+        for (int i = 0; i < preserveRoots.Length; ++i) {
+            bool wasActive = preserveRoots[i].gameObject.activeSelf;
+            Destroy(preserveRoots[i].gameObject);
+            preserveRoots[i] = preserveRootTemplates[i];
+            preserveRoots[i].gameObject.SetActive(wasActive);
+        }
+    }
 
     // Use this for initialization
-    void Start() {}
+    void Start() {
+        dialog = GetComponentInChildren<DialogFX>();
+        hintbotRig = GetComponentInChildren<CordyRig>();
+        if (Cordy.Inst != null) cordyRig = Cordy.Inst.rig;
+    }
 
 }

@@ -3,6 +3,8 @@ using UnityEngine;
 public interface IAnimationState {
     void Initialize(Animation animation);
     string GetName();
+    // The name the player's logic knows the state by.
+    string logicId { get { return GetName(); } }
     void ClearWeight();
     void SetWeight(float weight);
     IAnimationState UpdateState(TimeCategory timeType);

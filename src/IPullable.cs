@@ -7,4 +7,9 @@ public interface IPullable {
     Rigidbody Body { get; }
     Plane Plane { get; }
     Transform Root { get; }
+    Rigidbody body { get; }
+    bool breakable { get; }
+    float pullMassFactor { get; }
+    bool isNode { get; }
+    void detach();
 }

@@ -34,6 +34,13 @@ public class IndicatorUI : ReloadableMonoBehaviour {
 			Debug.LogError ("Duplicate instance of IndicatorUI detected");
 		}
 		Inst = this;
+		fx = new Dictionary<Index, IndicatorFX> ();
+		for (int i = 0; i < (int)Index.MAX_INDEX; ++i) {
+			Anim anim = AnimUtil.AddChild (gameObject, prefab);
+			IndicatorFX indicator = anim.gameObject.AddComponent<IndicatorFX> ();
+			indicator.Initialize (anim.transform, anim, i);
+			fx[(Index)i] = indicator;
+		}
 	}
 
 	void OnDestroy () {
@@ -42,7 +49,14 @@ public class IndicatorUI : ReloadableMonoBehaviour {
 		}
 	}
 
+	// Taps on the on-screen button repeatCount times (one tap a play of the tap track).
 	public void ShowButtonTap (ControlUI.ButtonName buttonName, float repeatCount = 2.0f, float holdTime = 0.0f) {
+		IndicatorTarget target = new IndicatorTarget ();
+		target.targetLayer = ControlUI.Inst.GetButtonLayer (buttonName);
+		target.targetAbsolute = true;
+		IndicatorFX tap = fx[Index.Tap];
+		tap.SetAllowLoop (true);
+		tap.TrackIndicator (target, repeatCount * tap.trackLength, holdTime);
 	}
 
 	public void HideAll () {

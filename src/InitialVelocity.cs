@@ -3,5 +3,10 @@ using UnityEngine;
 public class InitialVelocity : ReloadableMonoBehaviour
 {
     //? Initializes the velocity of the object as it enters the scene.
-	void Start () {}
+	public Vector3 velocity;
+
+	void Start ()
+	{
+		rigidbody.velocity = velocity;
+	}
 }

@@ -16,9 +16,11 @@ public class InputMgr : ReloadableMonoBehaviour
 	
 	// Cache global pointer so subclasses can get at this without having to go hunting for it
 	private static InputMgr cInst;
+	public static InputMgr Inst { get { return cInst; } }
 	
 	// Maintain our own lookup table of fingers that persist for more than one update.
 	private Dictionary<int, Touch> mTouchDict;
+	private Dictionary<int, TouchRef> mTouchRefs = new Dictionary<int, TouchRef>();
 	
 	// Lame hack to add in new subscribers in the middle of Update()
 	private int mKickInNewSubscriber = 0;
@@ -28,6 +30,7 @@ public class InputMgr : ReloadableMonoBehaviour
 	void Awake()
 	{
 		cInst = this;
+		onTouchBegin = new ChainOfCommand();
 	}
 
 	// ---------------------------------
@@ -40,6 +43,38 @@ public class InputMgr : ReloadableMonoBehaviour
 	void OnDestroy()
 	{
 		cInst = null;
+	}
+
+	// ---------------------------------
+	// Copies the engine's touches and turns them into TouchRefs: a new finger goes down the chain of
+	// command, a moving one moves its TouchRef, a lifted one releases it.
+	void Update()
+	{
+		mTouches = Input.touches;
+		foreach (Touch t in mTouches)
+		{
+			TouchRef touch;
+			if (!mTouchRefs.TryGetValue(t.fingerId, out touch))
+			{
+				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
+				touch = new TouchRef(t.position);
+				mTouchRefs[t.fingerId] = touch;
+				mTouchDict[t.fingerId] = t;
+				HandleKickIn(touch);
+				onTouchBegin.Invoke(touch);
+			}
+			else if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
+			{
+				mTouchRefs.Remove(t.fingerId);
+				mTouchDict.Remove(t.fingerId);
+				touch.Release();
+			}
+			else if ((Vector3)t.position != touch.position)
+			{
+				mTouchDict[t.fingerId] = t;
+				touch.MoveTo(t.position);
+			}
+		}
 	}
 
 	// ---------------------------------

@@ -7,4 +7,12 @@ using UnityEngine;
 public class Interpolator
 {
 	public Vector3 initialValue;
+	public Vector3 finalValue;
+	public float Duration = 1f;
+	[System.NonSerialized] public float interpolant;
+
+	public Vector3 Get()
+	{
+		return Vector3.Lerp(initialValue, finalValue, interpolant);
+	}
 }

@@ -1,6 +1,9 @@
 /*
  * Draws an iris transition as a mesh that covers the view except for an elliptical opening. The
- * mesh is built once in Start and reshaped by UpdateMesh. The ring vertices are scaled by
+ * mesh is built once in Start, handed to the object's MeshFilter and renderer if it has them, and
+ * reshaped by UpdateMesh. After waitBefore seconds each Update moves it over duration seconds: In
+ * closes (mOuterRadius shrinks to 0), Out opens (mInnerRadius grows to mOuterRadius); with
+ * destroyOnComplete the object goes waitAfter seconds after it is done. The ring vertices are scaled by
  * mOuterRadius for In and by mInnerRadius for Out, with x stretched by mAspect. For either type,
  * done becomes true once mInnerRadius is at least mOuterRadius. The static shutdown flag halts
  * reshaping for every iris and marks it done. The mesh and material are made here and destroyed in
@@ -38,6 +41,8 @@ public class Iris : ReloadableMonoBehaviour
     private Mesh mMesh;
     private Material mMat;
     private float mAspect = 1.7777f;
+    private float mElapsed = 0.0f;
+    private const float kFullRadius = 1.5f;
 
     // So we can kill the iris when the game begins: one source of truth
     public static bool shutdown = false;
@@ -45,6 +50,26 @@ public class Iris : ReloadableMonoBehaviour
     void Start()
     {
         InitializeMesh();
+        MeshFilter filter = GetComponent<MeshFilter>();
+        if (filter != null)
+            filter.mesh = mMesh;
+        if (renderer != null)
+            renderer.material = mMat;
+    }
+
+    void Update()
+    {
+        if (done)
+            return;
+        mElapsed += Time.deltaTime;
+        float t = duration > 0 ? Mathf.Clamp01((mElapsed - waitBefore) / duration) : 1;
+        if (type == IrisType.In)
+            mOuterRadius = kFullRadius * (1 - t);
+        else
+            mInnerRadius = mOuterRadius * t;
+        UpdateMesh();
+        if (done && destroyOnComplete)
+            Destroy(gameObject, waitAfter);
     }
 
     void InitializeMesh()

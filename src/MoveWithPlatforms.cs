@@ -100,6 +100,18 @@ public class MoveWithPlatforms : ReloadableMonoBehaviour
         }
     }
 
+    // Standing on a conveyor with friction, which carries the body along.
+    public bool hasFridingPlatform
+    {
+        get { return activeConveyor != null && !isFrictionlessFloor; }
+    }
+
+    // Carries the body along the conveyor's x axis at its belt speed.
+    public void UpdateMove(float deltaTime)
+    {
+        mBodyTransform.position += activeConveyor.transform.right * activeConveyor.motionSpeed * activeConveyor.autoScrollUVsFactor * deltaTime;
+    }
+
     void OnCollisionEnter(Collision collision)
     {
         SetFloor(collision.transform);

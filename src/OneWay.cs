@@ -15,13 +15,33 @@ public class OneWay : ReloadableMonoBehaviour
 	int passMask;
 	int stopMask;
 
-	public void Start(){}
+	public void Start()
+	{
+		root = transform;
+		passSensor.onTagEnter += OnEnterPass;
+		passSensor.onTagExit += OnExitPass;
+		stopSensor.onTagEnter += OnEnterStop;
+		stopSensor.onTagExit += OnExitStop;
+	}
 
-	public void OnEnterPass(Collider c){}
+	// A body rising into the pass sensor at thruSpeed or more goes through the solid collider.
+	public void OnEnterPass(Collider c)
+	{
+		var body = c.attachedRigidbody;
+		if (body != null && Vector3.Dot(body.velocity, root.up) >= thruSpeed)
+			solidCollider.enabled = false;
+	}
 
-	public void OnExitPass(Collider c){}
+	public void OnExitPass(Collider c)
+	{
+		solidCollider.enabled = true;
+	}
 
-	public void OnEnterStop(Collider c){}
+	// Above the platform it is solid again, to stand on.
+	public void OnEnterStop(Collider c)
+	{
+		solidCollider.enabled = true;
+	}
 
 	public void OnExitStop(Collider c){}
 

@@ -45,13 +45,14 @@ public class Outlet : Dispatcher, ITouchable
 
 	bool		 	mCharged;
 	
+	// An enabled outlet can be touched; one still to be charged should be.
 	void ITouchable.GetTouchableInfo (out bool canBeTouched, out bool couldBeTouched, out bool shouldBeTouched, out bool highPriority, out float priorityBoost)
 	{
-		canBeTouched = false;
-		couldBeTouched = false;
-		shouldBeTouched = false;
-		highPriority = false;
-		priorityBoost = 0f;
+		canBeTouched = isEnabled && enabled;
+		couldBeTouched = isEnabled;
+		shouldBeTouched = canBeTouched && !mCharged;
+		highPriority = isHighPriority;
+		priorityBoost = this.priorityBoost;
 	}
 
 	MonoBehaviour ITouchable.GetMonoBehavior ()
@@ -64,6 +65,7 @@ public class Outlet : Dispatcher, ITouchable
 
 	public void ChargeThisBabyUp (Dispatcher sender)
 	{
+		DoCharge();
 	}
 	
 	void Update ()
@@ -72,30 +74,72 @@ public class Outlet : Dispatcher, ITouchable
 
 	public void DoPlug ()
 	{
+		if (onPlugged != null)
+		{
+			onPlugged(this);
+		}
 	}
 
 	public void DoUnplug ()
 	{
+		if (onUnplugged != null)
+		{
+			onUnplugged(this);
+		}
 	}
 	
+	// Every charge is announced through onIdempotentCharge; only the first charges the outlet.
 	public void DoCharge ()
 	{
+		if (onIdempotentCharge != null)
+		{
+			onIdempotentCharge();
+		}
+		if (mCharged)
+		{
+			return;
+		}
+		mCharged = true;
+		if (onCharged != null)
+		{
+			onCharged(this);
+		}
 	}
 	
+	// A refused charge short-circuits the outlet's effect.
 	public void DoBlockCharge ()
 	{
+		SendMessage("ShortCircuit", SendMessageOptions.DontRequireReceiver);
 	}
 	
 	public void SetChargedNoSideEffects()
 	{
+		mCharged = true;
 	}
 	
+	// The player's swing on this outlet lets go.
 	public void Unswing (Dispatcher sender)
 	{
+		foreach (CordySwing swing in FindObjectsOfType<CordySwing>())
+		{
+			swing.Unswing();
+		}
+	}
+
+	// The swinging player asked to come off: the plug leaves the outlet.
+	public void Lower ()
+	{
+		DoUnplug();
 	}
 	
 	void Start ()
 	{
+		mRoot = transform;
+		mPlaneBody = GetComponentInParent<PlaneBody>();
+		mThrowable = GetComponentInParent<IThrowable>();
+		mModelRenderer = GetComponentInChildren<Renderer>();
+		Rigidbody body = GetComponentInParent<Rigidbody>();
+		mParentDynamicRigidbody = body != null && !body.isKinematic ? body : null;
 	}
 	
 	void OnDestroy ()

@@ -43,4 +43,22 @@ public abstract class Parametric : ReloadableMonoBehaviour {
     }
 
     const int kArcLengthSteps = 1000;
+
+    // The curve's nearest point to the given one (among kLocateSteps + 1 samples) and the derivative
+    // there; false when the point lies past either end.
+    public bool Locate(Vector3 point, out Vector3 pos, out Vector3 deriv) {
+        float best = float.MaxValue, bestU = 0;
+        for (int i = 0; i <= kLocateSteps; i++) {
+            GetPositionAndDerivAt((float)i / kLocateSteps, out pos, out deriv);
+            if ((pos - point).sqrMagnitude < best) {
+                best = (pos - point).sqrMagnitude;
+                bestU = (float)i / kLocateSteps;
+            }
+        }
+        GetPositionAndDerivAt(bestU, out pos, out deriv);
+        float along = Vector3.Dot(point - pos, deriv);
+        return !(bestU == 0 && along < 0 || bestU == 1 && along > 0);
+    }
+
+    const int kLocateSteps = 100;
 }

@@ -1,5 +1,6 @@
 /*
  * Spawns particle effects: a copy of the prefab, active, with every emitter in it switched on.
+ * EnableInAllChildren switches every emitter under a transform on or off.
  */
 using UnityEngine;
 
@@ -21,5 +22,13 @@ public class Particles
 			emitter.emit = true;
 		}
 		return t;
+	}
+
+	public static void EnableInAllChildren(Transform root, bool enable)
+	{
+		foreach (ParticleEmitter emitter in root.GetComponentsInChildren<ParticleEmitter>(true))
+		{
+			emitter.emit = enable;
+		}
 	}
 }

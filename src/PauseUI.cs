@@ -47,7 +47,7 @@ public class PauseUI : ReloadableMonoBehaviour
       return;
     
     mVisible = true;
-    anim.PlayTrack(kTrackAppear);
+    anim.PlayTrack(kTrackAppear, 1f, anim.loopType);
     SFX.Play("game_menu_open");
   }
     

@@ -6,6 +6,11 @@ public class PlaneBody : Dispatcher
 {
 	public const float kPositionSlop = 0.04f;
 	public const float kVelocitySlop = 0.1f;
+	// Squared speed scales along the plane, up and across it, and the way the plane's x axis runs.
+	public const float vx = 25f;
+	public const float vy = 25f;
+	public const float vz = 0f;
+	public const float Sign = 1f;
 
 	public event Delegates.Action<PlaneBody> onTurn;
 
@@ -37,15 +42,68 @@ public class PlaneBody : Dispatcher
 	public int mIgnorePlaneCount;
 	[System.NonSerialized]
 	public float capSpeedOverride;
+	private PlaneWrapper mWrapper;
+	protected bool mRising;
 
 	public Rigidbody body
 	{
 		get { return mBody; }
 	}
 
-	public Plane plane
+	public ref Plane plane
 	{
-		get { return mPlane; }
+		get { return ref mPlane; }
+	}
+
+	// The body's plane-space physics, added the first time it is asked for.
+	public PlaneWrapper wrapper
+	{
+		get
+		{
+			if (mWrapper == null)
+				mWrapper = GetComponent<PlaneWrapper>() ?? gameObject.AddComponent<PlaneWrapper>();
+			return mWrapper;
+		}
+	}
+
+	public Vector3 movement
+	{
+		get { return mBody.velocity; }
+	}
+
+	// Rising from the ground: a character body is not snapped to the ground until it falls.
+	public void BeginRising()
+	{
+		mRising = true;
+	}
+
+	// Turns a vector about the vertical by the angle whose cosine is given.
+	public static Vector3 ApproxRotate(float cos, Vector3 v)
+	{
+		float sin = Mathf.Sqrt(Mathf.Max(0f, 1f - cos * cos));
+		return new Vector3(cos * v.x - sin * v.z, v.y, sin * v.x + cos * v.z);
+	}
+
+	public Vector3 GetNormal()
+	{
+		return mPlane.normal;
+	}
+
+	// The horizontal direction along the plane.
+	public Vector3 GetTangent()
+	{
+		return Vector3.Cross(mPlane.normal, Vector3.up).normalized;
+	}
+
+	// The plane's normal through the body.
+	public Plane GetNormalPlane()
+	{
+		return new Plane(mPlane.normal, mRoot.position);
+	}
+
+	public void ResetParent()
+	{
+		mParent = mRoot != null ? mRoot.parent : null;
 	}
 
 	// The plane to keep to, when one is set and not ignored.

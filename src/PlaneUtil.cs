@@ -1,6 +1,7 @@
 /*
  * Plane helpers for plane-bound bodies: a plane from a point and normal, projecting a point onto a
- * plane, the point on an arc nearest a point, and the signed distance of a point from a plane.
+ * plane, the point on an arc nearest a point, and the signed distance of a point from a plane
+ * (Distance: of the plane ahead of a point).
  */
 using UnityEngine;
 
@@ -22,6 +23,12 @@ public static class PlaneUtil
 	{
 		float side = plane.SignedDistanceAlongNormalTo(point) < 0 ? -1f : 1f;
 		return plane.ClosestPointOnPlane(point) + plane.normal * radius * side;
+	}
+
+	// How far the plane lies ahead of the point along its normal.
+	public static float Distance(this Plane plane, Vector3 point)
+	{
+		return -plane.SignedDistanceAlongNormalTo(point);
 	}
 
 	// Positive on the side the normal points to.

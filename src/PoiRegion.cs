@@ -13,6 +13,10 @@ public class PoiRegion : ReloadableMonoBehaviour
                 transform
             };
         }
+
+        CollisionListener listener = gameObject.GetOrSpawnComponent<CollisionListener>();
+        listener.onEnter += OnEnter;
+        listener.onExit += OnExit;
     }
 
     void OnEnter(Collider c)

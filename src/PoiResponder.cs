@@ -74,6 +74,17 @@ public class PoiResponder : ReloadableMonoBehaviour
 
     void LateUpdate()
     {
+        if (disable)
+        {
+            pointOfInterest = null;
+        }
+        else if (Time.time >= nextTargetUpdate)
+        {
+            nextTargetUpdate = Time.time + targetUpdateInterval;
+            oldPointOfInterest = pointOfInterest;
+            pointOfInterest = NearestPointOfInterest();
+        }
+
         if (pointOfInterest == null)
         {
             // Reduce the distance between the bone and its neutral position
@@ -122,6 +133,28 @@ public class PoiResponder : ReloadableMonoBehaviour
             headJoint.Rotate(transform.up, newX * factor, Space.World);
             headJoint.Rotate(transform.right, newY * factor, Space.World);
         }
+    }
+
+    // The nearest of the points the regions gave and the standard targets.
+    Transform NearestPointOfInterest()
+    {
+        Transform nearest = null;
+        float nearestDistSq = float.MaxValue;
+        List<Transform> candidates = new List<Transform>(pointsOfInterest);
+        if (allStandardPoiTargets != null)
+        {
+            candidates.AddRange(allStandardPoiTargets);
+        }
+        foreach (Transform t in candidates)
+        {
+            float distSq = t != null ? (t.position - transform.position).sqrMagnitude : float.MaxValue;
+            if (distSq < nearestDistSq)
+            {
+                nearest = t;
+                nearestDistSq = distSq;
+            }
+        }
+        return nearest;
     }
 
     public void ForceSetTarget(Transform target, float delay)

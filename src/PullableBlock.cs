@@ -29,6 +29,8 @@ public class PullableBlock : Block, IPullable
     }
 
     public float pullDistance;
+    public float pullMass = 1f;
+    public bool canBreak;
 
     WheelStatus[] mWheels;
     
@@ -64,6 +66,27 @@ public class PullableBlock : Block, IPullable
     public Transform Root
     {
         get { return mRoot; }
+    }
+
+    public bool breakable
+    {
+        get { return canBreak; }
+    }
+
+    // The pulled body's mass counts this many times in the puller's.
+    public float pullMassFactor
+    {
+        get { return pullMass; }
+    }
+
+    public bool isNode
+    {
+        get { return false; }
+    }
+
+    public void detach()
+    {
+        EnablePull(false, null);
     }
 
     public void EnablePull(bool flag, IPuller puller)

@@ -7,8 +7,8 @@ public class PushButton : Dispatcher, IPressable
 {
     public const float minPushMass = 0.02f;
 
-    public event Callback onPressed;
-    public event Callback onReset;
+    public event Callback onPressed = delegate {};
+    public event Callback onReset = delegate {};
 
     public float depressDistance;
     public float depressTime;
@@ -43,7 +43,7 @@ public class PushButton : Dispatcher, IPressable
 
         pressed = true;
         
-        onPressed();
+        onPressed(this);
     }
     public void Reset(Dispatcher sender)
     {
@@ -56,7 +56,7 @@ public class PushButton : Dispatcher, IPressable
 
         pressed = false;
 
-        onReset();
+        onReset(this);
     }
 
     public void Press()
@@ -70,12 +70,12 @@ public class PushButton : Dispatcher, IPressable
         if (pressed)
         {
             pressed = false;
-            onReset();
+            onReset(this);
         }
         else
         {
             pressed = true;
-            onPressed();
+            onPressed(this);
         }
 
         if (pressed && autoReset)
@@ -226,12 +226,22 @@ public class PushButton : Dispatcher, IPressable
         }
     }
 
+    void DoOnReset()
+    {
+        StopAllCoroutines();
+        if (pressed)
+        {
+            pressed = false;
+            onReset(this);
+        }
+    }
+
     IEnumerator HandleAutoReset()
     {
         yield return new WaitForSeconds(resetDelay);
 
         pressed = false;
-        onReset();
+        onReset(this);
     }
 
     public bool CanPress(Collision presserCollision)

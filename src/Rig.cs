@@ -9,6 +9,13 @@ public class Rig : ReloadableMonoBehaviour {
     public float twist;
     [HideInInspector]
     public bool tipsy;
+    // The idle and move blend weights and the facing sign its character FX set each frame.
+    [HideInInspector]
+    public float[] weights = new float[7];
+    [HideInInspector]
+    public float sign;
+    [System.NonSerialized]
+    public int autoHideCount;
 
     Transform mRoot;
     Transform mRotor;
@@ -90,6 +97,15 @@ public class Rig : ReloadableMonoBehaviour {
 
     public void ResetRotorBlend() {
         mRotationBlend = defaultRotorBlend;
+    }
+
+    // Plays the state on the rig's animation player, blending from the one it played; gives it back.
+    public IAnimationState StartAnimation(IAnimationState state) {
+        if (state == null) {
+            return null;
+        }
+        mPlayer.BlendTo(state);
+        return state;
     }
 
     public void SaveRotor() {

@@ -20,7 +20,7 @@ public partial class ShaderLod : ReloadableMonoBehaviour {
     Transform mTargetTransform;  // the transforms who's shaders are modified.
 
     void Start() {
-        mFocusTransform = Rambo.Instance.transform;
+        mFocusTransform = Cordy.Inst.transform;
 
         // Very custom. I need the target transform against which we test position.
         // But it's one level down (tree child).
@@ -44,6 +44,14 @@ public partial class ShaderLod : ReloadableMonoBehaviour {
         Array.Sort(lodLevels, new LodDistFarToNear());
 
         StartCoroutine(CheckLODPeriodically());
+    }
+
+    // Checks again after a random wait between the least and the most seconds between checks.
+    IEnumerator CheckLODPeriodically() {
+        while (true) {
+            CheckLOD();
+            yield return new WaitForSeconds(UnityEngine.Random.Range(minSecondsBetweenChecks, maxSecondsBetweenChecks));
+        }
     }
 
     void SetShader(Shader shader, bool useOrig) {

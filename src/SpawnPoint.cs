@@ -37,6 +37,10 @@ public class SpawnPoint : ReloadableMonoBehaviour
             // Ensure that no other spawn point was set to "active" while the delayed LightUp coroutine is running.
             oldSpawnPoint.StopAllCoroutines();
         }
+        if (newSpawnPoint != null)
+        {
+            newSpawnPoint.LightUp();
+        }
     }
 
     void LightUp()

@@ -35,12 +35,34 @@ public class StoreUI2 : MonoBehaviour {
     private SelectableButtonInfo select_btn_arrowNext;
 
     public void Hide(Dispatcher sender = null) {
+        mHideRequested = true;
+        mVisible = false;
+        foreach (CordyRig rig in focusRigs)
+            rig.gameObject.SetActive(false);
     }
 
+    // Showing puts the focused item on a preview rig.
     public void ToggleShowMenu(Dispatcher sender = null) {
+        if (mVisible) {
+            Hide(sender);
+            return;
+        }
+        mVisible = true;
+        mHideRequested = false;
+        if (focusRigs.Count == 0 && cordyRigPrefab != null)
+            focusRigs.Add((CordyRig)Instantiate(cordyRigPrefab));
+        foreach (CordyRig rig in focusRigs)
+            rig.gameObject.SetActive(true);
+        EquipRigs();
     }
 
     public void EquipByIds(string id, string subId) {
+        foreach (StoreItem item in storeItems) {
+            for (int i = 0; item.ID == id && i < item.theGoods.Length; ++i) {
+                if (item.theGoods[i].ID == subId)
+                    item.EquipOnCordy(this, i);
+            }
+        }
     }
 
     [System.Serializable]
@@ -70,20 +92,39 @@ public class StoreUI2 : MonoBehaviour {
         public bool purchased;
         public int recursionGuard;
 
+        // Paid in gears, at the price the purchase list gives; too few gears buy nothing.
         public void Buy(StoreUI2 owner) {
+            Purchase purchase = Purchase.Inst;
+            if (purchased || purchase == null)
+                return;
+            int price = purchase[ID].Price;
+            if (purchase.savedGearData.sync_gearCount.current < price)
+                return;
+            purchase.SpendMoney(price);
+            purchase.BuyPurchase(ID);
+            purchased = true;
         }
 
+        // Only what was bought is worn.
         public void EquipOnCordy(StoreUI2 owner, int focusedSubIndex = 0) {
+            if (!purchased || Cordy.Inst == null)
+                return;
+            owner.EquipRig(Cordy.Inst.rig, theGoods[focusedSubIndex], this, false, true);
         }
     }
 
     void Awake () {
+        sInst = this;
+        focusRigs = new List<CordyRig>();
+        allEmitters = new List<ParticleEmitter>();
 	}
 	
 	void Start () {
 	}
 
     private void OnDestroy() {
+        if (sInst == this)
+            sInst = null;
     }
 
     private void OnLevelWasLoaded(int level) {
@@ -92,10 +133,33 @@ public class StoreUI2 : MonoBehaviour {
     private void UnloadTextures(Transform excludeRoot = null) {
     }
 
+    // Wears the costume and colour the goods have and shows their face; what the player wears is
+    // remembered as equipped.
     private void EquipRig(CordyRig rig, CostumeOrColor coc, StoreItem item, bool allowCustomAnim, bool isReal) {
+        if (coc.category != Category.Color)
+            rig.SetCustomProp(coc.costume != null ? coc.costume.gameObject : null);
+        if (coc.category == Category.Color || coc.category == Category.CostumeAndColor) {
+            if (coc.color != null)
+                rig.SetCustomMaterial(coc.color);
+            else
+                rig.ClearCustomMaterial();
+        }
+        if (coc.expression != CordyRig.FacialExpression.Max)
+            rig.SetFacialExpression(coc.expression);
+        if (isReal && Purchase.Inst != null) {
+            if (coc.category == Category.Color)
+                Purchase.Inst.NotifyEquippedColor(item.ID, coc.ID);
+            else
+                Purchase.Inst.NotifyEquippedCostume(item.ID, coc.ID);
+        }
     }
 
     private void EquipRigs(bool allowAnims = true) {
+        if (storeItems == null || storeItems.Length == 0)
+            return;
+        StoreItem item = storeItems[focusedIndex];
+        foreach (CordyRig rig in focusRigs)
+            EquipRig(rig, item.theGoods[focusedSubIndex], item, allowAnims, false);
     }
 
     private void IndicateTap() {

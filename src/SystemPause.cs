@@ -24,6 +24,7 @@ public class SystemPause : ReloadableMonoBehaviour {
 			if (onPause != null) {
 				onPause(paused);
 			}
+			AppPauser.Toggle(paused);
 
 			if (paused) {
 				PauseManager.Pause();

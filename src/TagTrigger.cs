@@ -17,12 +17,24 @@ public class TagTrigger : ReloadableMonoBehaviour
 		}
 	}
 
+	// What a plain sensor passes on to its owner.
+	public event Delegates.Action<Collider> onTagEnter;
+	public event Delegates.Action<Collider> onTagExit;
+
 	protected virtual void OnTagEnter(Collider c)
 	{
+		if (onTagEnter != null)
+		{
+			onTagEnter(c);
+		}
 	}
 
 	protected virtual void OnTagExit(Collider c)
 	{
+		if (onTagExit != null)
+		{
+			onTagExit(c);
+		}
 	}
 
 	void OnTriggerEnter(Collider c)

@@ -66,7 +66,7 @@ public class TextField : FlashElement {
         public Material material;
         public Mesh mesh;
         public bool lockColor;
-        //public ControlUI.ButtonName controlUIButton;  (comes back when area screens brings ControlUI into the build)
+        public ControlUI.ButtonName controlUIButton;
     }
 
     List<IconRenderInfo> iconRenderInfos = new List<IconRenderInfo>();

@@ -11,6 +11,8 @@ public class ThrowHelper : System.IDisposable
 	
 	public ThrowHelper (IThrowable throwable)
 	{
+		mThrowable = throwable;
+		mBody = throwable.AsPlaneBody();
 	}
 	
 	public void OnBeganPull ()

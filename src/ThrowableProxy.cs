@@ -28,13 +28,18 @@ public class ThrowableProxy : ReloadableMonoBehaviour, IThrowable
 
     void IThrowable.BeginPull(Plug plug)
     {
+        mThrower = new ProxyPullHelper(this, plug);
     }
 
     void IThrowable.BeganPull()
     {
+        mThrower.OnBeganPull();
     }
 
+    // The pull ends; the proxied body flies on as it was pulled.
     void IThrowable.Throw(Vector3 direction)
     {
+        mThrower.Dispose();
+        mThrower = null;
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 public class TouchableManager : Dispatcher
 {
     private static TouchableManager inst;
+    public static TouchableManager Inst { get { return inst; } }
 
     public const float updatePeriodInSeconds = 0.25f;
 
@@ -36,7 +37,7 @@ public class TouchableManager : Dispatcher
 
         if (andImmediatelyUpdate)
         {
-            TouchableUser user = Game.Player.TouchableUser;
+            CordyInput user = CordyInput.Inst;
             bool retVal = user.PauseUpdatingTouchable();
 
             info.nextUpdateTime = Time.time - Time.fixedDeltaTime;
@@ -86,6 +87,16 @@ public class TouchableManager : Dispatcher
         });
     }
 
+    // The touchable the player reaches first: one he can touch, high priority first, then the
+    // larger boost, then the nearest to him.
+    public ITouchable GetBestTouchable(Vector3 playerPosition)
+    {
+        TouchableInfo best = mTouchables.Where(t => t.canBeTouched && t.mBehavior != null)
+            .OrderByDescending(t => t.highPriority).ThenByDescending(t => t.priorityBoost)
+            .ThenBy(t => (t.mBehavior.transform.position - playerPosition).sqrMagnitude).FirstOrDefault();
+        return best != null ? best.mTouchable : null;
+    }
+
     void Start()
     {
 
@@ -98,7 +109,7 @@ public class TouchableManager : Dispatcher
             return;
         }
 		    
-        TouchableUser user = Game.Player.TouchableUser;
+        CordyInput user = CordyInput.Inst;
         bool retVal = user.PauseUpdatingTouchable();
 
         // Copy the collection. We don't want to accidentally modify the collection we are iterating over.

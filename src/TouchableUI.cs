@@ -10,17 +10,31 @@ public class TouchableUI : Dispatcher {
     public class ExtraInfo {
         public Anim mAnim;
         public Transform mLocator;
+        public float PriorityBoost;
     }
 
     public void PrepareUIInfo(TouchableManager.TouchableInfo touchInfo) {
     }
 
+    private Anim mMarker;
+
     void Start() {
+        inst = this;
+        mCordyInput = CordyInput.Inst;
+        mMarker = AnimUtil.AddChild(gameObject, touchableAnim);
+        startDone = true;
     }
 
     void OnDestroy() {
+        if (inst == this) inst = null;
     }
 
+    // Marks the touchable the player's touches would reach; hidden while there is none.
     void Update() {
+        ITouchable touchable = mCordyInput != null ? mCordyInput.mCurrentTouchable : null;
+        mMarker.gameObject.SetActive(touchable != null);
+        if (touchable != null) {
+            mMarker.transform.position = touchable.GetMonoBehavior().transform.position;
+        }
     }
 }

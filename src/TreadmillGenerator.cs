@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 [RequireComponent(typeof(PlayerTrigger))]
@@ -33,6 +34,54 @@ public partial class TreadmillGenerator : Dispatcher
 
     public event Callback onReachEnd = delegate {};
     public event Callback onReachStart = delegate {};
+
+    Cordy player
+    {
+        get { return Cordy.Inst; }
+    }
+
+    // The treadmill on the path whose trigger holds the point, if any.
+    public static TreadmillGenerator InstanceAtPoint(Vector3 point, Parametric path)
+    {
+        foreach (var gen in FindObjectsOfType<TreadmillGenerator>())
+        {
+            var trigger = gen.GetComponent<Collider>();
+            if (gen.parametricSpeedHint == path && trigger != null && trigger.bounds.Contains(point))
+                return gen;
+        }
+        return null;
+    }
+
+    // Each physics step while the player is inside (and, with requireGrounded, on the ground) and not
+    // paused, ratio runs along the path at speedFactor units a second (at least minimumSpeed), or
+    // toward the start or the end at slideSpeedFactor while sliding, and the player moves with it.
+    // Without wrapAround it stops at an end and reports reaching it. The player is let go on leaving.
+    IEnumerator UpdateTreadmill()
+    {
+        Parametric path = parametricSpeedHint;
+        while (playerInside || permaSlide)
+        {
+            if (!paused && (!requireGrounded || player.groundedSurface != null))
+            {
+                float speed = slideToStart ? -slideSpeedFactor : slideToEnd ? slideSpeedFactor : Mathf.Max(speedFactor * speedFactorMultiplier, minimumSpeed);
+                float du = speed * Time.fixedDeltaTime / path.arcLength;
+                float prev = ratio;
+                ratio = wrapAround ? ratio + du - Mathf.Floor(ratio + du) : Mathf.Clamp01(ratio + du);
+                Vector3 pos, deriv;
+                path.GetPositionAndDerivAt(prev, out pos, out deriv);
+                player.transform.position += deriv * (wrapAround ? du : ratio - prev);
+                player.involuntaryParametric = path;
+                player.involuntaryParametricUV = ratio;
+                if (ratio == 1 && prev < 1)
+                    onReachEnd(this);
+                else if (ratio == 0 && prev > 0)
+                    onReachStart(this);
+            }
+            yield return null;
+        }
+        if (player.involuntaryParametric == path)
+            player.involuntaryParametric = null;
+    }
 
     public void SetToStart(Dispatcher sender)
     {
@@ -115,9 +164,6 @@ public partial class TreadmillGenerator : Dispatcher
 			}
 		}
 
-		onReachStart = delegate {};
-		onReachEnd = delegate {};
-		
 		var trigger = gameObject.GetComponent <PlayerTrigger >();
 		trigger.enabled = true;
 		trigger.onPlayerEnter = OnPlayerEnter;
@@ -129,7 +175,7 @@ public partial class TreadmillGenerator : Dispatcher
 	void OnPlayerEnter(Dispatcher sender)
 	{
 		this.playerInside = true;
-		TimeControl.StartPhysicsCoroutine(ref updateCoro, gameObject);
+		TimeControl.StartPhysicsCoroutine(ref updateCoro, gameObject, UpdateTreadmill());
 	}
 
 	void OnPlayerExit(Dispatcher sender)

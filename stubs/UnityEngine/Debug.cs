@@ -30,6 +30,11 @@ namespace UnityEngine
             Write(LogType.Error, message);
         }
 
+        // Editor line drawing: nothing is drawn.
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
+        {
+        }
+
         public static void LogException(Exception exception)
         {
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);

@@ -46,6 +46,13 @@ namespace UnityEngine
                 && MathF.Abs(d.y) <= mExtents.y + other.mExtents.y
                 && MathF.Abs(d.z) <= mExtents.z + other.mExtents.z;
         }
+
+        // Points on a face count as inside.
+        public bool Contains(Vector3 point)
+        {
+            Vector3 d = point - mCenter;
+            return MathF.Abs(d.x) <= mExtents.x && MathF.Abs(d.y) <= mExtents.y && MathF.Abs(d.z) <= mExtents.z;
+        }
     }
 
     // The points p with Dot(normal, p) + distance == 0; normal is unit length.

@@ -107,6 +107,19 @@ namespace UnityEngine
             Input.acceleration = acceleration;
         }
 
+        // The fingers on the screen this frame, each with its phase (Began, Moved, Stationary, Ended...).
+        public static void SetTouches(params Touch[] touches)
+        {
+            Input.touches = touches;
+        }
+
+        // Holds a key down, or lets it go.
+        public static void SetKey(KeyCode key, bool held)
+        {
+            if (held && Input.sKeys.Add(key)) Input.sDownFrames[key] = Time.frameCount + 1;
+            if (!held) Input.sKeys.Remove(key);
+        }
+
         public static void RunFrames(int count, float deltaSeconds = 1f / 60f)
         {
             for (int i = 0; i < count; ++i)
@@ -134,6 +147,10 @@ namespace UnityEngine
             Time.Reset();
             Physics.Reset();
             Application.Reset();
+            Input.touches = new Touch[0];
+            Input.sKeys.Clear();
+            Input.sDownFrames.Clear();
+            Input.acceleration = Vector3.zero;
         }
 
         // ---- engine internals

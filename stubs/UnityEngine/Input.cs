@@ -4,12 +4,31 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 acceleration { get; internal set; }
+        public static Touch[] touches { get; internal set; } = new Touch[0];
+        internal static readonly System.Collections.Generic.HashSet<KeyCode> sKeys = new System.Collections.Generic.HashSet<KeyCode>();
+        internal static readonly System.Collections.Generic.Dictionary<KeyCode, int> sDownFrames = new System.Collections.Generic.Dictionary<KeyCode, int>();
+
+        public static bool GetKey(KeyCode key)
+        {
+            return sKeys.Contains(key);
+        }
+
+        // Pressed this frame: held now, and set down by the host since the last frame.
+        public static bool GetKeyDown(KeyCode key)
+        {
+            int frame;
+            return sKeys.Contains(key) && sDownFrames.TryGetValue(key, out frame) && frame == Time.frameCount;
+        }
     }
 
-    public enum KeyCode { None }
+    public enum KeyCode { None, Backspace, Return, Escape, Space, A, D, P, S, W, X, Z, UpArrow, DownArrow, RightArrow, LeftArrow, LeftControl, Menu }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
         public int fingerId;
+        public TouchPhase phase;
+        public Vector2 position;
     }
 }

@@ -16,6 +16,7 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
+        public Transform[] bones = new Transform[0];
     }
 
     // Legacy particles: while enabled and emitting, it emits between minEmission and maxEmission

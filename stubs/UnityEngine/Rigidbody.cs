@@ -35,6 +35,7 @@ namespace UnityEngine
         public float angularDrag = 0.05f;
         public RigidbodyConstraints constraints;
         public Vector3 centerOfMass;
+        public Quaternion inertiaTensorRotation = Quaternion.identity;
 
         public Vector3 worldCenterOfMass
         {

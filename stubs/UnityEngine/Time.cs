@@ -31,7 +31,8 @@ namespace UnityEngine
             ++frameCount;
             unscaledDeltaTime = realDelta;
             realtimeSinceStartup += realDelta;
-            sDeltaTime = realDelta * timeScale;
+            // With a capture frame rate set, game time steps 1/captureFramerate a frame, whatever the real time.
+            sDeltaTime = (captureFramerate > 0 ? 1f / captureFramerate : realDelta) * timeScale;
             time += sDeltaTime;
             smoothDeltaTime = frameCount == 1 ? sDeltaTime : smoothDeltaTime + (sDeltaTime - smoothDeltaTime) * 0.2f;
         }

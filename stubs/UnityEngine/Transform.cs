@@ -115,6 +115,7 @@ namespace UnityEngine
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
         }
 
         // Setting it turns the transform the shortest way that points its up along the direction.

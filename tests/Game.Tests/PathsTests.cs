@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -99,6 +100,61 @@ public class PathsTests : GameTest
         Host.RunFrame(0.02f);
         Near(new Vector3(1, 0, 0), body.transform.position);
         Near(Vector3.right, body.transform.rotation * Vector3.forward);
+    }
+
+    [Fact]
+    public void ParametricTransformAndDynamicFollowTheirCurvesOnASignal()
+    {
+        Line line = Make<Line>("Line", l => { l.start = At("A", Vector3.zero); l.end = At("B", new Vector3(4, 0, 0)); });
+        Transform lift = At("Lift", new Vector3(0, 5, 0));
+        ParametricTransform placer = Make<ParametricTransform>("Placer", p => { p.transform.parent = lift; p.curve = line; });
+        ParametricDynamic body = Make<ParametricDynamic>("Body", d => { d.curve = line; d.gameObject.AddComponent<Rigidbody>().useGravity = false; });
+        LinearGenerator lever = Make<LinearGenerator>("Lever");
+        Make<Signal>("Signal", s => { s.isActive = true; s.scale = 0.25f; s.forceUpdateEveryFrame = true;
+            s.source = new Signal.SerializedCallback { target = lever.gameObject, methodName = "ratio" };
+            s.sinks = new[] { new Signal.SerializedCallback { target = placer.gameObject, methodName = "SetPositionAndOrientation" },
+                new Signal.SerializedCallback { target = body.gameObject, methodName = "SetPosition" } }; });
+
+        Send(lever, "SetToEnd");
+        Host.RunFrame(0.02f); // the body's velocity heads for u = 0.25 in one step
+        Near(new Vector3(1, 0, 0), lift.position);
+        Near(Vector3.right, lift.forward);
+        Near(new Vector3(50, 0, 0), body.GetComponent<Rigidbody>().velocity);
+        Host.RunFrame(0.02f);
+        Near(new Vector3(1, 0, 0), body.transform.position);
+    }
+
+    [Fact]
+    public void TreadmillCarriesThePlayerAlongItsPathWhileInside()
+    {
+        Make<UpdateMgr>("Managers");
+        Cordy player = CordyTests.MakePlayer();
+        player.gameObject.tag = "Player";
+        Receiver done = Make<Receiver>("Done");
+        Line belt = Make<Line>("Belt", l => { l.start = At("S", new Vector3(-1, 0, 0)); l.end = At("E", new Vector3(1, 0, 0)); });
+        TreadmillGenerator mill = Make<TreadmillGenerator>("Treadmill", t => { t.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            t.transform.position = new Vector3(0, 50, 0); t.parametricSpeedHint = belt; t.requireGrounded = false;
+            t.defaultEvents = new[] { new Dispatcher.Event { name = "onReachEnd", target = done.gameObject, actionName = "Hit" } }; });
+        var trigger = mill.GetComponent<PlayerTrigger>();
+        Host.RunFrame(0.02f);
+
+        float x = player.transform.position.x, start = Time.fixedTime;
+        trigger.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
+        Host.RunFrames(30, 0.02f);
+        // 1 unit a second along a belt 2 long: 0.01 of it a physics step
+        int steps = Mathf.RoundToInt((Time.fixedTime - start) / 0.02f);
+        Assert.Equal(x + 0.02f * steps, player.transform.position.x, 3);
+        Assert.Same(belt, player.involuntaryParametric);
+        Assert.Equal(0.01f * steps, player.involuntaryParametricUV, 3);
+        Assert.Empty(done.calls);
+
+        Host.RunFrames(100, 0.02f); // the belt's end: carried 2 in all, reported once
+        Assert.Equal(x + 2, player.transform.position.x, 3);
+        Assert.Equal(new[] { "Hit from Treadmill" }, done.calls);
+
+        trigger.SendMessage("OnTriggerExit", player.GetComponent<Collider>());
+        Host.RunFrames(2, 0.02f);
+        Assert.Null(player.involuntaryParametric);
     }
 
     [Fact]

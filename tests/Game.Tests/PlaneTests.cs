@@ -166,6 +166,8 @@ public class PlaneTests : GameTest
         VelocityLimiter limiter = MakeBody<VelocityLimiter>("Limited", Vector3.zero);
         limiter.maxSpeed = 3;
         limiter.rigidbody.velocity = new Vector3(6, 8, 0);
+        InitialVelocity thrown = MakeBody<InitialVelocity>("Thrown", Vector3.zero);
+        thrown.velocity = new Vector3(1, 2, 0);
         SimpleSpin spin = MakeBody<SimpleSpin>("Spinner", Vector3.zero);
         spin.rotationDegreesPerSecond = 90;
         CenterOfMass com = Make<CenterOfMass>("Weighted", c =>
@@ -201,6 +203,7 @@ public class PlaneTests : GameTest
         Assert.InRange(leg.GetComponent<HingeJoint>().angle, 30f, 32f);
         Assert.True(new Vector3(5, -1, 0) == hanging.transform.position);
         Assert.Equal(3f, limiter.rigidbody.velocity.magnitude, 3);
+        Assert.True(new Vector3(1, 2, 0) == thrown.rigidbody.velocity);
         Assert.Equal(2f, lego.rigidbody.mass);
         Assert.Equal(0f, lego.transform.position.z);
         Assert.NotNull(lego.GetComponent<SphereCollider>());
@@ -244,5 +247,89 @@ public class PlaneTests : GameTest
 
         Assert.Equal(1, sproings);
         Assert.Equal(12f, ball.velocity.y, 3);
+    }
+
+    [Fact]
+    public void PlaneWrapperMovesItsBodyInPlaneSpace()
+    {
+        PlaneBody body = MakeBody<PlaneBody>("Body", new Vector3(3, 1, 0));
+        body.SetPlane(PlaneUtil.Normal_Plane(new Vector3(5, 0, 0), Vector3.right));
+        PlaneWrapper plane = body.wrapper;
+        Assert.True(new Vector3(0, 1, -2) == plane.pos);
+        plane.pos = new Vector3(0, 1, 0);
+        // Plane x runs along world z here; ax adds 1/s² along it and gravity counts twice.
+        body.body.useGravity = true;
+        plane.vel = new Vector3(2, 0, 0);
+        plane.body.ax = 1;
+        plane.body.gravityMultiplier = 2;
+        Host.RunFrames(50, 0.02f);
+        Assert.Equal(3f, plane.vel.x, 3);
+        Assert.Equal(-19.62f, plane.vel.y, 2);
+        Assert.InRange(Vector3.Distance(new Vector3(5, -9.006f, 2.51f), body.body.position), 0f, 0.001f);
+    }
+
+    [Fact]
+    public void PlayerPullsABlockAlongAndLetsGo()
+    {
+        Cordy cordy = CordyTests.MakePlayer();
+        cordy.gameObject.AddComponent<PullHook>().enabled = false;
+        CordyPull pull = cordy.gameObject.AddComponent<CordyPull>();
+        pull.InitializeController(cordy);
+        cordy.RequestController(pull, true);
+        PullableBlock block = MakeBody<PullableBlock>("Cart", new Vector3(1, 0.5f, 0));
+        block.pullMass = block.body.mass = 3;
+        var blockCollider = block.gameObject.AddComponent<BoxCollider>();
+        blockCollider.isTrigger = true;
+        Child<WheelCollider>(block, "Wheel").transform.localPosition = new Vector3(0, -0.3f, 0);
+        block.SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.back));
+        Host.RunFrames(5, 0.02f);
+        cordy.SendMessage("OnSensorEnterOrStay", blockCollider);
+        Assert.Equal(9f, cordy.plane.body.stressMass);
+        cordy.plane.vel = new Vector3(3, 0, 0);
+        Host.RunFrames(50, 0.02f);
+        Assert.Equal(4f, block.body.position.x, 1);
+
+        cordy.SendMessage("OnSensorExit", blockCollider);
+        Host.RunFrames(5, 0.02f);
+        Assert.True(block.body.isKinematic);
+        Assert.Equal(1f, cordy.plane.body.stressMass);
+
+        ConstrainedPushBlock slab = Make<ConstrainedPushBlock>("Slab", b => b.pushMovement = new Interpolator { finalValue = new Vector3(0, 0, 3), Duration = 0.5f });
+        int ends = 0;
+        slab.onPushEnded += d => ++ends;
+        Host.RunFrame();
+        slab.SendMessage("OnCollisionEnter", new Collision { collider = cordy.GetComponent<Collider>() });
+        Host.RunFrames(40, 0.02f);
+        Assert.True(new Vector3(0, 0, 3) == slab.transform.localPosition);
+        Assert.Equal(1, ends);
+    }
+
+    [Fact]
+    public void OneWayPlatformLetsARisingBodyThroughAndHoldsItAfter()
+    {
+        var solid = new GameObject("Platform", typeof(BoxCollider)).GetComponent<BoxCollider>();
+        solid.transform.position = new Vector3(0, 1.5f, 0);
+        OneWay oneWay = Make<OneWay>("OneWay", o =>
+        {
+            o.solidCollider = solid;
+            o.passSensor = Child<TagTrigger>(o, "Pass");
+            o.stopSensor = Child<TagTrigger>(o, "Stop");
+            o.thruSpeed = 1;
+        });
+        CharacterBody jumper = MakeBody<CharacterBody>("Jumper", Vector3.zero);
+        var feet = jumper.gameObject.AddComponent<SphereCollider>();
+        jumper.body.useGravity = true;
+        jumper.body.velocity = new Vector3(0, 9, 0);
+        Host.RunFrame();
+
+        Touch(oneWay.passSensor, feet);
+        Assert.False(solid.enabled);
+        Host.RunFrames(30, 0.02f);
+        Touch(oneWay.stopSensor, feet);
+        Touch(oneWay.passSensor, feet, "OnTriggerExit");
+        Assert.True(solid.enabled);
+        Host.RunFrames(60, 0.02f);
+        Assert.True(jumper.IsGrounded);
+        Assert.Equal(2f, jumper.transform.position.y, 2);
     }
 }

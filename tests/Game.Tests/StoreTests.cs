@@ -116,6 +116,50 @@ public class StoreTests : GameTest
     }
 
     [Fact]
+    public void HintBotPlaysItsDemoOnceForTheSpendButtonAndPutsTheLevelBack()
+    {
+        Make<LevelDatabase>("Levels", db => db.data = new LevelData[0]);
+        Make<Game>("Game");
+        Make<ButtonMgr>("Buttons");
+        Cordy player = CordyTests.MakePlayer();
+        DemoRecorder demo = Make<DemoRecorder>("Demo", d => { d.recordMaxFPS = 10; d.hideHUD = d.hideControls = d.snapCamera = false;
+            d.frameData = new[] { new DemoRecorder.FrameData(), new DemoRecorder.FrameData { right = true, time = 0.05f },
+                new DemoRecorder.FrameData { time = 0.45f } }; });
+        var block = new GameObject("Block");
+        block.transform.position = new Vector3(1, 2, 3);
+        var shown = new GameObject("Shown");
+        HintBot bot = Make<HintBot>("HintBot", h => { h.recordings = new[] { demo };
+            h.preserveRoots = new[] { block.transform }; h.hideRoots = new[] { shown.transform }; });
+        var log = new List<string>();
+        bot.onHintStart += d => log.Add("start " + HintBot.hintbotActive);
+        bot.onHintEnd += d => log.Add("end " + HintBot.hintbotActive);
+        SpendTarget target = bot;
+        Assert.Equal(SpendTargetType.GetHint, target.GetSpendType());
+        Make<Dispatcher>("Zone", d => d.defaultEvents = new[] {
+            new Dispatcher.Event { name = "entered", target = bot.gameObject, actionName = "HintActivate" } }).DispatchAction();
+
+        float x = player.transform.position.x;
+        Host.SetKey(KeyCode.X, true); // the action button spends on the hint
+        Host.RunFrame();
+        Host.SetKey(KeyCode.X, false);
+        Assert.Equal(new[] { "start True" }, log);
+        Host.RunFrames(2); // 0.2 s of the demo at 10 frames a second
+        Assert.True(ButtonMgr.Inst.rightButton.pressed);
+        Assert.False(shown.activeSelf || target.CanPay());
+        block.transform.position = Vector3.zero; // the demo pushed it
+        Host.RunFrames(4);
+
+        Assert.True(player.transform.position.x > x + 0.1f); // the demo walked the player right
+        Assert.False(ButtonMgr.Inst.rightButton.pressed);
+        Assert.True(block == null && shown.activeSelf);
+        Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Block").transform.position);
+        Assert.Equal(new[] { "start True", "end False" }, log);
+        Host.SetKey(KeyCode.X, true);
+        Host.RunFrames(5);
+        Assert.Equal(2, log.Count);
+    }
+
+    [Fact]
     public void AchievementsUnlockOnEventsPopUpAndAreSaved()
     {
         Make<GameEventMgr>("Events");
