@@ -46,6 +46,11 @@ public partial class CopterBot : EquippableBot, IBreaker
 	{
 	}
 	
+	protected override System.Collections.IEnumerator DoAttachToCordy (bool skipShow=false)
+	{
+		yield break;
+	}
+
 	public override void DetachFromCordy (bool skipShow=false)
 	{
 	}

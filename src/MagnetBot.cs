@@ -22,6 +22,11 @@ public partial class MagnetBot : EquippableBot
 	{
 	}
 	
+	protected override System.Collections.IEnumerator DoAttachToCordy (bool skipShow=false)
+	{
+		yield break;
+	}
+
 	public override void DetachFromCordy (bool skipShow=false)
 	{
 	}

@@ -74,6 +74,7 @@ public class MetagameHelper : Dispatcher, IDynamicActor
     public event Callback onCustomOutro;
     public event Callback onExitLevel;
     public event Callback onEnterLevel;
+    System.Collections.Generic.IEnumerable<string> IDynamicActor.ListDynamicActions(){ return new string[0]; }
     void IDynamicActor.DoAction(Dispatcher sender, string action){}
     public MenuStatus Menu { set{} }
 

@@ -29,6 +29,11 @@ public partial class SmashBot : EquippableBot, IBreaker
 	{
 	}
 	
+	protected override System.Collections.IEnumerator DoAttachToCordy (bool skipShow=false)
+	{
+		yield break;
+	}
+
 	public override void DetachFromCordy (bool skipShow=false)
 	{
 	}

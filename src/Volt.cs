@@ -28,6 +28,11 @@ public partial class Volt : EquippableBot
 	{
 	}
 	
+	protected override System.Collections.IEnumerator DoAttachToCordy (bool skipShow=false)
+	{
+		yield break;
+	}
+
 	public override void DetachFromCordy (bool skipShow=false)
 	{
 	}

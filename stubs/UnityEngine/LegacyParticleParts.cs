@@ -2,6 +2,10 @@
 // beside a ParticleEmitter; they hold nothing the game reads and draw nothing.
 namespace UnityEngine
 {
+    public struct Particle
+    {
+    }
+
     public class ParticleRenderer : Renderer
     {
     }

@@ -14,6 +14,10 @@ namespace UnityEngine
     {
     }
 
+    public class TrailRenderer : Renderer
+    {
+    }
+
     public class SkinnedMeshRenderer : Renderer
     {
         public Transform[] bones = new Transform[0];
