@@ -43,6 +43,9 @@ public class Anim: ReloadableMonoBehaviour, System.IDisposable, IDynamicActor {
 
     public TimeCategory timeType;  // Game/UI, or anything.
 
+    // Scales the speed of every anim (1 plays them as authored).
+    public static float speedScale = 1f;
+
     /// These are here: (Sacled by 1/40)
     /// - position.x
     /// - position.y
@@ -115,6 +118,46 @@ public class Anim: ReloadableMonoBehaviour, System.IDisposable, IDynamicActor {
         this.speed = speed;
         this.loopType = loopType;
         Reset(speed < 0f ? length : 0f);
+    }
+
+    /// Plays the track forward; the overlay is the layer named after the track, if there is one.
+    public AnimLayer.OverlayInfo PlayTrack(int index) {
+        PlayTrack(index, 1f, loopType);
+        AnimTrack[] tracks = mLayers.Length > 0 ? mLayers[0].tracks : null;
+        return tracks != null && index >= 0 && index < tracks.Length ? GetOverlay(tracks[index].name) : null;
+    }
+
+    public AnimLayer.OverlayInfo GetOverlay(string name) {
+        AnimLayer layer;
+        if (name == null || mLayerDict == null || !mLayerDict.TryGetValue(name, out layer)) {
+            return null;
+        }
+        return new AnimLayer.OverlayInfo { layer = layer, track = currentTrackIndex, time = time };
+    }
+
+    /// A copy of the prefab under the parent, on the layer, playing the tracks the chooser names; it
+    /// replaces the copy kept in junk, which is destroyed.
+    public static Anim AddOverlayLayerWithJunkBucket(Anim prefab, Transform parent, ref GameObject junk, Delegates.Action onDone,
+            System.Func<object, object, List<string>> chooseTracks, LayerNum layer) {
+        if (junk != null) {
+            Destroy(junk);
+        }
+        Anim anim = AnimUtil.AddChild(parent.gameObject, prefab);
+        junk = anim.gameObject;
+        LayerHelper.SetLayerRecursively(junk, (int)layer);
+        foreach (string trackName in chooseTracks(null, anim)) {
+            ((IDynamicActor)anim).DoAction(null, trackName);
+        }
+        return anim;
+    }
+
+    public Sprite GetSpriteFromAnimation(string spriteName) {
+        foreach (Sprite sprite in GetComponentsInChildren<Sprite>(true)) {
+            if (sprite.name == spriteName) {
+                return sprite;
+            }
+        }
+        return null;
     }
 
     /// The anim is as long as its layers' longest track of this index.
@@ -207,7 +250,7 @@ public class Anim: ReloadableMonoBehaviour, System.IDisposable, IDynamicActor {
   /// Moves the time on by the speed; past either end of the track it stops there, wraps round or
   /// turns back by the loop type, and a track queued by SetNextTrack starts.
   internal void UpdateTime() {
-    time += speed * (timeType == TimeCategory.Real ? Time.unscaledDeltaTime : Time.deltaTime);
+    time += speed * speedScale * (timeType == TimeCategory.Real ? Time.unscaledDeltaTime : Time.deltaTime);
     if (time >= 0f && time <= length) {
       return;
     }

@@ -66,6 +66,57 @@ public partial class AnimLayer : FlashElement
         }
     }
 
+    // The sprite the layer shows: its first visible one.
+    public Sprite sprite {
+        get {
+            if (mSprites == null) return null;
+            foreach (Sprite s in mSprites) {
+                if (s.mVisible) return s;
+            }
+            return null;
+        }
+    }
+
+    // Mirrored by a negative scale.
+    public bool flipX { get { return transform.localScale.x < 0f; } }
+    public bool flipY { get { return transform.localScale.y < 0f; } }
+
+    // Where the layer is drawn; setting it changes only its depth, x and y stay with its tracks.
+    public Vector3 pos {
+        get { return transform.position; }
+        set { transform.position = new Vector3(transform.position.x, transform.position.y, value.z); }
+    }
+
+    // The layer it follows, placed under it; null puts it back under its anim.
+    AnimLayer mParentLayer;
+    public AnimLayer parentLayer {
+        get { return mParentLayer; }
+        set {
+            mParentLayer = value;
+            transform.parent = value != null ? value.transform : (mAnim != null ? mAnim.transform : transform.parent);
+        }
+    }
+
+    // Plays the named track over the layer from the time given, as one of its overlays, until it ends.
+    public OverlayInfo PlayOverlay(string trackName, float startTime, Delegates.Action onDone) {
+        int index = tracks == null ? -1 : System.Array.FindIndex(tracks, t => t.name == trackName);
+        if (index < 0) return null;
+        OverlayInfo info = new OverlayInfo { track = index, time = startTime, layer = this };
+        mOverlays.Add(info);
+        info.coroutine = this.StartCoroutine(RunOverlay(info, onDone));
+        return info;
+    }
+
+    IEnumerator RunOverlay(OverlayInfo info, Delegates.Action onDone) {
+        while (info.time < tracks[info.track].length) {
+            yield return null;
+            info.time += DeltaTime();
+        }
+        info.done = true;
+        mOverlays.Remove(info);
+        if (onDone != null) onDone();
+    }
+
     // Puts the layer at (x, y) in its parent, keeping its depth.
     public void Position(float x, float y) {
         transform.localPosition = new Vector3(x, y, transform.localPosition.z);
@@ -76,6 +127,7 @@ public partial class AnimLayer : FlashElement
         public float time = 0f;
         public float baseRotationAngle = 0f;
         public bool done = false;
+        public AnimLayer layer;
         internal CoroutineHandle coroutine;
     }
 

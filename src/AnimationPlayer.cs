@@ -15,6 +15,17 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
         Overlay = 1,
     }
 
+    public enum PlayMode
+    {
+        StopAll,
+    }
+
+    // Holds a state a controller plays, to be told from the player's current one.
+    public class StateContainer
+    {
+        public MonoBehaviour state;
+    }
+
     // Static fields
     private static int kLayerCount = 2;
     
@@ -36,6 +47,12 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
     private List<IAnimationState> endingAnimsQueue;
     private IAnimationState mStoredStateAnim;
     private IAnimationState mCurStateAnim;
+    private Dictionary<string, ClipState> mClips;
+    private Dictionary<ClipState, float> mClipSpeeds;
+    private bool mClipsUnknown;
+    private AnimationCore.AnimationState mSpriteState;
+    private float mSpriteFrame;
+    private float mSpriteFps;
     
     
     // IDynamicActor: the names of its states; each blends to its state.
@@ -85,6 +102,12 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
     // TransitionState fades that one out and this one in; with no blend time it takes over at once.
     public void BlendTo(IAnimationState nextAnimation, Layer layer)
     {
+        IAnimationState current = mCurrentAnimation[(int)layer];
+        BlendTo(nextAnimation, layer, current != null && nextAnimation != current ? nextAnimation.GetBlendTime(current) : 0f);
+    }
+
+    void BlendTo(IAnimationState nextAnimation, Layer layer, float blendTime)
+    {
         int index = (int)layer;
         IAnimationState current = mCurrentAnimation[index];
         if (nextAnimation == current)
@@ -93,10 +116,10 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
         }
         nextAnimation.SetLayer(index);
         nextAnimation.SetEnable(true);
-        if (current != null && nextAnimation.GetBlendTime(current) > 0f)
+        if (current != null && blendTime > 0f)
         {
             nextAnimation.ClearWeight();
-            mCurrentAnimation[index] = new TransitionState(current, nextAnimation);
+            mCurrentAnimation[index] = new TransitionState(current, nextAnimation, blendTime);
         }
         else
         {
@@ -123,6 +146,141 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
     {
         Stop(Layer.Base);
         BlendTo(anim, Layer.Base);
+    }
+
+    // The clip states by name, as the legacy animation's calls name them.
+    public ClipState this[string name]
+    {
+        get
+        {
+            ClipState clip;
+            mClips.TryGetValue(name, out clip);
+            return clip;
+        }
+    }
+
+    public Dictionary<string, ClipState> clips
+    {
+        get { return mClips; }
+    }
+
+    // The base layer's state (the one blended to).
+    public ClipState currentClip
+    {
+        get { return mCurStateAnim as ClipState; }
+    }
+
+    public MonoBehaviour currentState
+    {
+        get { return mCurStateAnim != null ? mCurStateAnim.GetMonoBehaviour() : null; }
+        set
+        {
+            if (value == null)
+            {
+                Stop(Layer.Base);
+                mCurStateAnim = null;
+            }
+            else
+            {
+                BlendTo((IAnimationState)value);
+            }
+        }
+    }
+
+    public float NormalizedTime
+    {
+        get { return mCurStateAnim != null ? mCurStateAnim.GetNormalizedTime() : 0f; }
+    }
+
+    public void Play(string name)
+    {
+        SetTo(name);
+    }
+
+    public void Blend(string name)
+    {
+        BlendTo(name);
+    }
+
+    public void CrossFade(string name, float fadeLength)
+    {
+        BlendTo(mAnimationDict[name], Layer.Base, fadeLength);
+    }
+
+    // Plays the clip from its start, unless it plays already; while the clips are made unknown no
+    // clip is found.
+    public void selectClip(string name, PlayMode mode)
+    {
+        if (mClipsUnknown || (mCurStateAnim != null && mCurStateAnim.GetName() == name && mCurStateAnim.IsPlaying()))
+        {
+            return;
+        }
+        StopAllAnimation();
+        SetTo(name);
+    }
+
+    public void unknownizeAllClips()
+    {
+        mClipsUnknown = true;
+    }
+
+    public void knownizeAllClips()
+    {
+        mClipsUnknown = false;
+    }
+
+    public void PlayAndHoldAnimation(string name)
+    {
+        SetTo(name);
+    }
+
+    public void StopAllAnimation()
+    {
+        for (int i = 0; i < kLayerCount; ++i)
+        {
+            Stop((Layer)i);
+        }
+    }
+
+    // Runs every clip at its own speed times this.
+    public void SetPlaybackSpeed(float speed)
+    {
+        foreach (KeyValuePair<ClipState, float> pair in mClipSpeeds)
+        {
+            pair.Key.speed = pair.Value * speed;
+        }
+    }
+
+    // The player of a sprite set: its state's frame runs on at the frames per second it was set with.
+    public static AnimationPlayer Create(SpriteSetAnimatior sprites)
+    {
+        AnimationPlayer player = sprites.GetComponent<AnimationPlayer>();
+        return player != null ? player : sprites.gameObject.AddComponent<AnimationPlayer>();
+    }
+
+    public void SetState(AnimationCore.AnimationState state, float fps = 1f)
+    {
+        if (state != mSpriteState)
+        {
+            SetFrame(state, 0);
+        }
+        mSpriteFps = fps;
+    }
+
+    public AnimationCore.AnimationState GetState()
+    {
+        return mSpriteState;
+    }
+
+    public int GetAnimeFrame()
+    {
+        return (int)mSpriteFrame;
+    }
+
+    public void SetFrame(AnimationCore.AnimationState state, int frame)
+    {
+        mSpriteState = state;
+        mSpriteFrame = frame;
     }
 
     public void Stop(Layer layer)
@@ -205,6 +363,12 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
     {
         state.Initialize(anim);
         mAnimationDict[state.GetName()] = state;
+        ClipState clip = state as ClipState;
+        if (clip != null)
+        {
+            mClips[state.GetName()] = clip;
+            mClipSpeeds[clip] = clip.speed;
+        }
     }
 
     // Takes the states on it and below it by their names.
@@ -214,6 +378,8 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
         mCurrentAnimation = new IAnimationState[kLayerCount];
         mAnimationDict = new Dictionary<string, IAnimationState>();
         endingAnimsQueue = new List<IAnimationState>();
+        mClips = new Dictionary<string, ClipState>();
+        mClipSpeeds = new Dictionary<ClipState, float>();
         Animation anim = GetComponent<Animation>();
         foreach (IAnimationState state in GetComponentsInChildren<IAnimationState>(true))
         {
@@ -229,6 +395,7 @@ public class AnimationPlayer : Dispatcher, IDynamicActor
         {
             return;
         }
+        mSpriteFrame += mSpriteFps * (timeType == TimeCategory.Real ? Time.unscaledDeltaTime : Time.deltaTime);
         for (int i = 0; i < kLayerCount; ++i)
         {
             IAnimationState current = mCurrentAnimation[i];

@@ -23,6 +23,14 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 	bool mIsPullable = false;
 	bool justBrokeObject = false;
 
+	// The ball last thrown, and how long a weak point holds a ball still before sending it back.
+	public class Manager
+	{
+		public Ball activeBall;
+		public float restTime;
+	}
+	public static readonly Manager Mgr = new Manager();
+
 
 	// START IGravitySocketPullee interface
 	void IGravitySocketPullee.AddForce (Vector3 force)
@@ -106,6 +114,7 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 
 	void IThrowable.Throw (Vector3 direction)
 	{
+		Mgr.activeBall = this;
 		// If the ball has ended up behind the plane, the plane first steps a quarter unit forward.
 		if (plane.Distance(transform.position) < 0)
 		{
@@ -302,5 +311,20 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 	void OnDestroy()
 	{
 		ResetParent();
+	}
+
+	// Shrinks the ball away over deflateTime, then tells the caller.
+	public IEnumerator CoDeflate(System.Action onDeflated)
+	{
+		const float deflateTime = 0.5f;
+		Vector3 scale = transform.localScale;
+		for (float t = 0; t < deflateTime; t += Time.deltaTime)
+		{
+			transform.localScale = scale * (1f - t / deflateTime);
+			yield return null;
+		}
+		transform.localScale = Vector3.zero;
+		if (onDeflated != null)
+			onDeflated();
 	}
 }

@@ -159,7 +159,7 @@ public class BoogieBall : EnemyBody {
 					else{
 						nextMovement = Movement.GoLeft;
 					}
-					this.transform.rotation = new Quaternion(0f, 0, 0f, 0);
+					this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 			}
 			break;
 		case PatrolType.RightLeft:
@@ -175,7 +175,7 @@ public class BoogieBall : EnemyBody {
 					else{
 						nextMovement = Movement.GoLeft;
 					}
-					this.transform.rotation = new Quaternion(0f, 180f, 0f, 0);
+					this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 			}
 			break;
 		case PatrolType.RightUnstoppable:
@@ -214,6 +214,7 @@ public class BoogieBall : EnemyBody {
 	#region Update Loops
 	protected override void FixedUpdate()
 	{
+		base.FixedUpdate();
 		if(transform.position.z > 0){
 			transform.position -= new Vector3(0,0, 1.5f*Time.fixedDeltaTime);
 		}
@@ -241,10 +242,10 @@ public class BoogieBall : EnemyBody {
 				if(currentMovement != Movement.Idle){
 					if(turnCondition == false){
 						if(currentMovement == Movement.GoLeft){
-							this.transform.rotation = new Quaternion(0f, 0, 0f, 0);
+							this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 						}
 						else{
-							this.transform.rotation = new Quaternion(0f, 180f, 0f, 0);
+							this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 						}
 						turnCondition = true;
 					}
@@ -397,14 +398,14 @@ public class BoogieBall : EnemyBody {
 					switch(currentMovement){
 					case Movement.GoLeft:
 						if(turnCondition == false){
-							this.transform.rotation = new Quaternion(0f, 0, 0f, 0);
+							this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 							turnCondition = true;
 						}
 						actualVelocity = returnToPostVelocity;
 						break;
 					case Movement.GoRight:
 						if(turnCondition == false){
-							this.transform.rotation = new Quaternion(0f, 180f, 0f, 0);
+							this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 							turnCondition = true;
 						}
 						actualVelocity = -returnToPostVelocity;
@@ -441,10 +442,10 @@ public class BoogieBall : EnemyBody {
 				if(currentMovement != Movement.Idle){
 					if(turnCondition == false){
 						if(currentMovement == Movement.GoLeft){
-							this.transform.rotation = new Quaternion(0f, 0, 0f, 0);
+							this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 						}
 						else{
-							this.transform.rotation = new Quaternion(0f, 180f, 0f, 0);
+							this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 						}
 						turnCondition = true;
 					}

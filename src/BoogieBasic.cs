@@ -105,6 +105,8 @@ public partial class BoogieBasic : EnemyBody {
 		cordyStunned = CordyStunned.instance;
 		cordyStunned.DispatchStunnedCordy += onStunnedCordy;
 		stunTriggers = GetComponentsInChildren<StunTrigger>();
+		foreach(var weakPoint in GetComponentsInChildren<WeakPoint>())
+			weakPoint.onWeakPointDestroyed += WeakPointDestroyed;
 
 		turnAround = false;
 		turnCondition = false;
@@ -165,7 +167,7 @@ public partial class BoogieBasic : EnemyBody {
 					else{
 						nextMovement = Movement.GoLeft;
 					}
-					this.transform.rotation = new Quaternion(0f, 0, 0f, 0);
+					this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 			}
 			break;
 		case PatrolType.RightLeft:
@@ -181,7 +183,7 @@ public partial class BoogieBasic : EnemyBody {
 					else{
 						nextMovement = Movement.GoLeft;
 					}
-					this.transform.rotation = new Quaternion(0f, 180f, 0f, 0);
+					this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 			}
 			break;
 		default:
@@ -210,10 +212,10 @@ public partial class BoogieBasic : EnemyBody {
 			if(currentMovement != Movement.Idle){
 				if(turnCondition == false){
 					if(currentMovement == Movement.GoLeft){
-						this.transform.rotation = new Quaternion(0f, 0, 0f, 0);
+						this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 					}
 					else{
-						this.transform.rotation = new Quaternion(0f, 180f, 0f, 0);
+						this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 					}
 					turnCondition = true;
 				}
@@ -319,10 +321,10 @@ public partial class BoogieBasic : EnemyBody {
 			if(currentMovement != Movement.Idle){
 				if(turnCondition == false){
 					if(currentMovement == Movement.GoLeft){
-						this.transform.rotation = new Quaternion(0f, 0, 0f, 0);
+						this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 					}
 					else{
-						this.transform.rotation = new Quaternion(0f, 180f, 0f, 0);
+						this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 					}
 					turnCondition = true;
 				}
@@ -397,14 +399,14 @@ public partial class BoogieBasic : EnemyBody {
 			switch(currentMovement){
 			case Movement.GoLeft:
 				if(turnCondition == false){
-					this.transform.rotation = new Quaternion(0f, 0, 0f, 0);
+					this.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
 					turnCondition = true;
 				}
 				actualVelocity = returnToPostVelocity*velocityScaling;
 				break;
 			case Movement.GoRight:
 				if(turnCondition == false){
-					this.transform.rotation = new Quaternion(0f, 180f, 0f, 0);
+					this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 					turnCondition = true;
 				}
 				actualVelocity = -returnToPostVelocity*velocityScaling;

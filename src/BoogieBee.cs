@@ -45,6 +45,7 @@ public partial class BoogieBee : EnemyBody {
 	private bool startPatrolTimer;
 	private bool inIntro;
 	private bool killSequenceInitiated;
+	const float kKillSequenceTime = 1.5f;
 
 	public float patrolTime; //used only when patrolling
 	public float idleTime; //used only when patrolling
@@ -54,6 +55,8 @@ public partial class BoogieBee : EnemyBody {
 	private float patrolTimer;
 	private float idleTimer;
 	
+	public Collider headCollider;
+
 	public Transform[] leftSideTransforms;
 	public Transform[] rightSideTransforms;
 
@@ -79,6 +82,8 @@ public partial class BoogieBee : EnemyBody {
 		
 		
 		startPatrolTimer = false;
+		foreach(var weakPoint in GetComponentsInChildren<WeakPoint>())
+			weakPoint.onWeakPointDestroyed += WeakPointDestroyed;
 
 #region Animation
 		// Animation
@@ -199,6 +204,7 @@ public partial class BoogieBee : EnemyBody {
 	
 	protected override void FixedUpdate()
 	{
+		base.FixedUpdate();
 		if(!killSituation){
 			if(nextPatrolType != currentPatrolType){
 				currentPatrolType = nextPatrolType;
@@ -284,6 +290,13 @@ public partial class BoogieBee : EnemyBody {
 		{
 			animPlayer.SetState(AnimationCore.AnimationState.IDLE);
 		}
+	}
+
+	// The bee falls away for a while, then dies.
+	System.Collections.IEnumerator KillSequence()
+	{
+		yield return new WaitForSeconds(kKillSequenceTime);
+		Die();
 	}
 
 	void ShowTransforms(bool left, bool right)

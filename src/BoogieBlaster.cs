@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public partial class BoogieBlaster : EnemyBody {
 	
@@ -69,6 +70,8 @@ public partial class BoogieBlaster : EnemyBody {
 	public float[] bulletVerSpeed;
 
 	public bool canTurn;
+	public bool preview;
+	[System.NonSerialized] public bool dontSpinModel;
 	
 	PatrolType engagingPatrolType; //used to store the patrolType before engaging
 	Movement engagingNextMovement;
@@ -186,10 +189,10 @@ public partial class BoogieBlaster : EnemyBody {
 		if(!killSituation){
 			if(nextPatrolType != currentPatrolType){
 				currentPatrolType = nextPatrolType;
-				currentStatus = nextStatus;
 				currentMovement = nextMovement;
 
 			}
+			currentStatus = nextStatus;
 			
 			
 			switch (currentStatus)
@@ -235,6 +238,7 @@ public partial class BoogieBlaster : EnemyBody {
 							if (engagingSequenceTimer <= 0)
 							{
 								surpriseJump = true;
+								engagingSequenceTimer = engagingSequenceTime;
 								body.AddForce(new Vector3(0, 0.15f, 0), ForceMode.Impulse);
                                 LOZSFX.instance.playSkullboySFX(2, transform.position, false, 0.325f);
 							}
@@ -254,6 +258,8 @@ public partial class BoogieBlaster : EnemyBody {
 							if (isColliding( alertRange, alertRange))
 							{
 								alertCheckTimer = 0;
+								nextStatus = Status.MouthOpen;
+								animPlayer.SetState(AnimationCore.AnimationState.NOTICE, 20f / firingDelay);
 							}
 							else
 							{
@@ -441,11 +447,11 @@ public partial class BoogieBlaster : EnemyBody {
 			{
 				if (facingRight == false)
 				{
-					constrainedVelocity = new Vector3(alertVelocity * 5f, constrainedVelocity.y, constrainedVelocity.z);
+					constrainedVelocity = new Vector3(-alertVelocity * 5f, constrainedVelocity.y, constrainedVelocity.z);
 				}
 				else
 				{
-					constrainedVelocity = new Vector3(-alertVelocity * 5f, constrainedVelocity.y, constrainedVelocity.z);
+					constrainedVelocity = new Vector3(alertVelocity * 5f, constrainedVelocity.y, constrainedVelocity.z);
 				}
 			}
 			
@@ -501,4 +507,29 @@ public partial class BoogieBlaster : EnemyBody {
 		}
 	}
 
+	// The charging effect plays at the mouth for particleFrequency.
+	IEnumerator ActivateParticle()
+	{
+		if (chargingFXPrefab == null)
+			yield break;
+		var fx = (ParticleSystem)Instantiate(chargingFXPrefab, transform.position, Quaternion.identity);
+		yield return new WaitForSeconds(particleFrequency);
+		Destroy(fx.gameObject);
+	}
+
+	// After shootCooldown it engages again: shoots again while the target is in range, else calms down.
+	IEnumerator StartCoolDownTimer()
+	{
+		yield return new WaitForSeconds(shootCooldown);
+		nextStatus = Status.Engaging;
+	}
+
+	// Shows the side it now faces and holds still for idleTime.
+	IEnumerator Turn()
+	{
+		isTurning = true;
+		ShowTransforms(!facingRight, facingRight);
+		yield return new WaitForSeconds(idleTime);
+		isTurning = false;
+	}
 }

@@ -62,6 +62,10 @@ public partial class BoogieBonker : EnemyBody, IBreaker
     bool targetIsInRange, turnAround, turnCondition, hasHitSomething;
     float actualVelocity, actualVerticalVelocity, idleTimer, patrolTimer, engagingPatrolTimer;
     bool thumpt, checkingThumpt, retractDone;
+    Transform mTransform;
+    Rigidbody mRigidbody;
+    Health mHealth;
+    DamageOutput damageOutput;
 
     void IBreaker.OnBreak()
     {
@@ -84,11 +88,16 @@ public partial class BoogieBonker : EnemyBody, IBreaker
 
     private void Start()
     {
+        mTransform = transform;
+        mRigidbody = rigidbody;
+        damageOutput = GetComponent<DamageOutput>();
         target = KeyChain.PlayerTransformModifier.extension_transform;
         root = transform.Find("Bonker");
         animPlayer = root.GetComponent<AnimationPlayer>();
         mEnemyIntroFX = GetComponent<EnemyIntroFX>();
         bodyJoint = root.Find("body_joint");
+        root = new GameObject("BonkerPost").transform;
+        root.position = transform.position;
         SetPatrolType();
 
         if (enemyIntro == false)
@@ -299,9 +308,9 @@ public partial class BoogieBonker : EnemyBody, IBreaker
         else if (currentStatus == Status.Alert)
         {
             if (mTransform.position.x > target.position.x - 0.05f)
-                nextMovement = Movement.GoLeft;
-            else
                 nextMovement = Movement.GoRight;
+            else
+                nextMovement = Movement.GoLeft;
 
             if (mTransform.position.y > target.position.y + bonkYRange)
             {
@@ -403,5 +412,45 @@ public partial class BoogieBonker : EnemyBody, IBreaker
         }
 
         currentStatus = nextStatus;
+    }
+
+    // Alerted: it turns to the target and plays its alert.
+    System.Collections.IEnumerator AlertState()
+    {
+        mTransform.rotation = Quaternion.AngleAxis(turnAround ? 180 : 0, Vector3.up);
+        animPlayer.Play("alert");
+        yield break;
+    }
+
+    // Winds up over the first preThumpTime of the thump, then thumps down.
+    System.Collections.IEnumerator ThumpState()
+    {
+        retractDone = false;
+        animPlayer.Play("thump");
+        while (animPlayer.NormalizedTime < preThumpTime)
+            yield return new WaitForFixedUpdate();
+        thumpt = true;
+        nextStatus = Status.Thump;
+    }
+
+    // The thump lasts until its animation has played through.
+    System.Collections.IEnumerator checkThumpt()
+    {
+        checkingThumpt = true;
+        while (animPlayer.NormalizedTime < 1f)
+            yield return new WaitForFixedUpdate();
+        thumpt = false;
+    }
+
+    // The spikes go up again: the retract plays, its speed going from the thump's to the retract's.
+    System.Collections.IEnumerator SetRetractVelocity(float time, float from, float to)
+    {
+        retractDone = true;
+        animPlayer.Play("retract");
+        for (float t = 0; t < time; t += Time.deltaTime)
+        {
+            animPlayer.SetPlaybackSpeed(Mathf.Lerp(from, to, t / time));
+            yield return new WaitForFixedUpdate();
+        }
     }
 }

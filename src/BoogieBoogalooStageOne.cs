@@ -30,12 +30,15 @@ public partial class BoogieBoogalooStageOne : EnemyBody
     public Transform leftHoverMarker, rightHoverMarker, shield;
     public Transform spawner, spawnPoint1, spawnPoint2;
     public Transform spawnFXPrefab, arenaBoundriesPrefab;
+    public DamageOutput damageOutput;
     public int damageFlashCount;
     public float damageFlashSpeed;
     MaterialInfo mMatInfo;
     AnimationPlayer animPlayer;
     Spawner mSpawner;
     BoogalooTrigger mBoogalooTrigger;
+    EnemyIntroFX mEnemyIntroFX;
+    EnemyBody mEnemyBody;
 
     public int fullHitPoint;
     int currentHitPoint;
@@ -91,14 +94,19 @@ public partial class BoogieBoogalooStageOne : EnemyBody
         mMatInfo.regularMat = shield.GetComponent<MeshRenderer>().material;
         shield.GetComponent<Renderer>().material = mMatInfo.blinkingMat;
         mMatInfo.curMat = shield.GetComponent<Renderer>().material;
-        cordyStunned = GetComponent<CordyStunned>();
+        cordyStunned = Game.FindActor<CordyStunned>();
         mBoogalooTrigger = GetComponent<BoogalooTrigger>();
-        cordyStunned.onStunnedCordy += onStunnedCordy;
+        mEnemyIntroFX = GetComponent<EnemyIntroFX>();
+        mEnemyBody = this;
+        cordyStunned.onStunned += onStunnedCordy;
+        currentHitPoint = fullHitPoint;
+        mWeakPoint = shield.GetComponent<WeakPoint>();
+        mWeakPoint.onWeakPointDamage += WeakPointDamaged;
     }
 
     void WeakPointDamaged()
     {
-        if (ExperienceModeManager.correspondingMode.value < 2 && mWeakPoint.Protection == 0f && currentHitPoint > fullHitPoint * 0.5f)
+        if ((int)Options.Inst.difficulty < 2 && mWeakPoint.Protection == 0f && currentHitPoint > fullHitPoint * 0.5f)
         {
             damageOutput.GetComponentInChildren<DamagePointer>(true).gameObject.SetActive(true);
             currentHitPoint = fullHitPoint;
@@ -113,7 +121,7 @@ public partial class BoogieBoogalooStageOne : EnemyBody
             this.StartCoroutine(break_thing());
             TempleIsland.instance.ShowBoss();
         }
-        else if (ExperienceModeManager.correspondingMode.value < 2 && currentHitPoint <= fullHitPoint * 0.4f)
+        else if ((int)Options.Inst.difficulty < 2 && currentHitPoint <= fullHitPoint * 0.4f)
         {
             damageOutput.GetComponentInChildren<DamagePointer>(true).gameObject.SetActive(true);
             currentHitPoint = 0;
@@ -154,7 +162,7 @@ public partial class BoogieBoogalooStageOne : EnemyBody
     
     void WeakPointDestroyed()
     {
-        if (ExperienceModeManager.correspondingMode.value < 2 && currentHitPoint > fullHitPoint * 0.5f)
+        if ((int)Options.Inst.difficulty < 2 && currentHitPoint > fullHitPoint * 0.5f)
         {
             damageOutput.GetComponentInChildren<DamagePointer>(true).gameObject.SetActive(true);
             currentHitPoint = fullHitPoint;
@@ -192,6 +200,13 @@ public partial class BoogieBoogalooStageOne : EnemyBody
         }
     }
 
+    // The boss is dead: its "onDeath" default events go out.
+    void DeathDispatch()
+    {
+        isDead = true;
+        SendOutput("onDeath");
+    }
+
     void onStunnedCordy(Dispatcher sender)
     {
         mBoogalooTrigger.onStunnedCordy(sender);
@@ -207,6 +222,43 @@ public partial class BoogieBoogalooStageOne : EnemyBody
         gameObject.SetActive(true);
         rigidbody.WakeUp();
         StartCoroutine(IntroRoutine());
+    }
+
+    // The spawner and its spawn points come out with the arena's bounds, and a boogie at each point.
+    System.Collections.IEnumerator IntroRoutine()
+    {
+        introPlayed = true;
+        Instantiate(arenaBoundriesPrefab, root.position, Quaternion.identity);
+        spawner.gameObject.SetActive(true);
+        spawnPoint1.gameObject.SetActive(true);
+        spawnPoint2.gameObject.SetActive(true);
+        Instantiate(spawnFXPrefab, spawnPoint1.position, Quaternion.identity);
+        Instantiate(spawnFXPrefab, spawnPoint2.position, Quaternion.identity);
+        yield return null;
+        mSpawner.parent = spawnPoint1;
+        mSpawner.Spawn(null);
+        mSpawner.parent = spawnPoint2;
+        mSpawner.Spawn(null);
+    }
+
+    // The shield flashes damageFlashCount times as it breaks.
+    System.Collections.IEnumerator break_thing()
+    {
+        for (int i = 0; i < damageFlashCount; i++)
+        {
+            DamageFlash();
+            yield return new WaitForSeconds(damageFlashSpeed);
+        }
+    }
+
+    // The boss's summoning is over: its spawner, spawn points and shield go.
+    System.Collections.IEnumerator DeathRoutine()
+    {
+        spawner.gameObject.SetActive(false);
+        spawnPoint1.gameObject.SetActive(false);
+        spawnPoint2.gameObject.SetActive(false);
+        yield return null;
+        shield.gameObject.SetActive(false);
     }
 
     public void DamageFlash()

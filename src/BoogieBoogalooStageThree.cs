@@ -100,11 +100,18 @@ public partial class BoogieBoogalooStageThree : EnemyBody
 			
 	private float hoverIdleTimer;
 	
+	private bool cordyStunnedWait;
+	private bool justDie;
+	private int birdDestroy;
+	
+	private Animation anim { get { return root.GetComponent<Animation>(); } }
+	
 	// Use this for initialization
 	void Start () 
 	{
+		root = transform;
 		animPlayer = root.GetComponent<AnimationPlayer>();
-		cordyStunned = GameManager.FindActor<CordyStunned>();
+		cordyStunned = Game.FindActor<CordyStunned>();
 		
 		mSpawner = spawner.GetComponent<Spawner>();
 		mSpawner.objectKilledCallbacks.AddCallback(onKillingMadeBySpawnedBoogie);
@@ -145,6 +152,8 @@ public partial class BoogieBoogalooStageThree : EnemyBody
 	
 	void WeakPointDamaged ()
 	{
+		currentHitPoint--;
+		SetMaterialColor(1.0f - (float)currentHitPoint / fullHitPoint);
 	}
 	
 	void WeakPointDestroyed ()
@@ -609,6 +618,46 @@ public partial class BoogieBoogalooStageThree : EnemyBody
 		StartCoroutine(RunSequence());
 	}
 
+	// Once the last boogie it summoned is gone, the boss's weak point can be hit again.
+	void onKillingMadeBySpawnedBoogie(Dispatcher sender)
+	{
+		if(mSpawner.numberOfActiveObjects == 0)
+			mWeakPoint.vulnerable = true;
+	}
+	
+	private void SetOriginalColor()
+	{
+		SetMaterialColor(0.0f);
+	}
+	
+	// The shield blinks damageFlashCount times, damageFlashSpeed seconds on and off.
+	IEnumerator DamageIndicator()
+	{
+		Renderer shieldRenderer = shield.GetComponent<Renderer>();
+		for(int i = 0; i < damageFlashCount; i++)
+		{
+			shieldRenderer.material = mMatInfo.blinkingMat;
+			mMatInfo.curMat = shieldRenderer.material;
+			yield return new WaitForSeconds(damageFlashSpeed);
+			shieldRenderer.material = mMatInfo.regularMat;
+			mMatInfo.curMat = shieldRenderer.material;
+			yield return new WaitForSeconds(damageFlashSpeed);
+		}
+	}
+	
+	// The spawn effect shows at both spawn points, then the spawner brings a boogie out at each.
+	IEnumerator FireSpawnFX()
+	{
+		ItemManager.CreateItem((Transform)Instantiate(spawnFXPrefab, spawnPoint1.position, Quaternion.identity));
+		ItemManager.CreateItem((Transform)Instantiate(spawnFXPrefab, spawnPoint2.position, Quaternion.identity));
+		yield return null;
+		
+		mSpawner.parent = spawnPoint1;
+		mSpawner.Spawn(null);
+		mSpawner.parent = spawnPoint2;
+		mSpawner.Spawn(null);
+	}
+	
 	private void CleanUpBullets()
 	{
 		GameObject[] activeBullets = ItemManager.GetActiveObjects("enemy_bt_001(Clone)");

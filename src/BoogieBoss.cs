@@ -28,7 +28,9 @@ public partial class BoogieBoss : EnemyBody
 	}
 	
 	public Transform target;
+	public Transform battleObjects;
 	private Transform root;
+	private Health health;
 	private CordyStunned cordyStunned;
 	private StunTrigger[] stunTriggers;
 	public Transform rootJoint;
@@ -88,10 +90,11 @@ public partial class BoogieBoss : EnemyBody
 	// Use this for initialization
 	void Start () 
 	{
+		root = transform;
 		currentMovement = Movement.Idle;
 		currentStatus = Status.Patrol;
 		animPlayer = root.GetComponent<AnimationPlayer>();
-		cordyStunned = GameManager.FindActor<CordyStunned>();
+		cordyStunned = Game.FindActor<CordyStunned>();
 		stunTriggers = battleObjects.FindChild("StunnerGroup").GetComponentsInChildren<StunTrigger>();
 		
 		health = GetComponent<Health>();
@@ -110,6 +113,21 @@ public partial class BoogieBoss : EnemyBody
 	void onStunnedCordy(Dispatcher sender)
 	{
 		StartCoroutine(Engaging());
+	}
+	
+	// While the player is stunned the boss engages; then it goes back to its next status.
+	IEnumerator Engaging()
+	{
+		currentStatus = Status.Engaging;
+		cordyStunnedWait = true;
+		cordyStunnedWaitTimer = cordyStunnedWaitTime;
+		while(cordyStunnedWaitTimer > 0.0f)
+		{
+			cordyStunnedWaitTimer -= Time.deltaTime;
+			yield return null;
+		}
+		cordyStunnedWait = false;
+		currentStatus = nextStatus;
 	}
 	
 	void SetPatrolType()

@@ -100,7 +100,7 @@ public partial class BoogieBuddy : EnemyBody
     cordyStunned = target.GetComponent<CordyStunned>();
     SetPatrolType(nextPatrolType);
     weakPoint.onWeakPointDestroyed += WeakPointDestroyed;
-    cordyStunned.onCordyStunned += onStunnedCordy;
+    cordyStunned.onStunned += onStunnedCordy;
     mEnemyIntroFX = rootJoint.gameObject.GetComponent<EnemyIntroFX>();
   }
 
@@ -111,9 +111,14 @@ public partial class BoogieBuddy : EnemyBody
     rigidbody2D.isKinematic = false;
 
     weakPoint.onWeakPointDestroyed -= WeakPointDestroyed;
-    cordyStunned.onCordyStunned -= onStunnedCordy;
+    cordyStunned.onStunned -= onStunnedCordy;
     StartCoroutine(buddyBall.CoDeflate(OnDeflateFinish));
   }
+  void OnDeflateFinish()
+  {
+    Destroy(gameObject);
+  }
+
   void onStunnedCordy(Dispatcher sender)
   {
     StartCoroutine(CoCordyStunned());
@@ -122,6 +127,14 @@ public partial class BoogieBuddy : EnemyBody
   void SetPatrolType()
   {
     SetPatrolType(nextPatrolType);
+  }
+
+  void SetPatrolType(PatrolType type)
+  {
+    currentPatrolType = type;
+    engagingPatrolType = type;
+    currentMovement = Movement.Idle;
+    idleTimer = 0;
   }
 
   protected override void FixedUpdate()
@@ -526,17 +539,19 @@ public partial class BoogieBuddy : EnemyBody
         }
         break;
     }
+    if (lightningArc && lightningArcFX == null)
+      StartCoroutine(CoLightningArc());
     rigidbody2D.velocity = new Vector2(rigidbody2D.velocity.x, 0);
   }
 
   IEnumerator CoLightningArc()
   {
     lightningArcFX = (GameObject)GameObject.Instantiate(ResourceManager.Inst.GetPrefab("LightningArc"),
-                                                        new Vector3(buddyBall.mRoot.position.x,
-                                                                    buddyBall.mRoot.position.y + 0.5f,
-                                                                    buddyBall.mRoot.position.z),
+                                                        new Vector3(buddyBall.transform.position.x,
+                                                                    buddyBall.transform.position.y + 0.5f,
+                                                                    buddyBall.transform.position.z),
                                                         Quaternion.identity);
-    lightningArcFX.transform.parent = buddyBall.mRoot;
+    lightningArcFX.transform.parent = buddyBall.transform;
     lightningArcFX.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
     yield return StartCoroutine(YieldPresets.WaitForSeconds(lightningArcActiveTime));
     lightningArcFX.GetComponent<AnimationPlayer>().selectClip("retract", AnimationPlayer.PlayMode.StopAll);

@@ -35,7 +35,10 @@ public partial class BoogieShooter : EnemyBody
   public Transform target;
   private Transform root;
 
+  public Transform rootJoint;
+  public Transform bodyJoint;
   public Transform wheelJoint;
+  WeakPoint       weakPoint;
 
   public Bullet   bulletPrefab;
   public ParticleSystem   chargingFXPrefab;
@@ -79,6 +82,7 @@ public partial class BoogieShooter : EnemyBody
   float           patrolTimer;
   float           alertCheckTimer;
   float           wheelRotationAngle;
+  float           statusTimer;
 
   public bool     engagingSurpriseShowJump;
   public float    engagingSequenceTime;
@@ -93,6 +97,7 @@ public partial class BoogieShooter : EnemyBody
   {
     root = transform.root;
     animPlayer = GetComponent<AnimationPlayer>();
+    weakPoint = bodyJoint.GetComponent<WeakPoint>();
     SetPatrolType(nextPatrolType);
     mEnemyIntroFX = rootJoint.gameObject.GetComponent<EnemyIntroFX>();
   }
@@ -107,6 +112,20 @@ public partial class BoogieShooter : EnemyBody
   void SetPatrolType()
   {
     SetPatrolType(nextPatrolType);
+  }
+
+  void SetPatrolType(PatrolType type)
+  {
+    currentPatrolType = type;
+    engagingPatrolType = type;
+    currentMovement = Movement.Idle;
+    idleTimer = 0;
+  }
+
+  // The weak point is out of reach while the shooter fires.
+  void setWeakPointActive(bool active)
+  {
+    weakPoint.gameObject.SetActive(active);
   }
 
   protected override void FixedUpdate()
@@ -183,9 +202,14 @@ public partial class BoogieShooter : EnemyBody
             targetIsInRange = false;
           }
         }
+        else
+        {
+          targetIsInRange = false;
+        }
       }
     }
 
+    UpdateStatus(dt);
     switch (currentStatus)
     {
       case Status.Patrol:
@@ -410,6 +434,60 @@ public partial class BoogieShooter : EnemyBody
 
     if (oldStatus != currentStatus && currentStatus == Status.Shooting)
       setWeakPointActive(false);
+  }
+
+  // The sighting moves the status on: engage, open up, shoot, close, calm down, go back to the post.
+  void UpdateStatus(float dt)
+  {
+    var old = currentStatus;
+    statusTimer += dt;
+    switch (currentStatus)
+    {
+      case Status.Patrol:
+        if (targetIsInRange)
+          currentStatus = Status.Engaging;
+        break;
+      case Status.Engaging:
+        if (targetIsInRange && statusTimer >= alertCheckFrequency)
+          currentStatus = Status.MouthOpen;
+        else if (!targetIsInRange && statusTimer >= timeToCalm)
+          currentStatus = Status.Calm;
+        break;
+      case Status.MouthOpen:
+        if (wheelRotationAngle == 0)
+          currentStatus = Status.Shooting;
+        break;
+      case Status.Shooting:
+        if (statusTimer >= shootCooldown)
+          currentStatus = Status.MouthClose;
+        break;
+      case Status.MouthClose:
+        currentStatus = Status.Calm;
+        break;
+      case Status.Calm:
+        if (statusTimer >= calmTime)
+          currentStatus = targetIsInRange ? Status.Engaging : Status.ReturnToPost;
+        break;
+    }
+    if (currentStatus == old)
+      return;
+    if (old == Status.Shooting)
+      setWeakPointActive(true);
+    statusTimer = 0;
+    currentMovement = Movement.Idle;
+    if (currentStatus == Status.Shooting)
+      Shoot();
+  }
+
+  // A bullet leaves toward the target, with the charge effect where it is fired.
+  void Shoot()
+  {
+    var rot = Quaternion.AngleAxis(target.position.x <= transform.position.x ? 180 : 0, Vector3.up);
+    var bullet = (Bullet)Instantiate(bulletPrefab, transform.position, rot);
+    bullet.lastOwner = gameObject;
+    bullet.IgnoreCollisionWith(gameObject);
+    if (chargingFXPrefab != null)
+      Destroy(((ParticleSystem)Instantiate(chargingFXPrefab, transform.position, rot)).gameObject, shootCooldown);
   }
 
   void LateUpdate()

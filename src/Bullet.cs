@@ -17,6 +17,10 @@ public class Bullet : ReloadableMonoBehaviour
   [System.NonSerialized]
   public GameObject lastOwner;
 
+  // Set by the shooter: the way across (sign) and the climb of the flight; unset, the bullet flies along its right.
+  [System.NonSerialized]
+  public Vector2 dir;
+
   // Use this for initialization
   void Awake()
   {
@@ -30,7 +34,7 @@ public class Bullet : ReloadableMonoBehaviour
   {
     float dt = Time.deltaTime;
 
-    transform.position += dt * initialSpeed * new Vector3(transform.right.x, 0, 0);
+    transform.position += dt * initialSpeed * (dir == Vector2.zero ? new Vector3(transform.right.x, 0, 0) : (Vector3)dir);
     time += dt;
 
     if (!passThroughWalls)

@@ -184,6 +184,16 @@ public class ClipState : DynamicDispatcher, IAnimationState
         return clip.length;
     }
 
+    public float length
+    {
+        get { return GetLength(); }
+    }
+
+    public float duration
+    {
+        get { return GetLength(); }
+    }
+
     // The state named next, among the states of its player.
     public IAnimationState GetNextState()
     {

@@ -33,7 +33,7 @@ public class ConnectionStationSequence : ReloadableMonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		textureUnloader = GameObject.FindObjectOfType(typeof(TextureUnloader)) as TextureUnloader;
+		textureUnloader = new TextureUnloader();
 	}
 	
 	void UnloadTextures() {
@@ -61,7 +61,7 @@ public class ConnectionStationSequence : ReloadableMonoBehaviour {
         ZapperState.inst.pressedThreshold = new ZapperState.ByTimePressedThreshold(this, ZapperState.inst.pressedThreshold.AutoTapTime, 9999);
         RootToken rt = FindParent.InParents<RootToken>(sender.gameObject);
         if (rt == null || rt.name == "teleporterRoot")
-            LevelManager.instance.NotifyLevelCompleted();
+            Game.Inst.at_LevelEnds.Invoke(Game.Inst);
     }
 
     #endregion

@@ -14,7 +14,7 @@ public class Cordy : CharacterBody
 
     public enum InputDirection
     {
-        None = 0, Left = 1, Right = 2
+        None = 0, Left = 1, Right = 2, Forward = 3, ForwardInverted = 4, BackAndForth = 5
     }
 
     public enum InputButtons
@@ -346,6 +346,7 @@ public class Cordy : CharacterBody
         SaveSpawnPoint();
 
         BroadcastMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
+        RegisterCordySFX(true);
         if (mCamera != null)
             mCamera.SendMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
         if (input != null)
@@ -437,4 +438,12 @@ public class Cordy : CharacterBody
         foreach (var poi in GetComponentsInChildren<PoiResponder>())
             poi.enabled = true;
     }
+
+    // the cord to the plug: its links, its target end and the line drawn along it
+    public Transform[] cord;
+    public Transform target;
+    public LineRenderer line;
+
+    // the player's controls, as the NPCs read them
+    public CordyInput controls { get { return input; } }
 }

@@ -150,10 +150,12 @@ public class CordyInput : ReloadableMonoBehaviour
         bool tiltSteers = Options.Inst == null || Options.Inst.mControlScheme == ControlScheme.ScreenTiltsSteers;
         float axis = buttons != null ? buttons.xAxis : 0f;
         power = locked ? 0f : axis != 0f || !tiltSteers ? axis : mTilt;
-        forceDecelerate = locked;
+        forceDecelerate = power == 0f;
 
         bool jump = !locked && buttons != null && (buttons.jumpButton.held || buttons.screenButton.held);
         bool action = !locked && buttons != null && buttons.actionButton.held;
+        if (jump && mJump != null && (buttons.jumpButton.down || buttons.screenButton.down))
+            mJump.Jump(true);
         sustainJump = jump;
         mButtonsHeld[(int)Cordy.InputButtons.jump] = jump;
         mButtonsHeld[(int)Cordy.InputButtons.grab] = action && spendTargets.Count == 0;
@@ -200,5 +202,10 @@ public class CordyInput : ReloadableMonoBehaviour
     void OnOrientationChanged(ScreenRotator.Orientation orientation)
     {
         accelerationFlipped = orientation == ScreenRotator.Orientation.LandscapeRight;
+    }
+
+    public bool isBreakDancing
+    {
+        get { return mCordy != null && mCordy.breakDancing; }
     }
 }

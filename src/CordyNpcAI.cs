@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.Generic.Extensions;
 using UnityEngine;
 
 public class CordyNpcAI : EnemyBody
@@ -54,6 +55,7 @@ public class CordyNpcAI : EnemyBody
 	{
 		set
 		{
+			mDoubleJumps = value;
 		}
 	}
 
@@ -61,6 +63,7 @@ public class CordyNpcAI : EnemyBody
 	{
 		set
 		{
+			mJumpAssists = value;
 		}
 	}
 
@@ -68,6 +71,8 @@ public class CordyNpcAI : EnemyBody
 	{
 		set
 		{
+			if (!value)
+				mPendingExtraVelocity = 0f;
 		}
 	}
 
@@ -123,6 +128,48 @@ public class CordyNpcAI : EnemyBody
 
     ControllerState controllerState;
     ControllerState prevControllerState;
+
+	// The path: waypoints in order (each with a Waypoint trigger), and those still ahead.
+	public Transform[] waypoints;
+	public float maxForce;
+	public float platSpd;
+
+	List<Transform> innerWaypoints;
+	List<float> superSpeedBuffs = new List<float>();
+	Cordy mCordy;
+
+	bool holdingRun = true;
+	bool holdingJump;
+	bool inputDirectionIsRight = true;
+	bool mBlockDeceleration;
+	bool walking;
+	bool direction;
+	float mCurrentInput;
+	float mMaxJumpHeight;
+
+	public new PlaneWrapper plane { get { return wrapper; } }
+
+	bool onGround { get { return mGrounded; } }
+
+	bool curDirection { get { return direction; } }
+
+	// The direction the AI chooses counts while it runs.
+	float currentInput { set { mCurrentInput = holdingRun ? value : 0f; } }
+
+	void HandleInput(bool run, bool jump, bool right)
+	{
+		holdingRun = run;
+		holdingJump = jump;
+		inputDirectionIsRight = right;
+	}
+
+	void OnSensorEnterOrStay(Collider c)
+	{
+	}
+
+	void OnSensorExit(Collider c)
+	{
+	}
 
 	public void RunToTheRight(Dispatcher sender)
 	{
@@ -183,14 +230,35 @@ public class CordyNpcAI : EnemyBody
 
 	protected override void Awake()
 	{
+		base.Awake();
+		mRig = GetComponentInChildren<CordyRig>();
+		mSensor = GetComponentInChildren<Sensor>();
+		mPlayer = GetComponentInChildren<AnimationPlayer>();
+		mCollider = GetComponent<Collider>();
+		mMoveWithPlatforms = GetComponent<MoveWithPlatforms>();
+		stunTriggers = GetComponentsInChildren<StunTrigger>();
+		innerWaypoints = new List<Transform>(waypoints ?? new Transform[0]);
 	}
 
 	void Start()
 	{
+		mCordy = Cordy.Inst;
+		allWaypoints = new List<Transform>(innerWaypoints);
+		if (mSensor != null)
+			EnableFreezePosition(false);
 	}
 
 	protected override void FixedUpdate()
 	{
+		base.FixedUpdate();
+		if (mFreeze)
+			return;
+		var state = onGround ? ControllerState.OnGround : ControllerState.InAir;
+		if (state != controllerState)
+			ChangeControllerState(state);
+		FixedUpdateController();
+		// The body keeps the velocity the controller chose.
+		constrainedVelocity = mBody.velocity;
 	}
 
     void ChangeControllerState(ControllerState newState)
@@ -257,7 +325,7 @@ public class CordyNpcAI : EnemyBody
 
 		plane.body.Off();
 
-		mPendingExtraVelocity = plane.pushVelocity;
+		mPendingExtraVelocity = plane.pushVelocity.x;
 		mIsUltraJump = false;
 		mIsSuperJump = false;
 		mIsLongJump = false;
@@ -329,7 +397,7 @@ public class CordyNpcAI : EnemyBody
 
 		plane.body.Off();
 
-		mPendingExtraVelocity = plane.pushVelocity;
+		mPendingExtraVelocity = plane.pushVelocity.x;
 		mIsUltraJump = true;
 		mIsSuperJump = false;
 		mIsLongJump = false;
@@ -587,9 +655,9 @@ public class CordyNpcAI : EnemyBody
 		else
 			aiTargetRadius = 0f;
 
-		if (chaseCordy && Global.instance.cordy != null)
+		if (chaseCordy && Cordy.Inst != null)
 		{
-			nextWp = Global.instance.cordy.transform;
+			nextWp = Cordy.Inst.transform;
 		}
 
 		if (nextWp == null)

@@ -24,6 +24,29 @@ public class CordyStunned : Dispatcher, ICordyController
 	}
 
 	public event Callback onStunned;
+	public event Callback DispatchStunnedCordy { add { onStunned += value; } remove { onStunned -= value; } }
+	public event Callback onCordyStunned { add { onStunned += value; } remove { onStunned -= value; } }
+	[System.NonSerialized]
+	public CallbackList<Callback> stunnedCallback = new CallbackList<Callback>();
+
+	public static CordyStunned instance;
+
+	public bool IsStunned
+	{
+		get { return mCordy != null && mCordy.controller == (ICordyController)this; }
+	}
+
+	public bool grounded
+	{
+		get { return mCordy != null && mCordy.IsGrounded; }
+	}
+
+	// How long the current stun has lasted.
+	public float timeStunned
+	{
+		get { return mTick; }
+		set { mTick = value; }
+	}
 
 	public StunLevelData[] stunLevels;
 
@@ -59,6 +82,7 @@ public class CordyStunned : Dispatcher, ICordyController
 
 		if (onStunned != null)
 			onStunned(this);
+		stunnedCallback.Call(this);
 
 		mCordy.RequestController(this, true);
 	}
@@ -67,6 +91,7 @@ public class CordyStunned : Dispatcher, ICordyController
 	public void InitializeController(Cordy cordy)
 	{
 		mCordy = cordy;
+		instance = this;
 		fx = cordy.fx;
 		lastSpewedGears = new List<CollectibleGear>();
 	}

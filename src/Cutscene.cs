@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public partial class Cutscene : DynamicDispatcher
@@ -105,6 +107,8 @@ public partial class Cutscene : DynamicDispatcher
 	// Use this for initialization
 	void Start()
 	{
+		if (autoStart)
+			Show(null);
 	}
 
 	Callback easeRotorsCallback;
@@ -141,6 +145,97 @@ public partial class Cutscene : DynamicDispatcher
 
 		if (onStart != null)
 			onStart(this);
+
+		StartCoroutine(RunScreens());
+	}
+
+	// Each screen in turn: its transition, its characters' actions and message, then its text until
+	// the timeout or a tap. At the end, onEnd and the level to go to.
+	IEnumerator RunScreens()
+	{
+		yield return new WaitForSeconds(beforeCutsceneWaitDuration);
+		foreach (Participant p in participants ?? new Participant[0])
+		{
+			p.rig = p.root != null ? p.root.GetComponentInChildren<Rig>() : null;
+			p.cordyRig = p.rig as CordyRig;
+		}
+		foreach (DialogScreen screen in screens ?? new DialogScreen[0])
+		{
+			if (skipped)
+				break;
+			yield return new WaitForSeconds(screen.appearTime);
+			TransitionSettings ts = screen.transition;
+			if (ts != null && ts.doIris)
+				yield return StartCoroutine(_IrisOutThenIn(ts.irisOutDuration, ts.irisWaitOnBlackScreenTime, ts.irisInDuration));
+			foreach (CharacterAction ca in screen.characterActions ?? new CharacterAction[0])
+				DoCharacterAction(ca);
+			if (screen.onStartTarget != null && !string.IsNullOrEmpty(screen.onStartMessage))
+				screen.onStartTarget.SendMessage(screen.onStartMessage, SendMessageOptions.DontRequireReceiver);
+			ShowText(screen.text);
+			float t = 0f;
+			bool tapped = false;
+			while ((screen.timeout <= 0f || t < screen.timeout) && !(screen.tappable && tapped) && !skipped)
+			{
+				yield return null;
+				t += Time.deltaTime;
+				tapped = Input.touches.Any(touch => touch.phase == TouchPhase.Began);
+			}
+		}
+		ShowText(null);
+		yield return new WaitForSeconds(afterCutsceneWaitDuration);
+		if (onEnd != null)
+			onEnd(this);
+		if (!string.IsNullOrEmpty(goToLevelAtEnd))
+			MetagameHelper.LoadLevel(goToLevelAtEnd);
+	}
+
+	void ShowText(string text)
+	{
+		needTextVisible = text != null;
+		foreach (TextField tf in textFields ?? new TextField[0])
+		{
+			tf.text = text ?? "";
+		}
+	}
+
+	void DoCharacterAction(CharacterAction ca)
+	{
+		ca.participant = (participants ?? new Participant[0]).FirstOrDefault(p => p.name == ca.participantName);
+		if (ca.participant == null || ca.participant.root == null)
+			return;
+		Transform root = ca.participant.root;
+		if (ca.show || ca.hide)
+			root.gameObject.SetActive(ca.show);
+		if (ca.tempHide)
+			TempHide(ca, true);
+		if (ca.turnToFace != null)
+			root.rotation = Quaternion.LookRotation(Vector3.Scale(ca.turnToFace.position - root.position, new Vector3(1f, 0f, 1f)));
+		if (ca.participant.cordyRig != null && !string.IsNullOrEmpty(ca.facialExpression))
+			ca.participant.cordyRig.SetFacialExpression((CordyRig.FacialExpression)System.Enum.Parse(typeof(CordyRig.FacialExpression), ca.facialExpression, true));
+	}
+
+	IEnumerator _IrisOutThenIn(float irisOutDuration, float irisWaitOnBlackScreenTime, float irisInDuration)
+	{
+		if (irisPrefab == null)
+			yield break;
+		irisOut = MakeIris(IrisType.In, irisOutDuration);
+		while (irisOut != null && !irisOut.done)
+			yield return null;
+		yield return new WaitForSeconds(irisWaitOnBlackScreenTime);
+		if (irisOut != null)
+			Destroy(irisOut.gameObject);
+		irisIn = MakeIris(IrisType.Out, irisInDuration);
+		while (irisIn != null && !irisIn.done)
+			yield return null;
+	}
+
+	Iris MakeIris(IrisType type, float duration)
+	{
+		Iris iris = (Iris)Instantiate(irisPrefab);
+		iris.type = type;
+		iris.duration = duration;
+		iris.waitBefore = 0f;
+		return iris;
 	}
 
 	void EaseRotors()

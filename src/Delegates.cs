@@ -13,4 +13,14 @@ public class Delegates
     // Game-wide calls: take the player's input away; lay the controls out again.
     public static Action DisableInput;
     public static Action RefreshControls;
+
+    // Reads the object's float field or property of that name.
+    public static Signal.Getter GetMember(object obj, string memberName)
+    {
+        var property = obj.GetType().GetProperty(memberName);
+        if (property != null)
+            return () => Convert.ToSingle(property.GetValue(obj));
+        var field = obj.GetType().GetField(memberName);
+        return () => Convert.ToSingle(field.GetValue(obj));
+    }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class EnemyIntroFX : MonoBehaviour {
 
@@ -55,6 +56,37 @@ public class EnemyIntroFX : MonoBehaviour {
   // Creation / Activation
   
   private CoroutineHandle mWeakPointFlash;
+
+  public static EnemyIntroFX Create(Vector3 position) {
+    var go = new GameObject("EnemyIntroFX" + sCounter++);
+    go.transform.position = position;
+    return go.AddComponent<EnemyIntroFX>();
+  }
+
+  // Plays the intro's tracks (appear, idle, weak point, vanish) in the foreground, then calls back.
+  public void PlayEnemyIntro(Delegates.Action onEnd) {
+    StartCoroutine(CoPlayEnemyIntro(onEnd));
+  }
+
+  IEnumerator CoPlayEnemyIntro(Delegates.Action onEnd) {
+    mIsStarted = true;
+    EnableForeground(true);
+    if (prefab != null) {
+      mAnim = (Anim)Instantiate(prefab, transform.position, Quaternion.identity);
+      mAnim.transform.parent = transform;
+      int[] tracks = { kTrackAppear, kTrackIdle, kTrackWeakPoint, kTrackVanish };
+      int[] loops = { 1, idleLoopCount, weakPointLoopCount, 1 };
+      for (int i = 0; i < tracks.Length; ++i) {
+        mAnim.PlayTrack(tracks[i], 1f, mAnim.loopType);
+        yield return new WaitForSeconds(mAnim.length * loops[i]);
+      }
+      Destroy(mAnim.gameObject);
+    }
+    EnableForeground(false);
+    mIsStarted = false;
+    if (onEnd != null)
+      onEnd();
+  }
   
   void EnableForeground(bool foreground) {
   }

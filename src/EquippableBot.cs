@@ -15,6 +15,9 @@ public abstract class EquippableBot : Dispatcher
 
 	protected Rig mRig;
 	protected Transform mOriginalParent;
+	Vector3 mOriginalPosition;
+	Quaternion mOriginalRotation;
+	bool mActionWasHeld;
 	[System.NonSerialized]	// don't overwrite instances created at edit time
 	public bool isAttachedToCordy;
 	protected bool canAttachToCordy;
@@ -53,8 +56,12 @@ public abstract class EquippableBot : Dispatcher
 
 	#region Base class
 
-	protected void Awake ()
+	protected override void Awake ()
 	{
+		base.Awake ();
+		Root = transform;
+		mRenderers = GetComponentsInChildren<Renderer> (true);
+		canAttachToCordy = true;
 	}
 
 	protected void SetupBase (
@@ -64,20 +71,75 @@ public abstract class EquippableBot : Dispatcher
 	) {
 	}
 
+	// The player walking into the bot picks it up.
 	void OnTriggerEnter (Collider c)
 	{
+		if (Cordy.Inst != null && c.GetComponentInParent<Cordy> () == Cordy.Inst)
+			AttachToCordy ();
 	}
 	
 	void OnEnable ()
 	{
+		canAttachToCordy = true;
 	}
 
 	public void AttachToCordy (Dispatcher sender=null)
 	{
+		if (isAttachedToCordy || !canAttachToCordy || Cordy.Inst == null)
+			return;
+		canAttachToCordy = false;
+		StartCoroutine (DoAttachToCordy (forceSkipAttachShow));
 	}
 
 	public void Detach (Dispatcher sender=null)
 	{
+		if (isAttachedToCordy)
+			DetachFromCordy (skipDetachShow);
+	}
+
+	// Takes the bot onto the player's rig in place of any other bot; it shows unless told not to.
+	protected void BeginAttach (bool skipShow)
+	{
+		mCordy = Cordy.Inst;
+		fx = mCordy.fx;
+		mRig = mCordy.rig;
+		foreach (EquippableBot other in FindObjectsOfType<EquippableBot> ())
+			if (other != this && other.isAttachedToCordy)
+				other.DetachFromCordy (other.skipDetachShow);
+		mOriginalParent = Root.parent;
+		mOriginalPosition = Root.localPosition;
+		mOriginalRotation = Root.localRotation;
+		Root.parent = mRig != null ? mRig.transform : mCordy.transform;
+		Root.localPosition = Vector3.zero;
+		Root.localRotation = Quaternion.identity;
+		isAttachedToCordy = true;
+		if (skipShow)
+			Hide ();
+		else
+			Show ();
+	}
+
+	// The player's action button went down (its input says so: not while locked or spending).
+	protected bool ActionButtonDown ()
+	{
+		bool held = mCordy.input != null && mCordy.input.ButtonStay (Cordy.InputButtons.grab);
+		bool down = held && !mActionWasHeld;
+		mActionWasHeld = held;
+		return down;
+	}
+
+	// Puts the bot back where it was found; it shows there unless told not to.
+	protected void EndDetach (bool skipShow)
+	{
+		isAttachedToCordy = false;
+		canAttachToCordy = true;
+		Root.parent = mOriginalParent;
+		Root.localPosition = mOriginalPosition;
+		Root.localRotation = mOriginalRotation;
+		if (skipShow)
+			Hide ();
+		else
+			Show ();
 	}
 	
 	public void ForceSkipExistingDetach ()
@@ -86,9 +148,13 @@ public abstract class EquippableBot : Dispatcher
 	
 	public void Hide ()
 	{
+		foreach (Renderer r in mRenderers)
+			r.enabled = false;
 	}
 	public void Show ()
 	{
+		foreach (Renderer r in mRenderers)
+			r.enabled = true;
 	}
 	
 	public static void SetTransparency (System.Type botType, EquippableBot equipped)

@@ -9,6 +9,19 @@ using UnityEngine;
 
 public static class Extensions
 {
+	// The components below the object, found with the given scratch bucket.
+	public static T[] GetComponentsInChildren<T>(this GameObject go, bool includeInactive, Util.FindJunk junk) where T : Component
+	{
+		return go.GetComponentsInChildren<T>(includeInactive);
+	}
+
+	// Puts each object on the layer when enabled, else on the other layer.
+	public static void EnableLayer(this Transform[] ts, LayerNum layer, bool enable, LayerNum otherwise)
+	{
+		foreach (Transform t in ts)
+			t.gameObject.layer = (int)(enable ? layer : otherwise);
+	}
+
 	// The object the collider belongs to: its rigidbody's, or its own when it has none.
 	public static Transform GetParent(this Collider c)
 	{
@@ -33,6 +46,22 @@ public static class Extensions
 		var handle = new CoroutineHandle(owner.gameObject, coroutine(), SequenceType.Normal);
 		owner.StartCoroutine(RunHandle(handle));
 		return handle;
+	}
+
+	// Calls the action after the delay (scaled time); an enumerator it hands back runs on from there.
+	public static CoroutineHandle tween(this MonoBehaviour owner, Func<CoroutineHandle, IEnumerator> action, float delay)
+	{
+		CoroutineHandle handle = null;
+		handle = owner.DoCoroutine(() => Tween(action, delay, () => handle));
+		return handle;
+	}
+
+	static IEnumerator Tween(Func<CoroutineHandle, IEnumerator> action, float delay, Func<CoroutineHandle> handle)
+	{
+		yield return new WaitForSeconds(delay);
+		IEnumerator next = action(handle());
+		while (next != null && next.MoveNext())
+			yield return next.Current;
 	}
 
 	static IEnumerator RunHandle(CoroutineHandle handle)

@@ -63,10 +63,41 @@ public class Game : ReloadableMonoBehaviour
 		get { return Options.Inst; }
 	}
 
+	// Set in the overlay builder scene.
+	public static bool autoDebugStuff;
+
+	// The level's one component of that type, as the bosses find the player's stun controller.
+	public static T FindActor<T>() where T : Component
+	{
+		return (T)Object.FindObjectOfType(typeof(T));
+	}
+
 	// The level's number in the level database, found by its name or its scene.
 	public static int LevelIndex(string name)
 	{
 		return LevelDatabase.Inst[name].globalLevelNumber;
+	}
+
+	// Moves the transform in a straight line to the point over the duration, after the delay, then
+	// calls done; it runs as a sequence of the update driver.
+	public static CoroutineHandle TransitionPx(Transform t, Vector3 to, float duration, float delay, Delegates.Action done)
+	{
+		return CoroutineHandle.Run(TransitionPxSteps(t, to, duration, delay, done));
+	}
+
+	static System.Collections.IEnumerator TransitionPxSteps(Transform t, Vector3 to, float duration, float delay, Delegates.Action done)
+	{
+		if (delay > 0)
+			yield return delay;
+		Vector3 from = t.position;
+		for (float elapsed = 0; elapsed < duration; elapsed += Time.deltaTime)
+		{
+			t.position = Vector3.Lerp(from, to, elapsed / duration);
+			yield return null;
+		}
+		t.position = to;
+		if (done != null)
+			done();
 	}
 
 	void Awake()

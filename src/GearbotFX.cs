@@ -39,15 +39,27 @@ public class GearbotFX : ReloadableMonoBehaviour {
   private bool armrotvalid = false;
 
   void Awake() {
+    root = transform;
+    rig = GetComponentInChildren<Rig>();
   }
   
+  // Takes its clips from the rig's player by name, then idles (after the pre-idle, if it has one).
   void Start() {
+    AnimationPlayer player = rig.GetComponent<AnimationPlayer>();
+    preIdleAnim = player[preIdleAnimName];
+    idleAnim = player[idleAnimName];
+    mCordy = Cordy.Inst;
+    updating = true;
+    startFinished = true;
+    StartCoroutine(Idle(0));
   }
   
   public void Enable(Dispatcher d) {
+    stop = false;
   }
 
   public void Disable(Dispatcher d) {
+    stop = true;
   }
 
   IEnumerator Idle(float delay) {
@@ -65,14 +77,33 @@ public class GearbotFX : ReloadableMonoBehaviour {
     yield return idleAnim;
   }
 
+  // Turns toward the point of interest, else the player when it looks at the player, by the factor.
   void UpdateWith(float factor) {
+    Transform target = pointOfInterest != null ? pointOfInterest : lookAtCordy && mCordy != null ? mCordy.transform : null;
+    if (target == null) {
+      return;
+    }
+    Vector3 d = target.position - root.position;
+    d.y = 0;
+    if (d != Vector3.zero) {
+      root.rotation = Quaternion.Slerp(root.rotation, Quaternion.LookRotation(d), factor);
+    }
   }
   
+  // Eases the look in while enabled and out while stopped.
   void LateUpdate() {
+    if (!updating) {
+      return;
+    }
+    factor = Mathf.Clamp01(factor + (stop ? -Time.deltaTime : Time.deltaTime));
+    UpdateWith(factor);
   }
 
   void OnEnable()
   {
+    if (startFinished) {
+      StartCoroutine(Idle(0));
+    }
   }
 
 }

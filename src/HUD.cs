@@ -121,4 +121,13 @@ public class HUD : Dispatcher {
 			mInst = null;
 		}
 	}
+
+	// The second camera clears as the first one does, to the same background colour.
+	public static void CopyClearFlagsAndBGColor(Camera from, Camera to) {
+		if (from == null || to == null) {
+			return;
+		}
+		to.clearFlags = from.clearFlags;
+		to.backgroundColor = from.backgroundColor;
+	}
 }

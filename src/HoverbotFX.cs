@@ -21,24 +21,79 @@ public class HoverbotFX : ReloadableMonoBehaviour {
   // Create/Destroy
   void Awake()
   {
+    root = transform;
+    mBody = GetComponent<Rigidbody>();
+    mRig = GetComponentInChildren<Rig>();
+    cylinder = root.Find("cylinder");
+    particles = GetComponentsInChildren<ParticleEmitter>();
   }
 
   void Start() {
+    AnimationPlayer player = mRig.GetComponent<AnimationPlayer>();
+    activateAnim = player["activate"];
+    idleAnim = player["idle"];
+    leftAnim = player["left"];
+    rightAnim = player["right"];
+    OnDeactivate();
   }
   
+  // Once the activation has played, it leans the way it moves: left, right, or idles.
   void Update() {
+    if (activateCount == 0) {
+      return;
+    }
+    if (animDelay > 0) {
+      animDelay -= Time.deltaTime;
+      return;
+    }
+    float vx = mBody != null ? mBody.velocity.x : 0;
+    int next = vx > 0 ? 2 : vx < 0 ? 1 : 0;
+    if (next != curAnim) {
+      curAnim = next;
+      mRig.StartAnimation(next == 1 ? leftAnim : next == 2 ? rightAnim : idleAnim);
+    }
   }
 
+  // Regions may overlap: it is active while the player is in any of them.
   public void OnEnterRegion(Dispatcher sender) {
+    if (activateCount++ == 0) {
+      OnActivate();
+    }
   }
   
   public void OnExitRegion(Dispatcher sender) {
+    if (activateCount > 0 && --activateCount == 0) {
+      OnDeactivate();
+    }
   }
 
   private void OnActivate() {
+    curAnim = -1;
+    animDelay = 0;
+    if (activateAnim != null) {
+      mRig.StartAnimation(activateAnim);
+      animDelay = activateAnim.length;
+    }
+    foreach (ParticleEmitter p in particles) {
+      p.emit = true;
+    }
+    StartCoroutine(CylinderOn());
+  }
+
+  System.Collections.IEnumerator CylinderOn() {
+    yield return new WaitForSeconds(cylinderOnDelay);
+    if (activateCount > 0 && cylinder != null) {
+      cylinder.gameObject.SetActive(true);
+    }
   }
 
   void OnDeactivate()
   {
+    foreach (ParticleEmitter p in particles) {
+      p.emit = false;
+    }
+    if (cylinder != null) {
+      cylinder.gameObject.SetActive(false);
+    }
   }
 }

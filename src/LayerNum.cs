@@ -4,4 +4,6 @@
 public enum LayerNum
 {
 	Collision = LayerHelper.kObstacle,
+	None = LayerHelper.kDefault,
+	UIDefault = 5,
 }

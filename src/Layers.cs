@@ -9,6 +9,9 @@ public static class Layers
 	public const int Laserable = 14;
 	public const int InsideBlock = 15;
 	public const int SPRINGPAD = 16;
+	public const int Wall = LayerHelper.kObstacle;
+	public const int Projectile = 17;
+	public const int Ball = 18;
 
 	// Everything but the layer that casts ignore.
 	public const int DefaultMask = ~(1 << 2);

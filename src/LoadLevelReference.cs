@@ -41,6 +41,7 @@ public class LoadLevelReference : Dispatcher
 				Application.LoadLevelAdditive( levelName );
 			else
 				Application.LoadLevel( levelName );
+			yield return null;
 		}
 		
 		GameObject[] all = GameObject.FindGameObjectsWithTag("Level");

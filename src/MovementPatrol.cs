@@ -62,9 +62,16 @@ public partial class MovementPatrol : EnemyBody
     SetPatrolType(nextPatrolType);
   }
 
+  void SetPatrolType(PatrolType patrolType)
+  {
+    currentPatrolType = patrolType;
+    currentMovement   = Movement.Idle;
+  }
+
   protected override void FixedUpdate()
   {
     float dt = Time.fixedDeltaTime;
+    base.FixedUpdate();
 
     switch ((Status)blackboard.status)
     {

@@ -15,6 +15,7 @@ public partial class Options : IStorable {
 	public Sensitivity sensitivity = Sensitivity.Normal;
 	public bool analogSticksOn = true;
 	public bool tutorialOn = true;
+	public bool reverseControls = false;
 
 	Difficulty mDifficulty = Difficulty.Normal;
 	public GraphicSetting mGraphicSetting = GraphicSetting.High;
@@ -49,6 +50,7 @@ public partial class Options : IStorable {
 	}
 
 	public Difficulty difficulty {
+		get { return mDifficulty; }
 		set {
 			if (value != mDifficulty && onDifficultyChanged != null) onDifficultyChanged();
 			mDifficulty = value;

@@ -8,6 +8,13 @@ using UnityEngine;
 public class OrthoCameraFX : ReloadableMonoBehaviour {
     public static OrthoCameraFX Instance;
 
+    // Raised when the screen turns, with its new orientation.
+    public event Delegates.Action<ScreenRotator.Orientation> onOrientationChange;
+
+    void OnOrientationChanged(ScreenRotator.Orientation orientation) {
+        if (onOrientationChange != null) onOrientationChange(orientation);
+    }
+
     public int width { get { return Screen.width; } }
     public int height { get { return Screen.height; } }
     public float hw { get { return width * 0.5f; } }

@@ -140,9 +140,13 @@ public class Outlet : Dispatcher, ITouchable
 		mModelRenderer = GetComponentInChildren<Renderer>();
 		Rigidbody body = GetComponentInParent<Rigidbody>();
 		mParentDynamicRigidbody = body != null && !body.isKinematic ? body : null;
+		if (TouchableManager.Inst != null)
+			TouchableManager.Inst.RegisterTouchable(this);
 	}
 	
 	void OnDestroy ()
 	{
+		if (TouchableManager.Inst != null)
+			TouchableManager.Inst.UnregisterTouchable(this);
 	}
 }

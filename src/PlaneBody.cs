@@ -21,7 +21,7 @@ public class PlaneBody : Dispatcher
 
 	public int underwaterness;
 
-	protected Transform mRoot;
+	protected internal Transform mRoot;
 	protected Transform mParent;
 	protected Rigidbody mBody;
 	private Plane mPlane;
@@ -113,6 +113,18 @@ public class PlaneBody : Dispatcher
 		return mIgnorePlaneCount == 0 && mPlane.normal != Vector3.zero;
 	}
 
+	public Vector3 velocity
+	{
+		get { return mBody.velocity; }
+		set { mBody.velocity = value; }
+	}
+
+	// Physics off holds the body still; on, it moves again.
+	public void SetPhysics(bool on)
+	{
+		mBody.isKinematic = !on;
+	}
+
 	public Vector3 HiddenVelocity
 	{
 		set
@@ -165,7 +177,7 @@ public class PlaneBody : Dispatcher
 		base.Awake();
 
 		mRoot = Util.FindParentWithBody(transform);
-		mBody = mRoot.rigidbody;
+		mBody = mRoot == null ? null : mRoot.rigidbody;
 	}
 
 	protected virtual void FixedUpdate()

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 public partial class PreVideoSequence : ReloadableMonoBehaviour
@@ -40,6 +41,7 @@ public partial class PreVideoSequence : ReloadableMonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		videoRunning = true;
 	}
 
 	void Awake()
@@ -90,6 +92,16 @@ public partial class PreVideoSequence : ReloadableMonoBehaviour
 	
 		Sound.EnableVVVListener(false);
 		StartCoroutine(LoadLevel_coro(oldVolume));
+	}
+
+	IEnumerator LoadLevel_coro(float oldVolume)
+	{
+		yield return StartCoroutine(CoroutineMgr.WaitForUnscaleableFixedFrames(1));
+
+		string sceneName = string.IsNullOrEmpty(loadSceneNameOverride) ? loadSceneName : loadSceneNameOverride;
+		loadSceneNameOverride = null;
+		SoundMgr.music.SetVolume(oldVolume);
+		MetagameHelper.LoadScene(sceneName);
 	}
 
 	void HideVideoHack(bool hide)

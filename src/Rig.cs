@@ -108,6 +108,15 @@ public class Rig : ReloadableMonoBehaviour {
         return state;
     }
 
+    public void PlayAnim(ClipState state) {
+        StartAnimation(state);
+    }
+
+    public void PlayAnimWithLoops(ClipState state) {
+        state.wrapMode = WrapMode.Loop;
+        StartAnimation(state);
+    }
+
     public void SaveRotor() {
     }
 

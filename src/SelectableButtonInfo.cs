@@ -16,6 +16,25 @@ public class SelectableButtonInfo
   internal AnimLayer.OverlayInfo releaseOverlay;
   
   public bool selected = false;
+
+  public SelectableButtonInfo()
+  {
+  }
+
+  // The button's layer, and its collision and exclusion sprites found by their paths under its anim.
+  public SelectableButtonInfo(AnimLayer layer_, string collisionPath, string excludePath, Delegates.Action onClicked_ = null)
+  {
+    layer = layer_;
+    collisionSprite = FindSprite(layer_, collisionPath);
+    excludeSprite = FindSprite(layer_, excludePath);
+    onClicked = onClicked_;
+  }
+
+  static Sprite FindSprite(AnimLayer layer, string path)
+  {
+    Transform t = layer != null && layer.mAnim != null ? layer.mAnim.transform.Find(path) : null;
+    return t != null ? t.GetComponent<Sprite>() : null;
+  }
     
   public static void AutoConnectSelectables(SelectableButtonInfo[] infos)
   {

@@ -80,13 +80,13 @@ public partial class SelectionFX : ReloadableMonoBehaviour
           disappearSequence = null;
         }
         
-        if (mActiveMenuSequence != null) {
+        if (mActiveMenuSequence != null && !isForMenuNavigation) {
           mActiveMenuSequence.Cancel();
           mActiveMenuSequence = null;
         }
         
-        var mydir = new Vector3(1, 0, 0);
-        var curdir = new Vector3(1, 0, 0);
+        var mydir = new Vector3(1, 1, 0);
+        var curdir = new Vector3(1, 1, 0);
         
         if (mCursor.sprite != null) {
           curdir.x = mCursor.flipX ? -1 : 1;
@@ -100,8 +100,8 @@ public partial class SelectionFX : ReloadableMonoBehaviour
         if (overlay != null)
           overlay.layer.pos = mMover.position + new Vector3(0, 0, -30);
         
-        movingSequence = GameMgr.TransitionPx(mMover, 
-          mMover.position + Vector3.Scale(sprite.center + sizeAdjust, new Vector3(mydir.x * curdir.x, mydir.y * curdir.y, 1)), 
+        movingSequence = Game.TransitionPx(mMover, 
+          Vector3.Scale(sprite.center + sizeAdjust, new Vector3(mydir.x * curdir.x, mydir.y * curdir.y, 1)), 
           0.05f, Time.deltaTime, delegate {
           movingSequence = null;
         });
@@ -134,10 +134,12 @@ public partial class SelectionFX : ReloadableMonoBehaviour
   
   public void Hide()
   {
+    ChangeState(State.Gone);
   }
   
   public void Show()
   {
+    ChangeState(State.Moving);
   }
   
   public void SetAllowLoop(bool allow)
@@ -160,7 +162,7 @@ public partial class SelectionFX : ReloadableMonoBehaviour
 
     isForMenuNavigation = true;
     curInfos = info;
-    mActiveMenuSequence = Reactor.Inst.Run(MenuFocus(info, initial));
+    mActiveMenuSequence = CoroutineHandle.Run(MenuFocus(info, initial));
     
     mMover.gameObject.SetActive(true);
     ChangeState(State.Idle);
@@ -194,6 +196,34 @@ public partial class SelectionFX : ReloadableMonoBehaviour
   public void ChangeMenuSelection(SelectableButtonInfo next)
   {
     mRequestedNextTargetInfo = next;
+  }
+  
+  // Selects the initial button (else the first), then each frame the one asked for by
+  // ChangeMenuSelection or by the arrow keys from the selected one; Return clicks the selected one.
+  System.Collections.IEnumerator MenuFocus(SelectableButtonInfo[] infos, SelectableButtonInfo initial)
+  {
+    mRequestedNextTargetInfo = initial ?? (infos.Length > 0 ? infos[0] : null);
+    while (true) {
+      var next = mRequestedNextTargetInfo;
+      mRequestedNextTargetInfo = null;
+      if (next == null && activeInfo != null) {
+        if (Input.GetKeyDown(KeyCode.UpArrow))
+          next = activeInfo.up;
+        else if (Input.GetKeyDown(KeyCode.DownArrow))
+          next = activeInfo.down;
+        else if (Input.GetKeyDown(KeyCode.LeftArrow))
+          next = activeInfo.left;
+        else if (Input.GetKeyDown(KeyCode.RightArrow))
+          next = activeInfo.right;
+        else if (Input.GetKeyDown(KeyCode.Return) && activeInfo.onClicked != null)
+          activeInfo.onClicked();
+      }
+      if (next != null && next != activeInfo) {
+        OnEndSelected(activeInfo);
+        OnBeginSelected(next);
+      }
+      yield return null;
+    }
   }
   
   

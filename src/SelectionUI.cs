@@ -27,6 +27,19 @@ public class SelectionUI : ReloadableMonoBehaviour
   {
     DontDestroyOnLoad(gameObject);
     Inst = this;
+    AddFX(Index.Menu, prefab);
+    AddFX(Index.Arrow, arrowPrefab);
+  }
+
+  // A copy of the prefab under this object, moved as a whole by its SelectionFX.
+  void AddFX(Index index, Anim animPrefab)
+  {
+    if (animPrefab == null)
+      return;
+    Anim anim = AnimUtil.AddChild(gameObject, animPrefab);
+    SelectionFX selection = anim.gameObject.AddComponent<SelectionFX>();
+    selection.Initialize(anim.transform, anim);
+    fx[index] = selection;
   }
   
   private void OnDestroy()

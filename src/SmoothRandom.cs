@@ -27,6 +27,37 @@ public class Perlin {
 		r1 = (r0 - 1);
 	}
 
+	public Perlin() {
+		var random = new System.Random();
+		p = new int[B + B + 2];
+		g1 = new float[B + B + 2];
+		for (int i = 0; i < B; i++) {
+			p[i] = i;
+			g1[i] = (float)(random.NextDouble() * 2.0 - 1.0);
+		}
+		for (int i = B - 1; i > 0; i--) {
+			int j = random.Next(i + 1);
+			int k = p[i];
+			p[i] = p[j];
+			p[j] = k;
+		}
+		for (int i = 0; i < B + 2; i++) {
+			p[B + i] = p[i];
+			g1[B + i] = g1[i];
+		}
+	}
+
+	// Smooth gradient noise along one axis, within [-1, 1].
+	public float Noise(float arg) {
+		int bx0, bx1;
+		float rx0, rx1;
+		setup(arg, out bx0, out bx1, out rx0, out rx1);
+		float sx = rx0 * rx0 * (3f - 2f * rx0);
+		float u = rx0 * g1[p[bx0]];
+		float v = rx1 * g1[p[bx1]];
+		return u + sx * (v - u);
+	}
+
 	// normalize a 2d vector
 	private void normalize2(ref float x, ref float y) {
 		float s = (float)Math.Sqrt(x * x + y * y);

@@ -5,7 +5,24 @@ public class SpinFX : ReloadableMonoBehaviour {
     public float degreesPerSecond;
     public TimeCategory timeType;
 
+    public const float kDegreesToRadians = Mathf.Deg2Rad;
+
+    // While set, every spinner turns about the main camera's up axis instead of its own.
+    public static bool kRotationCameraSpace;
+
+    public Vector3 rotation {
+        get { return transform.localEulerAngles; }
+        set { transform.localEulerAngles = value; }
+    }
+
+    // A static collider the rotor sits under, turned off and on with it.
+    public SpinFX phantom;
+
     Transform mRoot;
+
+    public void On(bool flag) {
+        enabled = flag;
+    }
 
     void Start() {
         mRoot = transform;
@@ -18,6 +35,10 @@ public class SpinFX : ReloadableMonoBehaviour {
             return;
         }
         if (mRoot == null) {
+            return;
+        }
+        if (kRotationCameraSpace && Camera.main != null) {
+            mRoot.rotation = Quaternion.AngleAxis(mRoot.GetTimeDelta(timeType) * degreesPerSecond, Camera.main.transform.up) * mRoot.rotation;
             return;
         }
         Quaternion r = mRoot.localRotation;

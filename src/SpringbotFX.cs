@@ -23,6 +23,7 @@ public class SpringbotFX : ReloadableMonoBehaviour {
     float downAmount;
     int curAnim;
     bool stompedDone;
+    float lastRealtime;
 
     // AI folks.
     float walkAcc;
@@ -51,7 +52,7 @@ public class SpringbotFX : ReloadableMonoBehaviour {
     void Start() {
         faceFlash = gameObject.GetComponentInChildren<Anim>();
         idleAnim = mRig.GetComponent<AnimationPlayer>()["Bounce"];
-        if (activeAI && !Rambo.Instance.PlayerDummy) {
+        if (activeAI && Cordy.Inst != null) {
             mRig.GetComponent<AnimationPlayer>().CrossFade("Bounce", 0.25f);
         }
         leftAnim = mRig.GetComponent<AnimationPlayer>()["Left"];
@@ -63,7 +64,7 @@ public class SpringbotFX : ReloadableMonoBehaviour {
         Quaternion newRot;
 
         if (curAnim == 2) {
-            float t = 0;
+            float t = lastRealtime;
             float speed = (Time.realtimeSinceStartup - t) / Time.deltaTime;
             if (speed > 50) {
                 downAmount += (speed - 50) / 500;
@@ -72,7 +73,7 @@ public class SpringbotFX : ReloadableMonoBehaviour {
             newRot = Quaternion.identity;
             if (downAmount > 0.75f) {
                 newRot *= Quaternion.AngleAxis(10, Vector3.up);
-                Vector3 hipEul = ExQuaternion.AngleAxis(40, bodyJoint.right).eulerAngles;
+                Vector3 hipEul = Quaternion.AngleAxis(40, bodyJoint.right).eulerAngles;
                 newRot *= Quaternion.AngleAxis(-hipEul.y, Vector3.up);
                 newRot *= Quaternion.AngleAxis(-hipEul.x, Vector3.forward);
                 legLJoint.localRotation = newRot;
@@ -101,6 +102,7 @@ public class SpringbotFX : ReloadableMonoBehaviour {
             newRot.eulerAngles = eul;
             legLJoint.localRotation = newRot;
         }
+        lastRealtime = Time.realtimeSinceStartup;
     }
 
     public void OnJumpedOn(Dispatcher sender) {

@@ -28,6 +28,20 @@ public class Sprite : FlashElement
         }
     }
 
+    // The area that takes touches, in its local space.
+    public Rect collisionBounds;
+
+    // The middle of its collision bounds, in the world.
+    public Vector3 center
+    {
+        get { return transform.TransformPoint(new Vector3(collisionBounds.center.x, collisionBounds.center.y, 0f)); }
+    }
+
+    public bool render
+    {
+        set { visible = value; }
+    }
+
     internal void Initialize(SpriteBatch batch)
     {
         mBatch = batch;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;    
 
 // Unloads the main textures of renderers' materials to save memory, except the textures kept by
@@ -6,6 +7,16 @@ using System.Collections.Generic;
 public class TextureUnloader {
     Dictionary<Material, bool> mats = new Dictionary<Material, bool>();
     Dictionary<Texture, bool> excludeTextures;
+
+    public bool unload;
+
+    // When asked to, unloads the textures of every loaded level's renderers, a frame after the call.
+    public IEnumerator OnLoadLevelMemorySaver() {
+        yield return null;
+        if (!unload) yield break;
+        unload = false;
+        Unload(Object.FindObjectsOfType<Renderer>());
+    }
 
     public void Unload(Transform root) {
         Unload(root.GetComponentsInChildren<Renderer>(true));
@@ -44,6 +55,17 @@ public class TextureUnloader {
     public void DoNotUnload(Texture texture) {
         if (excludeTextures == null) excludeTextures = new Dictionary<Texture, bool>();
         excludeTextures[texture] = true;
+    }
+
+    // The engine loads every unloaded texture again when it is next used.
+    public void ReloadNow() {
+        mats.Clear();
+    }
+
+    // Reloads everything and forgets the textures it kept.
+    public void Kill() {
+        ReloadNow();
+        ClearDoNotUnloadList();
     }
 
     public void ClearDoNotUnloadList() {

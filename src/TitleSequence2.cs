@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -62,7 +63,7 @@ public partial class TitleSequence2 : ReloadableMonoBehaviour
 		runInCoro = StartCoroutine(SerializeRunTitleSequence(x=>OnTitleSequenceDone()));
     }
 
-    CoroutineHandle runInCoro;
+    Coroutine runInCoro;
 
     UIScreenIndex currentUIScreen;
     void OnCustomIntro(Dispatcher sender)
@@ -84,5 +85,51 @@ public partial class TitleSequence2 : ReloadableMonoBehaviour
 	void OnTitleSequenceDone()
 	{
 		isActive = false;
+	}
+
+	// The title screen, then the opening, each waiting for a touch; then done.
+	IEnumerator SerializeRunTitleSequence(Dispatcher.Callback onDone, UIScreenIndex startScreen = UIScreenIndex.Title)
+	{
+		if (startScreen == UIScreenIndex.Title)
+		{
+			currentUIScreen = UIScreenIndex.Title;
+			yield return StartCoroutine(RunScreen(titleScreenPrefab, new[] { kTitleTrackAppear }, kTitleTrackLoop,
+				new[] { kTitleTrackPress, kTitleTrackRelease, kTitleTrackVanish }));
+		}
+		currentUIScreen = UIScreenIndex.Opening;
+		yield return StartCoroutine(RunScreen(openingFlashPrefab, new[] { kOpeningTrackOpening, kOpeningTrackAppear }, kOpeningTrackLoop,
+			new[] { kOpeningTrackPress, kOpeningTrackRelease, kOpeningTrackVanish }));
+		currentUIScreen = UIScreenIndex.Done;
+		onDone(null);
+	}
+
+	IEnumerator RunScreen(Anim prefab, int[] tracksIn, int loopTrack, int[] tracksOut)
+	{
+		Anim anim = prefab != null ? (Anim)Instantiate(prefab) : null;
+		if (anim != null)
+			anim.Initialize(null);
+		foreach (int track in tracksIn)
+			yield return StartCoroutine(PlayTrack(anim, track));
+		if (anim != null)
+			anim.PlayTrack(loopTrack, 1f, LoopType.Loop);
+		touchSkipRequested = false;
+		while (!touchSkipRequested)
+		{
+			yield return null;
+			touchSkipRequested = Input.touches.Any(t => t.phase == TouchPhase.Began);
+		}
+		foreach (int track in tracksOut)
+			yield return StartCoroutine(PlayTrack(anim, track));
+		if (anim != null)
+			Destroy(anim.gameObject);
+	}
+
+	IEnumerator PlayTrack(Anim anim, int track)
+	{
+		if (anim == null)
+			yield break;
+		anim.PlayTrack(track, 1f, LoopType.Clamp);
+		while (anim.time < anim.length)
+			yield return null;
 	}
 }

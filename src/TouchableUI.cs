@@ -3,6 +3,9 @@ using UnityEngine;
 public class TouchableUI : Dispatcher {
     private CordyInput mCordyInput;
     private static TouchableUI inst = null;
+
+    // The fingers on the screen.
+    public static int touchCount { get { return Input.touches.Length; } }
     public Anim touchableAnim;
     private bool startDone;
 

@@ -6,13 +6,13 @@ class TransitionState : IAnimationState
     private IAnimationState mFrom, mTo;
     private float mCurrent, mDuration, mWeight;
 
-    // Fades from one state to the other over the other's blend time from it.
-    public TransitionState(IAnimationState from, IAnimationState to)
+    // Fades from one state to the other over the blend time (the other's blend time from it, or a cross-fade's).
+    public TransitionState(IAnimationState from, IAnimationState to, float duration)
     {
         mFrom = from;
         mTo = to;
         mCurrent = 0f;
-        mDuration = to.GetBlendTime(from);
+        mDuration = duration;
         mWeight = 1f;
     }
 

@@ -18,6 +18,21 @@ public class UIButtonInfo {
         pressedExtraExtraY = pressedExtraExtraY_;
     }
 
+    // A named button of a menu: its image layer, its highlight layer, what a click does, and the
+    // image it shows (with the sprite of that image, if named).
+    public string name, imagePath, spriteName;
+    public AnimLayer imgLayer, overLayer;
+    public Delegates.Action onClick;
+
+    public UIButtonInfo(string name_, AnimLayer img, AnimLayer over, Delegates.Action onClick_, string imagePath_, string spriteName_ = null) {
+        name = name_;
+        layer = imgLayer = img;
+        overLayer = over;
+        onClick = onClick_;
+        imagePath = imagePath_;
+        spriteName = spriteName_;
+    }
+
     public static void UpdateSelectableInfo(SelectableButtonInfo selectable, UIButtonInfo btn) {
     }
 

@@ -7,6 +7,12 @@ using UnityEngine;
 
 public class Util
 {
+	// The scratch buckets finds may reuse.
+	public enum FindJunk
+	{
+		Temp,
+	}
+
 	// Sets the object and every descendant, inactive ones included.
 	public static void SetActiveRecursively(GameObject go, bool active)
 	{

@@ -15,9 +15,17 @@ public class VoltDisabler : ReloadableMonoBehaviour
 	bool disabledVolt;
 	void OnEnable()
 	{
+		if (Volt.Inst != null)
+		{
+			Volt.Inst.DisableVolt();
+			disabledVolt = true;
+		}
 	}
 	
 	void OnDisable()
 	{
+		if (disabledVolt && Volt.Inst != null)
+			Volt.Inst.EnableVolt();
+		disabledVolt = false;
 	}
 }

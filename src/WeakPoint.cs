@@ -30,6 +30,29 @@ public class WeakPoint : Dispatcher
   public event Delegates.Action onWeakPointDamage;    // Generic hurt event
   public event Delegates.Action onWeakPointDestroyed;
   public event Delegates.Action onWeakPointDestroyedFinal;
+  public event Delegates.Action WeakPointDestroyEvent { add { onWeakPointDestroyed += value; } remove { onWeakPointDestroyed -= value; } }
+
+  [System.NonSerialized] public CallbackList<Delegates.Action> startedBlinkingCallback = new CallbackList<Delegates.Action>();
+  [System.NonSerialized] public CallbackList<Delegates.Action> beingDamagedCallback = new CallbackList<Delegates.Action>();
+  [System.NonSerialized] public CallbackList<Delegates.Action> beingDestroyedCallback = new CallbackList<Delegates.Action>();
+  [System.NonSerialized] public CallbackList<Delegates.Action> interruptedCallback = new CallbackList<Delegates.Action>();
+
+  public float    Protection;
+  [System.NonSerialized]
+  public bool     damaged;    // Blinking from a hit.
+  int             roundsBlinking;
+
+  public int GetRoundsBlinking()
+  {
+    return roundsBlinking;
+  }
+
+  // No hit counts until the weak point is vulnerable again; what it was doing is interrupted.
+  public void Invincible()
+  {
+    vulnerable = false;
+    interruptedCallback.Call();
+  }
 
   void Awake()
   {
@@ -62,6 +85,11 @@ public class WeakPoint : Dispatcher
 
       if (onWeakPointDamage != null)
         onWeakPointDamage();
+      beingDamagedCallback.Call();
+
+      hitPoints--;
+      vulnerable = false;
+      StartCoroutine(_Damage());
     }
   }
 
@@ -140,6 +168,9 @@ public class WeakPoint : Dispatcher
     // receiving the hit.
     GetComponent<Collider2D>().enabled = true;
     targetPos = origPos + -0.4f * transform.right;
+    damaged = true;
+    roundsBlinking++;
+    startedBlinkingCallback.Call();
 
     // Penalty of destroying this weak point.
     if (weakPointDestroyed)
@@ -185,6 +216,7 @@ public class WeakPoint : Dispatcher
     transform.localScale = normScale * Vector3.one;
 
     vulnerable = true;
+    damaged = false;
     GetComponent<Collider2D>().enabled = true;
   }
 
@@ -192,12 +224,12 @@ public class WeakPoint : Dispatcher
   {
     if (Application.loadedLevel == 9) // We are in the OverlayBuilder scene
     {
-      GameManager.autoDebugStuff = true;
+      Game.autoDebugStuff = true;
     }
 
     // Sfx
     if (explodeSfxId != "")
-      AudioManager.Inst.PlayOneShot(explodeSfxId);
+      SFX.Play(explodeSfxId);
 
     isDestroyed = true;
 
@@ -233,6 +265,7 @@ public class WeakPoint : Dispatcher
 
     if (onWeakPointDestroyed != null)
       onWeakPointDestroyed();
+    beingDestroyedCallback.Call();
 
     lastWeakPointDestroyedTime = Time.time;
 
@@ -241,7 +274,7 @@ public class WeakPoint : Dispatcher
     StartCoroutine(_Delay());
     IEnumerator _Delay()
     {
-      yield return Toolbox.Inst.CreateWaitForSeconds(0.1f);
+      yield return YieldPresets.WaitForSeconds(0.1f);
       Time.timeScale = 1;
     }
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 
@@ -16,6 +17,15 @@ public class WorldMapLevelNode : ReloadableMonoBehaviour
 	[System.NonSerialized] public LevelStatusData worldSet_lsd;
 
 	public Texture[] texturesSharedWithWorldMap;
+
+	// The trigger that dispatches what reaches the node to its world.
+	public PlayerTrigger indicator;
+
+	// A node without a level name stands for no level.
+	public bool isNullLevel
+	{
+		get { return string.IsNullOrEmpty(levelName); }
+	}
 
 	void Awake()
 	{
@@ -258,7 +268,7 @@ public partial class WorldMapSequence : Dispatcher
 									angle = lockAngle - 90;
 									world.UnlockStuff(null);
 
-									if (!world.levels[0].snd.isNullLevel)
+									if (!world.levels[0].isNullLevel)
 									{
 										StartCoroutine(SerializeCameraSound(world.cameraClickNoise));
 										StartCoroutine(SerializeCameraVibration(world.cameraClickNoise));
@@ -353,7 +363,7 @@ public partial class WorldMapSequence : Dispatcher
 			else
 			{
 				zoomInterpolator.interpolant = Mathf.Max(0, ix - Time.deltaTime * dBase);
-				zoomedCameraDisabled.fieldOfView = fovZoomInterpolator.Get();
+				zoomedCameraDisabled.fieldOfView = fovZoomInterpolator.Get().x;
 			}
 		}
 
@@ -364,11 +374,104 @@ public partial class WorldMapSequence : Dispatcher
 	void Start()
 	{
 		forceAutoRotateQueuedIndex = MyLair.locationNumber;
+
+		// Each world locks at its angle around the planet's axis.
+		lockAngles = new float[worlds.Length];
+		for (int i = 0; i < worlds.Length; i++)
+		{
+			var p = planetRotor.InverseTransformPoint(worlds[i].transform.position);
+			lockAngles[i] = Mathf.Repeat(Mathf.Atan2(p.x, p.z) * Mathf.Rad2Deg, 360);
+		}
+	}
+
+	// Each physics step the planet turns by the drag of the touches (a radian to the inch, as a globe
+	// of an inch radius rolls under the finger) and the auto rotation; the older drags are kept
+	// for the spin momentum, and the snap handlers run once.
+	void FixedUpdate()
+	{
+		if (stop)
+			return;
+		angle += recentTouchDeltas[0] / SpinFX.kDegreesToRadians + yRotationSpeed * Time.deltaTime;
+		CycleTouchDelta();
+		recentTouchDeltas[0] = 0;
+
+		if (snapUpdate != null)
+		{
+			snapUpdate();
+			snapUpdate = null;
+		}
+	}
+
+	Delegates.Action snapUpdate;
+	readonly System.Collections.Generic.HashSet<WorldMapWorld> bgInited = new System.Collections.Generic.HashSet<WorldMapWorld>();
+	readonly System.Collections.Generic.HashSet<WorldMapWorld> stuffInited = new System.Collections.Generic.HashSet<WorldMapWorld>();
+
+	// The first time a world is active its titles show by its status.
+	void initBg_laziness(WorldMapWorld world)
+	{
+		if (bgInited.Add(world))
+			world.SetVisibleState();
+	}
+
+	// The first time a world is unlocked its title and buttons are readied by its status.
+	void initStuff_laziness(WorldMapWorld world)
+	{
+		if (stuffInited.Add(world))
+		{
+			world.SetTitleVisibleState();
+			world.CalculateGrayed();
+		}
+	}
+
+	IEnumerator SerializeCameraSound(string noise)
+	{
+		yield return null;
+		SFX.Play(noise);
+	}
+
+	IEnumerator SerializeCameraVibration(string noise)
+	{
+		yield return null;
+		Handheld.Vibrate();
+	}
+
+	// The buttons are the map's arrows: App and X go to the next and the previous world, Y and B
+	// raise and lower the aerial view.
+	void OnButtonPressed(int button)
+	{
+		if (button == ControlMap.bYButton || button == ControlMap.bBButton)
+			AddTouchDeltaY(button == ControlMap.bYButton ? 0.25f : -0.25f);
+		else
+			MyLair.locationNumber = forceAutoRotateQueuedIndex = Mathf.Clamp(MyLair.locationNumber + (button == ControlMap.bAppButton ? 1 : -1), 0, worlds.Length - 1);
+	}
+
+	// Leaves the map for the chosen level: the map stops turning and the level loads.
+	void PopOutLevelLocked(string levelName)
+	{
+		stop = true;
+		Application.LoadLevel(levelName);
+	}
+
+	// The object's path in the scene, from its root.
+	public string GetFullName()
+	{
+		string fullName = gameObject.name;
+		for (var t = transform.parent; t != null; t = t.parent)
+			fullName = t.name + "/" + fullName;
+		return fullName;
 	}
 
 	void Awake()
 	{
 		Inst = this;
+		foreach (var world in worlds)
+			world.worldMapSequence = this;
+		skyboxCamera = Camera.main;
+		mainCamera = levelCamera;
+		mainCamTransform = mainCamera.transform;
+		zoomedCamTransform = zoomedCameraDisabled.transform;
+		zoomedCamFOV = zoomedCameraDisabled.fieldOfView;
+		unzoomedCamFOV = mainCamera.fieldOfView;
 	}
 
 	void OnDestroy()

@@ -22,7 +22,16 @@ public class WorldMapWorld : ReloadableMonoBehaviour
     public bool isGrayed;
     public float radius;  // Used to calculate distance between two worlds, for example.
     public string worldId;
-    private bool isActive;
+    [System.NonSerialized] public bool isActive;
+
+    public SpriteBatch worldCanvas;
+    public bool locked;
+    public float minLockAngle;
+    public bool unlockBySpin;
+    public string cameraClickNoise;
+    public Camera copyCamera;
+    [System.NonSerialized] public Vector3 aerialTranslation;
+    [System.NonSerialized] public WorldMapLevelNode[] levels;
 
     private bool skipIntroWait;
 
@@ -38,6 +47,27 @@ public class WorldMapWorld : ReloadableMonoBehaviour
 
     void Awake()
     {
+        levels = GetComponentsInChildren<WorldMapLevelNode>(true);
+        TitleAnimInit();
+    }
+
+    // The world opens: its unlocked things show.
+    public void UnlockStuff(Dispatcher sender)
+    {
+        locked = false;
+        if (unlocked != null)
+            unlocked.gameObject.SetActive(true);
+    }
+
+    // The copy camera follows the main camera, lifted by the aerial translation.
+    public void UpdateCopyCam()
+    {
+        if (copyCamera == null || Camera.main == null)
+            return;
+        var main = Camera.main.transform;
+        copyCamera.transform.position = main.position + aerialTranslation;
+        copyCamera.transform.rotation = main.rotation;
+        copyCamera.fieldOfView = Camera.main.fieldOfView;
     }
 
     void TitleAnimInit()
@@ -118,7 +148,7 @@ public class WorldMapWorld : ReloadableMonoBehaviour
         	Anim.AddOverlayLayerWithJunkBucket(levelSelectFlashPrefab, transform, ref animGoToKill, null, 
 		                                       (evt, o) => { 
 														return new List<string> { "Anim_Disappear" };},  
-			                                           LayerNum.ExclusiveActiveUIDefault());
+			                                           LayerNum.UIDefault);
 		}
 
         if (active == true && isGrayed == false)
@@ -172,7 +202,7 @@ public class WorldMapWorld : ReloadableMonoBehaviour
 
     void IndicateIcon(AnimLayer animLayer, float delay)
     {
-        CoroutineRunner.Instance.StartCoroutine(IndicateIconCoro(animLayer, delay));
+        UpdateMgr.Inst.StartCoroutine(IndicateIconCoro(animLayer, delay));
     }
 
     System.Collections.IEnumerator IndicateIconCoro(AnimLayer animLayer, float delay)
@@ -192,6 +222,6 @@ public class WorldMapWorld : ReloadableMonoBehaviour
 
     public void CalculateGrayed()
     {
-        this.isGrayed = false;
+        this.isGrayed = WorldMapLoader.worldMap.GetWorld(worldId).status == LevelListItem.Status.Locked;
     }
 }

@@ -42,6 +42,20 @@ namespace UnityEngine
             Host.LoadLevel(name);
         }
 
+        // Builds the level beside what is there (at the end of the current frame, or at once).
+        public static void LoadLevelAdditive(string name)
+        {
+            Host.LoadLevel(name, true);
+        }
+
+        // As LoadLevelAdditive; the operation is done once the level is in.
+        public static AsyncOperation LoadLevelAdditiveAsync(string name)
+        {
+            var op = new AsyncOperation();
+            Host.LoadLevel(name, true, op);
+            return op;
+        }
+
         // Levels are all in the build; none streams in.
         public static float GetStreamProgressForLevel(int levelIndex)
         {

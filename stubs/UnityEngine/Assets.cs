@@ -88,6 +88,12 @@ namespace UnityEngine
             return asset;
         }
 
+        // Only what the host registered under the path: without a type there is no placeholder.
+        public static Object Load(string path)
+        {
+            return Host.LoadResource(path, typeof(Object));
+        }
+
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));

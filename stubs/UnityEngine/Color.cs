@@ -24,6 +24,12 @@ namespace UnityEngine
         }
 
         public static Color magenta => new Color(1f, 0f, 1f, 1f);
+        public static Color white => new Color(1f, 1f, 1f, 1f);
+        public static Color Lerp(Color a, Color b, float t)
+        {
+            t = Mathf.Clamp01(t);
+            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
+        }
 
         // Approximate, like Unity: squared distance of the RGBA values below 1e-10.
         public static bool operator ==(Color x, Color y)

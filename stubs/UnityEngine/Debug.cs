@@ -30,6 +30,12 @@ namespace UnityEngine
             Write(LogType.Error, message);
         }
 
+        // The object the message is about is only shown in the editor.
+        public static void LogError(object message, Object context)
+        {
+            Write(LogType.Error, message);
+        }
+
         // Editor line drawing: nothing is drawn.
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {

@@ -23,6 +23,8 @@ namespace UnityEngine
         static readonly Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
         static bool sInFrame;
         static string sPendingLevel;
+        static bool sPendingAdditive;
+        static AsyncOperation sPendingOp;
 
         class Invocation
         {
@@ -97,7 +99,7 @@ namespace UnityEngine
             {
                 string level = sPendingLevel;
                 sPendingLevel = null;
-                LoadLevel(level);
+                LoadLevel(level, sPendingAdditive, sPendingOp);
             }
         }
 
@@ -149,6 +151,7 @@ namespace UnityEngine
             Application.Reset();
             Input.touches = new Touch[0];
             Input.sKeys.Clear();
+            Handheld.vibrations = 0;
             Input.sDownFrames.Clear();
             Input.acceleration = Vector3.zero;
         }
@@ -446,11 +449,13 @@ namespace UnityEngine
 
         // ---- scenes and resources
 
-        internal static void LoadLevel(string name)
+        internal static void LoadLevel(string name, bool additive = false, AsyncOperation op = null)
         {
             if (sInFrame)
             {
                 sPendingLevel = name;
+                sPendingAdditive = additive;
+                sPendingOp = op;
                 return;
             }
             Action builder;
@@ -459,7 +464,7 @@ namespace UnityEngine
                 Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered.");
                 return;
             }
-            foreach (GameObject go in AllGameObjects().Where(g => g.transform.parent == null && !g.mKeepOnLoad))
+            foreach (GameObject go in AllGameObjects().Where(g => !additive && g.transform.parent == null && !g.mKeepOnLoad))
             {
                 Object.DestroyImmediate(go);
             }
@@ -467,6 +472,7 @@ namespace UnityEngine
             Application.loadedLevel = sSceneOrder.IndexOf(name);
             Time.LevelLoaded();
             builder();
+            if (op != null) op.isDone = true;
             foreach (MonoBehaviour mb in LiveBehaviours())
             {
                 if (mb.mLive)

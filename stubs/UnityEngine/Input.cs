@@ -13,6 +13,18 @@ namespace UnityEngine
             return sKeys.Contains(key);
         }
 
+        // The default virtual buttons held by their keys; a name with no key is never held.
+        public static bool GetButton(string buttonName)
+        {
+            switch (buttonName)
+            {
+                case "Fire1": return GetKey(KeyCode.LeftControl);
+                case "Fire2": return GetKey(KeyCode.LeftAlt);
+                case "Fire3": return GetKey(KeyCode.LeftShift);
+                default: return false;
+            }
+        }
+
         // Pressed this frame: held now, and set down by the host since the last frame.
         public static bool GetKeyDown(KeyCode key)
         {
@@ -21,7 +33,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Backspace, Return, Escape, Space, A, D, P, S, W, X, Z, UpArrow, DownArrow, RightArrow, LeftArrow, LeftControl, Menu }
+    public enum KeyCode { None, Backspace, Return, Escape, Space, A, D, P, S, W, X, Z, UpArrow, DownArrow, RightArrow, LeftArrow, LeftControl, Menu, LeftAlt, LeftShift }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

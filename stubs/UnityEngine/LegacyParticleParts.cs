@@ -4,6 +4,9 @@ namespace UnityEngine
 {
     public struct Particle
     {
+        public Vector3 position;
+        public Color color;
+        public float energy;
     }
 
     public class ParticleRenderer : Renderer

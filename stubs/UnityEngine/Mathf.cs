@@ -32,6 +32,8 @@ namespace UnityEngine
         public static int RoundToInt(float f) => (int)MathF.Round(f);
         public static float Floor(float f) => MathF.Floor(f);
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
+        public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
+        public static float Atan2(float y, float x) => MathF.Atan2(y, x);
         public static float Ceil(float f) => MathF.Ceiling(f);
 
         public static float Clamp(float value, float min, float max)

@@ -2,7 +2,7 @@
 // draws nothing.
 namespace UnityEngine
 {
-    public class ParticleSystem : Component
+    public partial class ParticleSystem : Component
     {
         public bool enableEmission = true;
     }

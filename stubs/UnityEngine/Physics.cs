@@ -136,6 +136,7 @@ namespace UnityEngine
             {
                 body.Step(dt);
             }
+            Physics2D.Step(dt);
         }
 
         internal static void Reset()

@@ -8,5 +8,10 @@ namespace UnityEngine
         {
             localRotation = localRotation * Quaternion.Euler(eulerAngles);
         }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle));
+        }
     }
 }

@@ -117,7 +117,9 @@ public class CoreTests : GameTest
         Assert.Contains("frame 181: ticker ticks 6, gears collected 3", text);
         Assert.Contains("block off its plane by 0.00", text);
         Assert.Contains("full game bought: False", text);
-        Assert.Contains("ticker stopped: True, ticks 6", text);
+        Assert.Contains("ticker stopped: True, ticks 10", text);
+        Assert.Contains("player at x 17.34", text);
+        Assert.Contains("player stopped at x 17.79, jumped to y 2.45, landed at y -0.00 walking: True", text);
         Assert.Contains("gate open: True", text);
         Assert.Contains("breakable broken: solid False, shown True", text);
     }

@@ -86,4 +86,67 @@ public class ScreensTests : GameTest
             new Dispatcher.Event { name = "hide", target = arrow.gameObject, actionName = "Hide" } }).DispatchAction();
         Assert.False(pointer.activeSelf);
     }
+
+    // An anim whose layers stand at (0, y) one below another, each with one sprite per name given
+    // (a 20 by 10 box about its middle), and loose sprites with the other names.
+    static Anim MenuPrefab(string name, string[] layers, string[] layerSprites, params string[] sprites)
+    {
+        return Make<SpriteBatch>(name, b =>
+        {
+            Atlas atlas = b.gameObject.AddComponent<Atlas>();
+            atlas.textureSheet = new Texture2D { width = 64, height = 64 };
+            atlas.symbols = new[] { new Symbol { name = "box", textureBounds = new Rect(0, 0, 20, 10) } };
+            b.gameObject.AddComponent<Anim>();
+            for (int i = 0; i < layers.Length; i++)
+            {
+                AnimLayer layer = Child<AnimLayer>(b, layers[i]);
+                foreach (string s in layerSprites)
+                    Child<Sprite>(layer, s).collisionBounds = new Rect(-10, -5, 20, 10);
+                layer.transform.localPosition = new Vector3(0, 100 - 20 * i, 0);
+            }
+            foreach (string s in sprites)
+                Child<Sprite>(b, s);
+        }).GetComponent<Anim>();
+    }
+
+    [Fact]
+    public void OptionsMenuCursorFollowsTheArrowsAndReturnTogglesAndSavesSound()
+    {
+        Make<UpdateMgr>("Managers");
+        Options.Inst = new Options();
+        Options.Inst.Clear();
+        var names = new System.Collections.Generic.List<string>();
+        foreach (string b in new[] { "audio", "music", "tutorials", "graphics", "controls", "sensitivity", "back", "continue", "quit", "more" })
+        {
+            names.Add(b);
+            names.Add(b + "_over");
+        }
+        Anim options = MenuPrefab("OptionsPrefab", names.ToArray(), new[] { "icon_on", "icon_off" });
+        Anim cursor = MenuPrefab("CursorPrefab", new[] { "frame" }, new[] { "box" }, "bracketdownright", "bracketdownleft", "bracketupright", "bracketupleft");
+        SelectionUI selection = Make<SelectionUI>("Selection", s => s.prefab = cursor);
+        OptionsUI menu = Make<OptionsUI>("Options", o => o.optionsPrefab = options);
+        Host.RunFrame();
+
+        menu.ForceShowMenu();
+        Host.RunFrames(10);
+        Transform mover = selection[SelectionUI.Index.Menu].transform;
+        Assert.Equal(new Vector2(0, 100), (Vector2)mover.position);     // x and y of the button; in front of it
+
+        Host.SetKey(KeyCode.DownArrow, true);
+        Host.RunFrames(10);
+        Assert.Equal(new Vector2(0, 60), (Vector2)mover.position);      // music is the third layer: audio, audio_over, music
+
+        Host.SetKey(KeyCode.DownArrow, false);
+        Host.SetKey(KeyCode.UpArrow, true);
+        Host.RunFrames(10);
+        Assert.Equal(new Vector2(0, 100), (Vector2)mover.position);
+
+        Host.SetKey(KeyCode.Return, true);
+        Host.RunFrames(2);
+        Assert.False(Options.Inst.soundOn);
+        Assert.Contains("<soundOn>false</soundOn>", PlayerPrefs.GetString(Options.kSaveKey));
+        AnimLayer audio = menu.GetComponentInChildren<Anim>()["audio"];
+        Assert.False(audio.GetComponentsInChildren<Sprite>()[0].mVisible);    // icon_on hidden, icon_off shown
+        Assert.True(audio.GetComponentsInChildren<Sprite>()[1].mVisible);
+    }
 }

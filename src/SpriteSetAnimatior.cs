@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The sprite set an enemy's AnimationPlayer plays (AnimationPlayer.Create).
+public class SpriteSetAnimatior : MonoBehaviour
+{
+}
