@@ -125,15 +125,7 @@ namespace UnityEngine
             {
                 AddClip(clip, clip.name);
             }
-            AnimationState state = this[clip.name];
-            foreach (AnimationState other in mStates.Where(s => s.layer == state.layer))
-            {
-                other.enabled = false;
-            }
-            state.time = 0f;
-            state.weight = 1f;
-            state.enabled = true;
-            return true;
+            return Play(clip.name);
         }
 
         public void Stop()

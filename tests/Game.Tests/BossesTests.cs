@@ -180,7 +180,7 @@ public class BossesTests : GameTest
     public void StageOneSummonsStunsThePlayerBreaksItsShieldAndDies()
     {
         Cordy cordy = Player();
-        Options.StaticInitialize();
+        Options.Inst = new Options();
         var effects = new List<int>();
         KeyChain.EffectDispatcher.onEffect += effects.Add;
         Make<TempleIsland>("Island");

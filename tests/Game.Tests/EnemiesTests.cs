@@ -121,6 +121,7 @@ public class EnemiesTests : GameTest
     {
         Cordy cordy = CordyTests.MakePlayer();
         cordy.gameObject.tag = "Player";
+        GameStatusData.Inst = new GameStatusData();
         cordy.controller_stunned.stunLevels = new[] { new CordyStunned.StunLevelData { name = "hit", duration = 0.5f } };
         StunTrigger stunner = null;
         var basic = Make<BoogieBasic>("Basic", b =>
@@ -132,6 +133,7 @@ public class EnemiesTests : GameTest
             b.wheelJoint = new GameObject("Wheel").transform;
             b.wheelJoint.parent = b.transform;
             stunner = Child<StunTrigger>(b, "Spikes");
+            stunner.transform.localPosition = Vector3.zero;
             stunner.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             stunner.stunLevel = "hit";
         });
