@@ -49,6 +49,10 @@ public class BillboardFX : ReloadableMonoBehaviour
 
     switch (Camera.current.name)
     {
+      case "BackCamera":
+        cam = Game.Inst.love.GetComponent<LoveController>().cam.transform;
+        break;
+
       case "CordyCameraMini":
       case "CordyCamera":
       case "PlaneScratch":

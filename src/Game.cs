@@ -21,6 +21,8 @@ public class Game : ReloadableMonoBehaviour
 	// ground plane, as the scene sets them.
 	public GameObject levelRoot;
 	public Transform playerSpawnPoint;
+	// The second character the level may hold, seen through the back camera.
+	public GameObject love;
 	public OopsSpawner ed_oopsSpawner;
 	public Infiniplane infiniplane;
 
