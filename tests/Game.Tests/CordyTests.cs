@@ -136,10 +136,26 @@ public class CordyTests : GameTest
         Host.RunFrames(12);
         Assert.True(cordy.transform.position.y > 1f, "rose to " + cordy.transform.position.y);
         Assert.False(cordy.IsGrounded);
-        Host.RunFrames(120);
+        // A checked jump while airborne adds no lift: the peak stays below 10² / 2g = 5.1.
+        cordy.controller_jump.Jump(true);
+        float peak = Peak(cordy);
+        Assert.True(peak < 5.2f, "peak " + peak);
         Assert.True(cordy.IsGrounded);
         Assert.Equal(0f, cordy.transform.position.y, 1);
         Assert.Same(cordy.controller_walk, cordy.controller);
+
+        // The super jump (CordyWalk's, unchecked) leaves at the ultra jump force: 23 against 10.
+        cordy.controller_jump.SuperJump(false);
+        Assert.True(Peak(cordy) > 4 * peak, "super jump peak vs " + peak);
+        Assert.True(cordy.IsGrounded);
+    }
+
+    static float Peak(Cordy cordy)
+    {
+        float peak = 0f;
+        for (int i = 0; i < 240; ++i, Host.RunFrame())
+            peak = Mathf.Max(peak, cordy.transform.position.y);
+        return peak;
     }
 
     [Fact]
