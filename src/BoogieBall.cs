@@ -238,6 +238,11 @@ public class BoogieBall : EnemyBody {
 				//Check if any player is within range
 				
 				SetPatrolType();
+				patrolTimer += Time.deltaTime;
+				if(patrolTimer >= patrolTime){
+					patrolTimer = 0;
+					currentMovement = nextMovement;
+				}
 				
 				if(currentMovement != Movement.Idle){
 					if(turnCondition == false){

@@ -208,6 +208,11 @@ public partial class BoogieBasic : EnemyBody {
 			//Check if any player is within range
 			
 			SetPatrolType();
+			patrolTimer += Time.deltaTime;
+			if(patrolTimer >= patrolTime){
+				patrolTimer = 0;
+				currentMovement = nextMovement;
+			}
 			
 			if(currentMovement != Movement.Idle){
 				if(turnCondition == false){

@@ -81,7 +81,7 @@ public partial class BoogieBee : EnemyBody {
 		turnAround = false;
 		
 		
-		startPatrolTimer = false;
+		startPatrolTimer = true;
 		foreach(var weakPoint in GetComponentsInChildren<WeakPoint>())
 			weakPoint.onWeakPointDestroyed += WeakPointDestroyed;
 
@@ -249,6 +249,8 @@ public partial class BoogieBee : EnemyBody {
 			if(startPatrolTimer == true){
 				if(patrolTimer >= patrolTime){
 					turnAround = true;
+					patrolTimer = 0;
+					currentMovement = nextMovement;
 				}
 				else{
 					patrolTimer += Time.deltaTime;

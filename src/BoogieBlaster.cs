@@ -224,7 +224,7 @@ public partial class BoogieBlaster : EnemyBody {
 			case Status.Engaging:
 			{
 						//if target is in range continue alert timer
-						if(currentMovement == Movement.GoLeft)
+						if(target.position.x < transform.position.x)
 						{
 							facingRight = false;
 						}

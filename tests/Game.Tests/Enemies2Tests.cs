@@ -211,4 +211,32 @@ public class Enemies2Tests : GameTest
         Assert.Equal(Vector3.zero, ball.transform.localScale);
         Assert.True(buddy == null);
     }
+
+    [Fact]
+    public void BlastersShootTowardThePlayerOnEitherSide()
+    {
+        Player(-2);
+        foreach (float x in new[] { 1f, -5f })
+            Make<BoogieBlaster>("Blaster", b =>
+            {
+                b.gameObject.AddComponent<Rigidbody>().useGravity = false;
+                b.transform.position = new Vector3(x, 0.5f, 0);
+                b.rootJoint = b.bodyJoint = Node(b, "root_joint");
+                Child<SpriteSetAnimatior>(b.rootJoint, "sprites");
+                b.bulletPrefab = BulletPrefab();
+                b.leftSideTransforms = b.rightSideTransforms = new Transform[0];
+                b.bulletVerSpeed = new[] { 0.2f };
+                b.alertRange = 5;
+                b.alertVelocity = b.firingDelay = 0.5f;
+                b.shootCooldown = 1;
+            });
+
+        Host.RunFrames(60);
+
+        // The one at x 1 fires left, the one at x -5 right: both shots close in on the player at x -2.
+        Bullet[] fired = Fired().OrderBy(b => b.dir.x).ToArray();
+        Assert.Equal(new[] { -1f, 1f }, fired.Select(b => b.dir.x));
+        Assert.InRange(fired[0].transform.position.x, -2f, 0f);
+        Assert.InRange(fired[1].transform.position.x, -4f, -2f);
+    }
 }

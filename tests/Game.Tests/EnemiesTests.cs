@@ -239,4 +239,63 @@ public class EnemiesTests : GameTest
         Host.RunFrame();
         Assert.True(ended);
     }
+
+    // Where a patroller (1 s legs, velocity 1, the player far on its right) stands after 1, 2 and 3 s.
+    static float[] PatrolLegs<T>(System.Action<T> setup) where T : EnemyBody
+    {
+        CordyTests.MakePlayer().transform.position = new Vector3(8, 0, 0);
+        Cordy.Inst.gameObject.tag = "Player";
+        T enemy = Make<T>("Patroller", e =>
+        {
+            e.gameObject.AddComponent<Rigidbody>();
+            e.gameObject.AddComponent<BoxCollider>();
+            setup(e);
+        });
+        return new[] { 1, 2, 3 }.Select(_ => { Host.RunFrames(60); return enemy.transform.position.x; }).ToArray();
+    }
+
+    [Fact]
+    public void BasicPatrolsLeftThenRight()
+    {
+        float[] x = PatrolLegs<BoogieBasic>(b =>
+        {
+            b.rootJoint = Child<SpriteSetAnimatior>(b, "Root").transform;
+            b.wheelJoint = b.transform;
+            b.nextPatrolType = BoogieBasic.PatrolType.LeftRight;
+            b.velocity = b.patrolTime = 1;
+        });
+        Assert.Equal(0f, x[0], 2);
+        Assert.InRange(x[1], -1.3f, -1f);
+        Assert.InRange(x[2], -0.2f, 0.1f);
+    }
+
+    [Fact]
+    public void BallPatrolsLeftThenRight()
+    {
+        float[] x = PatrolLegs<BoogieBall>(b =>
+        {
+            b.wheelJoint = b.transform;
+            b.nextPatrolType = BoogieBall.PatrolType.LeftRight;
+            b.velocity = b.patrolTime = 1;
+            b.alertRange = 3;
+        });
+        Assert.Equal(0f, x[0], 2);
+        Assert.InRange(x[1], -1.3f, -1f);
+        Assert.InRange(x[2], -0.2f, 0.1f);
+    }
+
+    [Fact]
+    public void BeePatrolsLeftThenRight()
+    {
+        float[] x = PatrolLegs<BoogieBee>(b =>
+        {
+            b.gameObject.AddComponent<SpriteSetAnimatior>();
+            b.leftSideTransforms = b.rightSideTransforms = new Transform[0];
+            b.nextPatrolType = BoogieBee.PatrolType.LeftRight;
+            b.velocity = b.patrolTime = 1;
+        });
+        Assert.Equal(0f, x[0], 2);
+        Assert.InRange(x[1], -1f, -0.8f);
+        Assert.InRange(x[2], -0.2f, 0.1f);
+    }
 }
