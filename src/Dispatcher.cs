@@ -41,9 +41,9 @@ public class Dispatcher : ReloadableMonoBehaviour
 		}
 	}
 
-	// Calls the action on the target's components: a public `actionName(Dispatcher)` method, else the
-	// DoAction of an IDynamicActor that lists it. A target with an EventRelay passes it to the
-	// relay's target instead.
+	// Calls the action on the target's components: an `actionName(Dispatcher)` method (private ones
+	// too, as messages find them), else the DoAction of an IDynamicActor that lists it. A target with
+	// an EventRelay passes it to the relay's target instead.
 	public static void Send(GameObject target, string actionName, Dispatcher sender)
 	{
 		if (target == null)
@@ -62,7 +62,11 @@ public class Dispatcher : ReloadableMonoBehaviour
 		}
 		foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>())
 		{
-			MethodInfo method = mb.GetType().GetMethod(actionName, new Type[] { typeof(Dispatcher) });
+			MethodInfo method = null;
+			for (Type t = mb.GetType(); t != null && method == null; t = t.BaseType)
+			{
+				method = t.GetMethod(actionName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new Type[] { typeof(Dispatcher) }, null);
+			}
 			IDynamicActor actor = mb as IDynamicActor;
 			if (method != null)
 			{

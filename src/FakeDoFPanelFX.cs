@@ -41,7 +41,8 @@ public class FakeDoFPanelFX : ReloadableMonoBehaviour {
     mRenderer = GetComponent<MeshRenderer>() ?? gameObject.AddComponent<MeshRenderer>();
     mRenderer.sharedMaterial = mMaterial;
     RenderTexture texture = new RenderTexture(textureSize, textureSize, textureDepth);
-    dofCam.targetTexture = texture;
+    if (dofCam != null)
+      dofCam.targetTexture = texture;
     mMaterial.mainTexture = texture;
   }
 }

@@ -41,10 +41,14 @@ public class LightningController : ReloadableMonoBehaviour {
     }
   }
 
-  // The bolts under this object, and the material they share, which fades as it goes.
+  // The bolts under this object, and this lightning's own copy of the material they share, handed
+  // to them to draw with, which fades as it goes.
   public void Initialize() {
     mEffects = GetComponentsInChildren<LightningFX>();
-    mMat = mEffects.Length > 0 ? mEffects[0].lightningMaterial : null;
+    mMat = mEffects.Length > 0 ? new Material(mEffects[0].lightningMaterial) : null;
+    foreach (var fx in mEffects) {
+      fx.lightningMaterial = mMat;
+    }
   }
 
   // Create / Destroy

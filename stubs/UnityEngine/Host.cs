@@ -22,9 +22,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> sResources = new Dictionary<string, Object>();
         static readonly Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
         static bool sInFrame;
-        static string sPendingLevel;
-        static bool sPendingAdditive;
-        static AsyncOperation sPendingOp;
+        static readonly Queue<Action> sPendingLoads = new Queue<Action>();
 
         class Invocation
         {
@@ -95,11 +93,9 @@ namespace UnityEngine
             sDestroyQueue.Clear();
             sInFrame = false;
 
-            if (sPendingLevel != null)
+            while (sPendingLoads.Count > 0)
             {
-                string level = sPendingLevel;
-                sPendingLevel = null;
-                LoadLevel(level, sPendingAdditive, sPendingOp);
+                sPendingLoads.Dequeue()();
             }
         }
 
@@ -145,7 +141,7 @@ namespace UnityEngine
             sScenes.Clear();
             sSceneOrder.Clear();
             sResources.Clear();
-            sPendingLevel = null;
+            sPendingLoads.Clear();
             Time.Reset();
             Physics.Reset();
             Application.Reset();
@@ -453,9 +449,7 @@ namespace UnityEngine
         {
             if (sInFrame)
             {
-                sPendingLevel = name;
-                sPendingAdditive = additive;
-                sPendingOp = op;
+                sPendingLoads.Enqueue(() => LoadLevel(name, additive, op));
                 return;
             }
             Action builder;

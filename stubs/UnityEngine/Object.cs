@@ -430,9 +430,17 @@ namespace UnityEngine
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         }
 
+        // An array of the asked type (a Component[] for an interface type).
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
-            return SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents(type)).ToArray();
+            Component[] found = SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents(type)).ToArray();
+            if (!typeof(Component).IsAssignableFrom(type))
+            {
+                return found;
+            }
+            var typed = (Component[])Array.CreateInstance(type, found.Length);
+            found.CopyTo(typed, 0);
+            return typed;
         }
 
         public T GetComponentInParent<T>()

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): a renderer's materials and first shared material,
+// Stand-in for the Unity engine (UnityEngine): a renderer's own materials and first shared material,
 // and a material's vector and matrix properties. They hold what is set and draw nothing.
 using System.Collections.Generic;
 
@@ -6,9 +6,20 @@ namespace UnityEngine
 {
     public partial class Renderer
     {
+        Material[] mOwnMaterials;
+
+        // The renderer's own copies of its shared materials, made on first use; they become its
+        // shared ones.
         public Material[] materials
         {
-            get { return sharedMaterials; }
+            get
+            {
+                if (mOwnMaterials != sharedMaterials)
+                {
+                    sharedMaterials = mOwnMaterials = System.Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m));
+                }
+                return sharedMaterials;
+            }
             set { sharedMaterials = value; }
         }
 

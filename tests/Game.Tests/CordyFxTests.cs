@@ -179,13 +179,13 @@ public class CordyFxTests : GameTest
 
         // The unit box's nearest point is 20 from the player, beyond both levels: the farthest wins.
         Host.RunFrame();
-        Assert.Same(far, material.shader);
+        Assert.Same(far, lod.renderer.sharedMaterial.shader);
         lod.transform.position = new Vector3(6.5f, 0.5f, 0);
         Host.RunFrames(2, 0.6f);
-        Assert.Same(mid, material.shader);
+        Assert.Same(mid, lod.renderer.sharedMaterial.shader);
         lod.transform.position = new Vector3(1.5f, 0.5f, 0);
         Host.RunFrames(2, 0.6f);
-        Assert.Same(orig, material.shader);
+        Assert.Same(orig, lod.renderer.sharedMaterial.shader);
     }
 
     [Fact]

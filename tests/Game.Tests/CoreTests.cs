@@ -301,4 +301,16 @@ public class CoreTests : GameTest
         Host.RunFrame();
         Assert.Equal(1, guiCalls);
     }
+
+    [Fact]
+    public void DispatcherReachesAPrivateActionAsMessagesDo()
+    {
+        SimpleFloatFX floater = Make<SimpleFloatFX>("Floater", f => { f.rate = 0.25f; f.factor = 90; });
+        Emitter emitter = Make<Emitter>("Switch", e => e.defaultEvents = new[] { new Dispatcher.Event { name = "onFired", target = floater.gameObject, actionName = "Pause" } });
+        Host.RunFrame();
+        emitter.Fire();
+        float y = floater.transform.localEulerAngles.y;
+        Host.RunFrames(10);
+        Assert.Equal(y, floater.transform.localEulerAngles.y);
+    }
 }

@@ -271,4 +271,20 @@ public class FlowTests : GameTest
         Host.RunFrames(30); // slows by 20 units/s²
         Assert.Equal(0, npc.plane.vel.x, 3);
     }
+
+    [Fact]
+    public void TwoLevelLoadsInOneFrameLoadBothInOrder()
+    {
+        var loaded = new List<string>();
+        Host.RegisterScene("left", () => loaded.Add("left"));
+        Host.RegisterScene("right", () => loaded.Add("right"));
+        int finished = 0;
+        foreach (string level in new[] { "left", "right" })
+        {
+            Make<LoadLevelReference>(level, r => { r.levelName = level; r.async = true; }).onFinishedLoading += s => ++finished;
+        }
+        Host.RunFrames(3);
+        Assert.Equal(new[] { "left", "right" }, loaded);
+        Assert.Equal(2, finished);
+    }
 }

@@ -55,4 +55,68 @@ public class FxTests : GameTest
         Host.RunFrames(61);
         Assert.Equal(0, burst.particleCount);
     }
+
+    [Fact]
+    public void ZapLightsItsRigsTubesAsItTravelsAndPutsThemOut()
+    {
+        var rig = new GameObject("Rig").transform;
+        var glow = new Material { name = "Glow" };
+        TubeFX tube = Make<TubeFX>("(0, 0, 0, 1) (10, 0, 0, 1)", t => { t.transform.parent = rig; t.resolutionAlong = 4; t.resolutionAround = 6;
+            t.innerRadius = 1; t.outerRadius = 2; t.innerMaterial = glow; });
+        ZapFX zap = Make<ZapFX>("Zap", z => { z.alternateRoot = rig; z.duration = 1; });
+        Host.RunFrame();
+        Material inner = tube.transform.Find("Inner").GetComponent<Renderer>().sharedMaterial;
+        Assert.Equal(30, tube.transform.Find("Outer").GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+        Assert.Equal(0f, inner.color.a);
+
+        Dispatcher.Send(zap.gameObject, "TravelForwardAndLight", null);
+        Host.RunFrames(30);
+        Assert.Equal(0.5f, inner.color.a, 1);
+        Dispatcher.Send(zap.gameObject, "SetOff", null);
+        Assert.Equal(0f, inner.color.a);
+        Assert.Equal(1f, glow.color.a);
+    }
+
+    [Fact]
+    public void RenderQueueBoostRaisesEachRenderersOwnMaterialsOnce()
+    {
+        var shared = new Material { renderQueue = 2450 };
+        RenderQueueBoostFX boost = Make<RenderQueueBoostFX>("Boost", b => b.renderQueue = 10);
+        Renderer[] renderers = { Child<MeshRenderer>(boost, "A"), Child<MeshRenderer>(boost, "B") };
+        foreach (Renderer r in renderers)
+        {
+            r.sharedMaterial = shared;
+        }
+        Host.RunFrame();
+        Assert.Equal(2460, renderers[0].sharedMaterial.renderQueue);
+        Assert.Equal(2460, renderers[1].sharedMaterial.renderQueue);
+        Assert.Equal(2450, shared.renderQueue);
+    }
+
+    [Fact]
+    public void EachLightningFromAPrefabFadesItsOwnMaterial()
+    {
+        var bolt = Make<LightningFX>("Bolt", b => b.lightningMaterial = new Material { name = "Bolt" });
+        var prefab = new GameObject("Lightning");
+        bolt.transform.parent = prefab.transform;
+        prefab.AddComponent<LightningController>().coolDownTime = 0.25f;
+        ZapFX zap = Make<ZapFX>("Zap", z => { z.lightningPrefab = prefab.GetComponent<LightningController>(); z.duration = 0.1f; z.doDamp = true; });
+        Host.RunFrame();
+        Dispatcher.Send(zap.gameObject, "Zap", null);
+        Host.RunFrames(30);
+
+        Dispatcher.Send(zap.gameObject, "Zap", null);
+        LineRenderer line = GameObject.Find("Lightning(Clone)").GetComponentInChildren<LineRenderer>();
+        Assert.Equal(1f, line.sharedMaterial.color.a);
+        Host.RunFrames(30);
+        Assert.True(line.sharedMaterial.color.a <= 0);
+    }
+
+    [Fact]
+    public void DepthOfFieldPanelWithoutItsCameraStillShowsItsQuad()
+    {
+        FakeDoFPanelFX panel = Make<FakeDoFPanelFX>("Panel");
+        Host.RunFrame();
+        Assert.IsType<RenderTexture>(panel.GetComponent<Renderer>().sharedMaterial.mainTexture);
+    }
 }
