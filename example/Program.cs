@@ -37,6 +37,14 @@ static class Program
         managers.AddComponent<BillingMgr>();
         managers.AddComponent<Purchase>();
 
+        // The level's settings name its music, which the jukebox plays when the level flow starts it.
+        var sound = new GameObject("Jukebox");
+        sound.SetActive(false);
+        sound.AddComponent<Jukebox>().music = new[] { new Jukebox.Music { id = "forest", clip = new AudioClip { name = "Forest theme", length = 60 } } };
+        sound.SetActive(true);
+        managers.AddComponent<LevelSettings>().musicId = "forest";
+        managers.AddComponent<MetagameHelper>().skipIrisIn = true;
+
         var camera = new GameObject("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
 
@@ -167,6 +175,8 @@ static class Program
                 + "; player at x " + Cordy.Inst.transform.position.x.ToString("0.00"));
         }
         Host.SetKey(KeyCode.RightArrow, false);
+        AudioSource music = Jukebox.Inst.GetComponent<AudioSource>();
+        Console.WriteLine("level music: " + (music.isPlaying ? music.clip.name : "none") + " at volume " + music.volume);
         Host.RunFrames(30);
         Host.SetKey(KeyCode.Space, true);
         float peak = 0f;

@@ -105,6 +105,7 @@ public class Game : ReloadableMonoBehaviour
 	void Awake()
 	{
 		Inst = this;
+		GamePrefs.Load();
 		Options.StaticInitialize();
 		FlurryHelper.StaticInitialize();
 		GameStatusData.StaticInitialize();

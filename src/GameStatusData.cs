@@ -47,6 +47,12 @@ public class GameStatusData : IStorable
 		{
 			Inst.levelData = System.Array.ConvertAll( LevelDatabase.Inst.data, level => new LevelStatusData { sceneName = level.levelFileName } );
 		}
+		// The special levels not yet completed are still playable.
+		SpecialLevelProgress.removeMeFromPlayeableLevels.Clear();
+		for( int i = 0; i < Inst.levelData.Length; ++i )
+		{
+			if( !LevelDatabase.Inst.data[i].isRegularLevel && !Inst.levelData[i].completed ) SpecialLevelProgress.removeMeFromPlayeableLevels.Add( LevelDatabase.Inst.data[i].levelName );
+		}
 	}
 		
 	/// <summary>

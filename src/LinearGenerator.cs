@@ -106,8 +106,6 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 	{
 		paused = true;
 		mResuming = false;
-
-        StopAllSequences();
 	}
 		
 	public void Unpause(Dispatcher sender)

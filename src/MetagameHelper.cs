@@ -170,6 +170,8 @@ public class MetagameHelper : Dispatcher, IDynamicActor
         if (!skipIrisIn)
             yield return StartCoroutine(RunIris(IrisType.Out));
         yield return StartCoroutine(RunPhase(FlowStatus.CustomIntro, onCustomIntro));
+        if (LevelSettings.Inst != null)
+            LevelSettings.Inst.Initialize();
         yield return StartCoroutine(RunPhase(FlowStatus.Gameplay, onGameplayBegin, true));
         yield return StartCoroutine(RunPhase(FlowStatus.CustomOutro, onCustomOutro));
         mStatus = FlowStatus.IrisClosing;

@@ -36,8 +36,10 @@ public partial class Options : IStorable {
 	public Color DefaultHueColor, OpeningHueColor, StartHueColor, FinalHueColor;
 	public float DefaultHueTime, OpeningHueTime, StartHueTime, FinalHueTime;
 	
+    // The saved options, else fresh ones, cleared.
     public static void StaticInitialize() {
-        if (Inst == null) Inst = new Options();
+        if (Inst == null && PlayerPrefs.HasKey(kSaveKey)) Inst = new Serializer { doc = PlayerPrefsX.GetXmlDocument(kSaveKey) }.Load<Options>();
+        if (Inst == null) { Inst = new Options(); Inst.Clear(); }
     }
 
 	public const string kSaveKey = "Options";

@@ -1,5 +1,6 @@
 /*
- * Writes objects into an XML document, doc, by their public fields and properties.
+ * Writes objects into an XML document, doc, by their public fields and properties, and reads
+ * them back.
  */
 using System.Xml;
 using System.Xml.Serialization;
@@ -14,5 +15,10 @@ public class Serializer
 		{
 			new XmlSerializer(obj.GetType()).Serialize(writer, obj);
 		}
+	}
+
+	public T Load<T>()
+	{
+		return (T)new XmlSerializer(typeof(T)).Deserialize(new XmlNodeReader(doc));
 	}
 }

@@ -63,7 +63,7 @@ public class TimeBandit : ReloadableMonoBehaviour
             t = Time.realtimeSinceStartup - origTime;
             timeToUse = Mathf.Clamp(t, 0f, timeout);
             
-            Time.timeScale = Mathf.Lerp(oldTimeScale, 1f, timeToUse / timeout);
+            Time.timeScale = Mathf.Lerp(oldTimeScale, 1f, timeout > 0f ? timeToUse / timeout : 1f);
             
             yield return null;
         }

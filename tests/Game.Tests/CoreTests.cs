@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
             map.Clear();
         }
         GamePrefs.sIsLoaded = false;
+        Options.Inst = null;
     }
 
     [System.Runtime.InteropServices.DllImport("libc")]

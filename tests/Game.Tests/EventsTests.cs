@@ -267,4 +267,18 @@ public class EventsTests : GameTest
         Application.LoadLevel("vault");
         Assert.True(door.activeSelf);
     }
+
+    [Fact]
+    public void TimeBanditGivesTimeBackAtEachRelease()
+    {
+        TimeBandit bandit = Make<TimeBandit>("Bandit", b => { b.timeScale = 0.25f; b.duration = 0.5f; b.timeout = 0.5f; });
+        for (int i = 0; i < 2; ++i)
+        {
+            Pull(bandit, "ApplyTimeScale");
+            Pull(bandit, "ReleaseTimeScale");
+            Host.RunFrames(30, 0.05f);
+            Assert.Equal(1f, Time.timeScale);
+        }
+        Assert.False(float.IsNaN(Time.time));
+    }
 }

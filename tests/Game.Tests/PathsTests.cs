@@ -230,4 +230,18 @@ public class PathsTests : GameTest
         Near(Vector3.forward, mesh.normals[2]);
         Assert.Equal(1 / 3f, mesh.uv[0].x, 5);
     }
+
+    [Fact]
+    public void PausedLinearGeneratorCarriesOnWhenUnpaused()
+    {
+        LinearGenerator linear = Make<LinearGenerator>("Linear", g => g.duration = 2f);
+        Send(linear, "PlayAndStop");
+        Host.RunFrames(4, 0.25f);
+        Send(linear, "Pause");
+        Host.RunFrames(4, 0.25f);
+        Assert.Equal(0.5f, linear.ratio, 4);
+        Send(linear, "Unpause");
+        Host.RunFrames(2, 0.25f);
+        Assert.Equal(0.75f, linear.ratio, 4);
+    }
 }

@@ -12,7 +12,7 @@ public class SaveTests : GameTest
     {
         Make<LevelDatabase>("Levels", db => db.data = new[] {
             new LevelData { levelName = "Intro", levelFileName = "intro" },
-            new LevelData { levelName = "Forest", levelFileName = "forest" } });
+            new LevelData { levelName = "Forest", levelFileName = "forest", isRegularLevel = true } });
         return Make<Game>("Game");
     }
 
@@ -98,11 +98,11 @@ public class SaveTests : GameTest
         tag.ClearTag(tag);
         Assert.Empty(GameStatusData.Inst.levelData[1].levelTags);
 
-        SpecialLevelProgress.removeMeFromPlayeableLevels.AddRange(new[] { "tutorial", "intro" });
         Options.Inst.tutorialOn = true;
-        Make<TutorialOff>("Off").Trigger(null);
+        TutorialOff off = Make<TutorialOff>("Off");
+        Make<Dispatcher>("Lever", d => d.defaultEvents = new[] { new Dispatcher.Event { name = "pulled", target = off.gameObject, actionName = "Trigger" } }).DispatchAction();
         Assert.False(Options.Inst.tutorialOn);
-        Assert.Equal(new[] { "intro" }, SpecialLevelProgress.removeMeFromPlayeableLevels);
+        Assert.Empty(SpecialLevelProgress.removeMeFromPlayeableLevels); // the special level "Intro" is left
     }
 
     [Fact]
@@ -163,7 +163,7 @@ public class SaveTests : GameTest
         settings.Initialize();
         Assert.False(jukebox.GetComponent<AudioSource>().isPlaying);
         game.isEarthMusic = true;
-        settings.Initialize();
+        Make<MetagameHelper>("Flow", m => m.skipIrisIn = true); // the level's start starts its music
         Host.RunFrames(90, 0.02f);
         AudioSource source = jukebox.GetComponent<AudioSource>();
         Assert.Same(song, source.clip);
@@ -202,5 +202,34 @@ public class SaveTests : GameTest
         Assert.Equal(2, DeviceInfo.DI_GetCurrentLanguage().Length);
         Assert.False(DeviceInfo.DI_IsMusicPlaying());
         Assert.True(DeviceInfo.DI_GetCurrentUsedMemory() > 0);
+    }
+
+    [Fact]
+    public void TheGameStartsFromTheSavedPrefs()
+    {
+        MakeLevel();
+        GameStatusData.Inst.Save(); // the save file holds 128 bytes or more
+        GamePrefs.Set("flag", true, true);
+        GamePrefs.Set("name", "me", true);
+        Host.Clear();
+        Restart();
+        MakeLevel();
+        Assert.True(GamePrefs.Get<bool>("flag"));
+        Assert.Equal("me", GamePrefs.Get<string>("name"));
+    }
+
+    [Fact]
+    public void TheGameStartsFromTheSavedOptionsOrClearedOnes()
+    {
+        MakeLevel();
+        Assert.True(Options.Inst.soundOn && Options.Inst.musicOn);
+        Options.Inst.difficulty = Difficulty.Hard;
+        Options.Inst.graphicSetting = GraphicSetting.Low;
+        Options.Inst.Save();
+        Host.Clear();
+        Restart();
+        MakeLevel();
+        Assert.Equal(Difficulty.Hard, Options.Inst.difficulty);
+        Assert.Equal(GraphicSetting.Low, Options.Inst.mGraphicSetting);
     }
 }
