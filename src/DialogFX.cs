@@ -31,26 +31,70 @@ public class DialogFX : ReloadableMonoBehaviour {
   private bool mPointAtIsBotHackValue = false;
   private CoroutineHandle coro;
   
+  private Vector3[] mBubblePlaces = null;
+
   // Config
+  // The bubbles fold away and are destroyed.
   public void Remove(Dispatcher d) { 
+    SetShowing(false);
+    foreach (Transform t in mBubbles)
+      StartCoroutine(HideLayer(t));
   }
   
-  public void Disable(Dispatcher d) { }
+  // The bubbles fold down one after another, then hide.
+  public void Disable(Dispatcher d) {
+    if (mIsShowing)
+      StartCoroutine(HideAllThenRoot());
+    SetShowing(false);
+  }
   
+  // The bubbles show in their places with the text for textKey, and the sound plays.
   public void Enable(Dispatcher d) { 
+    StopAllCoroutines();
+    for (int i = 0; i < mBubbles.Length; i++)
+      mBubbles[i].localPosition = mBubblePlaces[i];
+    foreach (TextField text in mRoot.GetComponentsInChildren<TextField>(true))
+      text.text = textKey;
+    mRoot.gameObject.SetActive(true);
+    mSource.Play();
+    SetShowing(true);
+  }
+
+  void SetShowing(bool show) {
+    if (show != mIsShowing)
+      dialogShowingCount += show ? 1 : -1;
+    mIsShowing = show;
   }
 
   void OnDisable() {
+    SetShowing(false);
   }
   // Awake / Start / Update
 
+  // The bubbles are the layers of the anim below; hidden until enabled.
   void Awake() {
+    mSource = GetComponent<AudioSource>();
+    anim = GetComponentInChildren<Anim>();
+    mRoot = anim.transform;
+    mBubbles = System.Array.ConvertAll(anim.GetComponentsInChildren<AnimLayer>(true), l => l.transform);
+    mBubblePlaces = System.Array.ConvertAll(mBubbles, t => t.localPosition);
+    mRoot.gameObject.SetActive(false);
   }
   
   void Start() {
+    mCamera = Camera.main;
+    if (mCamera != null)
+      mCameraRoot = mCamera.transform;
+    if (activeByDefault)
+      Enable(null);
   }
 
+	// The bubbles stand at their origin, facing the camera.
 	void LateUpdate () {
+		if (bubbleOrigin != null)
+			mRoot.position = bubbleOrigin.position;
+		if (mCameraRoot != null)
+			mRoot.rotation = mCameraRoot.rotation;
 	}
 
   IEnumerator HideLayer(Transform t) {
@@ -63,6 +107,11 @@ public class DialogFX : ReloadableMonoBehaviour {
       yield return new WaitForSeconds((1f / 45) * 2);	
     }
     Object.Destroy(t.gameObject);
+  }
+
+  IEnumerator HideAllThenRoot() {
+    yield return StartCoroutine(HideAll());
+    mRoot.gameObject.SetActive(false);
   }
 
   IEnumerator HideAll() {

@@ -25,7 +25,20 @@ public class PauseUI : ReloadableMonoBehaviour
     if (mVisible && !mHideRequested) {
       mHideRequested = true;
       SFX.Play("game_menu_close");
+      anim.PlayTrack(kTrackVanish, 1f, anim.loopType);
+      if (SelectionUI.Inst != null)
+        SelectionUI.Inst[SelectionUI.Index.Menu].DeactivateMenuSelection();
+      StartCoroutine(HideWhenVanished());
     }
+  }
+
+  // Once the vanish track has played the menu is hidden and can be shown again.
+  System.Collections.IEnumerator HideWhenVanished()
+  {
+    for (float t = 0; t < anim.length; t += Time.unscaledDeltaTime)
+      yield return null;
+    mVisible = false;
+    mHideRequested = false;
   }
 
   public void ToggleShowMenu(Dispatcher sender = null)
@@ -49,6 +62,8 @@ public class PauseUI : ReloadableMonoBehaviour
     mVisible = true;
     anim.PlayTrack(kTrackAppear, 1f, anim.loopType);
     SFX.Play("game_menu_open");
+    if (SelectionUI.Inst != null)
+      SelectionUI.Inst[SelectionUI.Index.Menu].ActivateMenuSelection(mSelectInfos);
   }
     
   void Awake()
@@ -63,8 +78,27 @@ public class PauseUI : ReloadableMonoBehaviour
     irisPrefab = null;
   }
 
+  SelectableButtonInfo[] mSelectInfos;
+
+  // The menu from its prefab; its reload button starts the level again.
   void Start()
   {
+    anim = AnimUtil.AddChild(gameObject, pausePrefab);
+    mSelectInfos = new SelectableButtonInfo[] {
+      new SelectableButtonInfo(anim.GetLayer("hud_reload_button"), "collision/hud_reload_button", "exclude/hud_reload_button", delegate { StartCoroutine(Reload()); }),
+    };
+  }
+
+  // Behind the closing iris, if there is one.
+  System.Collections.IEnumerator Reload()
+  {
+    Hide();
+    if (irisPrefab != null) {
+      Iris iris = (Iris)Instantiate(irisPrefab);
+      while (!iris.done)
+        yield return null;
+    }
+    Application.LoadLevel(Application.loadedLevelName);
   }
   
   void OnDestroy()

@@ -39,6 +39,9 @@ public class StoreUI2 : MonoBehaviour {
         mVisible = false;
         foreach (CordyRig rig in focusRigs)
             rig.gameObject.SetActive(false);
+        anim.PlayTrack(kTrackVanish);
+        if (SelectionUI.Inst != null)
+            SelectionUI.Inst[SelectionUI.Index.Menu].DeactivateMenuSelection();
     }
 
     // Showing puts the focused item on a preview rig.
@@ -54,6 +57,9 @@ public class StoreUI2 : MonoBehaviour {
         foreach (CordyRig rig in focusRigs)
             rig.gameObject.SetActive(true);
         EquipRigs();
+        anim.PlayTrack(kTrackAppear);
+        if (SelectionUI.Inst != null)
+            SelectionUI.Inst[SelectionUI.Index.Menu].ActivateMenuSelection(selectInfos, select_btn_buy);
     }
 
     public void EquipByIds(string id, string subId) {
@@ -119,8 +125,25 @@ public class StoreUI2 : MonoBehaviour {
         allEmitters = new List<ParticleEmitter>();
 	}
 	
+    // The screen from its prefab: buy (and wear) the focused item, buy the full game, continue, and
+    // the arrows page through the items.
 	void Start () {
+        anim = AnimUtil.AddChild(gameObject, costumeFlashPrefab);
+        selectInfos = new SelectableButtonInfo[] {
+            select_btn_buy = Button("buy", delegate { storeItems[focusedIndex].Buy(this); storeItems[focusedIndex].EquipOnCordy(this, focusedSubIndex); }),
+            select_btn_buyFullGame = Button("buyFullGame", delegate { Purchase.Inst.BuyFullGame(true, delegate { UpdateStuff(); }); }),
+            select_btn_continue = Button("continue", delegate { Hide(); }),
+            select_btn_arrowPrevious = Button("arrowPrevious", delegate { focusedIndex--; UpdateStuff(); }),
+            select_btn_arrowNext = Button("arrowNext", delegate { focusedIndex++; UpdateStuff(); }),
+        };
+        SelectableButtonInfo.AutoConnectSelectables(selectInfos);
 	}
+
+    private SelectableButtonInfo[] selectInfos;
+
+    private SelectableButtonInfo Button(string name, Delegates.Action onClicked) {
+        return new SelectableButtonInfo(anim.GetLayer(name), "collision/" + name, "exclude/" + name, onClicked);
+    }
 
     private void OnDestroy() {
         if (sInst == this)
@@ -165,7 +188,11 @@ public class StoreUI2 : MonoBehaviour {
     private void IndicateTap() {
     }
 
+    // The focused item, wrapped round the ends, on the preview rigs.
     private void UpdateStuff() {
+        focusedIndex = (focusedIndex + storeItems.Length) % storeItems.Length;
+        focusedSubIndex = 0;
+        EquipRigs();
     }
 
     private void SetPreviewRigPositions(UIButtonInfo btn_arrowPrevious, UIButtonInfo btn_arrowNext) {

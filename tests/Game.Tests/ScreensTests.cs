@@ -149,4 +149,104 @@ public class ScreensTests : GameTest
         Assert.False(audio.GetComponentsInChildren<Sprite>()[0].mVisible);    // icon_on hidden, icon_off shown
         Assert.True(audio.GetComponentsInChildren<Sprite>()[1].mVisible);
     }
+    static Anim Cursor() => MenuPrefab("CursorPrefab", new[] { "frame" }, new[] { "box" }, "bracketdownright", "bracketdownleft", "bracketupright", "bracketupleft");
+
+    static void Press(KeyCode key)
+    {
+        Host.SetKey(key, true);
+        Host.RunFrames(2);
+        Host.SetKey(key, false);
+    }
+
+    static Dispatcher Sends(GameObject target, string action) => Make<Dispatcher>(action, d => d.defaultEvents = new[] {
+        new Dispatcher.Event { name = action, target = target, actionName = action } });
+
+    [Fact]
+    public void PauseMenuTogglesThroughItsActionAndReloadsTheLevel()
+    {
+        int loads = 0;
+        Host.RegisterScene("Level", () => ++loads);
+        Application.LoadLevel("Level");
+        Make<UpdateMgr>("Managers");
+        Make<SelectionUI>("Selection", s => s.prefab = Cursor());
+        AnimTrack[] tracks = new AnimTrack[6];
+        for (int i = 0; i < 6; i++)
+            tracks[i] = new AnimTrack { positionY = new AnimationCurve(new Keyframe(0, i), new Keyframe(0.5f, i)) };
+        Anim prefab = MenuPrefab("PausePrefab", new[] { "hud_reload_button", "hud_more_button", "hud_skip_button", "hud_undo_button",
+            "win_text", "menu_text", "star1", "star2", "star3" }, new[] { "box" });
+        prefab.transform.Find("hud_reload_button").GetComponent<AnimLayer>().tracks = tracks;
+        PauseUI pause = Make<PauseUI>("Pause", p => p.pausePrefab = prefab);
+        Dispatcher toggle = Sends(pause.gameObject, "ToggleShowMenu");
+        Host.RunFrame();
+
+        toggle.DispatchAction();
+        Host.RunFrames(2);
+        Anim anim = pause.GetComponentInChildren<Anim>();
+        Assert.Equal(0, anim.currentTrackIndex);                 // appear
+        toggle.DispatchAction();
+        Assert.Equal(5, anim.currentTrackIndex);                 // vanish
+        Host.RunFrames(40);
+        toggle.DispatchAction();
+        Assert.Equal(0, anim.currentTrackIndex);                 // shown again
+        Host.RunFrames(2);
+        Press(KeyCode.Return);
+        Host.RunFrames(2);
+        Assert.Equal(2, loads);
+    }
+
+    [Fact]
+    public void StorePagesToAnItemBuysItWithGearsWearsItAndLeavesTheFullGameUnpaid()
+    {
+        Make<UpdateMgr>("Managers");
+        Make<GameEventMgr>("Events");
+        Make<BillingMgr>("Billing");
+        Purchase purchase = Make<Purchase>("Purchase", p => p.DB = new[] {
+            new Purchase.ItemData { ID = "hat", Price = 40 }, new Purchase.ItemData { ID = "crown", Price = 100 } });
+        purchase.savedGearData.sync_gearCount.current = 100;
+        Cordy cordy = CordyTests.MakePlayer();
+        cordy.rig.headJoint = new GameObject("Head").transform;
+        StoreUI2.StoreItem Item(string id) => new StoreUI2.StoreItem { ID = id, theGoods = new[] {
+            new StoreUI2.CostumeOrColor { ID = "red", category = StoreUI2.Category.Costume, costume = new GameObject(id).transform } } };
+        Make<SelectionUI>("Selection", s => s.prefab = Cursor());
+        Anim prefab = MenuPrefab("StorePrefab", new[] { "buy", "buyFullGame", "continue", "arrowPrevious", "arrowNext" }, new[] { "box" });
+        StoreUI2 store = Make<StoreUI2>("Store", s => { s.storeItems = new[] { Item("hat"), Item("crown") }; s.costumeFlashPrefab = prefab; });
+        Host.RunFrame();
+
+        Sends(store.gameObject, "ToggleShowMenu").DispatchAction();
+        Host.RunFrames(2);
+        Press(KeyCode.LeftArrow);       // from buy round to the next arrow
+        Press(KeyCode.Return);          // the crown
+        Press(KeyCode.RightArrow);      // back to buy
+        Press(KeyCode.Return);
+        Assert.Equal(0, purchase.savedGearData.sync_gearCount.current);
+        Assert.Equal("crown", purchase.savedData.equippedCostumeID);
+        Assert.Equal(1, cordy.rig.headJoint.childCount);
+
+        Press(KeyCode.RightArrow);      // buy full game
+        Press(KeyCode.Return);
+        Host.RunFrames(5);
+        Assert.False(purchase.savedData.previousFullGame || purchase.savedData.hasPurchasedAnything);
+    }
+
+    [Fact]
+    public void HintBotShowsItsDialogWithItsTextUntilTheDialogIsDisabled()
+    {
+        Make<CordyInput>("Input");
+        HintBot bot = Make<HintBot>("HintBot", h => h.textKey = "hint_jump");
+        Anim bubbles = AnimPrefab(null, "bubble1", "bubble2");
+        Make<DialogFX>("Dialog", d => bubbles.transform.parent = d.transform).transform.parent = bot.transform;
+        Host.RunFrame();
+        Assert.False(bubbles.gameObject.activeInHierarchy);
+
+        Sends(bot.gameObject, "HintActivate").DispatchAction();
+        Host.RunFrame();
+        Assert.Equal(1, DialogFX.dialogShowingCount);
+        Assert.True(bubbles.gameObject.activeInHierarchy);
+        Assert.Equal("hint_jump", Text(bubbles, "bubble1"));
+
+        Sends(bubbles.transform.parent.gameObject, "Disable").DispatchAction();
+        Host.RunFrames(100, 0.2f);
+        Assert.Equal(0, DialogFX.dialogShowingCount);
+        Assert.False(bubbles.gameObject.activeInHierarchy);
+    }
 }
