@@ -81,6 +81,9 @@ public class CordyJump : ReloadableMonoBehaviour, ICordyController
 			if (!mCordy.IsGrounded)
 			{
 				mWantsSuperJump = true;
+				// A press in the air is the double jump, which the jump controller lifts while held.
+				RenewDoubleJump();
+				mCordy.RequestController(this, false);
 				return;
 			}
 		}

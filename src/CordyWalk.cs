@@ -260,6 +260,10 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 
 		if (mCordy.IsGrounded)
 		{
+			// Reaching the breaking speed on the ground arms the breaker a few steps later.
+			if (breakerDelay <= 0 && !canBreakObjectNow && Mathf.Abs(mCordy.plane.vel.x) >= breakingSpeed)
+				breakerDelay = 3;
+
 			if (breakerDelay > 0 && --breakerDelay <= 0)
 			{
 				if (!canBreakObjectNow && Mathf.Abs(mCordy.plane.vel.x) >= breakObjectEnterSpeed)

@@ -258,4 +258,45 @@ public class CordyTests : GameTest
         Assert.False(cordy.LiftingSomething);
         Assert.True(ball.transform.position.x > 3f, "thrown to " + ball.transform.position.x);
     }
+
+    [Fact]
+    public void PlayerRunningAtBreakSpeedWithJumpHeldSuperJumpsOnTheNextJump()
+    {
+        Make<ButtonMgr>("Buttons");
+        Cordy cordy = MakePlayer();
+        cordy.controller_walk.breakObjectEnterSpeed = 5;
+        cordy.controller_walk.naturalMaxSpeed = cordy.controller_walk.slopeMaxSpeed = 7;
+        // Held jump hops once and runs on at 7; the breaker arms with jump held, so the next press
+        // leaves at the ultra jump force.
+        Host.SetKey(KeyCode.LeftArrow, true);
+        Host.SetKey(KeyCode.Space, true);
+        float hop = Peak(cordy);
+        Host.SetKey(KeyCode.Space, false);
+        Host.RunFrame();
+        Host.SetKey(KeyCode.Space, true);
+        float peak = Peak(cordy);
+        Assert.True(peak > 4 * hop, "super jump peak " + peak + " vs " + hop);
+    }
+
+    [Fact]
+    public void PlayerDoubleJumpsOnASecondPressInTheAir()
+    {
+        Make<ButtonMgr>("Buttons");
+        Cordy cordy = MakePlayer();
+        cordy.controller_jump.doubleJumpPeak = 8;
+        int doubles = 0;
+        cordy.controller_jump.onDoubleJump += () => ++doubles;
+        // The second press, held, lifts at doubleJumpPeak until let go; the player lands walking.
+        Host.SetKey(KeyCode.Space, true);
+        Host.RunFrames(10);
+        Host.SetKey(KeyCode.Space, false);
+        Host.RunFrame();
+        Host.SetKey(KeyCode.Space, true);
+        Host.RunFrames(20);
+        Host.SetKey(KeyCode.Space, false);
+        float peak = Peak(cordy);
+        Assert.Equal(1, doubles);
+        Assert.True(peak > 4f, "double jump peak " + peak);
+        Assert.Same(cordy.controller_walk, cordy.controller);
+    }
 }
