@@ -364,6 +364,8 @@ public class Cordy : CharacterBody
 
     protected override void FixedUpdate()
     {
+        // The player turns at every plane toggle it runs through, unless DisablePlaneToggle said not to.
+        mWantsToggle = isEnabled ? 1 : 0;
         base.FixedUpdate();
         HandleControllerChange();
 

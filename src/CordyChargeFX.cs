@@ -46,8 +46,19 @@ public class CordyChargeFX : ReloadableMonoBehaviour
     {
     }
 
+    // While the charge is on, the zaps burst at the player flashSpeed times a second.
     void Update()
     {
+        if (!mIsActive)
+            AddEffects();
+
+        bool flash = Mathf.Repeat(Time.time * flashSpeed, 1f) < 0.5f;
+        if (flash && !mFlashing && zapEmitter != null)
+        {
+            zapEmitterTransform.position = mCordy.transform.position;
+            zapEmitter.emitter.Emit();
+        }
+        mFlashing = flash;
     }
 
     void OnBeforeGather()
@@ -58,8 +69,19 @@ public class CordyChargeFX : ReloadableMonoBehaviour
     {
     }
 
+    // A copy of the zap emitter under this object, not emitting until a flash.
     void AddEffects()
     {
+        mIsActive = true;
+        mCordy = GetComponentInParent<Cordy>() ?? Cordy.Inst;
+        if (zapParticleEmitter == null || mCordy == null)
+            return;
+
+        zapEmitter = new GlobalEmitters.Emitter { emitterPrefab = zapParticleEmitter };
+        zapEmitter.emitter = (ParticleEmitter)Instantiate(zapParticleEmitter);
+        zapEmitter.emitter.emit = false;
+        zapEmitterTransform = zapEmitter.transform = zapEmitter.emitter.transform;
+        zapEmitterTransform.parent = transform;
     }
 
     void RemoveEffects()

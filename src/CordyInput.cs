@@ -169,6 +169,8 @@ public class CordyInput : ReloadableMonoBehaviour
                 if (spendTargets[spendTargets.Count - 1].CanPay())
                     spendTargets[spendTargets.Count - 1].OnSpendButton();
             }
+            else if (thrower != null && mCordy.LiftingSomething)
+                thrower.ThrowHeldObject();
             else if (mCachedBestTouchTarget != null && thrower != null)
                 thrower.ThrowCord();
         }

@@ -32,8 +32,12 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 	float mIsGroundedTimer;
 	bool mIdleDragged;
 
+	// Lets go of the pulled target.
 	public void ClearPullTarget()
 	{
+		if (mPullTarget != null)
+			mPullTarget.detach();
+		mPullTarget = null;
 	}
 
 
@@ -66,6 +70,9 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 
 	public void FixedUpdateController()
 	{
+		if (!mCordy.input.ButtonStay(Cordy.InputButtons.grab))
+			mCordy.RequestController(mCordy.controller_walk, false);
+
 		CheckPullDirection();
 
 		mIsGroundedTimer -= FixedUpdateHandler.DeltaTime;
@@ -118,6 +125,7 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 		mCordy.plane.body.drag = mOrigDrag;
 		mState = State.Idle;
 		mPullHook.enabled = false;
+		ClearPullTarget();
 	}
 
 	void OnSensorEnterOrStay(Collider c)
@@ -142,6 +150,10 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 				mCordy.plane.body.stressMass = Mathf.Max(pullable.body.mass * mPullTarget.pullMassFactor, mCordy.plane.mass);
 
 			mPullHook.enabled = true;
+
+			// Holding the grab at a pullable takes hold of it.
+			if (mCordy.input.ButtonStay(Cordy.InputButtons.grab))
+				mCordy.RequestController(this, false);
 
 			if (pullable.isNode)
 				mIsGroundedTimer = 0.005f;

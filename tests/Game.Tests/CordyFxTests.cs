@@ -216,4 +216,25 @@ public class CordyFxTests : GameTest
         Assert.Equal("hat", purchase.savedData.equippedCostumeID);
         Assert.Equal("red", purchase.savedData.equippedCostumeSubID);
     }
+
+    [Fact]
+    public void MagnetBoostShowsTheChargeInZapsAtThePlayer()
+    {
+        Make<ButtonMgr>("Buttons");
+        Cordy cordy = CordyTests.MakePlayer();
+        var magnet = Make<MagnetBot>("Magnet", m => { m.magnetBoostSpeed = 12; m.mBoostCooldown = 0.5f; m.gameObject.AddComponent<MeshRenderer>(); });
+        var charge = Child<CordyChargeFX>(magnet, "Charge");
+        charge.flashSpeed = 10;
+        charge.zapParticleEmitter = new GameObject("Zaps").AddComponent<ParticleEmitter>();
+        charge.zapParticleEmitter.minEnergy = charge.zapParticleEmitter.maxEnergy = 0.2f;
+        Host.RunFrames(2);
+        magnet.AttachToCordy();
+        Host.SetKey(KeyCode.X, true);
+        Host.RunFrames(10);
+        var zaps = GameObject.Find("Zaps(Clone)").GetComponent<ParticleEmitter>();
+        Assert.True(zaps.particleCount > 0);
+        Assert.True(Vector3.Distance(zaps.transform.position, cordy.transform.position) < 0.5f);
+        Host.RunFrames(60);
+        Assert.Equal(0, zaps.particleCount);
+    }
 }

@@ -258,4 +258,47 @@ public class CordyTests : GameTest
         Assert.False(cordy.LiftingSomething);
         Assert.True(ball.transform.position.x > 3f, "thrown to " + ball.transform.position.x);
     }
+
+    [Fact]
+    public void PlayerHoldingGrabAtABlockPullsItAlongAndLetsGoOnRelease()
+    {
+        Make<ButtonMgr>("Buttons");
+        Cordy cordy = MakePlayer();
+        cordy.gameObject.AddComponent<PullHook>();
+        cordy.gameObject.AddComponent<CordyPull>().InitializeController(cordy);
+        PullableBlock block = Make<PullableBlock>("Cart", b => { b.transform.position = new Vector3(1, 0.5f, 0); b.gameObject.AddComponent<Rigidbody>().useGravity = false; });
+        var touch = block.gameObject.AddComponent<BoxCollider>();
+        Host.SetKey(KeyCode.X, true);
+        Host.SetKey(KeyCode.RightArrow, true);
+        Host.RunFrames(10);
+        cordy.SendMessage("OnSensorEnterOrStay", touch);
+        Host.RunFrames(30);
+        Assert.IsType<CordyPull>(cordy.controller);
+        Assert.True(block.transform.position.x > 2f, "pulled to " + block.transform.position.x);
+
+        Host.SetKey(KeyCode.X, false);
+        Host.RunFrames(3);
+        Assert.Same(cordy.controller_walk, cordy.controller);
+        Assert.True(block.body.isKinematic);
+    }
+
+    [Fact]
+    public void PlayerLiftsABallWithTheActionKeyAndThrowsItWithTheNext()
+    {
+        Make<ButtonMgr>("Buttons");
+        Make<TouchableManager>("Touchables");
+        Cordy cordy = MakePlayer();
+        Ball ball = Make<Ball>("Ball", b => { b.gameObject.AddComponent<Rigidbody>(); b.transform.position = new Vector3(5, 0.5f, 0); });
+        Make<Outlet>("Outlet", o => { o.moveType = Outlet.MoveType.PullThisToCordy; o.transform.parent = ball.transform; });
+        Host.RunFrame();
+        Host.SetKey(KeyCode.X, true);
+        Host.RunFrames(40);
+        Assert.True(cordy.LiftingSomething);
+        Host.SetKey(KeyCode.X, false);
+        Host.RunFrame();
+        Host.SetKey(KeyCode.X, true);
+        Host.RunFrames(10);
+        Assert.False(cordy.LiftingSomething);
+        Assert.True(ball.transform.position.x > 3f, "thrown to " + ball.transform.position.x);
+    }
 }

@@ -271,6 +271,8 @@ public class PlaneTests : GameTest
     [Fact]
     public void PlayerPullsABlockAlongAndLetsGo()
     {
+        Make<ButtonMgr>("Buttons");
+        Host.SetKey(KeyCode.X, true);
         Cordy cordy = CordyTests.MakePlayer();
         cordy.gameObject.AddComponent<PullHook>().enabled = false;
         CordyPull pull = cordy.gameObject.AddComponent<CordyPull>();
@@ -331,5 +333,23 @@ public class PlaneTests : GameTest
         Host.RunFrames(60, 0.02f);
         Assert.True(jumper.IsGrounded);
         Assert.Equal(2f, jumper.transform.position.y, 2);
+    }
+
+    [Fact]
+    public void PlayerRunningThroughAPlaneToggleTurnsOntoItsOtherPlane()
+    {
+        Make<ButtonMgr>("Buttons");
+        Cordy cordy = CordyTests.MakePlayer();
+        cordy.SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.back));
+        PlaneToggle corner = Make<PlaneToggle>("Corner", t => { t.degrees1 = 180; t.degrees2 = 90; t.transform.position = new Vector3(1, 0, 0); });
+        Host.SetKey(KeyCode.RightArrow, true);
+        Host.RunFrames(20);
+        Touch(corner, cordy);
+        Host.RunFrames(2);
+        float x = cordy.transform.position.x;
+        Host.RunFrames(20);
+        Assert.True(Vector3.right == cordy.GetNormal());
+        Assert.Equal(x, cordy.transform.position.x, 3);
+        Assert.True(cordy.transform.position.z > 1f, "ran on to z " + cordy.transform.position.z);
     }
 }
