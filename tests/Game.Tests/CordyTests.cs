@@ -143,11 +143,6 @@ public class CordyTests : GameTest
         Assert.True(cordy.IsGrounded);
         Assert.Equal(0f, cordy.transform.position.y, 1);
         Assert.Same(cordy.controller_walk, cordy.controller);
-
-        // The super jump (CordyWalk's, unchecked) leaves at the ultra jump force: 23 against 10.
-        cordy.controller_jump.SuperJump(false);
-        Assert.True(Peak(cordy) > 4 * peak, "super jump peak vs " + peak);
-        Assert.True(cordy.IsGrounded);
     }
 
     static float Peak(Cordy cordy)
@@ -232,34 +227,6 @@ public class CordyTests : GameTest
     }
 
     [Fact]
-    public void PlayerPullsABallInWithTheCordLiftsItAndThrowsIt()
-    {
-        Cordy cordy = MakePlayer();
-        Ball ball = Make<Ball>("Ball", b =>
-        {
-            b.gameObject.AddComponent<Rigidbody>();
-            b.gameObject.AddComponent<SphereCollider>();
-            b.transform.position = new Vector3(5, 0.5f, 0);
-        });
-        Outlet outlet = Child<Outlet>(ball, "Outlet");
-        outlet.moveType = Outlet.MoveType.PullThisToCordy;
-        var cord = cordy.GetComponent<CordyThrow>();
-
-        cord.ThrowTo(outlet);
-        Host.RunFrames(40);
-        Assert.True(cordy.LiftingSomething);
-        Assert.Equal(0f, Vector3.Distance(new Vector3(0, 1, 0), ball.transform.position), 2);
-
-        int thrown = 0;
-        cord.onThrow += () => ++thrown;
-        cord.ThrowHeldObject();
-        Host.RunFrames(10);
-        Assert.Equal(1, thrown);
-        Assert.False(cordy.LiftingSomething);
-        Assert.True(ball.transform.position.x > 3f, "thrown to " + ball.transform.position.x);
-    }
-
-    [Fact]
     public void PlayerRunningAtBreakSpeedWithJumpHeldSuperJumpsOnTheNextJump()
     {
         Make<ButtonMgr>("Buttons");
@@ -298,5 +265,49 @@ public class CordyTests : GameTest
         Assert.Equal(1, doubles);
         Assert.True(peak > 4f, "double jump peak " + peak);
         Assert.Same(cordy.controller_walk, cordy.controller);
+    }
+
+    [Fact]
+    public void PlayerHoldingGrabAtABlockPullsItAlongAndLetsGoOnRelease()
+    {
+        Make<ButtonMgr>("Buttons");
+        Cordy cordy = MakePlayer();
+        cordy.gameObject.AddComponent<PullHook>();
+        cordy.gameObject.AddComponent<CordyPull>().InitializeController(cordy);
+        PullableBlock block = Make<PullableBlock>("Cart", b => { b.transform.position = new Vector3(1, 0.5f, 0); b.gameObject.AddComponent<Rigidbody>().useGravity = false; });
+        var touch = block.gameObject.AddComponent<BoxCollider>();
+        Host.SetKey(KeyCode.X, true);
+        Host.SetKey(KeyCode.RightArrow, true);
+        Host.RunFrames(10);
+        cordy.SendMessage("OnSensorEnterOrStay", touch);
+        Host.RunFrames(30);
+        Assert.IsType<CordyPull>(cordy.controller);
+        Assert.True(block.transform.position.x > 2f, "pulled to " + block.transform.position.x);
+
+        Host.SetKey(KeyCode.X, false);
+        Host.RunFrames(3);
+        Assert.Same(cordy.controller_walk, cordy.controller);
+        Assert.True(block.body.isKinematic);
+    }
+
+    [Fact]
+    public void PlayerLiftsABallWithTheActionKeyAndThrowsItWithTheNext()
+    {
+        Make<ButtonMgr>("Buttons");
+        Make<TouchableManager>("Touchables");
+        Cordy cordy = MakePlayer();
+        Ball ball = Make<Ball>("Ball", b => { b.gameObject.AddComponent<Rigidbody>(); b.transform.position = new Vector3(5, 0.5f, 0); });
+        Make<Outlet>("Outlet", o => { o.moveType = Outlet.MoveType.PullThisToCordy; o.transform.parent = ball.transform; });
+        Host.RunFrame();
+        Host.SetKey(KeyCode.X, true);
+        Host.RunFrames(40);
+        Assert.True(cordy.LiftingSomething);
+        Assert.Equal(0f, Vector3.Distance(new Vector3(0, 1, 0), ball.transform.position), 2);
+        Host.SetKey(KeyCode.X, false);
+        Host.RunFrame();
+        Host.SetKey(KeyCode.X, true);
+        Host.RunFrames(10);
+        Assert.False(cordy.LiftingSomething);
+        Assert.True(ball.transform.position.x > 3f, "thrown to " + ball.transform.position.x);
     }
 }
