@@ -188,8 +188,9 @@ public class CordyFxTests : GameTest
         Assert.Same(orig, lod.renderer.sharedMaterial.shader);
     }
 
-    [Fact]
-    public void StoreSellsForGearsAndDressesThePlayerInWhatWasBought()
+    // The store's managers, a purchase with 100 gears for a hat (40) and a crown (100), each in red,
+    // and the player with a head to wear them.
+    internal static Purchase MakeShop(out Cordy cordy, out StoreUI2.StoreItem[] items)
     {
         Make<UpdateMgr>("Managers");
         Make<GameEventMgr>("Events");
@@ -197,11 +198,19 @@ public class CordyFxTests : GameTest
         Purchase purchase = Make<Purchase>("Purchase", p => p.DB = new[] {
             new Purchase.ItemData { ID = "hat", Price = 40 }, new Purchase.ItemData { ID = "crown", Price = 100 } });
         purchase.savedGearData.sync_gearCount.current = 100;
-        Cordy cordy = CordyTests.MakePlayer();
+        cordy = CordyTests.MakePlayer();
         cordy.rig.headJoint = new GameObject("Head").transform;
         StoreUI2.StoreItem Item(string id) => new StoreUI2.StoreItem { ID = id, theGoods = new[] {
             new StoreUI2.CostumeOrColor { ID = "red", category = StoreUI2.Category.Costume, costume = new GameObject(id).transform } } };
-        StoreUI2 store = Make<StoreUI2>("Store", s => s.storeItems = new[] { Item("hat"), Item("crown") });
+        items = new[] { Item("hat"), Item("crown") };
+        return purchase;
+    }
+
+    [Fact]
+    public void StoreSellsForGearsAndDressesThePlayerInWhatWasBought()
+    {
+        Purchase purchase = MakeShop(out Cordy cordy, out var items);
+        StoreUI2 store = Make<StoreUI2>("Store", s => s.storeItems = items);
 
         store.EquipByIds("hat", "red");
         Assert.Equal(0, cordy.rig.headJoint.childCount);

@@ -197,19 +197,10 @@ public class ScreensTests : GameTest
     [Fact]
     public void StorePagesToAnItemBuysItWithGearsWearsItAndLeavesTheFullGameUnpaid()
     {
-        Make<UpdateMgr>("Managers");
-        Make<GameEventMgr>("Events");
-        Make<BillingMgr>("Billing");
-        Purchase purchase = Make<Purchase>("Purchase", p => p.DB = new[] {
-            new Purchase.ItemData { ID = "hat", Price = 40 }, new Purchase.ItemData { ID = "crown", Price = 100 } });
-        purchase.savedGearData.sync_gearCount.current = 100;
-        Cordy cordy = CordyTests.MakePlayer();
-        cordy.rig.headJoint = new GameObject("Head").transform;
-        StoreUI2.StoreItem Item(string id) => new StoreUI2.StoreItem { ID = id, theGoods = new[] {
-            new StoreUI2.CostumeOrColor { ID = "red", category = StoreUI2.Category.Costume, costume = new GameObject(id).transform } } };
+        Purchase purchase = CordyFxTests.MakeShop(out Cordy cordy, out var items);
         Make<SelectionUI>("Selection", s => s.prefab = Cursor());
         Anim prefab = MenuPrefab("StorePrefab", new[] { "buy", "buyFullGame", "continue", "arrowPrevious", "arrowNext" }, new[] { "box" });
-        StoreUI2 store = Make<StoreUI2>("Store", s => { s.storeItems = new[] { Item("hat"), Item("crown") }; s.costumeFlashPrefab = prefab; });
+        StoreUI2 store = Make<StoreUI2>("Store", s => { s.storeItems = items; s.costumeFlashPrefab = prefab; });
         Host.RunFrame();
 
         Sends(store.gameObject, "ToggleShowMenu").DispatchAction();
