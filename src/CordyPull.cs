@@ -92,7 +92,7 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 			mIdleDragged = false;
 		}
 
-		if ((mCordy.input.ButtonStay(Cordy.InputButtons.grab) && mState != State.Idle && mCordy.IsGrounded && !mCordy.LiftingSomething) || mState != State.Pulling)
+		if ((mCordy.input.ButtonStay(Cordy.InputButtons.grab) && mState != State.Idle && mCordy.IsGrounded && !mCordy.LiftingSomething) && mState != State.Pulling)
 		{
 			if (mState == State.Pushing)
 			{
@@ -157,7 +157,7 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 
 			if (pullable.isNode)
 				mIsGroundedTimer = 0.005f;
-			else
+			else if (mCordy.controller != this)
 				mIsGroundedTimer = GROUND_TIMER_MAX;
 		}
 	}

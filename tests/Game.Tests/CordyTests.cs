@@ -273,19 +273,24 @@ public class CordyTests : GameTest
         Make<ButtonMgr>("Buttons");
         Cordy cordy = MakePlayer();
         cordy.gameObject.AddComponent<PullHook>();
-        cordy.gameObject.AddComponent<CordyPull>().InitializeController(cordy);
-        PullableBlock block = Make<PullableBlock>("Cart", b => { b.transform.position = new Vector3(1, 0.5f, 0); b.gameObject.AddComponent<Rigidbody>().useGravity = false; });
+        CordyPull pull = cordy.gameObject.AddComponent<CordyPull>();
+        pull.forceX = 2;
+        pull.InitializeController(cordy);
+        PullableBlock block = Make<PullableBlock>("Cart", b => { b.transform.position = new Vector3(1.5f, 0.5f, 0); b.gameObject.AddComponent<Rigidbody>().useGravity = false; });
         var touch = block.gameObject.AddComponent<BoxCollider>();
+        // Standing beside the cart, the sensor reports it every step: the grab takes hold, and the
+        // grab with a direction key pulls it along at forceX.
+        void Touching(int frames) { for (int i = 0; i < frames; ++i) { cordy.SendMessage("OnSensorEnterOrStay", touch); Host.RunFrame(); } }
         Host.SetKey(KeyCode.X, true);
-        Host.SetKey(KeyCode.RightArrow, true);
-        Host.RunFrames(10);
-        cordy.SendMessage("OnSensorEnterOrStay", touch);
-        Host.RunFrames(30);
+        Touching(10);
         Assert.IsType<CordyPull>(cordy.controller);
-        Assert.True(block.transform.position.x > 2f, "pulled to " + block.transform.position.x);
+        Host.SetKey(KeyCode.LeftArrow, true);
+        Touching(60);
+        Assert.True(cordy.transform.position.x < -1f, "player at " + cordy.transform.position.x);
+        Assert.Equal(1.5f, block.transform.position.x - cordy.transform.position.x, 2);
 
         Host.SetKey(KeyCode.X, false);
-        Host.RunFrames(3);
+        Touching(5);
         Assert.Same(cordy.controller_walk, cordy.controller);
         Assert.True(block.body.isKinematic);
     }

@@ -276,6 +276,7 @@ public class PlaneTests : GameTest
         Cordy cordy = CordyTests.MakePlayer();
         cordy.gameObject.AddComponent<PullHook>().enabled = false;
         CordyPull pull = cordy.gameObject.AddComponent<CordyPull>();
+        pull.forceX = 3;
         pull.InitializeController(cordy);
         cordy.RequestController(pull, true);
         PullableBlock block = MakeBody<PullableBlock>("Cart", new Vector3(1, 0.5f, 0));
@@ -287,9 +288,9 @@ public class PlaneTests : GameTest
         Host.RunFrames(5, 0.02f);
         cordy.SendMessage("OnSensorEnterOrStay", blockCollider);
         Assert.Equal(9f, cordy.plane.body.stressMass);
-        cordy.plane.vel = new Vector3(3, 0, 0);
+        Host.SetKey(KeyCode.RightArrow, true);
         Host.RunFrames(50, 0.02f);
-        Assert.Equal(4f, block.body.position.x, 1);
+        Assert.InRange(block.body.position.x, 3.9f, 4.1f);
 
         cordy.SendMessage("OnSensorExit", blockCollider);
         Host.RunFrames(5, 0.02f);
