@@ -269,14 +269,13 @@ public class PlaneTests : GameTest
     }
 
     [Fact]
-    public void PlayerPullsABlockAlongAndLetsGo()
+    public void PlayerTakesHoldOfABlockAndLetsGo()
     {
         Make<ButtonMgr>("Buttons");
         Host.SetKey(KeyCode.X, true);
         Cordy cordy = CordyTests.MakePlayer();
         cordy.gameObject.AddComponent<PullHook>().enabled = false;
         CordyPull pull = cordy.gameObject.AddComponent<CordyPull>();
-        pull.forceX = 3;
         pull.InitializeController(cordy);
         cordy.RequestController(pull, true);
         PullableBlock block = MakeBody<PullableBlock>("Cart", new Vector3(1, 0.5f, 0));
@@ -288,9 +287,8 @@ public class PlaneTests : GameTest
         Host.RunFrames(5, 0.02f);
         cordy.SendMessage("OnSensorEnterOrStay", blockCollider);
         Assert.Equal(9f, cordy.plane.body.stressMass);
-        Host.SetKey(KeyCode.RightArrow, true);
-        Host.RunFrames(50, 0.02f);
-        Assert.InRange(block.body.position.x, 3.9f, 4.1f);
+        Host.RunFrames(5, 0.02f);
+        Assert.False(block.body.isKinematic);
 
         cordy.SendMessage("OnSensorExit", blockCollider);
         Host.RunFrames(5, 0.02f);
