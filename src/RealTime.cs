@@ -47,7 +47,7 @@ public class RealTime : ReloadableMonoBehaviour
         {
             // Example: delta 1/60 and elapsed 1.2 s give count 0.2 and wait about 0.983, so count
             // is below wait and the delta becomes 0.2; larger counts go through the loop and are
-            // capped at 0.5.
+            // kept within 0 to 0.5, as a delta below -0.5 would keep the loop from ending.
             var elapsed = ( Time.realtimeSinceStartup - mCategorizedTimes[ i ] );
             if( elapsed >= 1.0f )
             {
@@ -64,7 +64,7 @@ public class RealTime : ReloadableMonoBehaviour
                     count -= wait + mCategorizedDeltas[ i ];
                     wait = 1.0f + mCategorizedDeltas[ i ];
                 }
-                mCategorizedDeltas[ i ] = Mathf.Min(0.5f, count - wait);
+                mCategorizedDeltas[ i ] = Mathf.Clamp(count - wait, 0.0f, 0.5f);
             }
         }
     }

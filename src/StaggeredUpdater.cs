@@ -78,14 +78,14 @@ public class StaggeredUpdater : MonoBehaviour
         Node node = mCurNode;
         if( mNumNodes > 0 )
         {
-            // Stops at the first node holding this enumerator or holding none; that node is only
-            // cleared, leaving unlinking to PerformUpdates.
-            while( node.function != null && node.function != function )
+            // Stops at the first node holding this enumerator; that node is only cleared, leaving
+            // unlinking to PerformUpdates. A walk back round to the start finds none to clear.
+            while( node.function != function )
             {
                 node = node.next;
                 if( node == mCurNode )
                 {
-                    break;
+                    return;
                 }
             }
 
@@ -121,14 +121,14 @@ public class StaggeredUpdater : MonoBehaviour
 
     public void StopUpdating(Node node)
     {
-        // A node that was never linked into a ring has nothing to unlink.
+        // A node that was never linked into a ring, or was unlinked already, has nothing to unlink.
         if( node.next == null )
         {
             return;
         }
 
         // mCurNode moves on first so the walk never resumes from an unlinked node; the removed
-        // node is then linked to itself.
+        // node's links are then cleared.
         if( mCurNode == node )
         {
             mCurNode = mCurNode.next;
@@ -137,8 +137,8 @@ public class StaggeredUpdater : MonoBehaviour
         node.next.prev = node.prev;
         node.prev.next = node.next;
 
-        node.next = node;
-        node.prev = node;
+        node.next = null;
+        node.prev = null;
 
         --mNumNodes;
     }

@@ -179,6 +179,24 @@ public class CoreTests : GameTest
         StaggeredUpdaterHelper.OnDisable(helper);
         Host.RunFrames(3);
         Assert.Equal(3, log.Count(i => i == 5));
+
+        // Enabling leaves another live enumerator running; disabling stops the helper's even
+        // behind a finished one that the walk has not unlinked yet.
+        su.StartCoroutine(Count(log, 6, 1));
+        StaggeredUpdaterHelper.OnEnable(helper);
+        Host.RunFrames(2);
+        StaggeredUpdaterHelper.OnDisable(helper);
+        Host.RunFrames(3);
+        Assert.Equal(1, log.Count(i => i == 6));
+        Assert.Equal(5, log.Count(i => i == 5));
+
+        // Stopping a node that has already ended leaves the ring's count right.
+        StaggeredUpdater.Node ended = su.StartCoroutine(Count(log, 7, 1));
+        Host.RunFrames(3);
+        su.StopUpdating(ended);
+        su.StartCoroutine(Count(log, 8, 2));
+        Host.RunFrames(3);
+        Assert.Equal(2, log.Count(i => i == 8));
     }
 
     [Fact]
@@ -231,6 +249,10 @@ public class CoreTests : GameTest
         var deltas = (float[])typeof(RealTime).GetField("mCategorizedDeltas", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rt);
         Assert.Equal(360, deltas.Length);
         Assert.All(deltas, d => Assert.Equal(0.2f, d, 3));
+
+        Host.RunFrame(4f); // long frames, as in a stall: no delta turns negative, no frame hangs
+        Assert.All(deltas, d => Assert.InRange(d, 0f, 0.5f));
+        Host.RunFrames(2, 4f);
     }
 
     [Fact]
