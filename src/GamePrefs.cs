@@ -132,7 +132,7 @@ public partial class GamePrefs
             {
                 try
                 {
-                    if (!originalVal.Equals(value))
+                    if (originalVal != null && !originalVal.Equals(value))
                     {
                         Debug.LogWarning(key + " has originally set as a " + sTypeMap[key] + " type, but " + originalVal.GetType() +
                              " is being written into it.");
@@ -166,7 +166,7 @@ public partial class GamePrefs
                     mergeMethod(new sbyte(), (sbyte)Convert.ChangeType(value, TypeCode.SByte));
                     b = (sbyte)Convert.ChangeType(storeType, TypeCode.SByte);
 
-                    if (((IStorable)storeType).GetType().GetField("original") != null) ((IStorable)storeType).GetType().GetField("original").SetValue(null, b);
+                    if (storeType.GetType().GetField("original") != null) storeType.GetType().GetField("original").SetValue(null, b);
                 }
                 PlayerPrefs.SetString(key, Convert.ToString(b));
 
@@ -180,7 +180,7 @@ public partial class GamePrefs
                     mergeMethod(0, (int)Convert.ChangeType(value, TypeCode.Int32));
                     i = (int)Convert.ChangeType(storeType, TypeCode.Int32);
 
-                    if (((IStorable)storeType).GetType().GetField("original") != null) ((IStorable)storeType).GetType().GetField("original").SetValue(null, i);
+                    if (storeType.GetType().GetField("original") != null) storeType.GetType().GetField("original").SetValue(null, i);
                 }
                 PlayerPrefs.SetString(key, Convert.ToString(i));
 
@@ -194,7 +194,7 @@ public partial class GamePrefs
                     mergeMethod((float)0, (float)Convert.ChangeType(value, TypeCode.Single));
                     f = (float)Convert.ChangeType(storeType, TypeCode.Single);
 
-                    if (((IStorable)storeType).GetType().GetField("original") != null) ((IStorable)storeType).GetType().GetField("original").SetValue(null, f);
+                    if (storeType.GetType().GetField("original") != null) storeType.GetType().GetField("original").SetValue(null, f);
                 }
                 PlayerPrefs.SetString(key, Convert.ToString(f));
 
@@ -344,6 +344,8 @@ public partial class GamePrefs
 
     public static void SaveForce()
     {
+        // A save file that could not be read is kept rather than overwritten.
+        if (sAbort) return;
         FileArgs arg = null;
 
         var r = new System.Random();
@@ -385,11 +387,6 @@ public partial class GamePrefs
                 }
                 catch (Exception) { }
                 fs = null;
-                continue;
-            }
-            if (arg.data.Length < 128)
-            {
-                fs.Close();
                 continue;
             }
 
@@ -500,6 +497,7 @@ public partial class GamePrefs
                     else
                     {
                         Debug.LogError("Your GamePrefs file for CordySky is corrupted.");
+                        sAbort = true;
                     }
                 }
             }
@@ -512,6 +510,7 @@ public partial class GamePrefs
         catch (Exception)
         {
             Debug.LogError("Error opening the GamePrefs file.");
+            sAbort = true;
         }
         
         sIsLoaded = true;

@@ -46,16 +46,18 @@ public partial class Options : IStorable {
     
 	public ControlScheme controlScheme {
 		set {
-			if (value != mControlScheme && onControlSchemeChanged != null) onControlSchemeChanged();
+			ControlScheme old = mControlScheme;
 			mControlScheme = value;
+			if (value != old && onControlSchemeChanged != null) onControlSchemeChanged();
 		}
 	}
 
 	public Difficulty difficulty {
 		get { return mDifficulty; }
 		set {
-			if (value != mDifficulty && onDifficultyChanged != null) onDifficultyChanged();
+			Difficulty old = mDifficulty;
 			mDifficulty = value;
+			if (value != old && onDifficultyChanged != null) onDifficultyChanged();
 		}
 	}
 	

@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
             map.Clear();
         }
         GamePrefs.sIsLoaded = false;
+        typeof(GamePrefs).GetField("sAbort", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Options.Inst = null;
     }
 

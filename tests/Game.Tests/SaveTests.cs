@@ -25,6 +25,9 @@ public class SaveTests : GameTest
         GamePrefs.Set("table", new Dictionary<string, int> { { "a", 1 } });
         GamePrefs.Set("gone", 3);
         GamePrefs.DeleteKey("gone");
+        GamePrefs.Set<string>("nick", null);
+        GamePrefs.Set("nick", "me");
+        Assert.Equal("me", GamePrefs.Get<string>("nick"));
         var mine = new SyncedInt { original = new SyncedInt { synced = 5 }, current = 8 };
         mine.Merge("merged", new SyncedInt { current = 10 });
         Assert.Equal(13, GamePrefs.Get<int>("merged"));
@@ -42,13 +45,21 @@ public class SaveTests : GameTest
     public void SaveFileCarriesValuesPlayerPrefsDoNotHold()
     {
         GamePrefs.Set("tutorialSeen", true);
-        GamePrefs.Set("name", "a player name long enough to make the save file worth writing, which takes 128 bytes or more, as GamePrefs writes no smaller save", true);
+        GamePrefs.Set("name", "me", true); // a short save is written too
         PlayerPrefs.DeleteAll();
         Restart();
         GamePrefs.Load();
         Assert.True(GamePrefs.Get<bool>("tutorialSeen"));
         Assert.True(iCloudKeyValue.GetBool("tutorialSeen", false));
         Assert.False(iCloudKeyValue.HasKey("missing"));
+
+        // A save file that cannot be read is kept, not overwritten by this run's few values.
+        Restart();
+        string path = Directory.GetFiles(dataDir, "*.dat").Single();
+        File.WriteAllText(path, "{\"tutorialSeen\": true, \"name\": \"me\"");
+        GamePrefs.Load();
+        GamePrefs.Set("flag", true, true);
+        Assert.Equal("{\"tutorialSeen\": true, \"name\": \"me\"", File.ReadAllText(path));
     }
 
     [Fact]
@@ -112,9 +123,14 @@ public class SaveTests : GameTest
         Options options = Options.Inst;
         int changes = 0;
         options.onDifficultyChanged += () => ++changes;
+        var heard = new List<string>();
+        options.onDifficultyChanged += () => heard.Add(options.difficulty.ToString());
+        options.onControlSchemeChanged += () => heard.Add(options.mControlScheme.ToString());
         options.difficulty = Difficulty.Hard;
         options.difficulty = Difficulty.Hard;
+        options.controlScheme = ControlScheme.VirtualGamePad;
         Assert.Equal(1, changes);
+        Assert.Equal(new[] { "Hard", "VirtualGamePad" }, heard); // listeners read the new setting
 
         Make<Monster>("Scenery");
         var cam = new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
@@ -194,7 +210,7 @@ public class SaveTests : GameTest
         AndroidFile.SaveGameData("slot.dat", new byte[] { 1, 2, 3 });
         Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(dataDir, "slot.dat")));
 
-        GamePrefs.Set("autosaved", "a value that makes the save file long enough to be written out, which takes 128 bytes or more, as GamePrefs writes no smaller save", false);
+        GamePrefs.Set("autosaved", "a value", false);
         Make<AutoSaver>("Saver");
         Host.Clear();
         Assert.Contains("autosaved", File.ReadAllText(Directory.GetFiles(dataDir, "*.dat").Single(f => !f.EndsWith("slot.dat") && !Path.GetFileName(f).StartsWith("_tmp"))));
