@@ -27,7 +27,7 @@ public class AdHocDictionary <TKey, TValue>
         this.values = new List<TValue>();
     }
     
-    public AdHocDictionary(AdHocDictionary <TKey, TValue> copy) : this(copy.keys, copy.values) {}
+    public AdHocDictionary(AdHocDictionary <TKey, TValue> copy) : this(new List <TKey>(copy.keys), new List <TValue>(copy.values)) {}
 
     public void Clear()
     {

@@ -218,13 +218,13 @@ public class Flurry : MonoBehaviour
 					                    IntPtr FlurryAgentPtr = AndroidJNI.NewObject( FlurryAgentClassPtr, AndroidJNI.GetMethodID( FlurryAgentClassPtr, "<init>", "()V" ), new jvalue[]{} );
 
                                         IntPtr SetLogEnabledPtr = AndroidJNI.GetMethodID(FlurryAgentClassPtr, "setLogEnabled", "(Z)V");
-                                        AndroidJNI.CallObjectMethod(FlurryAgentPtr, SetLogEnabledPtr, new jvalue[]{ new jvalue(){ z = mEnableLog } });
+                                        AndroidJNI.CallVoidMethod(FlurryAgentPtr, SetLogEnabledPtr, new jvalue[]{ new jvalue(){ z = mEnableLog } });
 
                                         IntPtr SetContinueSessionPtr = AndroidJNI.GetMethodID(FlurryAgentClassPtr, "setContinueSessionMillis", "(J)Lcom/flurry/android/FlurryAgent;");
                                         AndroidJNI.CallObjectMethod(FlurryAgentPtr, SetContinueSessionPtr, new jvalue[] { new jvalue() { j = 1000L * Sessions.SESSION_TIMEOUT_TIME } });
 
 					                    IntPtr OnStartSessionPtr = AndroidJNI.GetMethodID( FlurryAgentClassPtr, "onStartSession", "(Landroid/content/Context;Ljava/lang/String;)V" );
-					                    AndroidJNI.CallObjectMethod( FlurryAgentPtr, OnStartSessionPtr, new jvalue[]{ new jvalue(){ l = obj_Activity.GetRawObject() }, new jvalue(){ l = AndroidJNI.NewStringUTF( FlurryUniqueApplicationKey ) } } );					
+					                    AndroidJNI.CallVoidMethod( FlurryAgentPtr, OnStartSessionPtr, new jvalue[]{ new jvalue(){ l = obj_Activity.GetRawObject() }, new jvalue(){ l = AndroidJNI.NewStringUTF( FlurryUniqueApplicationKey ) } } );					
 				                    }
 			                    }
 		                    }

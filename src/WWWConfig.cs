@@ -42,9 +42,9 @@ public class WWWConfig : Dispatcher
     
     void AddDefaultData()
     {
-        data[kFaceBookKey] = "https://www.facebook.com/ExampleGamePage";
-        data[kTwitterKey] = "https://twitter.com/@ExampleGamePage";
-        data[kMarketKey] = "market://details?id=com.example.game";
+        if (!data.ContainsKey(kFaceBookKey)) data[kFaceBookKey] = "https://www.facebook.com/ExampleGamePage";
+        if (!data.ContainsKey(kTwitterKey)) data[kTwitterKey] = "https://twitter.com/@ExampleGamePage";
+        if (!data.ContainsKey(kMarketKey)) data[kMarketKey] = "market://details?id=com.example.game";
     }
 
     IEnumerator Start()

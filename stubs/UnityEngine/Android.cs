@@ -72,6 +72,11 @@ namespace UnityEngine
             throw new PlatformNotSupportedException();
         }
 
+        public static void CallVoidMethod(IntPtr obj, IntPtr methodID, jvalue[] args)
+        {
+            throw new PlatformNotSupportedException();
+        }
+
         public static IntPtr NewStringUTF(string bytes)
         {
             throw new PlatformNotSupportedException();

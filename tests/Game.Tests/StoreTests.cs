@@ -80,7 +80,7 @@ public class StoreTests : GameTest
         Make<PlatformDialog>("Dialogs");
 
         string config = Path.Combine(dataDir, "config.json");
-        File.WriteAllText(config, "{\"Version\": 3}");
+        File.WriteAllText(config, "{\"Version\": 3, \"Twitter\": \"https://twitter.com/ours\"}");
         WWWConfig www = Make<WWWConfig>("Config", c => { c.url = "file://" + config; c.MaxWaitSec = 5; });
         for (int i = 0; i < 300 && www.status == WWWConfig.Status.Pending; ++i)
         {
@@ -89,6 +89,7 @@ public class StoreTests : GameTest
         Assert.Equal(WWWConfig.Status.Success, www.status);
         Assert.Equal(3L, www.data["Version"]);
         Assert.StartsWith("market://", (string)www.data[WWWConfig.kMarketKey]);
+        Assert.Equal("https://twitter.com/ours", www.data[WWWConfig.kTwitterKey]); // fetched values win over the defaults
 
         WWWConfig remote = Make<WWWConfig>("Remote", c => { c.url = "http://config.example/config.json"; c.MaxWaitSec = 5; });
         Host.RunFrames(2);
