@@ -2,9 +2,10 @@
  * A block that breaks by turning off its colliders and damage area while keeping its renderers on,
  * and unbreaks by reversing that. It can spread dislodge, break and unbreak to one adjacent block
  * in each direction. Init runs lazily from Start and from every entry point, caching child
- * components, forcing a kinematic rigidbody and finding neighbours by raycast. processedFrame
- * stops chains from revisiting a block within one frame. While a show sequence runs, break and
- * unbreak advance it instead of switching at once, and unbreaking finishes in a coroutine.
+ * components, forcing a kinematic rigidbody and finding neighbours by raycast. processedFrame,
+ * and dislodgedFrame for dislodges, stop chains from revisiting a block within one frame. While a
+ * show sequence runs, break and unbreak advance it instead of switching at once, and unbreaking
+ * finishes in a coroutine.
  */
 using UnityEngine;
 using System.Collections;
@@ -53,6 +54,7 @@ public class Breakable2 : Dispatcher
 	float dislodgeTime = 0;
 
 	int processedFrame = -1;
+	int dislodgedFrame = -1;
 	bool enableFX = true;
 	CoroutineHandle showSequence;
 
@@ -132,11 +134,11 @@ public class Breakable2 : Dispatcher
 		{
 			Breakable2 neighbor = hit.collider.GetComponent<Breakable2>();
 
-			// Only that single next hit is recorded, NeighborEffect.None records nothing, and the
-			// loop stops either way.
+			// Only that single next hit is recorded, NeighborEffect.None or a hit that is no block
+			// records nothing, and the loop stops either way.
 			if (foundSelfNextFrame)
 			{
-				switch (effect)
+				switch (neighbor == null ? NeighborEffect.None : effect)
 				{
 				case NeighborEffect.Dislodge:
 					neighborsToDislodge = ArrayUtils.Append(neighbor, neighborsToDislodge);
@@ -163,6 +165,13 @@ public class Breakable2 : Dispatcher
 	public void Dislodge(Dispatcher sender = null)
 	{
 		Init();
+
+		// A second dislodge in the same frame returns at once, which ends chain reactions.
+		if (dislodgedFrame == Time.frameCount)
+		{
+			return;
+		}
+		dislodgedFrame = Time.frameCount;
 
 		// Zero marks a block that was never dislodged, so only the first dislodge time is kept.
 		if (dislodgeTime == 0)
@@ -228,6 +237,11 @@ public class Breakable2 : Dispatcher
 		}
 		processedFrame = Time.frameCount;
 
+		if (onBreak != null)
+		{
+			onBreak(this);
+		}
+
 		bool showSequenceActive = showSequence != null && showSequence.IsValid && showSequence.IsActive;
 		// Switches at once when inactive, when no show sequence is running, or when already
 		// broken; otherwise it advances the show sequence.
@@ -250,6 +264,8 @@ public class Breakable2 : Dispatcher
 
 	public void UnBreak(Dispatcher sender = null)
 	{
+		Init();
+
 		// unbreaking blocks re-entry while a show sequence is still finishing.
 		if (processedFrame == Time.frameCount || unbreaking)
 		{
@@ -271,12 +287,13 @@ public class Breakable2 : Dispatcher
 			onUnBreak(this);
 		}
 
-		// Without a running show sequence, renderers are hidden and only this object's own
-		// collider is turned back on.
+		// Without a running show sequence, renderers are hidden and the colliders and damage area
+		// are turned back on at once.
 		if (showSequence == null || !showSequence.IsActive)
 		{
+			broken = false;
 			ActivateGraphicsOnly(false);
-			collider.enabled = true;
+			ActivateCollidersOnly(true);
 			return;
 		}
 
@@ -302,6 +319,7 @@ public class Breakable2 : Dispatcher
 			yield return null;
 		}
 
+		broken = false;
 		ActivateGraphicsOnly(false);
 		ActivateCollidersOnly(true);
 		unbreaking = false;

@@ -63,21 +63,32 @@ public class BreakTests : GameTest
     {
         Breakable2 block = Block("Block", 0, 0, b => { b.rightEffect = Breakable2.NeighborEffect.Break; b.upEffect = Breakable2.NeighborEffect.Dislodge; });
         Breakable2 right = Block("Right", 1, 0, b => b.leftEffect = Breakable2.NeighborEffect.UnBreak);
-        Breakable2 above = Block("Above", 0, 1);
+        Breakable2 above = Block("Above", 0, 1, b => b.downEffect = Breakable2.NeighborEffect.Dislodge);
         var hook = new GameObject("Hook", typeof(BoxCollider), typeof(BreakerHook));
         hook.transform.position = new Vector3(10, 10, 0);
+        int breaks = 0;
+        block.onBreak += s => breaks++;
+        right.onBreak += s => breaks++;
         Host.RunFrames(40);
 
         block.SendMessage("OnTriggerEnter", hook.GetComponent<Collider>());
         Assert.All(new[] { block, right }, b => Assert.True(b.renderer.enabled && !b.collider.enabled && !b.GetComponent<DamageArea>().enabled));
         Assert.True(above.collider.enabled);
+        Assert.Equal(2, breaks);
         Host.RunFrame();
 
         Dispatcher.Send(right.gameObject, "UnBreak", null);
-        Assert.All(new[] { block, right }, b => Assert.True(!b.renderer.enabled && b.collider.enabled));
+        Assert.All(new[] { block, right }, b => Assert.True(!b.renderer.enabled && b.collider.enabled && b.GetComponent<DamageArea>().enabled));
 
+        // Above dislodges the block below it in turn, and the two stop there.
         block.SendMessage("OnCollisionEnter", new Collision());
         Assert.Equal(Time.time, (float)typeof(Breakable2).GetField("dislodgeTime", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(above));
+
+        // A block beside a wall, unbroken before its first frame, finds no neighbour there.
+        new GameObject("Wall", typeof(BoxCollider)).transform.position = new Vector3(4, 0, 0);
+        Breakable2 late = Block("Late", 5, 0, b => b.leftEffect = Breakable2.NeighborEffect.UnBreak);
+        Dispatcher.Send(late.gameObject, "UnBreak", null);
+        Assert.True(!late.renderer.enabled && late.collider.enabled);
     }
 
     [Fact]
