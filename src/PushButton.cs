@@ -66,6 +66,9 @@ public class PushButton : Dispatcher, IPressable
             Game.Audio2D.PlayClip(mSfx);
         }
         
+        // A reset still pending from an earlier press would clear this one
+        StopCoroutine("HandleAutoReset");
+
         // Activate the logic immediately without waiting
         if (pressed)
         {
@@ -80,7 +83,7 @@ public class PushButton : Dispatcher, IPressable
 
         if (pressed && autoReset)
         {
-            StartCoroutine(HandleAutoReset());
+            StartCoroutine("HandleAutoReset");
         }
     }
 

@@ -193,9 +193,16 @@ public class PickupsTests : GameTest
 
         var buttonPlug = button.transform.Find("Button").GetComponent<PushButtonPlug>();
         buttonPlug.transform.localPosition = new Vector3(0, 0.1f, 0);
-        buttonPlug.SendMessage("OnCollisionEnter", new Collision { collider = MakeBody(Vector3.zero).GetComponent<Collider>() });
+        var presser = new Collision { collider = MakeBody(Vector3.zero).GetComponent<Collider>() };
+        buttonPlug.SendMessage("OnCollisionEnter", presser);
         Assert.True(button.pressed);
-        Host.RunFrames(40);
+        // Toggled off and pressed again at 0.33 s: only the new press's reset, at 0.83 s, counts.
+        Host.RunFrames(20);
+        buttonPlug.SendMessage("OnCollisionEnter", presser);
+        buttonPlug.SendMessage("OnCollisionEnter", presser);
+        Host.RunFrames(20);
+        Assert.True(button.pressed);
+        Host.RunFrames(20);
         Assert.False(button.pressed);
 
         plug.OnConnectTo(outlet);
@@ -205,7 +212,7 @@ public class PickupsTests : GameTest
         outlet.ChargeThisBabyUp(null);
         plug.OnRetract();
         Assert.Same(lit, outlet.renderer.material.mainTexture);
-        Assert.Equal(new[] { "Hit from Button", "Hit from Button", "Hit from Outlet", "Hit from Outlet" }, log.calls);
+        Assert.Equal(new[] { "Hit from Button", "Hit from Button", "Hit from Button", "Hit from Button", "Hit from Outlet", "Hit from Outlet" }, log.calls);
     }
 
     [Fact]
