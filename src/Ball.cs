@@ -122,9 +122,9 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 			SetPlane(plane, true);
 		}
 
-		// The direction is treated as a point, snapped onto the plane and normalized, so the
-		// launch lies within the plane.
-		direction = plane.ClosestPointOnPlane(direction).normalized;
+		// The direction loses its part along the plane's normal and is normalized, so the launch
+		// lies within the plane.
+		direction = (direction - Vector3.Dot(direction, plane.normal) * plane.normal).normalized;
 		Vector3 tangent = GetTangent();
 		Vector3 normal = GetNormal();
 		float pullSpeed = mPlug.GetPullSpeed();

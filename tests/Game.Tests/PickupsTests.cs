@@ -113,6 +113,8 @@ public class PickupsTests : GameTest
     {
         Ball ball = MakeBall();
         Plug plug = Make<Plug>("Plug");
+        // Held above the origin, so its pull plane does not pass through it.
+        ball.transform.position = new Vector3(0, 3, 0);
         Host.RunFrame();
         Assert.True(ball.rigidbody.isKinematic);
 
