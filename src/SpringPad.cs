@@ -342,10 +342,7 @@ public class SpringPad : Dispatcher
 
 		yield return null;
 
-		if(effect == EffectType.None)
-		{
-			PhysicsManager.instance.EnableLayerCollision(Layers.Character, Layers.Blocks);
-		}
+		PhysicsManager.instance.EnableLayerCollision(Layers.Character, Layers.Blocks);
 		
 		PhysicsManager.instance.DisableLayerCollision(Layers.Character, Layers.SPRINGPAD);
 		
