@@ -30,17 +30,20 @@ public class VelocityLinearizer : ReloadableMonoBehaviour
     {
         var c = collision.collider;
         
-        limiter = (VelocityLimiter)c.GetComponent(typeof(VelocityLimiter));
-        if (limiter != null)
+        // Only a limited body replaces the stored limiter.
+        var touched = (VelocityLimiter)c.GetComponent(typeof(VelocityLimiter));
+        if (touched != null)
         {
+            limiter = touched;
             ++bodyCount;
             return;
         }
         if (c.transform.parent == null)
             return;
-        limiter = (VelocityLimiter)c.transform.parent.GetComponent(typeof(VelocityLimiter));
-        if (limiter != null)
+        touched = (VelocityLimiter)c.transform.parent.GetComponent(typeof(VelocityLimiter));
+        if (touched != null)
         {
+            limiter = touched;
             ++bodyCount;
             return;
         }
@@ -53,14 +56,15 @@ public class VelocityLinearizer : ReloadableMonoBehaviour
     {
         var c = collision.collider;
 
-        limiter = (VelocityLimiter)c.GetComponent(typeof(VelocityLimiter));
+        var touched = (VelocityLimiter)c.GetComponent(typeof(VelocityLimiter));
         
-        if (limiter != null)
+        if (touched != null)
         {
             if (bodyCount <= 1)
             {
-                limiter.maxSpeed = -1;
+                touched.maxSpeed = -1;
                 limiter = null;
+                bodyCount = 0;
             }
             else
                 --bodyCount;
@@ -69,14 +73,15 @@ public class VelocityLinearizer : ReloadableMonoBehaviour
         }
         if (c.transform.parent == null)
             return;
-        limiter = (VelocityLimiter)c.transform.parent.GetComponent(typeof(VelocityLimiter));
+        touched = (VelocityLimiter)c.transform.parent.GetComponent(typeof(VelocityLimiter));
         
-        if (limiter != null)
+        if (touched != null)
         {
             if (bodyCount <= 1)
             {
-                limiter.maxSpeed = -1;
+                touched.maxSpeed = -1;
                 limiter = null;
+                bodyCount = 0;
             }
             else
 				--bodyCount;
