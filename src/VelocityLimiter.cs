@@ -15,7 +15,7 @@ public class VelocityLimiter : Dispatcher
 	{
 		float invSpeed = 1f / maxSpeed;
 		float hSpeed = body.velocity.magnitude;
-		if( invSpeed * hSpeed <= 1f ) return;
+		if( hSpeed == 0f || invSpeed * hSpeed <= 1f ) return;
 		
 		body.velocity *= 1f / (invSpeed * hSpeed);	
 	}
