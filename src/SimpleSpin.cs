@@ -23,8 +23,8 @@ public class SimpleSpin : Dispatcher
 
     bool rotationPaused;
 
-    public event Callback onPauseBegin;
-    public event Callback onPauseEnd;
+    public event Callback onPauseBegin = delegate {};
+    public event Callback onPauseEnd = delegate {};
 
     public float Angle
     {
@@ -137,6 +137,7 @@ public class SimpleSpin : Dispatcher
         mRigidbody = GetComponent<Rigidbody>();
         mAngle = transform.eulerAngles.y;
         origAngle = mAngle;
+        origRotateAutomatically = rotateAutomatically;
         anglePhase = mAngle;
     }
 
