@@ -169,7 +169,8 @@ public class PullableBlock : Block, IPullable
 
         if (mRotatingY)
         {
-            float dy = transform.localEulerAngles.y - mRotY;
+            // From 0 to 360: how far the block's yaw lies ahead of the tracked yaw, turning up.
+            float dy = Mathf.Repeat(transform.localEulerAngles.y - mRotY, 360);
             const float threshold = 2f;
             if (dy < 180 && dy >= 0)
             {
@@ -183,7 +184,7 @@ public class PullableBlock : Block, IPullable
                     rigidbody.angularVelocity = new Vector3(0, dy / Time.deltaTime, 0);
                 }
             }
-            else if (dy < 360 && dy >= 180)
+            else if (dy <= 360 && dy >= 180)
             {
                 if (dy <= 360-threshold)
                 {
