@@ -44,6 +44,11 @@ public class WaterRegion : ReloadableMonoBehaviour
         updateCoro = CoroutineHandle.Run(DoCoroUpdate());
     }
 
+    void OnDisable()
+    {
+        CoroutineHandle.DestroyIn(gameObject, ref updateCoro);
+    }
+
     void OnEnter(Collider c)
     {
         PlaneBody body = Util.SearchPlaneBody(c.transform);
