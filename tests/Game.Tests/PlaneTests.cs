@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -103,8 +104,13 @@ public class PlaneTests : GameTest
         wheel.transform.parent = block.transform;
         wheel.transform.localPosition = new Vector3(0, -0.3f, 0);
         block.SetPlane(PlaneUtil.Normal_Plane(Vector3.zero, Vector3.back));
+        block.transform.rotation = Quaternion.Euler(0, 20, 0);
         Host.RunFrames(3);
         Assert.True(((IPullable)block).IsGrounded);
+        // Turned from 20 degrees back to face its plane, the block's tracked yaw follows it down.
+        Host.RunFrames(10, 0.02f);
+        block.SetPlane(block.Plane);
+        Assert.True(Vector3.forward == block.transform.forward);
 
         block.EnablePull(true, new Hand());
         Host.RunFrames(60);
@@ -134,6 +140,15 @@ public class PlaneTests : GameTest
         Touch(water, floater);
         Host.RunFrames(30, 0.02f);
         Assert.True(floater.body.velocity.y > 0);
+        // Switched off, the water no longer lifts; switched on again, it does.
+        water.enabled = false;
+        float rising = floater.body.velocity.y;
+        Host.RunFrames(10, 0.02f);
+        Assert.True(floater.body.velocity.y < rising);
+        water.enabled = true;
+        rising = floater.body.velocity.y;
+        Host.RunFrames(10, 0.02f);
+        Assert.True(floater.body.velocity.y > rising);
 
         CircleTrapRegion trap = Make<CircleTrapRegion>("Trap", t => t.radius = 2);
         Block caught = MakeBody<Block>("Caught", new Vector3(1, 0, 0));
@@ -166,10 +181,16 @@ public class PlaneTests : GameTest
         VelocityLimiter limiter = MakeBody<VelocityLimiter>("Limited", Vector3.zero);
         limiter.maxSpeed = 3;
         limiter.rigidbody.velocity = new Vector3(6, 8, 0);
+        VelocityLimiter resting = MakeBody<VelocityLimiter>("Resting", Vector3.zero);
         InitialVelocity thrown = MakeBody<InitialVelocity>("Thrown", Vector3.zero);
         thrown.velocity = new Vector3(1, 2, 0);
         SimpleSpin spin = MakeBody<SimpleSpin>("Spinner", Vector3.zero);
         spin.rotationDegreesPerSecond = 90;
+        // Turns for 0.5 s after a first 0.5 s, pausing 0.25 s before each turn.
+        SimpleSpin pausing = MakeBody<SimpleSpin>("Pausing", Vector3.zero);
+        pausing.rotationDegreesPerSecond = 90;
+        pausing.degreesBetweenPauses = 45;
+        pausing.pauseTime = 0.25f;
         CenterOfMass com = Make<CenterOfMass>("Weighted", c =>
         {
             c.gameObject.AddComponent<Rigidbody>();
@@ -203,6 +224,7 @@ public class PlaneTests : GameTest
         Assert.InRange(leg.GetComponent<HingeJoint>().angle, 30f, 32f);
         Assert.True(new Vector3(5, -1, 0) == hanging.transform.position);
         Assert.Equal(3f, limiter.rigidbody.velocity.magnitude, 3);
+        Assert.True(Vector3.zero == resting.rigidbody.velocity);
         Assert.True(new Vector3(1, 2, 0) == thrown.rigidbody.velocity);
         Assert.Equal(2f, lego.rigidbody.mass);
         Assert.Equal(0f, lego.transform.position.z);
@@ -210,7 +232,38 @@ public class PlaneTests : GameTest
         Assert.False(bomb.gameObject.activeSelf);
         Assert.NotNull(GameObject.Find("Boom(Clone)"));
         Assert.Equal(90f, spin.transform.eulerAngles.y, 0);
+        Assert.InRange(pausing.transform.eulerAngles.y, 15f, 30f);
         Assert.True(new Vector3(0, -1, 0) == com.rigidbody.centerOfMass);
+    }
+
+    [Fact]
+    public void LinearizerLimitsWhatItPushesByItsMass()
+    {
+        VelocityLinearizer pusher = MakeBody<VelocityLinearizer>("Pusher", Vector3.zero);
+        pusher.factor = 0.5f;
+        pusher.rigidbody.mass = 2.8f;
+        VelocityLimiter crateA = MakeBody<VelocityLimiter>("CrateA", Vector3.right);
+        VelocityLimiter crateB = MakeBody<VelocityLimiter>("CrateB", Vector3.left);
+        Transform ground = new GameObject("Ground").transform;
+        System.Action<string, Component> touch = (message, other) => pusher.SendMessage(message, new Collision { collider = other.GetComponent<Collider>() ?? other.gameObject.AddComponent<BoxCollider>() });
+        touch("OnCollisionEnter", crateA);
+        touch("OnCollisionEnter", crateB);
+        touch("OnCollisionEnter", ground);
+        Host.RunFrame();
+        Assert.Equal(17.15f, crateB.maxSpeed, 3);
+
+        // Leaving the ground keeps the limit, which follows the pusher's mass.
+        touch("OnCollisionExit", ground);
+        pusher.rigidbody.mass = 1.8f;
+        Host.RunFrame();
+        Assert.Equal(5f, crateB.maxSpeed, 3);
+
+        // Once it has left both crates, touching one again limits nothing.
+        touch("OnCollisionExit", crateB);
+        touch("OnCollisionExit", crateA);
+        touch("OnCollisionEnter", crateA);
+        Host.RunFrame();
+        Assert.Equal(-1f, crateA.maxSpeed);
     }
 
     [Fact]
@@ -247,6 +300,9 @@ public class PlaneTests : GameTest
 
         Assert.Equal(1, sproings);
         Assert.Equal(12f, ball.velocity.y, 3);
+        // Back from the launch, the player collides with blocks again.
+        var ignored = (HashSet<int>)typeof(Physics).GetField("sIgnoredLayerPairs", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.DoesNotContain(System.Math.Min(Layers.Character, Layers.Blocks) * 32 + System.Math.Max(Layers.Character, Layers.Blocks), ignored);
     }
 
     [Fact]
