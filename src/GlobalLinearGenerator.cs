@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 [AddComponentMenu("Signals/Global Linear Generator")]
 public class GlobalLinearGenerator : Dispatcher, IDynamicActor
@@ -51,7 +52,7 @@ public class GlobalLinearGenerator : Dispatcher, IDynamicActor
     {
         for (int i = 0; i < n; ++i)
         {
-            yield return kPrefix + durations[i];
+            yield return kPrefix + durations[i].ToString(CultureInfo.InvariantCulture);
         }
     }
 
@@ -59,7 +60,7 @@ public class GlobalLinearGenerator : Dispatcher, IDynamicActor
     {
         if (action.StartsWith(kPrefix))
         {
-            duration = float.Parse(action.Substring(kPrefix.Length));
+            duration = float.Parse(action.Substring(kPrefix.Length), CultureInfo.InvariantCulture);
         }
     }
 
@@ -90,7 +91,7 @@ public class GlobalLinearGenerator : Dispatcher, IDynamicActor
 		switch (status)
 		{
 			case Status.PlayAndLoop:
-				ratio += dt / duration;
+				ratio += dt / Mathf.Abs(duration);
 				if(ratio > 1)
 				{					
 					ratio -= 1;
@@ -98,7 +99,7 @@ public class GlobalLinearGenerator : Dispatcher, IDynamicActor
 			break;
 		
 			case Status.RewindAndLoop:
-				ratio -= dt / duration;
+				ratio -= dt / Mathf.Abs(duration);
 				if (ratio < 0)
 				{
 					ratio += 1;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 [AddComponentMenu("Signals/Linear Generator")]
 public class LinearGenerator : Dispatcher, IDynamicActor
@@ -118,7 +119,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
     {
         if (action.StartsWith(kPrefix))
         {
-            duration = float.Parse(action.Substring(kPrefix.Length));
+            duration = float.Parse(action.Substring(kPrefix.Length), CultureInfo.InvariantCulture);
         }
     }
 
@@ -127,7 +128,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
     {
         for (int i = 0; i < n; ++i)
         {
-            yield return kPrefix + durations[i];
+            yield return kPrefix + durations[i].ToString(CultureInfo.InvariantCulture);
         }
     }
 
@@ -194,12 +195,12 @@ public class LinearGenerator : Dispatcher, IDynamicActor
             mResuming = false;
 
             var dt = TimeControl.realDeltaTime;
-            ratio += dt / duration;
+            ratio += dt / Mathf.Abs(duration);
 
             yield return null;
         }
 
-        ratio = 0;
+        ratio = 1;
         onPlayEnd(this);
 
         yield break;
@@ -226,12 +227,12 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 			mResuming = false;
 			
 			var dt = TimeControl.realDeltaTime;
-			ratio -= dt / duration;
+			ratio -= dt / Mathf.Abs(duration);
 			
 			yield return null;
 		}
 		
-		ratio = 1;
+		ratio = 0;
 		onRewindEnd(this);
 		
 		yield break;
@@ -258,7 +259,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
             mResuming = false;
 
             var dt = TimeControl.realDeltaTime;
-            ratio += dt / duration;
+            ratio += dt / Mathf.Abs(duration);
 
             if (ratio >= 1)
             {
@@ -296,7 +297,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 			mResuming = false;
 			
 			var dt = TimeControl.realDeltaTime;
-			ratio -= dt / duration;
+			ratio -= dt / Mathf.Abs(duration);
 				
 			if (ratio < 0)
 			{

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +31,8 @@ public class PathsTests : GameTest
     {
         Receiver done = Make<Receiver>("Done");
         LinearGenerator linear = Make<LinearGenerator>("Linear", g => { g.duration = 2f;
-            g.defaultEvents = new[] { new Dispatcher.Event { name = "onPlayEnd", target = done.gameObject, actionName = "Hit" } }; });
+            g.defaultEvents = new[] { new Dispatcher.Event { name = "onPlayEnd", target = done.gameObject, actionName = "Hit" },
+                new Dispatcher.Event { name = "onRewindEnd", target = done.gameObject, actionName = "Hit" } }; });
         GlobalLinearGenerator global = Make<GlobalLinearGenerator>("Global", g => g.durations = new[] { 4f });
         OscillationGenerator cosine = Make<OscillationGenerator>("Cosine");
         FastOscillationGenerator sine = Make<FastOscillationGenerator>("Sine", f => f.resolution = 4);
@@ -48,7 +50,38 @@ public class PathsTests : GameTest
         Assert.Equal(0.25f, global.ratio, 4); // 1 s of 4 s
 
         Host.RunFrames(5, 0.25f);
-        Assert.Equal(0f, linear.ratio);
+        Assert.Equal(1f, linear.ratio); // it stays at its end
+        Assert.Equal(new[] { "Hit from Linear" }, done.calls);
+        Send(linear, "RewindAndStop");
+        Host.RunFrames(10, 0.25f);
+        Assert.Equal(0f, linear.ratio); // and at its start
+        Assert.Equal(2, done.calls.Count);
+    }
+
+    [Fact]
+    public void GeneratorsTakeDotDurationsOnAnyCultureAndRunForwardAfterASeesaw()
+    {
+        Receiver done = Make<Receiver>("Done");
+        GlobalLinearGenerator global = Make<GlobalLinearGenerator>("Global", g => g.durations = new[] { 0.5f });
+        LinearGenerator linear = Make<LinearGenerator>("Linear", g => { g.durations = new[] { 0.5f };
+            g.defaultEvents = new[] { new Dispatcher.Event { name = "onPlayEnd", target = done.gameObject, actionName = "Hit" } }; });
+        CultureInfo before = CultureInfo.CurrentCulture, comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma; // a device that writes 0,5
+        try { Send(global, "SetDurationTo0.5"); Send(linear, "SetDurationTo0.5"); }
+        finally { CultureInfo.CurrentCulture = before; }
+        Assert.Equal(0.5f, global.duration);
+        Assert.Equal(0.5f, linear.duration);
+
+        Send(global, "SeesawLoop");
+        Send(linear, "SeesawLoop");
+        Host.RunFrames(3, 0.2f); // up to 1.2, one bounce back to 0.8
+        Send(global, "PlayAndLoop");
+        Send(linear, "PlayAndStop");
+        Host.RunFrames(2, 0.2f);
+        Assert.Equal(0.6f, global.ratio, 4); // on past 1 to 0.2, then 0.6
+        Host.RunFrames(2, 0.2f);
         Assert.Equal(new[] { "Hit from Linear" }, done.calls);
     }
 
