@@ -53,7 +53,7 @@ public partial class Tinkerer : ReloadableMonoBehaviour {
 							if (go.layer != 0 || go.renderer.isVisible) continue;
 							Instantiator[] iArray = GameObject.FindObjectsOfType(typeof(Instantiator)) as Instantiator[];
 							foreach (Instantiator j in iArray) {
-								if (j.id == i.id) i.Turnoff();
+								if (j.id == i.id) j.Turnoff();
 							}
 						}
 					}

@@ -265,6 +265,22 @@ public class PathsTests : GameTest
     }
 
     [Fact]
+    public void TinkererTurnsOffEveryInstantiatorSharingAHiddenOnesId()
+    {
+        PlanarInstantiator plane = Make<PlanarInstantiator>("Plane", p => { p.level = 1; p.spawnInfo = new PlanarStream.SpawnInfo[0]; });
+        Make<Instantiator>("Hidden", i => { i.id = 3; i.transform.parent = plane.transform; i.gameObject.AddComponent<Renderer>().enabled = false; });
+        Instantiator twin = Make<Instantiator>("Twin", i => i.id = 3);
+        Make<Partner>("Partner").synNode.connectionActive = true;
+        Make<PauseManager>("Pause");
+        Make<Monster>("Monster");
+        var box = new Bounds(Vector3.zero, Vector3.one);
+        Make<Tinkerer>("Tinkerer", t => { t.currentRoom = Make<Room>("Room", r => r.bounds = box).gameObject;
+            t.neighbors = new[] { Make<Room>("Next", r => r.bounds = box) }; });
+        Host.RunFrames(3);
+        Assert.False(twin.enabled);
+    }
+
+    [Fact]
     public void PausedLinearGeneratorCarriesOnWhenUnpaused()
     {
         LinearGenerator linear = Make<LinearGenerator>("Linear", g => g.duration = 2f);
