@@ -48,12 +48,14 @@ public class DestructorWithFX : ReloadableMonoBehaviour
 	IEnumerator IE_PlayFXCoro()
 	{
 		int fxNum = 0;
+		// Read before the target is destroyed; later effects play where it stood.
+		Vector3 targetPosition = (fxOrigin == null) ? target.transform.position : Vector3.zero;
 		while(fxNum < numPlayFX)
 		{
 			Transform t = Particles.ForceInstantiate(fxPrefab);
 			
 			t.parent = Core.WorldTransform;
-			Vector3 origin = (fxOrigin == null) ? target.transform.position : fxOrigin.position;
+			Vector3 origin = (fxOrigin == null) ? targetPosition : fxOrigin.position;
 			t.transform.position = new Vector3(origin.x + Random.Range(-randPosXRange, randPosXRange),
 											   origin.y + Random.Range(-randPosYRange, randPosYRange), 
 											   origin.z + Random.Range(-randPosZRange, randPosZRange));
