@@ -615,7 +615,7 @@ public class CordyNpcAI : EnemyBody
 			else
 				linearAccel = this.maxForce;
 
-			plane.vel = Vector3.ClampMagnitude(plane.vel + linearAccel * mCurrentInput * Vector3.right * FixedUpdateHandler.DeltaTime, maxSpeed);
+			plane.vel = plane.vel.withX(Mathf.Clamp(plane.vel.x + linearAccel * mCurrentInput * FixedUpdateHandler.DeltaTime, -maxSpeed, maxSpeed));
 		}
 
 		if (onGround)
@@ -694,6 +694,9 @@ public class CordyNpcAI : EnemyBody
 			}
 
 			waypoint.sibling = null;
+
+			if (next == null)
+				return;
 
 			var element = next.GetComponent<Waypoint>().sibling;
 

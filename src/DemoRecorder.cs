@@ -5,7 +5,7 @@
  * playbackOrRecordingActive count. Each Update then moves frameIndex to the newest frame whose
  * time has passed and pushes that frame's buttons into the Control buttons as touch begin or end
  * events. Once elapsed time passes the last frame, StopPlaying releases every button, restores the
- * game time scale and lowers the count, and the level end event fires.
+ * game time scale, frees the time step and lowers the count, and the level end event fires.
  */
 using UnityEngine;
 using System.Collections;
@@ -194,8 +194,9 @@ public class DemoRecorder : ReloadableMonoBehaviour
 			playing = false;
 		
 			// Restores the time scale from the game options, not the value that was in effect
-			// before playback.
+			// before playback, and lets game time follow real frame time again.
 			Time.timeScale = GameOptionsLoader.Inst.gameOptions.timeScale;
+			Time.captureFramerate = 0;
 			
 			// Release dude.
 			UnApplyInput();

@@ -109,7 +109,7 @@ public class Iris : ReloadableMonoBehaviour
             triangles[i * 3 + 2] = index + 1;
         }
 
-        for (int j = i * 3, start = 4 * (resolution + 2); j < (resolution * 6); j += 6, start += 4)
+        for (int j = i * 3, start = 4; j < (resolution * 6); j += 6, start += 4)
         {
             triangles[j] = start;
             triangles[j + 1] = start + 1;

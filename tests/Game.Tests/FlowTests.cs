@@ -24,6 +24,8 @@ public class FlowTests : GameTest
         Assert.Equal(0.75f, OpeningRadius(open), 4);
         Assert.False(open.done);
         Assert.True(close.done); // closed after its 0.5 s
+        Mesh mesh = open.GetComponent<MeshFilter>().mesh;
+        Assert.All(mesh.triangles, t => Assert.InRange(t, 0, mesh.vertices.Length - 1));
         Assert.Equal(0f, OpeningRadius(close), 4);
         Assert.NotNull(open.renderer.material);
 
@@ -60,6 +62,7 @@ public class FlowTests : GameTest
         Assert.Equal(1, ended);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, DemoRecorder.playbackOrRecordingActive);
+        Assert.Equal(0, Time.captureFramerate); // game time runs on real frame time again
         Host.RunFrame();
         Assert.Equal(1, ended);
     }
@@ -266,6 +269,16 @@ public class FlowTests : GameTest
         npc.SendMessage("OnTriggerEnter", a.GetComponent<Collider>());
         Host.RunFrames(3);
         Assert.InRange(npc.aiTargetRadius - (8 - npc.plane.pos.x), 0, 0.1f); // heading for B
+        npc.plane.vel = new Vector3(4, -8, 0); // falling while it runs
+        Host.RunFrames(2);
+        Assert.Equal(-8, npc.plane.vel.y, 3);
+        var errors = new List<string>();
+        Application.RegisterLogCallback((text, stack, type) => errors.Add(text));
+        b.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        npc.SendMessage("OnTriggerEnter", b.GetComponent<Collider>()); // the last waypoint: no sibling
+        Host.RunFrames(2);
+        Assert.Empty(errors);
+        Assert.Equal(0, npc.aiTargetRadius);
 
         Dispatcher.Send(go, "StopRunning", null);
         Host.RunFrames(30); // slows by 20 units/s²
