@@ -240,7 +240,7 @@ public partial class WorldMapSequence : Dispatcher
 			if (world.locked)
 			{
 				var lockAngle = lockAngles[i];
-				var doLock = activeCount > 1 && (lockAngle == 0 || angle <= lockAngle ||
+				var doLock = activeCount > 1 && (lockAngle == 0 || angle <= lockAngle &&
 						(angle > lockAngle - 30));
 
 				// The highest world is handled by the last else in this chain
@@ -346,7 +346,7 @@ public partial class WorldMapSequence : Dispatcher
 		}
 		else
 		{
-			var ix = fovZoomInterpolator.interpolant;
+			var ix = zoomInterpolator.interpolant;
 
 			SpinFX.kRotationCameraSpace = false;
 			

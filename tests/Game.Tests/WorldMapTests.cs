@@ -92,6 +92,20 @@ public class WorldMapTests : GameTest
         Assert.False(sky.enabled);
         Assert.Equal(zoomed.transform.position, level.transform.position);
         Assert.Equal(30f, level.fieldOfView);
+
+        // With two worlds up, a locked world far short of its lock angle doesn't pull the planet
+        // round, and one that unlocks by spin opens.
+        third.unlockBySpin = true;
+        first.ActivateLevelSelect(true);
+        Host.RunFrames(2);
+        Assert.Equal(90f + 1.6f * Mathf.Rad2Deg, map.angle, 3);
+        Assert.False(third.locked);
+        Assert.True(fourth.locked);
+
+        // Closing the level select zooms back out as it zoomed in, a 60th a frame, not at once.
+        map.SendMessage("OnLevelSelectActiveChanged", false);
+        Host.RunFrame();
+        Assert.InRange(map.zoomInterpolator.interpolant, 0.01f, 0.06f);
         SpinFX.kRotationCameraSpace = false;
 
         Host.RegisterScene("level2", () => new GameObject("Level2"));
