@@ -44,6 +44,10 @@ public class ArrowFX : ReloadableMonoBehaviour
 
   public void SetLocation(Vector3 p, Quaternion q)
   {
+    foreach (Transform child in transform)
+    {
+      child.gameObject.SetActive(true);
+    }
     mRoot.localPosition = p;
     mRoot.localRotation = q;
   }

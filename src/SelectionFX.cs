@@ -255,20 +255,20 @@ public partial class SelectionFX : ReloadableMonoBehaviour
   
   void OnEndSelected(SelectableButtonInfo info)
   {
-    if (activeInfo != null) {
-      activeInfo.layer.visible = true;
-      activeInfo.layer.parentLayer = null;
+    if (info != null) {
+      info.layer.visible = true;
+      info.layer.parentLayer = null;
       
-      if (activeInfo.pressOverlay != null) {
-        activeInfo.pressOverlay.layer.parentLayer = null;
-        activeInfo.pressOverlay.layer.visible = false;
-        activeInfo.pressOverlay = null;
+      if (info.pressOverlay != null) {
+        info.pressOverlay.layer.parentLayer = null;
+        info.pressOverlay.layer.visible = false;
+        info.pressOverlay = null;
       }
       
-      if (activeInfo.releaseOverlay != null) {
-        activeInfo.releaseOverlay.layer.parentLayer = null;
-        activeInfo.releaseOverlay.layer.visible = false;
-        activeInfo.releaseOverlay = null;
+      if (info.releaseOverlay != null) {
+        info.releaseOverlay.layer.parentLayer = null;
+        info.releaseOverlay.layer.visible = false;
+        info.releaseOverlay = null;
       }
 
       activeInfo = null;

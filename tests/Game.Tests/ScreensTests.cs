@@ -85,6 +85,13 @@ public class ScreensTests : GameTest
         Make<Dispatcher>("Done", d => d.defaultEvents = new[] {
             new Dispatcher.Event { name = "hide", target = arrow.gameObject, actionName = "Hide" } }).DispatchAction();
         Assert.False(pointer.activeSelf);
+        there.DispatchAction();                 // sent again: shown again
+        Assert.True(pointer.activeSelf);
+        arrow.Push(there.transform);
+        arrow.Pop(there.transform);             // the stack emptied hides it, the next push shows it
+        Assert.False(pointer.activeSelf);
+        arrow.Push(there.transform);
+        Assert.True(pointer.activeSelf);
     }
 
     // An anim whose layers stand at (0, y) one below another, each with one sprite per name given
@@ -148,6 +155,15 @@ public class ScreensTests : GameTest
         AnimLayer audio = menu.GetComponentInChildren<Anim>()["audio"];
         Assert.False(audio.GetComponentsInChildren<Sprite>()[0].mVisible);    // icon_on hidden, icon_off shown
         Assert.True(audio.GetComponentsInChildren<Sprite>()[1].mVisible);
+
+        // A selection closed on its clicked entry leaves that entry hidden and the others shown.
+        Anim anim = menu.GetComponentInChildren<Anim>();
+        var entries = new[] { new SelectableButtonInfo { layer = anim["back"] }, new SelectableButtonInfo { layer = anim["quit"] } };
+        selection[SelectionUI.Index.Menu].ActivateMenuSelection(entries);
+        Host.RunFrames(2);
+        selection[SelectionUI.Index.Menu].DeactivateMenuSelection(entries[0]);
+        Assert.Null(anim["back"].sprite);
+        Assert.NotNull(anim["quit"].sprite);
     }
     static Anim Cursor() => MenuPrefab("CursorPrefab", new[] { "frame" }, new[] { "box" }, "bracketdownright", "bracketdownleft", "bracketupright", "bracketupleft");
 
