@@ -117,6 +117,9 @@ public class ConfettiFX : Dispatcher
                 Destroy(gameObject);
             };
           }
+
+        // The copy above was only the pattern for the pieces.
+        Destroy(go);
       }
     }
   }

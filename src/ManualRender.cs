@@ -1,8 +1,8 @@
 /*
  * Runs a per-frame coroutine that, while not hidden or paused, turns each renderer off, points its
  * shared mesh at its own mesh and then at a blank per-renderer mesh, and turns it back on. Stop
- * ends the loop on the next frame, after which the blank meshes are put back and the meshes last
- * shared are destroyed.
+ * ends the loop on the next frame, after which the blank meshes are put back and a mesh last
+ * shared other than the blank one is destroyed.
  */
 using UnityEngine;
 using System.Collections;
@@ -11,7 +11,7 @@ public class ManualRender
 {
     public void Start(Transform root)
     {
-        // Since mStop starts false, a loop only starts after Stop has run once, and never while
+        // mStop starts true, so a loop starts unless one is already running, and never while
         // disabled.
         if (mDisabled || !mStop)
         {
@@ -44,7 +44,7 @@ public class ManualRender
                 {
                     mRenderers[j].enabled = false;
                     MeshFilter mcc = mRenderers[j].GetComponent<MeshFilter>();
-                    mcc.sharedMesh = mRenderers[j].GetComponent<MeshFilter>().mesh;
+                    mcc.sharedMesh = mRenderers[j].GetComponent<MeshFilter>().sharedMesh;
                     mRenderers[j].enabled = true;
                 }
 
@@ -67,7 +67,8 @@ public class ManualRender
             mf.sharedMesh = mShared[i];
             // Stays off while any Hide(true) is still unmatched.
             mRenderers[i].enabled = mHide == 0;
-            Object.Destroy(m);
+            if (m != mShared[i])
+                Object.Destroy(m);
 		}
     }
 
@@ -90,7 +91,7 @@ public class ManualRender
         else mHide--;
     }
 
-    bool mStop = false;
+    bool mStop = true;
     int mPause = 0;
     int mHide = 0;
     bool mDisabled = false;

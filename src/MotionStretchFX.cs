@@ -6,6 +6,7 @@ public class MotionStretchFX : ReloadableMonoBehaviour {
     Transform root;
 
     float time = 0;
+    Vector3 prevPosition;
 
     void Awake() {
         root = transform;
@@ -21,13 +22,16 @@ public class MotionStretchFX : ReloadableMonoBehaviour {
     }
 
     void Start() {
+        prevPosition = root.position;
     }
 
     void OnDestroy() {
     }
 
     void LateUpdate() {
-        Vector3 pos = root.position;
+        // The shader stretches by the move since the last frame's position.
+        Vector3 pos = prevPosition;
+        prevPosition = root.position;
         foreach (Material mat in mats) {
             mat.SetVector("_PrevObjectPosition", pos);
         }

@@ -46,13 +46,13 @@ public class SimpleFloatFX : ReloadableMonoBehaviour
         
         float alpha = Time.time * rate * 360f;
         alpha = Mathf.Clamp(alpha, 0f, alpha);
-        float sin = Mathf.Sin(Mathf.Deg2Rad * alpha);
+        float sin = Mathf.Sin(Mathf.Deg2Rad * (alpha + phase));
         float newRotationY = 0f;
         
         if (!globalTranslation)
-            newRotationY = transform.localEulerAngles.y + sin * factor * dt + phase;
+            newRotationY = transform.localEulerAngles.y + sin * factor * dt;
         else
-            newRotationY = transform.eulerAngles.y + sin * factor * dt + phase;
+            newRotationY = transform.eulerAngles.y + sin * factor * dt;
         
         if (!globalTranslation)
             transform.localEulerAngles = new Vector3(

@@ -7,8 +7,10 @@ public class FxTests : GameTest
     public void SpinnerTurnsAtItsRateOnGameTimeAndStopsWhenTimeStops()
     {
         SpinFX spinner = Make<SpinFX>("Spinner", s => { s.degreesPerSecond = 90; s.timeType = TimeCategory.Game; });
+        SimpleFloatFX floater = Make<SimpleFloatFX>("Floater", f => { f.rate = 0.25f; f.factor = 90; f.phase = 90; });
         Host.RunFrames(30, 1f / 60f);
         Assert.Equal(45f, spinner.transform.localEulerAngles.y, 2);
+        Assert.InRange(floater.transform.localEulerAngles.y, 30, 50); // a quarter wave ahead: about 40
 
         Time.timeScale = 0;
         Host.RunFrames(30, 1f / 60f);
@@ -110,6 +112,38 @@ public class FxTests : GameTest
         Assert.Equal(1f, line.sharedMaterial.color.a);
         Host.RunFrames(30);
         Assert.True(line.sharedMaterial.color.a <= 0);
+    }
+
+    [Fact]
+    public void ManualRenderSwapsInABlankMeshUntilStoppedAndLeavesItLive()
+    {
+        Make<UpdateMgr>("Managers");
+        var root = new GameObject("Root");
+        MeshFilter part = Child<MeshFilter>(root.transform, "Part");
+        part.sharedMesh = new Mesh();
+        Mesh own = part.sharedMesh;
+        part.gameObject.AddComponent<MeshRenderer>();
+        Host.RunFrame();
+        var render = new ManualRender();
+        render.Start(root.transform);
+        Host.RunFrames(2);
+        Assert.NotSame(own, part.sharedMesh);
+        render.Stop();
+        Host.RunFrames(2);
+        Assert.True(part.sharedMesh != null);
+        Assert.True(part.GetComponent<MeshRenderer>().enabled);
+    }
+
+    [Fact]
+    public void ConfettiPutsItsPiecesUnderItselfAndLeavesNoneBehind()
+    {
+        var piece = new GameObject("Piece");
+        ConfettiFX confetti = Make<ConfettiFX>("Confetti", c => { c.numPieces = 3; c.piecePrefabs = new[] { piece }; });
+        Host.RunFrame();
+        Dispatcher.Send(confetti.gameObject, "Enable", null);
+        Host.RunFrame();
+        Assert.Equal(3, confetti.transform.childCount);
+        Assert.True(GameObject.Find("Piece(Clone)") == null);
     }
 
     [Fact]
