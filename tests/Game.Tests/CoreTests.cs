@@ -35,6 +35,7 @@ public abstract class GameTest : IDisposable
         GamePrefs.sIsLoaded = false;
         typeof(GamePrefs).GetField("sAbort", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Options.Inst = null;
+        GameStatusData.Inst = null;
     }
 
     [System.Runtime.InteropServices.DllImport("libc")]

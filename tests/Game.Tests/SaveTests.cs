@@ -224,7 +224,7 @@ public class SaveTests : GameTest
     public void TheGameStartsFromTheSavedPrefs()
     {
         MakeLevel();
-        GameStatusData.Inst.Save(); // the save file holds 128 bytes or more
+        GameStatusData.Inst.Save();
         GamePrefs.Set("flag", true, true);
         GamePrefs.Set("name", "me", true);
         Host.Clear();
