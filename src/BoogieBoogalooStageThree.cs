@@ -192,8 +192,6 @@ public partial class BoogieBoogalooStageThree : EnemyBody
 		StartCoroutine(PreviewBoogie());
 		
 		nextMovement = tempMovement;
-		
-		StartCoroutine("RunSequence");
 	}
 	
 	public void ShieldExplosion()
@@ -290,6 +288,8 @@ public partial class BoogieBoogalooStageThree : EnemyBody
 				mSpawner.maxActiveObjects = RoundVar[round].maxBoogieCount;
 				
 				State.FindChild(gameObject, "DefenseRoundCompleted").OnEnter();
+				// The weak point was hit, so the player is up: the new round's boogies come out.
+				cordyStunnedWait = false;
 				StartCoroutine(SpawnBoogies(RoundVar[round].spawnBoogieCount, 0.0f));	
 			}
 			
@@ -454,12 +454,9 @@ public partial class BoogieBoogalooStageThree : EnemyBody
 			}
 			
             nextMovement = Movement.GoRight;
-            yield return StartCoroutine(HoverRight());
 			
 			break;			
 		}
-		
-		StartCoroutine(RunSequence());
 	}
 	
 	IEnumerator HoverRight()
@@ -496,11 +493,8 @@ public partial class BoogieBoogalooStageThree : EnemyBody
 				break;
 			}
 			nextMovement = Movement.GoLeft;
-			yield return StartCoroutine(HoverLeft());			
 			break;
 		}
-		
-		StartCoroutine(RunSequence());
 	}
 	
 	IEnumerator SpawnBoogies(int numberOfBoogie, float checkTimer)
@@ -614,8 +608,6 @@ public partial class BoogieBoogalooStageThree : EnemyBody
 			yield return null;
 
 		nextMovement = (Movement)realNextMovement;
-		
-		StartCoroutine(RunSequence());
 	}
 
 	// Once the last boogie it summoned is gone, the boss's weak point can be hit again.

@@ -168,8 +168,6 @@ public partial class BoogieBoogalooStageTwo : EnemyBody
 		StartCoroutine(PreviewBoogie());
 		
 		nextMovement = tempMovement;
-		
-		StartCoroutine("RunSequence");
 	}
 	
 	public void DamageFlash()
@@ -248,6 +246,7 @@ public partial class BoogieBoogalooStageTwo : EnemyBody
 		StartCoroutine(BurstAttack());
 		
 		cordyStunnedWait = true;
+		yield return new WaitForSeconds(cordyStunnedWaitTime);
 
 		while(Vector3.Distance(root.position, new Vector3(root.position.x, idleDepthZ)) != 0.0f)
 			yield return null;
@@ -497,11 +496,9 @@ public partial class BoogieBoogalooStageTwo : EnemyBody
 			}
 			
             nextMovement = Movement.GoRight;
-            yield return StartCoroutine(HoverRight());
 			
 			break;			
 		}
-		StartCoroutine(RunSequence());
 	}
 	
 	IEnumerator HoverRight()
@@ -537,10 +534,8 @@ public partial class BoogieBoogalooStageTwo : EnemyBody
 				break;
 			}			
 			nextMovement = Movement.GoLeft;
-			yield return StartCoroutine(HoverLeft());			
 			break;
 		}
-		StartCoroutine(RunSequence());
 	}
 	
 	IEnumerator SpawnBoogies(int numberOfBoogie, float checkTimer)
@@ -649,7 +644,6 @@ public partial class BoogieBoogalooStageTwo : EnemyBody
 			yield return null;
 		
 		nextMovement = (Movement)realNextMovement;
-		StartCoroutine(RunSequence());
 	}
 	
 	private void SetMaterialColor(float ratio)

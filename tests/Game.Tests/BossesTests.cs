@@ -284,6 +284,62 @@ public class BossesTests : GameTest
         Assert.Equal(1f, two.GetComponent<Renderer>().material.color.a);
     }
 
+    // Started at its left marker, the intro hovers once toward the other and then summons; the player's stun makes it
+    // hold, then hover and drop its rings.
+    [Fact]
+    public void StageTwoStartedAtAMarkerHoversThenSummonsAndHoldsAtTheStun()
+    {
+        Cordy cordy = Player();
+        iTween.tweens.Clear();
+        BoogalooTrigger field = Field();
+        var rings = new Rigidbody[3];
+        var two = Boogaloo<BoogieBoogalooStageTwo>(cordy, new GameObject("Battle").transform, b =>
+        {
+            b.transform.position = new Vector3(-6, 6, 0);
+            for (int i = 0; i < 3; i++)
+                (rings[i] = Spot("Ring" + i, 0, 6, b.transform).gameObject.AddComponent<Rigidbody>()).isKinematic = true;
+            b.BreakableRingTop = rings[0].transform;
+            b.BreakableRingMid = rings[1].transform;
+            b.BreakableRingLow = rings[2].transform;
+        });
+        Vector3 summoning = two.transform.position;
+        Host.RunFrames(60);
+        Assert.Equal(summoning, two.transform.position);
+        Touch(field, cordy);
+        for (int i = 0; i < 30 && two.transform.position.y > 6f; i++)
+            Host.RunFrame();
+        Assert.True((bool)Get(two, "cordyStunnedWait"));
+        Host.RunFrames(60);
+        Assert.All(rings, r => Assert.False(r.isKinematic));
+    }
+
+    // The same from its marker; stunned, it holds, and a new round reached in the hold brings that round's boogies out.
+    [Fact]
+    public void StageThreeStartedAtAMarkerSummonsANewRoundReachedWhileItHolds()
+    {
+        Cordy cordy = Player();
+        iTween.tweens.Clear();
+        BoogalooTrigger field = Field();
+        Transform battle = field.transform.parent = new GameObject("Battle").transform;
+        var three = Boogaloo<BoogieBoogalooStageThree>(cordy, battle, b =>
+        {
+            b.transform.position = new Vector3(-6, 6, 0);
+            b.spawnExtraWaveDelay = 0.2f;
+            b.transitionMulti = 1;
+        });
+        Vector3 summoning = three.transform.position;
+        Host.RunFrames(60);
+        Assert.Equal(summoning, three.transform.position);
+        Spawner spawner = three.spawner.GetComponent<Spawner>();
+        WeakPoint shield = three.shield.GetComponent<WeakPoint>();
+        Touch(field, cordy);
+        Host.RunFrames(3);
+        KillTheBoogies(spawner, shield);
+        Hit(shield);
+        Host.RunFrames(30);
+        Assert.Equal(2, spawner.numberOfActiveObjects);
+    }
+
     [Fact]
     public void StageThreeSummonsAttacksTheStunnedPlayerAndBreaksDownWithItsShield()
     {
