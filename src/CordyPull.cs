@@ -81,7 +81,7 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 		{
 			mState = State.Idle;
 			mPullHook.enabled = false;
-			mIdleDragged = false;
+			mIdleDragged = true;
 			mCordy.plane.body.ax = 0f;
 			mCordy.plane.body.drag = idleDrag;
 			return;

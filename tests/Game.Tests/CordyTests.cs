@@ -275,6 +275,7 @@ public class CordyTests : GameTest
         cordy.gameObject.AddComponent<PullHook>();
         CordyPull pull = cordy.gameObject.AddComponent<CordyPull>();
         pull.forceX = 2;
+        pull.idleDrag = 50;
         pull.InitializeController(cordy);
         PullableBlock block = Make<PullableBlock>("Cart", b => { b.transform.position = new Vector3(1.5f, 0.5f, 0); b.gameObject.AddComponent<Rigidbody>().useGravity = false; });
         var touch = block.gameObject.AddComponent<BoxCollider>();
