@@ -43,7 +43,8 @@ public class BotRing : ReloadableMonoBehaviour
 	CoroutineHandle updateCoro;
 	bool isAttachedToCordy;
 	/// <summary>
-	/// Keeps OnEnable from starting a second loop alongside the one Start launches.
+	/// Cleared by the first OnEnable, which comes before Start; each later enable starts the loop
+	/// again, as deactivating the object stops it.
 	/// </summary>
 	bool firstUpdateAfterEnable;
 	
@@ -58,7 +59,6 @@ public class BotRing : ReloadableMonoBehaviour
 	void Start()
 	{
 		// Start runs after the first OnEnable, which sees a null handle and only clears this flag.
-		firstUpdateAfterEnable = true;
 		updateCoro = this.DoCoroutine(IE_Update);
 	}
 	

@@ -168,6 +168,13 @@ public class BotsTests : GameTest
         Assert.Equal(BotLogicMgr.BotRingState.VoltAttached, BotLogicMgr.GetSelectedBotRingState());
         Assert.NotSame(lit, ring.screenRenderer.sharedMaterial);
         Assert.False(ring.sonarRenderer.enabled);
+
+        // Switched off and on again, it still follows the attached bot.
+        ring.gameObject.SetActive(false);
+        ring.gameObject.SetActive(true);
+        smash.AttachToCordy();
+        Host.RunFrames(10);
+        Assert.Same(lit, ring.screenRenderer.sharedMaterial);
     }
 
     [Fact]
