@@ -45,7 +45,6 @@ public class CharacterFX : ReloadableMonoBehaviour
 
       if (mRigSignOverride > 0)
       {
-        mRigSignOverride = 0;
         mTwistSign = transform.localScale.x;
       }
 

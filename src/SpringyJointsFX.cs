@@ -69,14 +69,14 @@ public class SpringyJointsFX : ReloadableMonoBehaviour {
 
         // We ignore the Rambo's perceived effects due to rotation change.
         // Even the 10 degree euler rotation is too much for the springboard.
-        if (rotDelta == Quaternion.identity) {
+        if (rotDelta != Quaternion.identity) {
             return;
         }
 
         JointInfo[] curJoints = joints;
 
         foreach (JointInfo joint in curJoints) {
-            if (joint.joint == root) {
+            if (skinned && joint.joint == root) {
                 continue;
             }
             joint.joint.rotation *= Quaternion.SlerpUnclamped(Quaternion.identity, rotDelta, spring);

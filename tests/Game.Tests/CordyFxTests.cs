@@ -149,6 +149,26 @@ public class CordyFxTests : GameTest
         Assert.Empty(npc.pointsOfInterest);
     }
 
+    // Walking right the rig faces right (sign -1), then left (+1); a springy part follows each of the player's moves
+    // by its spring over 50.
+    [Fact]
+    public void RigFacesTheWayThePlayerWalksAndASpringyPartFollowsItsMoves()
+    {
+        Make<ButtonMgr>("Buttons");
+        Cordy cordy = CordyTests.MakePlayer();
+        Rig rig = cordy.GetComponentInChildren<Rig>();
+        var part = Make<SpringyJointsFX>("Antenna", s => s.minFactor = s.maxFactor = 0.5f);
+        Host.SetKey(KeyCode.RightArrow, true);
+        Host.RunFrames(60);
+        Assert.Equal(-1f, rig.sign);
+        Assert.True(cordy.transform.position.x > 1f);
+        Assert.Equal(cordy.transform.position.x / 100f, part.transform.position.x, 2);
+        Host.SetKey(KeyCode.RightArrow, false);
+        Host.SetKey(KeyCode.LeftArrow, true);
+        Host.RunFrames(10);
+        Assert.Equal(1f, rig.sign);
+    }
+
     [Fact]
     public void BillboardTurnsByTheCamerasSnappedAngle()
     {
