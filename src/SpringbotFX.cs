@@ -66,7 +66,7 @@ public class SpringbotFX : ReloadableMonoBehaviour {
         if (curAnim == 2) {
             float t = lastRealtime;
             float speed = (Time.realtimeSinceStartup - t) / Time.deltaTime;
-            if (speed > 50) {
+            if (Time.deltaTime > 0 && speed > 50) {
                 downAmount += (speed - 50) / 500;
             }
 

@@ -244,6 +244,9 @@ public class BotsTests : GameTest
         Assert.True(springAnim.IsPlaying("Left"));
         Dispatcher.Send(spring, "OnJumpedOn", null);
         Assert.Equal(3f, springBody.velocity.y, 3);
+        Make<PauseManager>("Pause");
+        using (PauseManager.Pause())
+            Host.RunFrames(3);
         Host.RunFrames(30);
         Assert.Equal(Quaternion.identity, legL.localRotation);
         Host.RunFrames(70);
