@@ -168,6 +168,13 @@ public class BotsTests : GameTest
         Assert.Equal(BotLogicMgr.BotRingState.VoltAttached, BotLogicMgr.GetSelectedBotRingState());
         Assert.NotSame(lit, ring.screenRenderer.sharedMaterial);
         Assert.False(ring.sonarRenderer.enabled);
+
+        // Switched off and on again, it still follows the attached bot.
+        ring.gameObject.SetActive(false);
+        ring.gameObject.SetActive(true);
+        smash.AttachToCordy();
+        Host.RunFrames(10);
+        Assert.Same(lit, ring.screenRenderer.sharedMaterial);
     }
 
     [Fact]
@@ -237,6 +244,9 @@ public class BotsTests : GameTest
         Assert.True(springAnim.IsPlaying("Left"));
         Dispatcher.Send(spring, "OnJumpedOn", null);
         Assert.Equal(3f, springBody.velocity.y, 3);
+        Make<PauseManager>("Pause");
+        using (PauseManager.Pause())
+            Host.RunFrames(3);
         Host.RunFrames(30);
         Assert.Equal(Quaternion.identity, legL.localRotation);
         Host.RunFrames(70);
