@@ -223,6 +223,10 @@ public class BoogieBall : EnemyBody {
 			currentStatus = nextStatus;
 			currentMovement = nextMovement;
 		}
+		//ReturnToPost takes nextStatus itself once it gets there; Unstoppable keeps rolling
+		if(currentStatus != Status.ReturnToPost && currentStatus != Status.Unstoppable){
+			currentStatus = nextStatus;
+		}
 		
 		
 		if(particleTimer <= 0){
@@ -322,8 +326,6 @@ public class BoogieBall : EnemyBody {
 				}
 
 				if(engagingPatrolTimer <= 0){
-					surpriseJump = false;
-					
 					if(isColliding(1.3f, 100f)){
 						alertCheckTimer = timeToCalm;
 					}
@@ -331,6 +333,7 @@ public class BoogieBall : EnemyBody {
 						alertCheckTimer -= Time.fixedDeltaTime;
 						if(alertCheckTimer <= 0){
 							cordyStunnedWait = false;
+							surpriseJump = false;
 							nextStatus = Status.Calm;
 							nextMovement = Movement.Idle;
 							
@@ -350,7 +353,7 @@ public class BoogieBall : EnemyBody {
 							actualVelocity = alertVelocity;
 						}
 						else{
-							actualVelocity = -alertVelocity;
+							actualVelocity = alertVelocity;
 						}
 				}
 				
@@ -413,7 +416,7 @@ public class BoogieBall : EnemyBody {
 							this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 							turnCondition = true;
 						}
-						actualVelocity = -returnToPostVelocity;
+						actualVelocity = returnToPostVelocity;
 						break;
 					default:
 						if(currentMovement != Movement.Idle){

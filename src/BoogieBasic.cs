@@ -201,6 +201,10 @@ public partial class BoogieBasic : EnemyBody {
 			currentStatus = nextStatus;
 			currentMovement = nextMovement;
 		}
+		//ReturnToPost takes nextStatus itself once it gets there
+		if(currentStatus != Status.ReturnToPost){
+			currentStatus = nextStatus;
+		}
 		
 		switch(currentStatus){
 		case Status.Patrol:
@@ -297,6 +301,7 @@ public partial class BoogieBasic : EnemyBody {
 
 				if(alertCheckTimer <= 0){
 					cordyStunnedWait = false;
+					surpriseJump = false;
 					nextStatus = Status.Calm;
 					nextMovement = Movement.Idle;
 
@@ -306,8 +311,6 @@ public partial class BoogieBasic : EnemyBody {
 			}
 
 			if(engagingPatrolTimer <= 0){
-				surpriseJump = false;
-				
 				if(this.transform.position.x < target.position.x){
 					engagingXPos = ((target.position.x-.2f));
 					nextMovement = Movement.GoRight;
@@ -340,7 +343,7 @@ public partial class BoogieBasic : EnemyBody {
 						actualVelocity = alertVelocity;
 					}
 					else{
-						actualVelocity = -alertVelocity;
+						actualVelocity = alertVelocity;
 					}
 			}
 			else{
@@ -414,7 +417,7 @@ public partial class BoogieBasic : EnemyBody {
 					this.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 					turnCondition = true;
 				}
-				actualVelocity = -returnToPostVelocity*velocityScaling;
+				actualVelocity = returnToPostVelocity*velocityScaling;
 				break;
 			default:
 				if(currentMovement != Movement.Idle){

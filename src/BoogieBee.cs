@@ -263,6 +263,12 @@ public partial class BoogieBee : EnemyBody {
 			else if(currentMovement == Movement.GoRight){
 				constrainedVelocity = new Vector3(actualVelocity, 0, 0);
 			}
+			else if(currentMovement == Movement.GoUp){
+				constrainedVelocity = new Vector3(0, actualVelocity, 0);
+			}
+			else if(currentMovement == Movement.GoDown){
+				constrainedVelocity = new Vector3(0, -actualVelocity, 0);
+			}
 			else{
 				constrainedVelocity = new Vector3(0, 0, 0);
 			}

@@ -40,9 +40,9 @@ public class Bullet : ReloadableMonoBehaviour
     if (!passThroughWalls)
     {
       var linecast = Physics2D.Linecast(transform.position,
-                                        transform.position + transform.right * minDistBeforeCollision,
+                                        transform.position + (dir == Vector2.zero ? transform.right : (Vector3)dir.normalized) * minDistBeforeCollision,
                                         (1 << Layers.Wall) | (1 << Layers.Projectile) | (1 << Layers.Ball));
-      if (linecast.collider && linecast.collider.gameObject.GetComponent<Bullet>())
+      if (linecast.collider)
       {
         if (lastOwner)
         {

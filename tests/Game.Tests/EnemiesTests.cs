@@ -208,6 +208,15 @@ public class EnemiesTests : GameTest
         other.SendMessage("OnTriggerEnter", wall);
         Host.RunFrame();
         Assert.True(other == null);
+
+        // A bullet that stops at walls, fired left, dies once the wall's face at x -1.5 is half a unit ahead.
+        var wall2D = new GameObject("Wall2D").AddComponent<BoxCollider2D>();
+        wall2D.gameObject.layer = Layers.Wall;
+        wall2D.transform.position = new Vector3(-2, 0, 0);
+        var stopped = Make<Bullet>("Stopped", b => { b.initialSpeed = 4; b.duration = 1; });
+        stopped.dir = new Vector2(-1, 0);
+        Host.RunFrames(20);
+        Assert.True(stopped == null, "flew on to x " + (stopped == null ? 0 : stopped.transform.position.x));
     }
 
     [Fact]
@@ -240,8 +249,8 @@ public class EnemiesTests : GameTest
         Assert.True(ended);
     }
 
-    // Where a patroller (1 s legs, velocity 1, the player far on its right) stands after 1, 2 and 3 s.
-    static float[] PatrolLegs<T>(System.Action<T> setup) where T : EnemyBody
+    // Where a patroller (1 s legs, velocity 1, the player far on its right) stands (x, or y if vertical) after 1, 2 and 3 s.
+    static float[] PatrolLegs<T>(System.Action<T> setup, bool vertical = false) where T : EnemyBody
     {
         CordyTests.MakePlayer().transform.position = new Vector3(8, 0, 0);
         Cordy.Inst.gameObject.tag = "Player";
@@ -251,26 +260,52 @@ public class EnemiesTests : GameTest
             e.gameObject.AddComponent<BoxCollider>();
             setup(e);
         });
-        return new[] { 1, 2, 3 }.Select(_ => { Host.RunFrames(60); return enemy.transform.position.x; }).ToArray();
+        return new[] { 1, 2, 3 }.Select(_ => { Host.RunFrames(60); return vertical ? enemy.transform.position.y : enemy.transform.position.x; }).ToArray();
+    }
+
+    // Runs the frames and lists the statuses the enemy goes through; hops counts its jumps.
+    static string[] Statuses(EnemyBody enemy, int frames, out int hops)
+    {
+        var field = enemy.GetType().GetField("currentStatus", BindingFlags.NonPublic | BindingFlags.Instance);
+        var seen = new System.Collections.Generic.List<string> { field.GetValue(enemy).ToString() };
+        hops = 0;
+        for (int i = 0; i < frames; i++)
+        {
+            float vy = enemy.body.velocity.y;
+            Host.RunFrame();
+            hops += enemy.body.velocity.y > vy + 0.1f ? 1 : 0;
+            if (seen.Last() != field.GetValue(enemy).ToString())
+                seen.Add(field.GetValue(enemy).ToString());
+        }
+        return seen.ToArray();
     }
 
     [Fact]
-    public void BasicPatrolsLeftThenRight()
+    public void BasicPatrolsLeftThenRightAndRushesAtThePlayer()
     {
         float[] x = PatrolLegs<BoogieBasic>(b =>
         {
             b.rootJoint = Child<SpriteSetAnimatior>(b, "Root").transform;
             b.wheelJoint = b.transform;
             b.nextPatrolType = BoogieBasic.PatrolType.LeftRight;
-            b.velocity = b.patrolTime = 1;
+            b.velocity = b.patrolTime = b.returnToPostVelocity = 1;
         });
         Assert.Equal(0f, x[0], 2);
         Assert.InRange(x[1], -1.3f, -1f);
         Assert.InRange(x[2], -0.2f, 0.1f);
+
+        // The player comes within 5 on its right: alerted, it engages with one hop and at once rushes right
+        // toward it, engaging again on arrival.
+        var basic = Object.FindObjectOfType<BoogieBasic>();
+        Cordy.Inst.transform.position = new Vector3(3, 0, 0);
+        int hops;
+        Assert.Equal(new[] { "Patrol", "Alert", "ReturnToPost", "Engaging" }, Statuses(basic, 90, out hops).Take(4));
+        Assert.InRange(basic.transform.position.x, 0.8f, 2.8f);
+        Assert.Equal(1, hops);
     }
 
     [Fact]
-    public void BallPatrolsLeftThenRight()
+    public void BallPatrolsEngagesCalmsAndKeepsItsPost()
     {
         float[] x = PatrolLegs<BoogieBall>(b =>
         {
@@ -278,10 +313,29 @@ public class EnemiesTests : GameTest
             b.nextPatrolType = BoogieBall.PatrolType.LeftRight;
             b.velocity = b.patrolTime = 1;
             b.alertRange = 3;
+            b.alertVelocity = b.returnToPostVelocity = 2;
+            b.alertCheckFrequency = b.timeToCalm = 0.5f;
+            b.idleTime = 0.2f;
         });
         Assert.Equal(0f, x[0], 2);
         Assert.InRange(x[1], -1.3f, -1f);
         Assert.InRange(x[2], -0.2f, 0.1f);
+
+        // Rolling right again, it meets the player at x 1: it engages with a hop and rolls on right
+        // at 2.5 units/s past the player, calms down half a second after leaving it and stays there.
+        var ball = Object.FindObjectOfType<BoogieBall>();
+        Host.RunFrames(90);
+        Cordy.Inst.transform.position = new Vector3(1, 0, 0);
+        int hops;
+        Assert.Equal(new[] { "Patrol", "Alert", "Engaging", "Calm", "ReturnToPost" }, Statuses(ball, 150, out hops));
+        Assert.Equal(1, hops);
+        float post = ball.transform.position.x;
+        Assert.InRange(post, 3f, 4.5f);
+
+        // Pushed a unit left of its post, it rolls back.
+        ball.transform.position += Vector3.left;
+        Host.RunFrames(60);
+        Assert.Equal(post, ball.transform.position.x, 1);
     }
 
     [Fact]
@@ -297,5 +351,23 @@ public class EnemiesTests : GameTest
         Assert.Equal(0f, x[0], 2);
         Assert.InRange(x[1], -1f, -0.8f);
         Assert.InRange(x[2], -0.2f, 0.1f);
+    }
+
+    [Fact]
+    public void BeePatrolsDownThenUp()
+    {
+        float[] y = PatrolLegs<BoogieBee>(b =>
+        {
+            b.gameObject.AddComponent<SpriteSetAnimatior>();
+            b.GetComponent<Rigidbody>().useGravity = false;
+            b.transform.position = new Vector3(0, 5, 0);
+            b.is2d = true;
+            b.leftSideTransforms = b.rightSideTransforms = new Transform[0];
+            b.nextPatrolType = BoogieBee.PatrolType.UpDown;
+            b.velocity = b.patrolTime = 1;
+        }, true);
+        Assert.Equal(5f, y[0], 2);
+        Assert.InRange(y[1], 3.9f, 4.1f);
+        Assert.InRange(y[2], 4.9f, 5.1f);
     }
 }
