@@ -113,6 +113,7 @@ public partial class BoogieBlaster : EnemyBody {
 		alertCheckTimer = 0;
 		
 		isDead = false;
+		originalBodyScale = bodyJoint.localScale;
 		
 		#region Animation
 		// Animation
@@ -354,7 +355,7 @@ public partial class BoogieBlaster : EnemyBody {
 				{
 					this.dontSpinModel = true;
 					
-					bodyJoint.localScale -= new Vector3(12f/255f, 17f/255f, 0f);
+					bodyJoint.localScale = originalBodyScale - new Vector3(12f/255f, 17f/255f, 0f);
 					
 					if(facingRight == false){
 						actualVelocity = -returnToPostVelocity;
@@ -395,6 +396,7 @@ public partial class BoogieBlaster : EnemyBody {
 					{
 						actualVelocity = 0f;
 						isTurning = false;
+						bodyJoint.localScale = originalBodyScale;
 						break;
 					}
 					case Status.Calm:

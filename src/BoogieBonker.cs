@@ -61,6 +61,7 @@ public partial class BoogieBonker : EnemyBody, IBreaker
 
     bool targetIsInRange, turnAround, turnCondition, hasHitSomething;
     float actualVelocity, actualVerticalVelocity, idleTimer, patrolTimer, engagingPatrolTimer;
+    float lastYPos; // the height at the end of the last physics tick
     bool thumpt, checkingThumpt, retractDone;
     Transform mTransform;
     Rigidbody mRigidbody;
@@ -98,6 +99,7 @@ public partial class BoogieBonker : EnemyBody, IBreaker
         bodyJoint = root.Find("body_joint");
         root = new GameObject("BonkerPost").transform;
         root.position = transform.position;
+        lastYPos = transform.position.y;
         SetPatrolType();
 
         if (enemyIntro == false)
@@ -107,8 +109,8 @@ public partial class BoogieBonker : EnemyBody, IBreaker
         nextStatus = Status.Patrol;
 
         damageOutput.Listener.Add(delegate { WeakPointDestroyed(); });
-        spikeL.gameObject.GetComponent<DamageOutput>().Listener.Add(delegate { OnHitSomething(spikeLCollider); });
-        spikeR.gameObject.GetComponent<DamageOutput>().Listener.Add(delegate { OnHitSomething(spikeRCollider); });
+        spikeL.gameObject.GetComponent<DamageOutput>().Listener.Add(delegate(Collider c) { OnHitSomething(c); });
+        spikeR.gameObject.GetComponent<DamageOutput>().Listener.Add(delegate(Collider c) { OnHitSomething(c); });
         mHealth = gameObject.GetComponent<Health>();
     }
 
@@ -152,7 +154,7 @@ public partial class BoogieBonker : EnemyBody, IBreaker
         base.FixedUpdate();
 
         var currentDistanceField = currentStatus == Status.Alert || currentStatus == Status.Engaging ? alertRange : bonkYRange;
-        var yPos = mTransform.position.y;
+        var yPos = lastYPos;
         
         targetIsInRange = Mathf.Abs(target.position.y - yPos) < currentDistanceField;
         turnAround = mTransform.position.x > target.position.x + 0.5f;
@@ -412,6 +414,7 @@ public partial class BoogieBonker : EnemyBody, IBreaker
         }
 
         currentStatus = nextStatus;
+        lastYPos = mTransform.position.y;
     }
 
     // Alerted: it turns to the target and plays its alert.

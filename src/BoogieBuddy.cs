@@ -207,7 +207,7 @@ public partial class BoogieBuddy : EnemyBody
           {
             targetIsInRange = true;
 
-            blackboard.confidence = (int)Mathf.Clamp01(1.0f - Vector3.Distance(target.position, root.position) / alertRange);
+            blackboard.confidence = Mathf.Clamp01(1.0f - Vector3.Distance(target.position, root.position) / alertRange);
             blackboard.target = target;
           }
           else
@@ -315,7 +315,7 @@ public partial class BoogieBuddy : EnemyBody
         {
           case Movement.Idle:
             StartCoroutine(CoAnimChangeMovement(target.position.x <= transform.position.x, true));
-            currentMovement = Movement.GoLeft;
+            currentMovement = target.position.x <= transform.position.x ? Movement.GoLeft : Movement.GoRight;
             break;
 
           case Movement.GoLeft:
@@ -381,7 +381,7 @@ public partial class BoogieBuddy : EnemyBody
         {
           case Movement.Idle:
             StartCoroutine(CoAnimChangeMovement(target.position.x <= engagingXPos, true));
-            currentMovement = Movement.GoLeft;
+            currentMovement = target.position.x <= engagingXPos ? Movement.GoLeft : Movement.GoRight;
             break;
 
           case Movement.GoLeft:
@@ -614,9 +614,10 @@ public partial class BoogieBuddy : EnemyBody
     var oldVelocity = velocity;
     acceleration = 40;
     velocity = 9;
+    engagingSurpriseShowJump = false;
     rigidbody2D.isKinematic = false;
     var isTurning = false;
-    while (true)
+    while (!isTurning)
     {
       // Will play the jump anim
       if (!surpriseJump)
@@ -625,7 +626,7 @@ public partial class BoogieBuddy : EnemyBody
         surpriseJump = true;
       }
 
-      engagingSequenceTimer += Time.deltaTime;
+      engagingSequenceTimer = Mathf.Min(engagingSequenceTimer + Time.deltaTime, engagingSequenceTime);
       if (left)
       {
         camera3DMove = (engagingSequenceTimer / engagingSequenceTime) * camera3DMove + (1 - (engagingSequenceTimer / engagingSequenceTime)) * new Vector3(0, 0, -30.0f);
@@ -670,6 +671,8 @@ public partial class BoogieBuddy : EnemyBody
       }
       yield return new WaitForEndOfFrame();
     }
+    acceleration = oldAcceleration;
+    velocity = oldVelocity;
   }
   public void enemyIntroDone()
   {

@@ -194,7 +194,7 @@ public partial class BoogieShooter : EnemyBody
           {
             targetIsInRange = true;
             
-            blackboard.confidence = (int)Mathf.Clamp01(1.0f - Vector3.Distance(target.position, root.position) / alertRange);
+            blackboard.confidence = Mathf.Clamp01(1.0f - Vector3.Distance(target.position, root.position) / alertRange);
             blackboard.target = target;
           }
           else
@@ -260,7 +260,7 @@ public partial class BoogieShooter : EnemyBody
         {
           case Movement.Idle:
             StartCoroutine(CoTurnRightAnim(target.position.x <= transform.position.x));
-            currentMovement = Movement.GoLeft;
+            currentMovement = target.position.x <= transform.position.x ? Movement.GoLeft : Movement.GoRight;
             break;
           case Movement.GoLeft:
             if (target.position.x <= transform.position.x)

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// A part that deals damage: Damage hands its damage to a Health; the listeners run when something touches it.
+// A part that deals damage: Damage hands its damage to a Health; the listeners run with what touches it.
 public class DamageOutput : MonoBehaviour
 {
     public int damage = 1;
-    public List<Action> Listener = new List<Action>();
+    public List<Action<Collider>> Listener = new List<Action<Collider>>();
 
     public void Damage(Health target)
     {
@@ -17,6 +17,6 @@ public class DamageOutput : MonoBehaviour
     void OnTriggerEnter(Collider c)
     {
         foreach (var listener in Listener.ToArray())
-            listener();
+            listener(c);
     }
 }

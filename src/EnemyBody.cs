@@ -58,7 +58,7 @@ public class EnemyBody : PlaneBody
         public bool loop = true;
         public int status;
         public float idleTimer;
-        public int confidence;
+        public float confidence;
         public Transform target;
     }
 

@@ -86,6 +86,17 @@ public class Enemies2Tests : GameTest
         Assert.InRange(fired[0].transform.position.x, 12f, 15f);
         Assert.InRange(fired[1].transform.position.x, 1f, 5f);
         Assert.All(fired, b => Assert.InRange(b.transform.right.x, 0.99f, 1f));
+        // It saw the player 4 away in its range of 10.
+        Assert.Equal(0.6f, shooter.blackboard.confidence, 2);
+
+        // Engaging for 2 s at a time with a free body, it rolls toward the player on its right.
+        shooter.alertCheckFrequency = 2;
+        shooter.alertVelocity = 2;
+        shooter.alertAcceleration = 10;
+        shooter.GetComponent<Rigidbody2D>().isKinematic = false;
+        shooter.GetComponent<Rigidbody2D>().gravityScale = 0;
+        Host.RunFrames(180);
+        Assert.InRange(shooter.transform.position.x, 0.5f, 4f);
     }
 
     [Fact]
@@ -110,13 +121,21 @@ public class Enemies2Tests : GameTest
             b.engagingSequenceTime = 1;
         });
 
-        Host.RunFrames(150);
+        float squash = 1;
+        for (int i = 0; i < 150; i++)
+        {
+            Host.RunFrame();
+            squash = Mathf.Min(squash, blaster.bodyJoint.localScale.y);
+        }
 
         // The player in range opens its mouth at once: it fires firingDelay later (~0.5 s), then again after the cooldown (~1.6 s).
         Bullet[] fired = Fired().OrderByDescending(b => b.transform.position.x).ToArray();
         Assert.Equal(2, fired.Length);
         Assert.InRange(fired[0].transform.position.x, 10.5f, 12.5f);
         Assert.InRange(fired[1].transform.position.x, 4.5f, 6.5f);
+        // Its body squashes a little while it shoots and is back to its size after.
+        Assert.Equal(1f - 17f / 255f, squash, 3);
+        Assert.Equal(Vector3.one, blaster.bodyJoint.localScale);
     }
 
     [Fact]
@@ -156,12 +175,23 @@ public class Enemies2Tests : GameTest
         }
 
         Assert.Equal(new[] { "Alert", "PreThump", "Thump", "Retract", "ReturnToPost" }, seen.Take(5));
+
+        // Pushed up at 5 units/s, each tick it is put back at its height before the push moves it 0.1 again.
+        bonker.GetComponent<Rigidbody>().velocity = Vector3.up * 5;
+        Host.RunFrames(30);
+        Assert.InRange(bonker.transform.position.y, 0.5f, 0.61f);
+
+        // Its spikes hurt the player that touches them.
+        var health = cordy.gameObject.AddComponent<Health>();
+        health.hitPoints = 3;
+        bonker.spikeL.SendMessage("OnTriggerEnter", cordy.GetComponent<Collider>());
+        Assert.Equal(2, health.hitPoints);
     }
 
     [Fact]
     public void BuddyPatrolsAndGoesWhenItsWeakPointDies()
     {
-        Cordy cordy = Player(30);
+        Cordy cordy = Player(-4);
         Ball ball = Make<Ball>("BuddyBall", b =>
         {
             b.gameObject.AddComponent<Rigidbody>().useGravity = false;
@@ -172,7 +202,7 @@ public class Enemies2Tests : GameTest
         var buddy = Make<BoogieBuddy>("Buddy", b =>
         {
             b.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
-            b.transform.position = new Vector3(0, 0.5f, 0);
+            b.transform.position = Vector3.zero;
             b.target = cordy.transform;
             b.rootJoint = Node(b, "root_joint");
             Anim(b.rootJoint, "idle", "move", "turn", "alert");
@@ -195,6 +225,8 @@ public class Enemies2Tests : GameTest
         Assert.Equal(0f, buddy.transform.position.x, 3);
         Host.RunFrames(60);
         Assert.True(buddy.transform.position.x < -0.5f);
+        // Walking left, it has the player 4 left of its start in sight: its confidence grows as it closes in.
+        Assert.InRange(buddy.blackboard.confidence, 0.2f, 0.8f);
 
         // A thrown ball hits its last hit point: its own ball deflates in half a second and the buddy goes.
         var thrown = Make<Ball>("ThrownBall", b =>
