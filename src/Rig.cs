@@ -69,13 +69,13 @@ public class Rig : ReloadableMonoBehaviour {
         }
 
         // The transform for the body is now up to date. So we just need to sync the rotor.
-        Vector3 newEuler = mRotor.eulerAngles;
-        Quaternion newQ = mRotor.rotation;
+        Vector3 rotorEuler = mRotor.eulerAngles;
+        Quaternion rotorRotation = mRotor.rotation;
         if (Application.isPlaying) {
             mRoot.rotation = Quaternion.identity;
         }
-        mRotor.eulerAngles = newEuler;
-        mRotor.rotation = newQ;
+        mRotor.eulerAngles = rotorEuler;
+        mRotor.rotation = rotorRotation;
 
         mRoot.parent = snapParent;
     }
