@@ -71,7 +71,7 @@ public class TextField : FlashElement {
 
     List<IconRenderInfo> iconRenderInfos = new List<IconRenderInfo>();
 
-    int mShouldHideCouter = 0;
+    int mShouldHideCounter = 0;
     int[] mTris;
 
     public void SetMaxLines( int lines ) {
