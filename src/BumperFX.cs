@@ -37,9 +37,9 @@ public class BumperFX : ReloadableMonoBehaviour
     mBumping = 0;
     foreach (var item in scalees)
     {
-      StartCoroutine(_());
+      StartCoroutine(Wobble());
 
-      IEnumerator _()
+      IEnumerator Wobble()
       {
         var minSlop   = 0.08f;
         var maxSlop   = 0.15f;
@@ -129,8 +129,8 @@ public class BumperFX : ReloadableMonoBehaviour
     if (anims != null)
       foreach (Animation a in anims)
       {
-        a.GetComponent<Animation>().Stop();
-        a.GetComponent<Animation>().Rewind();
+        a.Stop();
+        a.Rewind();
       }
   }
 }
