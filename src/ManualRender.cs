@@ -30,10 +30,10 @@ public class ManualRender
 
     IEnumerator RenderLoop(Transform root)
     {
-        var mShared = new Mesh[mRenderers.Length];
+        var blankMeshes = new Mesh[mRenderers.Length];
         for (int i = 0; i < mRenderers.Length; ++i)
 		{
-            mShared[i] = new Mesh();
+            blankMeshes[i] = new Mesh();
 		}
 
         while (!mStop)
@@ -43,16 +43,16 @@ public class ManualRender
                 for (int j = 0; j < mRenderers.Length; ++j)
                 {
                     mRenderers[j].enabled = false;
-                    MeshFilter mcc = mRenderers[j].GetComponent<MeshFilter>();
-                    mcc.sharedMesh = mRenderers[j].GetComponent<MeshFilter>().sharedMesh;
+                    MeshFilter filter = mRenderers[j].GetComponent<MeshFilter>();
+                    filter.sharedMesh = mRenderers[j].GetComponent<MeshFilter>().sharedMesh;
                     mRenderers[j].enabled = true;
                 }
 
                 for (int j = 0; j < mRenderers.Length; ++j)
                 {
                     mRenderers[j].enabled = false;
-                    MeshFilter mcc = mRenderers[j].GetComponent<MeshFilter>();
-                    mcc.sharedMesh = mShared[j];
+                    MeshFilter filter = mRenderers[j].GetComponent<MeshFilter>();
+                    filter.sharedMesh = blankMeshes[j];
                     mRenderers[j].enabled = true;
                 }
             }
@@ -64,10 +64,10 @@ public class ManualRender
 			mRenderers[i].enabled = false;
             MeshFilter mf = mRenderers[i].GetComponent<MeshFilter>();
             Mesh m = mf.sharedMesh;
-            mf.sharedMesh = mShared[i];
+            mf.sharedMesh = blankMeshes[i];
             // Stays off while any Hide(true) is still unmatched.
             mRenderers[i].enabled = mHide == 0;
-            if (m != mShared[i])
+            if (m != blankMeshes[i])
                 Object.Destroy(m);
 		}
     }
