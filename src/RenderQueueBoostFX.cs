@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using Ninja.WebExport;
 using UnityEngine;
 
@@ -9,9 +7,7 @@ public class RenderQueueBoostFX : ReloadableMonoBehaviour {
     void Start() {
        Renderer[] renderers = GetComponentsInChildren<Renderer>(true);
        foreach (Renderer r in renderers) {
-           List<Material> manifest = r.materials.Cast<Material>().ToList();
-
-           foreach (Material mat in manifest) {
+           foreach (Material mat in r.materials) {
                mat.renderQueue = mat.renderQueue + renderQueue;
            }
        }
