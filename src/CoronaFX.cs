@@ -41,18 +41,18 @@ public class CoronaFX : ReloadableMonoBehaviour
   {
     if (FlareMgr.Inst != null)
       FlareMgr.Inst.UnregisterFlare(this);
-    Dictionary<KeyValuePair<Material, int>, Material> tab = BatchManager.Inst.mutableMaterialLookup;
-    List<KeyValuePair<Material, int>> lst = new List<KeyValuePair<Material, int>>();
+    Dictionary<KeyValuePair<Material, int>, Material> lookup = BatchManager.Inst.mutableMaterialLookup;
+    List<KeyValuePair<Material, int>> keys = new List<KeyValuePair<Material, int>>();
 
-    foreach (var i in tab.Keys)
+    foreach (var i in lookup.Keys)
     {
-      lst.Add(i);
+      keys.Add(i);
     }
 
-    foreach (var k in lst)
+    foreach (var k in keys)
     {
-      Destroy(tab[k]);
-      tab.Remove(k);
+      Destroy(lookup[k]);
+      lookup.Remove(k);
     }
   }
 
