@@ -15,8 +15,7 @@ public class ScaleRandomly : ReloadableMonoBehaviour {
     }
 
     void OnAfterWake(bool isFirstTime) {
-        Transform t = root;
-        Vector3 scaleVec = t.localScale;
+        Vector3 scaleVec = root.localScale;
         float rand = Random.value;
         if (nonuniformRandomization) {
             scaleVec.x = Mathf.Lerp(1, 3, rand);
@@ -24,9 +23,9 @@ public class ScaleRandomly : ReloadableMonoBehaviour {
             scaleVec.y = Mathf.Lerp(1, 3, rand);
             rand = Random.value;
             scaleVec.z = Mathf.Lerp(1f, 3, rand);
-            t.localScale = scaleVec;
+            root.localScale = scaleVec;
         } else {
-            t.localScale = maxVec3(Vector3.one * Mathf.Lerp(1f, 3, rand), Mathf.Epsilon);
+            root.localScale = maxVec3(Vector3.one * Mathf.Lerp(1f, 3, rand), Mathf.Epsilon);
         }
     }
 
