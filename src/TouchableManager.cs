@@ -38,12 +38,12 @@ public class TouchableManager : Dispatcher
         if (andImmediatelyUpdate)
         {
             CordyInput user = CordyInput.Inst;
-            bool retVal = user.PauseUpdatingTouchable();
+            bool pausedHere = user.PauseUpdatingTouchable();
 
             info.nextUpdateTime = Time.time - Time.fixedDeltaTime;
             info.couldBeTouched = !touchable.Equals(user.mCurrentTouchable);
             
-            if (retVal)
+            if (pausedHere)
                 user.ResumeUpdatingTouchable(); 
         }
         else
@@ -110,7 +110,7 @@ public class TouchableManager : Dispatcher
         }
 		    
         CordyInput user = CordyInput.Inst;
-        bool retVal = user.PauseUpdatingTouchable();
+        bool pausedHere = user.PauseUpdatingTouchable();
 
         // Copy the collection. We don't want to accidentally modify the collection we are iterating over.
         mTempList.Clear();
@@ -135,9 +135,7 @@ public class TouchableManager : Dispatcher
 					continue;
 				}
 				
-                float f = info.mUIInfo.PriorityBoost;
-
-                info.priorityBoost = Mathf.Max(f, info.priorityBoost);
+                info.priorityBoost = Mathf.Max(info.mUIInfo.PriorityBoost, info.priorityBoost);
             }
 
             if (Time.time > info.nextUpdateTime)
@@ -168,7 +166,7 @@ public class TouchableManager : Dispatcher
             }
         }
 
-        if (retVal)
+        if (pausedHere)
             user.ResumeUpdatingTouchable();
 
         foreach (TouchableInfo info in mTouchables)
