@@ -142,10 +142,10 @@ public class CordyInput : ReloadableMonoBehaviour
         ButtonMgr buttons = ButtonMgr.Inst;
         bool locked = !mInputEnabled || PlayerInput.isLocked || Time.time < inputLockTime;
 
-        float t = RawTilt() - mTiltZero;
-        float a = Mathf.Max(0f, Mathf.Abs(t) - accelerometerDeadzone) * accelerometerFactor;
-        if (accelerometerCurve > 0f) a = Mathf.Pow(a, accelerometerCurve);
-        mTilt = Mathf.Lerp(mTilt, Mathf.Sign(t) * Mathf.Min(a, accelerometerMax), accelerometerEase > 0f ? accelerometerEase : 1f);
+        float tilt = RawTilt() - mTiltZero;
+        float strength = Mathf.Max(0f, Mathf.Abs(tilt) - accelerometerDeadzone) * accelerometerFactor;
+        if (accelerometerCurve > 0f) strength = Mathf.Pow(strength, accelerometerCurve);
+        mTilt = Mathf.Lerp(mTilt, Mathf.Sign(tilt) * Mathf.Min(strength, accelerometerMax), accelerometerEase > 0f ? accelerometerEase : 1f);
 
         bool tiltSteers = Options.Inst == null || Options.Inst.mControlScheme == ControlScheme.ScreenTiltsSteers;
         float axis = buttons != null ? buttons.xAxis : 0f;
