@@ -40,7 +40,7 @@ public class Signal : ReloadableMonoBehaviour
 	public SerializedCallback[] sinks;
 
     public Getter getSource;
-    Setter vs;
+    Setter sinkSetters;
 
 	public event Setter setSink = delegate {};
 	
@@ -70,12 +70,12 @@ public class Signal : ReloadableMonoBehaviour
 
 			var methodName = sink.methodName;
 			var generated = Dispatcher.MakeSetter(target, methodName);
-			vs = (Setter)Delegate.Combine(vs, (Setter)generated);
+			sinkSetters = (Setter)Delegate.Combine(sinkSetters, (Setter)generated);
 		}
 		
-		if (vs != null)
+		if (sinkSetters != null)
 		{
-			setSink = vs;
+			setSink = sinkSetters;
 		}
 		
 		Update();
