@@ -27,8 +27,8 @@ public class FastOscillationGenerator : ReloadableMonoBehaviour
 	void Start ()
 	{
 		#if UNITY_EDITOR
-		var anyway = this.gameObject.GetComponent <TintFX >();
-		if(anyway == null){
+		var tint = this.gameObject.GetComponent <TintFX >();
+		if(tint == null){
 			Debug.LogError("Internal pulse utility requires 'TintFX' Component.", this);
 		}
 		#endif
