@@ -33,11 +33,11 @@ public class DestructorWithFX : ReloadableMonoBehaviour
 
 	IEnumerator IE_HandleFX()
 	{
-		CoroutineHandle pfxF = this.DoCoroutine(IE_PlayFXCoro);
+		CoroutineHandle playing = this.DoCoroutine(IE_PlayFXCoro);
 
 		// Polls at each frame end until the playing coroutine finishes, so self-destruction waits
 		// for the last effect.
-		while (pfxF.IsValid)
+		while (playing.IsValid)
 		{
 			yield return new WaitForEndOfFrame();
 		}
