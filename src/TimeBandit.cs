@@ -50,7 +50,7 @@ public class TimeBandit : ReloadableMonoBehaviour
         ReleaseTimeScale(null);
     }
     
-    IEnumerator DoResetTime(TimeBandit toThis)
+    IEnumerator DoResetTime(TimeBandit bandit)
     {
         // Save existing information
         float origTime = Time.realtimeSinceStartup;
@@ -69,6 +69,6 @@ public class TimeBandit : ReloadableMonoBehaviour
         }
 
         Time.timeScale = 1f;
-        toThis.timeout = 0f;
+        bandit.timeout = 0f;
     }
 }
