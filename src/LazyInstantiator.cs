@@ -20,9 +20,7 @@ public class LazyInstantiator : ReloadableMonoBehaviour
 	// -------------------------------------
 	void Awake()
 	{
-		Object loaded = null;
-		
-		loaded = (GameObject)prefabAsset;
+		Object loaded = (GameObject)prefabAsset;
 		
 		if( loaded == null )
 		{
