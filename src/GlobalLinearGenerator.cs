@@ -50,7 +50,7 @@ public class GlobalLinearGenerator : Dispatcher, IDynamicActor
     // One SetDurationTo action for each of the preset durations.
     IEnumerable<string> IDynamicActor.ListDynamicActions()
     {
-        for (int i = 0; i < n; ++i)
+        for (int i = 0; i < durationCount; ++i)
         {
             yield return kPrefix + durations[i].ToString(CultureInfo.InvariantCulture);
         }
@@ -66,7 +66,7 @@ public class GlobalLinearGenerator : Dispatcher, IDynamicActor
 
     public bool paused = false;
 
-    int n
+    int durationCount
     {
         get
         {

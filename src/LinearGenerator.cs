@@ -126,7 +126,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
     // One SetDurationTo action for each of the preset durations.
     IEnumerable<string> IDynamicActor.ListDynamicActions()
     {
-        for (int i = 0; i < n; ++i)
+        for (int i = 0; i < durationCount; ++i)
         {
             yield return kPrefix + durations[i].ToString(CultureInfo.InvariantCulture);
         }
@@ -160,7 +160,7 @@ public class LinearGenerator : Dispatcher, IDynamicActor
     }
 	
 
-    int n
+    int durationCount
     {
         get
         {
