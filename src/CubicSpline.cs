@@ -47,9 +47,9 @@ public class CubicSpline : Parametric {
             u = 1;
         }
         int curveCount = nodes.Length - 1 + ((closed) ? 1 : 0);
-        float floatingPoint = (u * curveCount);
-        float index = Mathf.Min(Mathf.Floor(floatingPoint), curveCount - 1);
-        u = floatingPoint - index;
+        float curvePosition = (u * curveCount);
+        float index = Mathf.Min(Mathf.Floor(curvePosition), curveCount - 1);
+        u = curvePosition - index;
         curve = new CubicBezier(
             nodes[(int)Mathf.Min(index, nodes.Length - 1)].transformed.pos,
             nodes[(int)Mathf.Min(index, nodes.Length - 1)].transformed.rhandle,
