@@ -63,12 +63,12 @@ public class ParametricDynamic : ReloadableMonoBehaviour {
 
             var normal = deriv * parametricDelta;
             Vector3.OrthoNormalize(ref deriv, ref normal);
-            var transformedDerivunNormalized = Vector3.Cross(normal, deriv);
-            var transformedDerivNormalized = transformedDerivunNormalized.normalized;
+            var transformedDerivUnnormalized = Vector3.Cross(normal, deriv);
+            var transformedDerivNormalized = transformedDerivUnnormalized.normalized;
             Vector3 transformedAngVelocity = 2.0f * GameMath.QuatMultClosest(Quaternion.FromToRotation(transformedDerivNormalized, mBody.transform.forward), mBody.rotation) / Time.deltaTime;
             Debug.DrawRay(mBody.transform.position, transformedDerivNormalized, Color.magenta, 5);
 
-            Debug.Log("Expected: " + transformedDerivunNormalized + ", " + "Velocity = " + transformedAngVelocity);
+            Debug.Log("Expected: " + transformedDerivUnnormalized + ", " + "Velocity = " + transformedAngVelocity);
             mBody.angularVelocity = transformedAngVelocity * rotationalVelocityFactor;
             prevU = u;
         }
