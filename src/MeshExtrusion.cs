@@ -44,15 +44,15 @@ public class MeshExtrusion {
 				inputUV = new Vector2[inputVertices.Length];
 
 				// the caps get a UV of the center of the cap
-				Vector2 centeroid = new Vector2( 0.0f, 0.0f );
+				Vector2 centroid = new Vector2( 0.0f, 0.0f );
 				for( int i=0; i+2<inputVertices.Length; i+=3 ) {
-					centeroid += new Vector2( inputVertices[i+0].x, inputVertices[i+0].y );
-					centeroid += new Vector2( inputVertices[i+1].x, inputVertices[i+1].y );
-					centeroid += new Vector2( inputVertices[i+2].x, inputVertices[i+2].y );
+					centroid += new Vector2( inputVertices[i+0].x, inputVertices[i+0].y );
+					centroid += new Vector2( inputVertices[i+1].x, inputVertices[i+1].y );
+					centroid += new Vector2( inputVertices[i+2].x, inputVertices[i+2].y );
 				}
-				centeroid /= (float) inputVertices.Length;
+				centroid /= (float) inputVertices.Length;
 				for( int i=0; i<inputVertices.Length; i++ ) {
-					inputUV[i] = centeroid;
+					inputUV[i] = centroid;
 				}
 			}
 
