@@ -108,9 +108,9 @@ public partial class PlanarInstantiator : ReloadableMonoBehaviour
                         if (fakeInstanceTransform != null)
                         {
                             var go = fakeInstanceTransform.gameObject;
-                            bool isActiveGrr = Util.IsActive(go);
+                            bool isActive = Util.IsActive(go);
 
-                            if (!isActiveGrr)
+                            if (!isActive)
                             {
                                 fakeInstanceTransform.gameObject.SetActive(true);
                             }
@@ -118,15 +118,14 @@ public partial class PlanarInstantiator : ReloadableMonoBehaviour
                             keep.Clear();
                             foreach (var instance in stream.instances[i])
                             {
-                                var outsideNow = instance.worldPoint;
-                                var realtivePosition = root.InverseTransformPoint(outsideNow);
+                                var relativePosition = root.InverseTransformPoint(instance.worldPoint);
 
-                                realtivePosition +=
-                                    new Vector3(fakeInstanceTransform.localPosition.x - realtivePosition.x,
+                                relativePosition +=
+                                    new Vector3(fakeInstanceTransform.localPosition.x - relativePosition.x,
                                                 0,
-                                                fakeInstanceTransform.localPosition.z - realtivePosition.z);
+                                                fakeInstanceTransform.localPosition.z - relativePosition.z);
 
-                                if (!isDecoration || ObscuringMesh.ShouldSolidifyAnySingle(zBuffering, realtivePosition.y))
+                                if (!isDecoration || ObscuringMesh.ShouldSolidifyAnySingle(zBuffering, relativePosition.y))
                                 {
                                     keep.Add(instance.sourceIndex);
                                 }
