@@ -47,13 +47,13 @@ public partial class Tinkerer : ReloadableMonoBehaviour {
 			if (currentRoom != null) {
 				while (neighbors[planeIndex].bounds.Intersects(currentRoom.GetComponent<Room>().bounds)) {
 					foreach (Transform child in planes[planeIndex].transform) {
-						Instantiator i = child.gameObject.GetComponent<Instantiator>();
-						if (i != null) {
-							GameObject go = i.gameObject;
+						Instantiator instantiator = child.gameObject.GetComponent<Instantiator>();
+						if (instantiator != null) {
+							GameObject go = instantiator.gameObject;
 							if (go.layer != 0 || go.renderer.isVisible) continue;
-							Instantiator[] iArray = GameObject.FindObjectsOfType(typeof(Instantiator)) as Instantiator[];
-							foreach (Instantiator j in iArray) {
-								if (j.id == i.id) j.Turnoff();
+							Instantiator[] all = GameObject.FindObjectsOfType(typeof(Instantiator)) as Instantiator[];
+							foreach (Instantiator j in all) {
+								if (j.id == instantiator.id) j.Turnoff();
 							}
 						}
 					}
