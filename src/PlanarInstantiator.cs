@@ -107,8 +107,7 @@ public partial class PlanarInstantiator : ReloadableMonoBehaviour
 
                         if (fakeInstanceTransform != null)
                         {
-                            var go = fakeInstanceTransform.gameObject;
-                            bool isActive = Util.IsActive(go);
+                            bool isActive = Util.IsActive(fakeInstanceTransform.gameObject);
 
                             if (!isActive)
                             {
@@ -192,8 +191,7 @@ public partial class PlanarInstantiator : ReloadableMonoBehaviour
     {
         if (gameObject != null)
         {
-            var templatesRootName = PlanarInstantiator.fakePrefabsRootName;
-            var templatesRoot = gameObject.transform.Find(templatesRootName);
+            var templatesRoot = gameObject.transform.Find(fakePrefabsRootName);
 
             if (templatesRoot == null)
             {
