@@ -52,8 +52,8 @@ public partial class Tinkerer : ReloadableMonoBehaviour {
 							GameObject go = instantiator.gameObject;
 							if (go.layer != 0 || go.renderer.isVisible) continue;
 							Instantiator[] all = GameObject.FindObjectsOfType(typeof(Instantiator)) as Instantiator[];
-							foreach (Instantiator j in all) {
-								if (j.id == instantiator.id) j.Turnoff();
+							foreach (Instantiator other in all) {
+								if (other.id == instantiator.id) other.Turnoff();
 							}
 						}
 					}
