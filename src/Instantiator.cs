@@ -51,12 +51,12 @@ public class Instantiator : ReloadableMonoBehaviour
 	}
 	
 	// Spreading over frames goes on only while turned on.
-	public void Turnon()
+	public void TurnOn()
 	{
 		enabled = true;
 	}
 
-	public void Turnoff()
+	public void TurnOff()
 	{
 		enabled = false;
 	}

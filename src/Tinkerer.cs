@@ -53,7 +53,7 @@ public partial class Tinkerer : ReloadableMonoBehaviour {
 							if (go.layer != 0 || go.renderer.isVisible) continue;
 							Instantiator[] all = GameObject.FindObjectsOfType(typeof(Instantiator)) as Instantiator[];
 							foreach (Instantiator other in all) {
-								if (other.id == instantiator.id) other.Turnoff();
+								if (other.id == instantiator.id) other.TurnOff();
 							}
 						}
 					}
@@ -63,7 +63,7 @@ public partial class Tinkerer : ReloadableMonoBehaviour {
 			}
 			Instantiator[] instantiators = GameObject.FindObjectsOfType(typeof(Instantiator)) as Instantiator[];
 			foreach (Instantiator j in instantiators) {
-				if (j.id <= planes[planeIndex].level) j.Turnon();
+				if (j.id <= planes[planeIndex].level) j.TurnOn();
 			}
 			planeIndex++;
 			yield return new WaitForSeconds(5);
