@@ -154,10 +154,10 @@ public partial class TreadmillGenerator : Dispatcher
 			
 			if (gen == this)
 			{
-				Vector3 p, v;
+				Vector3 pos, deriv;
 
-				if (player.groundedSurface.Locate(player.transform.position, out p, out v)
-					&& Vector3.Dot(player.up, v) < 0.9999f)
+				if (player.groundedSurface.Locate(player.transform.position, out pos, out deriv)
+					&& Vector3.Dot(player.up, deriv) < 0.9999f)
 				{
 					ratio = 1 - ratio;
 				}
