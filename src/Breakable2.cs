@@ -49,7 +49,7 @@ public class Breakable2 : Dispatcher
 	Breakable2[] neighborsToBreak;
 	Breakable2[] neighborsToUnBreak;
 	bool broken;
-	bool intialized;
+	bool initialized;
 	
 	float dislodgeTime = 0;
 
@@ -70,7 +70,7 @@ public class Breakable2 : Dispatcher
 	{
 		// Init runs only once, and every entry point calls it, so a block used before its own
 		// Start is already set up.
-		if (intialized)
+		if (initialized)
 		{
 			return;
 		}
@@ -108,7 +108,7 @@ public class Breakable2 : Dispatcher
 
 		GetComponent<DamageArea>().onDamageDealt += OnBreakerCollided;
 
-		intialized = true;
+		initialized = true;
 
 		if (startBroken)
 		{
@@ -129,14 +129,14 @@ public class Breakable2 : Dispatcher
 
 		// The ray starts inside this block, whose own collider is then not among the hits, and the
 		// nearest hit is the adjacent one.
-		bool foundSelfNextFrame = !System.Array.Exists(hits, h => h.collider.GetComponent<Breakable2>() == this);
+		bool nextIsNeighbor = !System.Array.Exists(hits, h => h.collider.GetComponent<Breakable2>() == this);
 		foreach (RaycastHit hit in hits)
 		{
 			Breakable2 neighbor = hit.collider.GetComponent<Breakable2>();
 
 			// Only that single next hit is recorded, NeighborEffect.None or a hit that is no block
 			// records nothing, and the loop stops either way.
-			if (foundSelfNextFrame)
+			if (nextIsNeighbor)
 			{
 				switch (neighbor == null ? NeighborEffect.None : effect)
 				{
@@ -157,7 +157,7 @@ public class Breakable2 : Dispatcher
 
 			if (neighbor == this)
 			{
-				foundSelfNextFrame = true;
+				nextIsNeighbor = true;
 			}
 		}
 	}
