@@ -392,7 +392,7 @@ public class Breakable2 : Dispatcher
 		// each time the block is enabled.
 		if(enableFX)
 		{
-			foreach(ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>(true) as ParticleSystem[])
+			foreach(ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>(true))
 			{
 				ps.enableEmission = true;
 			}

@@ -177,7 +177,7 @@ public class CollectibleGear : Dispatcher
 	{
 		// Sound
 		string sfxSkinName = Core.Data.CurrentWorld().CurrentSongInfo().selectedGemSkin.sfx;
-		Transform sfx = sfxSkinName == null ? null : Core.Audio.Prefab("SFX",sfxSkinName) as Transform;
+		Transform sfx = sfxSkinName == null ? null : Core.Audio.Prefab("SFX",sfxSkinName);
 		
 		// Play default sound
 		if (sfx == null)

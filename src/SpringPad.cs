@@ -88,7 +88,7 @@ public class SpringPad : Dispatcher
 				}
                 int rand = Random.Range(0,60); // exclusive max
 
-                var val = ((float)random[rand]) / 240.0f;
+                var val = random[rand] / 240.0f;
                 var mainColor = new Color(val, val, val, 1);
                 r.material.SetColor("_MainColor", mainColor);
                 r.material.SetColor("_EmisColor", new Color(200.0f/240.0f, 220.0f/240.0f, 0, 1));
