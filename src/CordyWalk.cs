@@ -161,7 +161,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 				fx.PlayWalkSparks(mCordy.plane.vel.x);
 		}
 
-		if (mMoveWithPlatforms.hasFridingPlatform)
+		if (mMoveWithPlatforms.hasFrictionPlatform)
 			mMoveWithPlatforms.UpdateMove(FixedUpdateHandler.DeltaTime);
 
 		if (inputSensed && mCordy.IsGrounded && mCordy.plane.body.PointIsFlatForces(mCordy.plane.pos - ((mCordy.plane.normal ? 1f : -1f) * Vector3.right)).y > 0f)

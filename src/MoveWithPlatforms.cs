@@ -101,7 +101,7 @@ public class MoveWithPlatforms : ReloadableMonoBehaviour
     }
 
     // Standing on a conveyor with friction, which carries the body along.
-    public bool hasFridingPlatform
+    public bool hasFrictionPlatform
     {
         get { return activeConveyor != null && !isFrictionlessFloor; }
     }
