@@ -14,9 +14,9 @@ public class VelocityLimiter : Dispatcher
 	public void FixedUpdate()
 	{
 		float invSpeed = 1f / maxSpeed;
-		float hSpeed = body.velocity.magnitude;
-		if( hSpeed == 0f || invSpeed * hSpeed <= 1f ) return;
+		float speed = body.velocity.magnitude;
+		if( speed == 0f || invSpeed * speed <= 1f ) return;
 		
-		body.velocity *= 1f / (invSpeed * hSpeed);	
+		body.velocity *= 1f / (invSpeed * speed);	
 	}
 }
