@@ -269,10 +269,10 @@ public class SpringPad : Dispatcher
 		}
 
 		{
-			Vector3 sterocoord = new Vector3(mParentRigidbody.centerOfMass.x, mParentRigidbody.centerOfMass.y,
+			Vector3 centerOfMass = new Vector3(mParentRigidbody.centerOfMass.x, mParentRigidbody.centerOfMass.y,
 				myTransform.InverseTransformPoint(new Vector3(0f, 0f, myTransform.position.y)).y);
 			
-			mParentRigidbody.centerOfMass = sterocoord;
+			mParentRigidbody.centerOfMass = centerOfMass;
 		}
 
 		mAnimating = true;
