@@ -75,10 +75,10 @@ public class SimpleSpin : Dispatcher
         Quaternion difference = Quaternion.FromToRotation(transform.forward, Quaternion.AngleAxis(angle, Vector3.up) * Vector3.forward);
         float sign = Mathf.Sign(difference.y);
         float degrees = sign * 2*Mathf.Rad2Deg*Mathf.Acos(Mathf.Clamp(Mathf.Abs(difference.w), -1f, 1f));
-        float newOldFactor = 14f*rotationDegreesPerSecond*Time.fixedDeltaTime;
+        float snapAngle = 14f*rotationDegreesPerSecond*Time.fixedDeltaTime;
 
-        if((Mathf.Abs(degrees) > newOldFactor || float.IsNaN(degrees)) &&
-           (Mathf.Abs(360f - degrees) > newOldFactor || float.IsNaN(360f - degrees)))
+        if((Mathf.Abs(degrees) > snapAngle || float.IsNaN(degrees)) &&
+           (Mathf.Abs(360f - degrees) > snapAngle || float.IsNaN(360f - degrees)))
         {
             transform.rotation = Quaternion.Slerp(transform.rotation, 
                                                     Quaternion.AngleAxis(angle, Vector3.up), 
