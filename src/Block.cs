@@ -87,7 +87,7 @@ public class Block : PlaneBody
 			return;
 		}
 
-		Vector3 finalForce;
+		Vector3 finalVelocity;
 
 		float restorePower = restorationPower + mFallPowerExtra;
 
@@ -108,9 +108,9 @@ public class Block : PlaneBody
 		{
 			velocity = -velocity;
 		}
-		finalForce = velocity * down;
+		finalVelocity = velocity * down;
 
-		body.velocity = finalForce;
+		body.velocity = finalVelocity;
 
 		Vector3 euler = body.rotation.eulerAngles;
 		// Rebuilding the rotation from z alone clears any x and y tilt while adding
