@@ -212,13 +212,13 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 			return;
 		}
 
-		bool isParticle = false;
+		bool hasTriangle = false;
 		// Colliders with a Triangle child are handled like colliders whose up axis faces the plane
 		// normal.
 		Triangle t = c.GetComponentInChildren<Triangle>();
 		if (t != null)
 		{
-			isParticle = true;
+			hasTriangle = true;
 		}
 
 		// NOTE: assumes mParent and body.parent are kept in sync
@@ -232,7 +232,7 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 		// degrees of the plane normal.
 		bool is2DXCollider = Mathf.Abs(Vector3.Dot(cRot*Vector3.right, normalPlane.normal)) > 0.9f;
 		Vector3 up = cRot * Vector3.up;
-		bool is2DYCollider = isParticle || Mathf.Abs(Vector3.Dot(up, normalPlane.normal)) > 0.9f;
+		bool is2DYCollider = hasTriangle || Mathf.Abs(Vector3.Dot(up, normalPlane.normal)) > 0.9f;
 
 
 		// Half the current speed becomes the distance the plane shifts on contact.
@@ -286,11 +286,11 @@ public partial class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPulle
 		{
 			// An x edge-on collider under an object tagged EdgeAreaClear moves the plane to that
 			// object's z offset and stops the ball.
-			Transform q = Hierarchy.GetParentTransformWithTag(cTrans, "EdgeAreaClear");
-			if (q != null)
+			Transform edgeArea = Hierarchy.GetParentTransformWithTag(cTrans, "EdgeAreaClear");
+			if (edgeArea != null)
 			{
 				GetPlane(out plane);
-				plane.distance = q.position.z - transform.position.z;
+				plane.distance = edgeArea.position.z - transform.position.z;
 				SetPlane(plane, true);
 				rigidbody.velocity = Vector3.zero;
 			}
