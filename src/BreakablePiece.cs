@@ -75,11 +75,11 @@ public class BreakablePiece : ReloadableMonoBehaviour
 	{
 		Collider[] siblings = mTransform.parent.GetComponentsInChildren<Collider>();
 		
-		foreach (Collider pair in siblings)
+		foreach (Collider sibling in siblings)
 		{
-			if (pair != collider)
+			if (sibling != collider)
 			{
-				Physics.IgnoreCollision(collider, pair, !collider.enabled);
+				Physics.IgnoreCollision(collider, sibling, !collider.enabled);
 			}
 		}
 	}
