@@ -263,7 +263,7 @@ public class PullableBlock : Block, IPullable
         mGrounded = mGroundCount > 0;
     }
 
-    void ComputeWheelStiffness(float stiffness)
+    void SetWheelStiffness(float stiffness)
     {
         foreach (var ws in mWheels)
         {
