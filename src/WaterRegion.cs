@@ -100,12 +100,12 @@ public class WaterRegion : ReloadableMonoBehaviour
             Vector3 center = rb.worldCenterOfMass;
             Vector3 acceleration = -Physics.gravity;
 
-            float f = maxHeight - center.y;
+            float depth = maxHeight - center.y;
             
-            float minF = -maxHeight * 10f;
-            float maxF = maxHeight * 3f;
+            float minDepth = -maxHeight * 10f;
+            float maxDepth = maxHeight * 3f;
 
-            float drag = Mathf.InverseLerp(minF, maxF, f);
+            float drag = Mathf.InverseLerp(minDepth, maxDepth, depth);
             drag = Mathf.Clamp01(drag);
             drag *= 72f;
 
