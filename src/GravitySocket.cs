@@ -35,21 +35,21 @@ public class GravitySocket : Trigger<GravitySocketHook>
 
     GravitySocketHook mCurrent;
 
-    Predicate<GravitySocketHook> gsPred;
+    Predicate<GravitySocketHook> isDeadHook;
 
     void Start(){
         Initialize();
         mIsEnabled = true;
         mPullees = new List<GravitySocketHook>();
         mConeAngleCos = Mathf.Cos(coneAngle * Mathf.Deg2Rad);
-        gsPred = hook => hook == null || hook.pullee == null;
+        isDeadHook = hook => hook == null || hook.pullee == null;
     }
 
     // Each pullable hook in the trigger inside the cone about the socket's up axis is pulled toward
     // the socket at power; within minDistance the first one snaps: frozen in place when isFreezing,
     // else pulled on until it leaves.
     void Update(){
-        mPullees.RemoveAll(gsPred);
+        mPullees.RemoveAll(isDeadHook);
         if (!mIsEnabled || done) {
             return;
         }
