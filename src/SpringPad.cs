@@ -88,7 +88,7 @@ public class SpringPad : Dispatcher
 				}
                 int rand = Random.Range(0,60); // exclusive max
 
-                var val = ((float)random[rand]) / 240.0f;
+                var val = random[rand] / 240.0f;
                 var mainColor = new Color(val, val, val, 1);
                 r.material.SetColor("_MainColor", mainColor);
                 r.material.SetColor("_EmisColor", new Color(200.0f/240.0f, 220.0f/240.0f, 0, 1));
@@ -269,10 +269,10 @@ public class SpringPad : Dispatcher
 		}
 
 		{
-			Vector3 sterocoord = new Vector3(mParentRigidbody.centerOfMass.x, mParentRigidbody.centerOfMass.y,
+			Vector3 centerOfMass = new Vector3(mParentRigidbody.centerOfMass.x, mParentRigidbody.centerOfMass.y,
 				myTransform.InverseTransformPoint(new Vector3(0f, 0f, myTransform.position.y)).y);
 			
-			mParentRigidbody.centerOfMass = sterocoord;
+			mParentRigidbody.centerOfMass = centerOfMass;
 		}
 
 		mAnimating = true;
