@@ -264,7 +264,7 @@ public class BoogieBall : EnemyBody {
 					actualVelocity = 0f;
 				}
 				
-				if(isColliding(alertRange, alertRange)){
+				if(isPlayerInRange(alertRange, alertRange)){
 					cordyStunnedWait = false;
 					nextStatus = Status.Alert;
 					if(UnstoppableWaitOnAlert){
@@ -288,7 +288,7 @@ public class BoogieBall : EnemyBody {
 					if(cordyStunnedWaitTimer <= 0){
 						cordyStunnedWait = false;
 					}
-					if(isColliding(alertRange, alertRange)){
+					if(isPlayerInRange(alertRange, alertRange)){
 						if(cordyStunnedWait == false){
 							nextStatus = Status.Engaging;
 							nextPatrolType = PatrolType.LeftRight;
@@ -326,7 +326,7 @@ public class BoogieBall : EnemyBody {
 				}
 
 				if(engagingPatrolTimer <= 0){
-					if(isColliding(1.3f, 100f)){
+					if(isPlayerInRange(1.3f, 100f)){
 						alertCheckTimer = timeToCalm;
 					}
 					else{

@@ -234,7 +234,7 @@ public partial class BoogieBasic : EnemyBody {
 				actualVelocity = 0f;
 			}
 
-			if(isColliding(5f, 5f)){
+			if(isPlayerInRange(5f, 5f)){
 				cordyStunnedWait = false;
 				nextStatus = Status.Alert;
 			}
@@ -252,7 +252,7 @@ public partial class BoogieBasic : EnemyBody {
 				if(cordyStunnedWaitTimer <= 0){
 					cordyStunnedWait = false;
 				}
-				if(isColliding(5f, 5f)){
+				if(isPlayerInRange(5f, 5f)){
 					if(cordyStunnedWait == false){
 						nextStatus = Status.Engaging;
 						nextPatrolType = PatrolType.LeftRight;
@@ -287,7 +287,7 @@ public partial class BoogieBasic : EnemyBody {
 					engagingSequenceTimer -= Time.deltaTime;
 				}
 			}
-			if(isColliding(5f, 5f)){
+			if(isPlayerInRange(5f, 5f)){
 				alertCheckTimer = timeToCalm;
 
 				// Animation

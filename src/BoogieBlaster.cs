@@ -213,7 +213,7 @@ public partial class BoogieBlaster : EnemyBody {
 						actualVelocity = 0f;
 					}
 					
-					if (isColliding( alertRange, alertRange))
+					if (isPlayerInRange( alertRange, alertRange))
 					{
 						nextStatus = Status.Engaging;
 						nextPatrolType = PatrolType.LeftRight;
@@ -256,7 +256,7 @@ public partial class BoogieBlaster : EnemyBody {
 							currentMovement = Movement.Idle;
 							actualVelocity = 0;
 							
-							if (isColliding( alertRange, alertRange))
+							if (isPlayerInRange( alertRange, alertRange))
 							{
 								alertCheckTimer = 0;
 								nextStatus = Status.MouthOpen;

@@ -519,10 +519,10 @@ public partial class BoogieBuddy : EnemyBody
         break;
 
       case Status.ReturnToPost:
-        faceTargetDirection(getHomePosition());
+        faceTargetDirection(getHomeDirection());
         lightningArc = true;
-        Direction h = getHomePosition();
-        switch (h)
+        Direction homeDirection = getHomeDirection();
+        switch (homeDirection)
         {
           case Direction.Left:
             Reposition(Direction.Left, returnToPostAcceleration, returnToPostVelocity);

@@ -413,9 +413,9 @@ public partial class BoogieShooter : EnemyBody
         StartCoroutine(CoTurnRightAnim(target.position.x <= transform.position.x));
         break;
       case Status.ReturnToPost:
-        faceTargetDirection(getHomePosition());
-        Direction h = getHomePosition();
-        switch (h)
+        faceTargetDirection(getHomeDirection());
+        Direction homeDirection = getHomeDirection();
+        switch (homeDirection)
         {
           case Direction.Left:
             Reposition(Direction.Left, returnToPostAcceleration, returnToPostVelocity);

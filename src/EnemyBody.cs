@@ -171,7 +171,7 @@ public class EnemyBody : PlaneBody
     }
 
     // Whether the player is within those distances across and up of the enemy.
-    protected bool isColliding(float rangeX, float rangeY)
+    protected bool isPlayerInRange(float rangeX, float rangeY)
     {
         if (Cordy.Inst == null)
             return false;
@@ -207,7 +207,7 @@ public class EnemyBody : PlaneBody
     }
 
     // Which way home is; at home the enemy stands.
-    protected Direction getHomePosition()
+    protected Direction getHomeDirection()
     {
         float dx = HomePosition.x - Root.position.x;
         if (Mathf.Abs(dx) > kPositionSlop)
