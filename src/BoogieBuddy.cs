@@ -268,18 +268,18 @@ public partial class BoogieBuddy : EnemyBody
             break;
 
           case Movement.GoLeft:
-            var oldV = currentMovement;
+            var oldMovement = currentMovement;
             currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoAnimChangeMovement(true));
             }
             break;
 
           case Movement.GoRight:
-            oldV = currentMovement;
+            oldMovement = currentMovement;
             currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoAnimChangeMovement(false));
               return;
@@ -319,9 +319,9 @@ public partial class BoogieBuddy : EnemyBody
             break;
 
           case Movement.GoLeft:
-            var oldV = currentMovement;
+            var oldMovement = currentMovement;
             currentMovement = doPatrolMove(alertAcceleration, alertVelocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoAnimChangeMovement(true, true));
               return;
@@ -329,9 +329,9 @@ public partial class BoogieBuddy : EnemyBody
             break;
 
           case Movement.GoRight:
-            oldV = currentMovement;
+            oldMovement = currentMovement;
             currentMovement = doPatrolMove(alertAcceleration, alertVelocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoAnimChangeMovement(false, true));
               return;

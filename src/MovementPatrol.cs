@@ -96,17 +96,17 @@ public partial class MovementPatrol : EnemyBody
             }
             break;
           case Movement.GoLeft:
-            Movement oldV = currentMovement;
+            Movement oldMovement = currentMovement;
             currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoTurnAnim(currentMovement == Movement.GoLeft));
             }
             break;
           case Movement.GoRight:
-            oldV = currentMovement;
+            oldMovement = currentMovement;
             currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoTurnAnim(currentMovement == Movement.GoLeft));
               return;
