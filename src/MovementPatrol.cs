@@ -125,11 +125,11 @@ public partial class MovementPatrol : EnemyBody
 
   IEnumerator CoTurnAnim(bool toLeft)
   {
-    var model       = transform.GetChild(0) as Transform;
-    var ttt         = 0.0f;
+    var model       = transform.GetChild(0);
+    var elapsed     = 0.0f;
     var turnDur     = GetComponent<AnimationPlayer>().clips["turnToLeft"].duration;
 
-    while (ttt < turnDur)
+    while (elapsed < turnDur)
     {
       model.localRotation       = Quaternion.RotateTowards(model.localRotation,
                                                            Quaternion.AngleAxis(toLeft ?
@@ -137,7 +137,7 @@ public partial class MovementPatrol : EnemyBody
                                                            Vector3.up),
                                                            360 * Time.deltaTime);
 
-      ttt += Time.deltaTime;
+      elapsed += Time.deltaTime;
       yield return new WaitForFixedUpdate();
     }
 
