@@ -56,8 +56,7 @@ public class WeakPoint : Dispatcher
 
   void Awake()
   {
-    var k =.5f * 0.3f;
-    retractDuration = k;
+    retractDuration = .5f * 0.3f;
 
     lastWeakPointDestroyedTime = 0;
     root = transform.root;
@@ -101,7 +100,7 @@ public class WeakPoint : Dispatcher
       pb.velocity = Vector3.zero;
       pb.SetPhysics(false);
 
-      StartCoroutine(_());
+      StartCoroutine(LaunchAfterRest());
 
       if (hitPoints == 1)
       {
@@ -112,7 +111,7 @@ public class WeakPoint : Dispatcher
           onWeakPointDestroyedFinal();
       }
 
-      IEnumerator _()
+      IEnumerator LaunchAfterRest()
       {
         yield return YieldPresets.WaitForSeconds(Ball.Mgr.restTime);
 
@@ -128,7 +127,7 @@ public class WeakPoint : Dispatcher
     }
     else
     {
-      StartCoroutine(_());
+      StartCoroutine(LaunchNextFixedUpdate());
 
       if (hitPoints == 1)
       {
@@ -139,7 +138,7 @@ public class WeakPoint : Dispatcher
           onWeakPointDestroyedFinal();
       }
 
-      IEnumerator _()
+      IEnumerator LaunchNextFixedUpdate()
       {
         if (nonreactiveWeakpoint)
           yield break;
