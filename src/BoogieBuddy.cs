@@ -155,7 +155,7 @@ public partial class BoogieBuddy : EnemyBody
       const float padding = 0.5f;
 
       var offset = (target.position - root.position).normalized * padding;
-      var cast = Physics2D.Linecast(root.position + (Vector3)(offset), target.position + (Vector3)(offset));
+      var cast = Physics2D.Linecast(root.position + offset, target.position + offset);
       if (cast.collider && cast.collider.GetComponent<Ball>())
       {
         blackboard.confidence = 1;
@@ -180,7 +180,7 @@ public partial class BoogieBuddy : EnemyBody
           var offset2 = (target.position - root.position).normalized * padding2;
 
 
-          var res = Physics2D.RaycastAll(root.transform.position + (Vector3)offset2, 
+          var res = Physics2D.RaycastAll(root.transform.position + offset2, 
                                          (target.position - root.position).normalized, 
                                          alertRange);
           System.Array.Sort<RaycastHit2D>(res, (a, b) => a.distance < b.distance ? -1 : 

@@ -143,7 +143,7 @@ public partial class BoogieShooter : EnemyBody
       const float padding = 0.5f;
 
       var offset = (target.position - root.position).normalized * padding;
-      var cast = Physics2D.Linecast(root.position + (Vector3)(offset), target.position);
+      var cast = Physics2D.Linecast(root.position + offset, target.position);
       if (cast.collider && cast.collider.GetComponent<Ball>())
       {
         blackboard.confidence = 1;
@@ -165,7 +165,7 @@ public partial class BoogieShooter : EnemyBody
 
           var offset2 = (target.position - root.position).normalized * padding2;
 
-          var res = Physics2D.RaycastAll(root.transform.position + (Vector3)offset2, 
+          var res = Physics2D.RaycastAll(root.transform.position + offset2, 
             (target.position - root.position).normalized, 
             alertRange);
 
