@@ -153,10 +153,10 @@ public partial class BoogieBonker : EnemyBody, IBreaker
     {
         base.FixedUpdate();
 
-        var currentDistanceField = currentStatus == Status.Alert || currentStatus == Status.Engaging ? alertRange : bonkYRange;
+        var yRange = currentStatus == Status.Alert || currentStatus == Status.Engaging ? alertRange : bonkYRange;
         var yPos = lastYPos;
         
-        targetIsInRange = Mathf.Abs(target.position.y - yPos) < currentDistanceField;
+        targetIsInRange = Mathf.Abs(target.position.y - yPos) < yRange;
         turnAround = mTransform.position.x > target.position.x + 0.5f;
         turnCondition = mTransform.rotation.y == 0f && turnAround || mTransform.rotation.y != 0f && !turnAround;
 
@@ -243,9 +243,9 @@ public partial class BoogieBonker : EnemyBody, IBreaker
 
         if (currentStatus == Status.Patrol)
         {
-            var targs = rigidbody.velocity;
-            targs.x = 0;
-            rigidbody.velocity = targs;
+            var bodyVelocity = rigidbody.velocity;
+            bodyVelocity.x = 0;
+            rigidbody.velocity = bodyVelocity;
 
             if (Mathf.Abs(mTransform.position.x - target.position.x) < alertRange)
             {
