@@ -375,10 +375,10 @@ public partial class BoogieBlaster : EnemyBody {
 
 						if (animPlayer.GetAnimeFrame() >= 20)
 						{
-							GameObject b0 = ((Bullet)(Instantiate(bulletPrefab, 
+							GameObject bulletObject = ((Bullet)(Instantiate(bulletPrefab, 
 							                                      transform.position, Quaternion.identity))).gameObject;
 							
-							b0.GetComponent<Bullet>().dir = new Vector2((facingRight)?1:-1, bulletVerSpeed[0]);
+							bulletObject.GetComponent<Bullet>().dir = new Vector2((facingRight)?1:-1, bulletVerSpeed[0]);
 							animPlayer.SetFrame(AnimationCore.AnimationState.NOTICE, 14);
 							StartCoroutine(StartCoolDownTimer());
 							
