@@ -97,7 +97,7 @@ public class BoogieBall : EnemyBody {
 		numWeakPoints = weakPoints.Count;
 
 		for(int i = 0; i < numWeakPoints; i++){
-			weakPoints[i].WeakPointDestroyEvent += WeakPointDestroyed;
+			weakPoints[i].onWeakPointDestroyed += WeakPointDestroyed;
 		}
 
 		currentPatrolType = nextPatrolType;

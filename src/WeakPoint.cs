@@ -30,7 +30,6 @@ public class WeakPoint : Dispatcher
   public event Delegates.Action onWeakPointDamage;    // Generic hurt event
   public event Delegates.Action onWeakPointDestroyed;
   public event Delegates.Action onWeakPointDestroyedFinal;
-  public event Delegates.Action WeakPointDestroyEvent { add { onWeakPointDestroyed += value; } remove { onWeakPointDestroyed -= value; } }
 
   [System.NonSerialized] public CallbackList<Delegates.Action> startedBlinkingCallback = new CallbackList<Delegates.Action>();
   [System.NonSerialized] public CallbackList<Delegates.Action> beingDamagedCallback = new CallbackList<Delegates.Action>();
