@@ -213,7 +213,7 @@ public partial class BoogieBlaster : EnemyBody {
 						actualVelocity = 0f;
 					}
 					
-					if (isColliding( alertRange, alertRange))
+					if (isPlayerInRange( alertRange, alertRange))
 					{
 						nextStatus = Status.Engaging;
 						nextPatrolType = PatrolType.LeftRight;
@@ -256,7 +256,7 @@ public partial class BoogieBlaster : EnemyBody {
 							currentMovement = Movement.Idle;
 							actualVelocity = 0;
 							
-							if (isColliding( alertRange, alertRange))
+							if (isPlayerInRange( alertRange, alertRange))
 							{
 								alertCheckTimer = 0;
 								nextStatus = Status.MouthOpen;
@@ -375,10 +375,10 @@ public partial class BoogieBlaster : EnemyBody {
 
 						if (animPlayer.GetAnimeFrame() >= 20)
 						{
-							GameObject b0 = ((Bullet)(Instantiate(bulletPrefab, 
+							GameObject bulletObject = ((Bullet)(Instantiate(bulletPrefab, 
 							                                      transform.position, Quaternion.identity))).gameObject;
 							
-							b0.GetComponent<Bullet>().dir = new Vector2((facingRight)?1:-1, bulletVerSpeed[0]);
+							bulletObject.GetComponent<Bullet>().dir = new Vector2((facingRight)?1:-1, bulletVerSpeed[0]);
 							animPlayer.SetFrame(AnimationCore.AnimationState.NOTICE, 14);
 							StartCoroutine(StartCoolDownTimer());
 							

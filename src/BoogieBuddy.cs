@@ -155,7 +155,7 @@ public partial class BoogieBuddy : EnemyBody
       const float padding = 0.5f;
 
       var offset = (target.position - root.position).normalized * padding;
-      var cast = Physics2D.Linecast(root.position + (Vector3)(offset), target.position + (Vector3)(offset));
+      var cast = Physics2D.Linecast(root.position + offset, target.position + offset);
       if (cast.collider && cast.collider.GetComponent<Ball>())
       {
         blackboard.confidence = 1;
@@ -180,7 +180,7 @@ public partial class BoogieBuddy : EnemyBody
           var offset2 = (target.position - root.position).normalized * padding2;
 
 
-          var res = Physics2D.RaycastAll(root.transform.position + (Vector3)offset2, 
+          var res = Physics2D.RaycastAll(root.transform.position + offset2, 
                                          (target.position - root.position).normalized, 
                                          alertRange);
           System.Array.Sort<RaycastHit2D>(res, (a, b) => a.distance < b.distance ? -1 : 
@@ -268,18 +268,18 @@ public partial class BoogieBuddy : EnemyBody
             break;
 
           case Movement.GoLeft:
-            var oldV = currentMovement;
+            var oldMovement = currentMovement;
             currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoAnimChangeMovement(true));
             }
             break;
 
           case Movement.GoRight:
-            oldV = currentMovement;
+            oldMovement = currentMovement;
             currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoAnimChangeMovement(false));
               return;
@@ -319,9 +319,9 @@ public partial class BoogieBuddy : EnemyBody
             break;
 
           case Movement.GoLeft:
-            var oldV = currentMovement;
+            var oldMovement = currentMovement;
             currentMovement = doPatrolMove(alertAcceleration, alertVelocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoAnimChangeMovement(true, true));
               return;
@@ -329,9 +329,9 @@ public partial class BoogieBuddy : EnemyBody
             break;
 
           case Movement.GoRight:
-            oldV = currentMovement;
+            oldMovement = currentMovement;
             currentMovement = doPatrolMove(alertAcceleration, alertVelocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoAnimChangeMovement(false, true));
               return;
@@ -519,10 +519,10 @@ public partial class BoogieBuddy : EnemyBody
         break;
 
       case Status.ReturnToPost:
-        faceTargetDirection(getHomePosition());
+        faceTargetDirection(getHomeDirection());
         lightningArc = true;
-        Direction h = getHomePosition();
-        switch (h)
+        Direction homeDirection = getHomeDirection();
+        switch (homeDirection)
         {
           case Direction.Left:
             Reposition(Direction.Left, returnToPostAcceleration, returnToPostVelocity);

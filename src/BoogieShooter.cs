@@ -143,7 +143,7 @@ public partial class BoogieShooter : EnemyBody
       const float padding = 0.5f;
 
       var offset = (target.position - root.position).normalized * padding;
-      var cast = Physics2D.Linecast(root.position + (Vector3)(offset), target.position);
+      var cast = Physics2D.Linecast(root.position + offset, target.position);
       if (cast.collider && cast.collider.GetComponent<Ball>())
       {
         blackboard.confidence = 1;
@@ -165,7 +165,7 @@ public partial class BoogieShooter : EnemyBody
 
           var offset2 = (target.position - root.position).normalized * padding2;
 
-          var res = Physics2D.RaycastAll(root.transform.position + (Vector3)offset2, 
+          var res = Physics2D.RaycastAll(root.transform.position + offset2, 
             (target.position - root.position).normalized, 
             alertRange);
 
@@ -234,17 +234,17 @@ public partial class BoogieShooter : EnemyBody
             }
             break;
           case Movement.GoLeft:
-            Movement oldV = currentMovement;
+            Movement oldMovement = currentMovement;
             currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoTurnAnim(currentMovement == Movement.GoLeft));
             }
             break;
           case Movement.GoRight:
-            oldV = currentMovement;
+            oldMovement = currentMovement;
             currentMovement = doPatrolMove(acceleration, velocity, currentMovement);
-            if (oldV != currentMovement)
+            if (oldMovement != currentMovement)
             {
               StartCoroutine(CoTurnAnim(currentMovement == Movement.GoLeft));
               return;
@@ -413,9 +413,9 @@ public partial class BoogieShooter : EnemyBody
         StartCoroutine(CoTurnRightAnim(target.position.x <= transform.position.x));
         break;
       case Status.ReturnToPost:
-        faceTargetDirection(getHomePosition());
-        Direction h = getHomePosition();
-        switch (h)
+        faceTargetDirection(getHomeDirection());
+        Direction homeDirection = getHomeDirection();
+        switch (homeDirection)
         {
           case Direction.Left:
             Reposition(Direction.Left, returnToPostAcceleration, returnToPostVelocity);

@@ -30,7 +30,6 @@ public class WeakPoint : Dispatcher
   public event Delegates.Action onWeakPointDamage;    // Generic hurt event
   public event Delegates.Action onWeakPointDestroyed;
   public event Delegates.Action onWeakPointDestroyedFinal;
-  public event Delegates.Action WeakPointDestroyEvent { add { onWeakPointDestroyed += value; } remove { onWeakPointDestroyed -= value; } }
 
   [System.NonSerialized] public CallbackList<Delegates.Action> startedBlinkingCallback = new CallbackList<Delegates.Action>();
   [System.NonSerialized] public CallbackList<Delegates.Action> beingDamagedCallback = new CallbackList<Delegates.Action>();
@@ -56,8 +55,7 @@ public class WeakPoint : Dispatcher
 
   void Awake()
   {
-    var k =.5f * 0.3f;
-    retractDuration = k;
+    retractDuration = .5f * 0.3f;
 
     lastWeakPointDestroyedTime = 0;
     root = transform.root;
@@ -101,7 +99,7 @@ public class WeakPoint : Dispatcher
       pb.velocity = Vector3.zero;
       pb.SetPhysics(false);
 
-      StartCoroutine(_());
+      StartCoroutine(LaunchAfterRest());
 
       if (hitPoints == 1)
       {
@@ -112,7 +110,7 @@ public class WeakPoint : Dispatcher
           onWeakPointDestroyedFinal();
       }
 
-      IEnumerator _()
+      IEnumerator LaunchAfterRest()
       {
         yield return YieldPresets.WaitForSeconds(Ball.Mgr.restTime);
 
@@ -128,7 +126,7 @@ public class WeakPoint : Dispatcher
     }
     else
     {
-      StartCoroutine(_());
+      StartCoroutine(LaunchNextFixedUpdate());
 
       if (hitPoints == 1)
       {
@@ -139,7 +137,7 @@ public class WeakPoint : Dispatcher
           onWeakPointDestroyedFinal();
       }
 
-      IEnumerator _()
+      IEnumerator LaunchNextFixedUpdate()
       {
         if (nonreactiveWeakpoint)
           yield break;
