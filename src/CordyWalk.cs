@@ -14,7 +14,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 	}
 
 	[System.Serializable]
-	public class ObjstacleCollisionParams
+	public class ObstacleCollisionParams
 	{
 		public float forcePower;
 	}
@@ -36,7 +36,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 	public SlopeBoostParams slopeBoostUp;
 	public SlopeBoostParams slopeBoostDown;
 	public float boostBlendTime;
-	public ObjstacleCollisionParams obstacleCollision;
+	public ObstacleCollisionParams obstacleCollision;
 
 	Cordy mCordy;
 	CordyFX fx;
@@ -181,10 +181,10 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 		{
 			mCordy.plane.body.gravityMultiplier = 2f;
 
-			var esp = inversedRun || mCordy.breakDancing ? naturalMaxSpeed : mCordy.isStickedToWalls || mSpeedCap.mCurrentCap > 0 || Mathf.Abs(mCordy.plane.vel.x) > mCordy.controller_walk.naturalMaxSpeed * 1.025f ? Mathf.Max(Mathf.Abs(mCordy.plane.vel.x), naturalMaxSpeed) : naturalMaxSpeed;
+			var speedLimit = inversedRun || mCordy.breakDancing ? naturalMaxSpeed : mCordy.isStickedToWalls || mSpeedCap.mCurrentCap > 0 || Mathf.Abs(mCordy.plane.vel.x) > mCordy.controller_walk.naturalMaxSpeed * 1.025f ? Mathf.Max(Mathf.Abs(mCordy.plane.vel.x), naturalMaxSpeed) : naturalMaxSpeed;
 
-			if (Mathf.Abs(mCordy.plane.vel.x) > esp)
-				mCordy.plane.vel = new Vector3(Mathf.Sign(mCordy.plane.vel.x) * esp, mCordy.plane.vel.y);
+			if (Mathf.Abs(mCordy.plane.vel.x) > speedLimit)
+				mCordy.plane.vel = new Vector3(Mathf.Sign(mCordy.plane.vel.x) * speedLimit, mCordy.plane.vel.y);
 		}
 
 		mCordy.plane.solidPushVelocity = new Vector3();
@@ -209,23 +209,23 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 
 				if (Mathf.Abs(mCordy.plane.vel.x) > 0f && (mCordy.IsGrounded || mNotGroundedCount >= 4))
 				{
-					Vector3 toSlopeVector2 = Vector3.zero;
+					Vector3 decelerationStep = Vector3.zero;
 
 					if (noInputDecelerate)
 					{
 						if (mCordy.plane.vel.x < 0f)
-							toSlopeVector2 = new Vector3(Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, -mCordy.plane.vel.x), 0f, 0f);
+							decelerationStep = new Vector3(Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, -mCordy.plane.vel.x), 0f, 0f);
 						else if (mCordy.plane.vel.x > 0f)
 						{
-							toSlopeVector2 = new Vector3(-Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.x), 0f, 0f);
+							decelerationStep = new Vector3(-Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.x), 0f, 0f);
 						}
 						else
 						{
-							toSlopeVector2 = Vector3.zero;
+							decelerationStep = Vector3.zero;
 						}
 					}
 
-					mCordy.plane.vel += toSlopeVector2;
+					mCordy.plane.vel += decelerationStep;
 
 					if (Mathf.Abs(mCordy.plane.vel.x) > maxSpeed * 2f)
 					{
