@@ -6,7 +6,7 @@ public class CordyStomp : ReloadableMonoBehaviour, ICordyController, IBreaker
 
 	Cordy mCordy;
 	CordyFX fx;
-	float preparing;
+	float prepareTimeLeft;
 
 	[System.NonSerialized]
 	public float timeLastExited;
@@ -26,15 +26,15 @@ public class CordyStomp : ReloadableMonoBehaviour, ICordyController, IBreaker
 	public void EnterController(ICordyController previousController)
 	{
 		enabled = true;
-		preparing = preStompDuration;
+		prepareTimeLeft = preStompDuration;
 	}
 	
 	// Hangs still while it prepares, then drives straight down until it stands, and walks on.
 	public void FixedUpdateController()
 	{
-		if (preparing > 0f)
+		if (prepareTimeLeft > 0f)
 		{
-			preparing -= FixedUpdateHandler.DeltaTime;
+			prepareTimeLeft -= FixedUpdateHandler.DeltaTime;
 			mCordy.plane.vel = Vector3.zero;
 			return;
 		}
