@@ -107,9 +107,9 @@ public class CordyPull : ReloadableMonoBehaviour, ICordyController, IPuller
 		}
 		else
 		{
-			var speedProfit = mCordy.input.power * forceX;
+			var pullSpeed = mCordy.input.power * forceX;
 			mCordy.plane.pos = new Vector3(mPullHook.power * mPullHook.damping + mCordy.plane.pos.x, mCordy.plane.pos.y, 0f);
-			mCordy.plane.vel = new Vector3(speedProfit, mCordy.plane.vel.y);
+			mCordy.plane.vel = new Vector3(pullSpeed, mCordy.plane.vel.y);
 
 			mState = State.Pulling;
 
