@@ -272,9 +272,9 @@ public class Cordy : CharacterBody
     }
     
     // Hooks the player's sounds to its jump and cord events, or unhooks them.
-    public void RegisterCordySFX(bool boolean)
+    public void RegisterCordySFX(bool on)
     {
-        BroadcastMessage(boolean ? "OnCordySFXOn" : "OnCordySFXOff", this, SendMessageOptions.DontRequireReceiver);
+        BroadcastMessage(on ? "OnCordySFXOn" : "OnCordySFXOff", this, SendMessageOptions.DontRequireReceiver);
     }
 
     public void Respawn()
