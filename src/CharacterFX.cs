@@ -28,13 +28,13 @@ public class CharacterFX : ReloadableMonoBehaviour
     if (mRig != null)
     {
       var cap                     = PlaneBody.vx + PlaneBody.vy + PlaneBody.vz;
-      var vv                      = Mathf.Min(cap, mPlaneBody.movement.sqrMagnitude);
+      var speed                   = Mathf.Min(cap, mPlaneBody.movement.sqrMagnitude);
 
-      if (vv < mNonOverrideVelocityThreshold * mNonOverrideVelocityThreshold)
-        vv = 0;
+      if (speed < mNonOverrideVelocityThreshold * mNonOverrideVelocityThreshold)
+        speed = 0;
 
-      vv                          = Mathf.Clamp(2.5f * vv / cap, 0, 1);
-      mEasedSpeed                 += .125f * (vv - mEasedSpeed);
+      speed                       = Mathf.Clamp(2.5f * speed / cap, 0, 1);
+      mEasedSpeed                 += .125f * (speed - mEasedSpeed);
 
       for (int i = 0; i < 7; ++i)
       {
