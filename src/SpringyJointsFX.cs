@@ -23,9 +23,9 @@ public class SpringyJointsFX : ReloadableMonoBehaviour {
     }
 
     void OnEnable() {
-        SkinnedMeshRenderer tmr = GetComponentInChildren<SkinnedMeshRenderer>();
-        skinned = tmr != null;
-        root = skinned ? tmr.bones[0] : transform;
+        SkinnedMeshRenderer skinnedRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
+        skinned = skinnedRenderer != null;
+        root = skinned ? skinnedRenderer.bones[0] : transform;
 
         List<JointInfo> jointList = new List<JointInfo>();
         GatherJoints(root, jointList, 0);
@@ -37,8 +37,8 @@ public class SpringyJointsFX : ReloadableMonoBehaviour {
             joints = jointList.ToArray();
         } else {
             joints = new JointInfo[1];
-            float pivotsv = 20;
-            UnityEngine.Random.seed = (int)(transform.position.x * pivotsv + transform.position.y * pivotsv + transform.position.z * pivotsv);
+            float seedScale = 20;
+            UnityEngine.Random.seed = (int)(transform.position.x * seedScale + transform.position.y * seedScale + transform.position.z * seedScale);
             joints[0] = new JointInfo { joint = transform, depth = UnityEngine.Random.value * maxDepth };
         }
     }
