@@ -140,15 +140,15 @@ public partial class BoogieBoss : EnemyBody
 	
 	IEnumerator IdleAnim()
 	{
-		int cState = State.FindSiblingIndex(gameObject, "stand");
-		int csubState = State.Current().siblingIndex;
+		int standIndex = State.FindSiblingIndex(gameObject, "stand");
+		int subStateIndex = State.Current().siblingIndex;
 		
 		while(State.Current().siblingIndex == 2)
 		{
 			if(currentMovement != Movement.Idle)
 			{
-				State.FindChild(gameObject, "stand").siblingIndex = cState;
-				State.FindChild(gameObject, "stand").transform.GetChild(0).GetComponent<State>().siblingIndex = csubState;
+				State.FindChild(gameObject, "stand").siblingIndex = standIndex;
+				State.FindChild(gameObject, "stand").transform.GetChild(0).GetComponent<State>().siblingIndex = subStateIndex;
 				yield break;
 			}
 			
