@@ -106,7 +106,7 @@ public partial class BoogieBoogalooStageOne : EnemyBody
 
     void WeakPointDamaged()
     {
-        if ((int)Options.Inst.difficulty < 2 && mWeakPoint.Protection == 0f && currentHitPoint > fullHitPoint * 0.5f)
+        if (Options.Inst.difficulty < Difficulty.Hard && mWeakPoint.Protection == 0f && currentHitPoint > fullHitPoint * 0.5f)
         {
             damageOutput.GetComponentInChildren<DamagePointer>(true).gameObject.SetActive(true);
             currentHitPoint = fullHitPoint;
@@ -118,10 +118,10 @@ public partial class BoogieBoogalooStageOne : EnemyBody
                 stunCordySpecial();
             }
             mEnemyBody.KillAll();
-            this.StartCoroutine(break_thing());
+            this.StartCoroutine(FlashShield());
             TempleIsland.instance.ShowBoss();
         }
-        else if ((int)Options.Inst.difficulty < 2 && currentHitPoint <= fullHitPoint * 0.4f)
+        else if (Options.Inst.difficulty < Difficulty.Hard && currentHitPoint <= fullHitPoint * 0.4f)
         {
             damageOutput.GetComponentInChildren<DamagePointer>(true).gameObject.SetActive(true);
             currentHitPoint = 0;
@@ -135,7 +135,7 @@ public partial class BoogieBoogalooStageOne : EnemyBody
             this.tween(delegate (CoroutineHandle _handle)
             {
                 --currentHitPoint;
-                SetMaterialColor(1f - (float)currentHitPoint / (float)(fullHitPoint - fullHitPoint * 0.5f));
+                SetMaterialColor(1f - currentHitPoint / (fullHitPoint - fullHitPoint * 0.5f));
                 return null;
             }, 0.25f);
             this.tween(delegate (CoroutineHandle _handle)
@@ -149,7 +149,7 @@ public partial class BoogieBoogalooStageOne : EnemyBody
             this.tween(delegate (CoroutineHandle _handle)
             {
                 --currentHitPoint;
-                SetMaterialColor(1f - (float) currentHitPoint / (float) (fullHitPoint - fullHitPoint * 0.4f));
+                SetMaterialColor(1f - currentHitPoint / (fullHitPoint - fullHitPoint * 0.4f));
                 return null;
             }, 0.25f);
             this.tween(delegate (CoroutineHandle _handle)
@@ -162,7 +162,7 @@ public partial class BoogieBoogalooStageOne : EnemyBody
     
     void WeakPointDestroyed()
     {
-        if ((int)Options.Inst.difficulty < 2 && currentHitPoint > fullHitPoint * 0.5f)
+        if (Options.Inst.difficulty < Difficulty.Hard && currentHitPoint > fullHitPoint * 0.5f)
         {
             damageOutput.GetComponentInChildren<DamagePointer>(true).gameObject.SetActive(true);
             currentHitPoint = fullHitPoint;
@@ -171,7 +171,7 @@ public partial class BoogieBoogalooStageOne : EnemyBody
             cordyStunned.timeStunned = 0;
             stunCordySpecial();
             mEnemyBody.KillAll();
-            this.StartCoroutine(break_thing());
+            this.StartCoroutine(FlashShield());
             TempleIsland.instance.ShowBoss();
         }
         else
@@ -242,7 +242,7 @@ public partial class BoogieBoogalooStageOne : EnemyBody
     }
 
     // The shield flashes damageFlashCount times as it breaks.
-    System.Collections.IEnumerator break_thing()
+    System.Collections.IEnumerator FlashShield()
     {
         for (int i = 0; i < damageFlashCount; i++)
         {
