@@ -97,24 +97,24 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 		var inversedRun = direction == mCordy.inputDirectionIsRight;
 		var noInputDecelerate = mCordyInput.forceDecelerate;
 
-		float upperForceDecelerateSlow = forceXDecelerateSlow;
+		float decelerateForce = forceXDecelerateSlow;
 
 		if (mCordy.IsGrounded && !mCordy.LiftingSomething)
 		{
 			if (Mathf.Sign(mCordy.plane.vel.x) != (direction ? 1 : -1) && mCordy.plane.vel.x != 0f)
-				upperForceDecelerateSlow = forceXAccelerate * 0.5f;
+				decelerateForce = forceXAccelerate * 0.5f;
 			else
-				upperForceDecelerateSlow = forceXDecelerateTurning;
+				decelerateForce = forceXDecelerateTurning;
 		}
 		else
 		{
-			upperForceDecelerateSlow = forceXAccelerate * 0.25f;
+			decelerateForce = forceXAccelerate * 0.25f;
 		}
 
 		if (!direction && mCordy.plane.vel.x > 0f)
-			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x - upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
+			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x - decelerateForce * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
 		else if (direction && mCordy.plane.vel.x < 0f)
-			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x + upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
+			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x + decelerateForce * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
 
 		if (inputSensed)
 			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x + (direction ? 1f : -1f) * Mathf.Abs(mCordyInput.power) * forceXAccelerate * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
@@ -199,11 +199,11 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 				{
 					if (mCordy.breakDancing)
 					{
-						upperForceDecelerateSlow = forceXDecelerateFast * 0.95f;
+						decelerateForce = forceXDecelerateFast * 0.95f;
 					}
 					else
 					{
-						upperForceDecelerateSlow = forceXDecelerateFast * 1.15f;
+						decelerateForce = forceXDecelerateFast * 1.15f;
 					}
 				}
 
@@ -214,10 +214,10 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 					if (noInputDecelerate)
 					{
 						if (mCordy.plane.vel.x < 0f)
-							decelerationStep = new Vector3(Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, -mCordy.plane.vel.x), 0f, 0f);
+							decelerationStep = new Vector3(Mathf.Min(decelerateForce * FixedUpdateHandler.DeltaTime, -mCordy.plane.vel.x), 0f, 0f);
 						else if (mCordy.plane.vel.x > 0f)
 						{
-							decelerationStep = new Vector3(-Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.x), 0f, 0f);
+							decelerationStep = new Vector3(-Mathf.Min(decelerateForce * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.x), 0f, 0f);
 						}
 						else
 						{
