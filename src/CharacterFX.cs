@@ -82,9 +82,9 @@ public class CharacterFX : ReloadableMonoBehaviour
   }
 
   [NotSignal]
-  public void SetIdleWeight(float iw)
+  public void SetIdleWeight(float weight)
   {
-    mIdleWeight                 = iw;
+    mIdleWeight                 = weight;
   }
 
   public void ResetMoveSpeedEasing()
