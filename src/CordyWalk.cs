@@ -14,7 +14,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 	}
 
 	[System.Serializable]
-	public class ObjstacleCollisionParams
+	public class ObstacleCollisionParams
 	{
 		public float forcePower;
 	}
@@ -36,7 +36,7 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 	public SlopeBoostParams slopeBoostUp;
 	public SlopeBoostParams slopeBoostDown;
 	public float boostBlendTime;
-	public ObjstacleCollisionParams obstacleCollision;
+	public ObstacleCollisionParams obstacleCollision;
 
 	Cordy mCordy;
 	CordyFX fx;
@@ -97,24 +97,24 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 		var inversedRun = direction == mCordy.inputDirectionIsRight;
 		var noInputDecelerate = mCordyInput.forceDecelerate;
 
-		float upperForceDecelerateSlow = forceXDecelerateSlow;
+		float decelerateForce = forceXDecelerateSlow;
 
 		if (mCordy.IsGrounded && !mCordy.LiftingSomething)
 		{
 			if (Mathf.Sign(mCordy.plane.vel.x) != (direction ? 1 : -1) && mCordy.plane.vel.x != 0f)
-				upperForceDecelerateSlow = forceXAccelerate * 0.5f;
+				decelerateForce = forceXAccelerate * 0.5f;
 			else
-				upperForceDecelerateSlow = forceXDecelerateTurning;
+				decelerateForce = forceXDecelerateTurning;
 		}
 		else
 		{
-			upperForceDecelerateSlow = forceXAccelerate * 0.25f;
+			decelerateForce = forceXAccelerate * 0.25f;
 		}
 
 		if (!direction && mCordy.plane.vel.x > 0f)
-			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x - upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
+			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x - decelerateForce * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
 		else if (direction && mCordy.plane.vel.x < 0f)
-			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x + upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
+			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x + decelerateForce * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
 
 		if (inputSensed)
 			mCordy.plane.vel = new Vector3(mCordy.plane.vel.x + (direction ? 1f : -1f) * Mathf.Abs(mCordyInput.power) * forceXAccelerate * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.y);
@@ -181,10 +181,10 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 		{
 			mCordy.plane.body.gravityMultiplier = 2f;
 
-			var esp = inversedRun || mCordy.breakDancing ? naturalMaxSpeed : mCordy.isStickedToWalls || mSpeedCap.mCurrentCap > 0 || Mathf.Abs(mCordy.plane.vel.x) > mCordy.controller_walk.naturalMaxSpeed * 1.025f ? Mathf.Max(Mathf.Abs(mCordy.plane.vel.x), naturalMaxSpeed) : naturalMaxSpeed;
+			var speedLimit = inversedRun || mCordy.breakDancing ? naturalMaxSpeed : mCordy.isStickedToWalls || mSpeedCap.mCurrentCap > 0 || Mathf.Abs(mCordy.plane.vel.x) > mCordy.controller_walk.naturalMaxSpeed * 1.025f ? Mathf.Max(Mathf.Abs(mCordy.plane.vel.x), naturalMaxSpeed) : naturalMaxSpeed;
 
-			if (Mathf.Abs(mCordy.plane.vel.x) > esp)
-				mCordy.plane.vel = new Vector3(Mathf.Sign(mCordy.plane.vel.x) * esp, mCordy.plane.vel.y);
+			if (Mathf.Abs(mCordy.plane.vel.x) > speedLimit)
+				mCordy.plane.vel = new Vector3(Mathf.Sign(mCordy.plane.vel.x) * speedLimit, mCordy.plane.vel.y);
 		}
 
 		mCordy.plane.solidPushVelocity = new Vector3();
@@ -199,33 +199,33 @@ public class CordyWalk : ReloadableMonoBehaviour, ICordyController
 				{
 					if (mCordy.breakDancing)
 					{
-						upperForceDecelerateSlow = forceXDecelerateFast * 0.95f;
+						decelerateForce = forceXDecelerateFast * 0.95f;
 					}
 					else
 					{
-						upperForceDecelerateSlow = forceXDecelerateFast * 1.15f;
+						decelerateForce = forceXDecelerateFast * 1.15f;
 					}
 				}
 
 				if (Mathf.Abs(mCordy.plane.vel.x) > 0f && (mCordy.IsGrounded || mNotGroundedCount >= 4))
 				{
-					Vector3 toSlopeVector2 = Vector3.zero;
+					Vector3 decelerationStep = Vector3.zero;
 
 					if (noInputDecelerate)
 					{
 						if (mCordy.plane.vel.x < 0f)
-							toSlopeVector2 = new Vector3(Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, -mCordy.plane.vel.x), 0f, 0f);
+							decelerationStep = new Vector3(Mathf.Min(decelerateForce * FixedUpdateHandler.DeltaTime, -mCordy.plane.vel.x), 0f, 0f);
 						else if (mCordy.plane.vel.x > 0f)
 						{
-							toSlopeVector2 = new Vector3(-Mathf.Min(upperForceDecelerateSlow * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.x), 0f, 0f);
+							decelerationStep = new Vector3(-Mathf.Min(decelerateForce * FixedUpdateHandler.DeltaTime, mCordy.plane.vel.x), 0f, 0f);
 						}
 						else
 						{
-							toSlopeVector2 = Vector3.zero;
+							decelerationStep = Vector3.zero;
 						}
 					}
 
-					mCordy.plane.vel += toSlopeVector2;
+					mCordy.plane.vel += decelerationStep;
 
 					if (Mathf.Abs(mCordy.plane.vel.x) > maxSpeed * 2f)
 					{
