@@ -76,16 +76,16 @@ public class OptionsUI : ReloadableMonoBehaviour
   void Start()
   {
     anim = AnimUtil.AddChild(gameObject, optionsPrefab);
-    UIButtonInfo b1, b2, b3, b4, b5, b6, back, cont, quit, more;
-    SelectableButtonInfo s1, s2, s3, s4, s5, s6, sBack, sCont, sQuit, sMore;
-    SetUpOptionsButtons(anim, out mButtons, out mSelectInfos, out b1, out b2, out b3, out b4, out b5, out b6,
-      out back, out cont, out quit, out more, out s1, out s2, out s3, out s4, out s5, out s6, out sBack, out sCont, out sQuit, out sMore);
-    b1.onClick = s1.onClicked = delegate { ToggleSoundButton(b1, b1.imgLayer); };
-    b2.onClick = s2.onClicked = delegate { ToggleMusicButton(b2, b2.imgLayer); };
-    b3.onClick = s3.onClicked = delegate { ToggleTutorialButton(b3); };
-    b4.onClick = s4.onClicked = delegate { ToggleGraphicButton(b4); };
-    b5.onClick = s5.onClicked = delegate { ToggleControlButton(b5); };
-    b6.onClick = s6.onClicked = delegate { ToggleSensitivityButton(b6); };
+    UIButtonInfo audio, music, tutorials, graphics, controls, sensitivity, back, cont, quit, more;
+    SelectableButtonInfo sAudio, sMusic, sTutorials, sGraphics, sControls, sSensitivity, sBack, sCont, sQuit, sMore;
+    SetUpOptionsButtons(anim, out mButtons, out mSelectInfos, out audio, out music, out tutorials, out graphics, out controls, out sensitivity,
+      out back, out cont, out quit, out more, out sAudio, out sMusic, out sTutorials, out sGraphics, out sControls, out sSensitivity, out sBack, out sCont, out sQuit, out sMore);
+    audio.onClick = sAudio.onClicked = delegate { ToggleSoundButton(audio, audio.imgLayer); };
+    music.onClick = sMusic.onClicked = delegate { ToggleMusicButton(music, music.imgLayer); };
+    tutorials.onClick = sTutorials.onClicked = delegate { ToggleTutorialButton(tutorials); };
+    graphics.onClick = sGraphics.onClicked = delegate { ToggleGraphicButton(graphics); };
+    controls.onClick = sControls.onClicked = delegate { ToggleControlButton(controls); };
+    sensitivity.onClick = sSensitivity.onClicked = delegate { ToggleSensitivityButton(sensitivity); };
   }
   
   void OnDestroy()
@@ -99,23 +99,23 @@ public class OptionsUI : ReloadableMonoBehaviour
   }
   
   void SetUpOptionsButtons(Anim anim, out UIButtonInfo[] buttons, out SelectableButtonInfo[] selectInfos,
-    out UIButtonInfo btn_1, out UIButtonInfo btn_2, out UIButtonInfo btn_3,
-    out UIButtonInfo btn_4, out UIButtonInfo btn_5, out UIButtonInfo btn_6,
+    out UIButtonInfo btn_audio, out UIButtonInfo btn_music, out UIButtonInfo btn_tutorials,
+    out UIButtonInfo btn_graphics, out UIButtonInfo btn_controls, out UIButtonInfo btn_sensitivity,
     out UIButtonInfo btn_back, out UIButtonInfo btn_continue,  out UIButtonInfo btn_quit,
     out UIButtonInfo btn_more,
-    out SelectableButtonInfo select_btn_1, out SelectableButtonInfo select_btn_2, out SelectableButtonInfo select_btn_3,
-    out SelectableButtonInfo select_btn_4, out SelectableButtonInfo select_btn_5, out SelectableButtonInfo select_btn_6,
+    out SelectableButtonInfo select_btn_audio, out SelectableButtonInfo select_btn_music, out SelectableButtonInfo select_btn_tutorials,
+    out SelectableButtonInfo select_btn_graphics, out SelectableButtonInfo select_btn_controls, out SelectableButtonInfo select_btn_sensitivity,
     out SelectableButtonInfo select_btn_back, out SelectableButtonInfo select_btn_continue, out SelectableButtonInfo select_btn_quit,
     out SelectableButtonInfo select_btn_more
     )
   {
     buttons = new UIButtonInfo[] {
-      btn_1 = new UIButtonInfo("audio", anim.GetLayer("audio"), anim.GetLayer("audio_over"), delegate { }, "Images/UI/Audio/" + (Options.Inst.soundOn ? "icon_on" : "icon_off")),
-      btn_2 = new UIButtonInfo("music", anim.GetLayer("music"), anim.GetLayer("music_over"), delegate { }, "Images/UI/Audio/" + (Options.Inst.musicOn ? "icon_on" : "icon_off")),
-      btn_3 = new UIButtonInfo("tutorials", anim.GetLayer("tutorials"), anim.GetLayer("tutorials_over"), delegate { }, "Images/UI/Options/" + (Options.Inst.tutorialOn ? "On" : "Off")),
-      btn_4 = new UIButtonInfo("graphics", anim.GetLayer("graphics") , anim.GetLayer("graphics_over"), delegate { }, "Images/UI/Options/" + (Options.Inst.mGraphicSetting == GraphicSetting.Low ? "Low" : "High")),
-      btn_5 = new UIButtonInfo("controls", anim.GetLayer("controls") , anim.GetLayer("controls_over"), delegate { }, "Images/UI/Options/" + (Options.Inst.reverseControls ? "Right" : "Left")), 
-      btn_6 = new UIButtonInfo("sensitivity", anim.GetLayer("sensitivity") , anim.GetLayer("sensitivity_over"), delegate { }, "Images/UI/Sensitivity/" + Options.Inst.sensitivity.ToString()), 
+      btn_audio = new UIButtonInfo("audio", anim.GetLayer("audio"), anim.GetLayer("audio_over"), delegate { }, "Images/UI/Audio/" + (Options.Inst.soundOn ? "icon_on" : "icon_off")),
+      btn_music = new UIButtonInfo("music", anim.GetLayer("music"), anim.GetLayer("music_over"), delegate { }, "Images/UI/Audio/" + (Options.Inst.musicOn ? "icon_on" : "icon_off")),
+      btn_tutorials = new UIButtonInfo("tutorials", anim.GetLayer("tutorials"), anim.GetLayer("tutorials_over"), delegate { }, "Images/UI/Options/" + (Options.Inst.tutorialOn ? "On" : "Off")),
+      btn_graphics = new UIButtonInfo("graphics", anim.GetLayer("graphics") , anim.GetLayer("graphics_over"), delegate { }, "Images/UI/Options/" + (Options.Inst.mGraphicSetting == GraphicSetting.Low ? "Low" : "High")),
+      btn_controls = new UIButtonInfo("controls", anim.GetLayer("controls") , anim.GetLayer("controls_over"), delegate { }, "Images/UI/Options/" + (Options.Inst.reverseControls ? "Right" : "Left")), 
+      btn_sensitivity = new UIButtonInfo("sensitivity", anim.GetLayer("sensitivity") , anim.GetLayer("sensitivity_over"), delegate { }, "Images/UI/Sensitivity/" + Options.Inst.sensitivity.ToString()), 
     
       btn_back = new UIButtonInfo("back" , anim.GetLayer("back") , anim.GetLayer("back_over"), delegate { Hide(); }, "Images/UI/Options/back_on", "back_on"),
       btn_continue = new UIButtonInfo("continue" , anim.GetLayer("continue") , anim.GetLayer("continue_over"), delegate { Hide(); }, "Images/UI/Options/back_on", "back_on"),
@@ -124,12 +124,12 @@ public class OptionsUI : ReloadableMonoBehaviour
     };
     
     selectInfos = new SelectableButtonInfo[] {
-      select_btn_1 = new SelectableButtonInfo(btn_1.imgLayer, "collision/audio", "exclude/audio"),
-      select_btn_2 = new SelectableButtonInfo(btn_2.imgLayer, "collision/music", "exclude/music"),
-      select_btn_3 = new SelectableButtonInfo(btn_3.imgLayer, "collision/tutorials", "exclude/tutorials"),
-      select_btn_4 = new SelectableButtonInfo(btn_4.imgLayer, "collision/graphics", "exclude/graphics"),
-      select_btn_5 = new SelectableButtonInfo(btn_5.imgLayer, "collision/controls", "exclude/controls"),
-      select_btn_6 = new SelectableButtonInfo(btn_6.imgLayer, "collision/sensitivity", "exclude/sensitivity"),
+      select_btn_audio = new SelectableButtonInfo(btn_audio.imgLayer, "collision/audio", "exclude/audio"),
+      select_btn_music = new SelectableButtonInfo(btn_music.imgLayer, "collision/music", "exclude/music"),
+      select_btn_tutorials = new SelectableButtonInfo(btn_tutorials.imgLayer, "collision/tutorials", "exclude/tutorials"),
+      select_btn_graphics = new SelectableButtonInfo(btn_graphics.imgLayer, "collision/graphics", "exclude/graphics"),
+      select_btn_controls = new SelectableButtonInfo(btn_controls.imgLayer, "collision/controls", "exclude/controls"),
+      select_btn_sensitivity = new SelectableButtonInfo(btn_sensitivity.imgLayer, "collision/sensitivity", "exclude/sensitivity"),
     
       select_btn_back = new SelectableButtonInfo(btn_back.imgLayer, "backCol", "exclude/back", btn_back.onClick),
       select_btn_continue = new SelectableButtonInfo(btn_continue.imgLayer, "continueCol", "exclude/back", btn_continue.onClick),
@@ -137,27 +137,27 @@ public class OptionsUI : ReloadableMonoBehaviour
       select_btn_more = new SelectableButtonInfo(btn_more.imgLayer, "moreCol", "exclude/back", btn_more.onClick),
     };
     
-    select_btn_1.down = select_btn_2;
-    select_btn_2.down = select_btn_3;
-    select_btn_3.down = select_btn_4;
-    select_btn_4.down = select_btn_5;
-    select_btn_5.down = select_btn_6;
-    select_btn_6.down = select_btn_more;
+    select_btn_audio.down = select_btn_music;
+    select_btn_music.down = select_btn_tutorials;
+    select_btn_tutorials.down = select_btn_graphics;
+    select_btn_graphics.down = select_btn_controls;
+    select_btn_controls.down = select_btn_sensitivity;
+    select_btn_sensitivity.down = select_btn_more;
     select_btn_more.down = select_btn_quit;
     select_btn_quit.down = select_btn_continue;
     select_btn_continue.down = select_btn_back;
-    select_btn_back.down = select_btn_1;
+    select_btn_back.down = select_btn_audio;
     
     select_btn_back.up = select_btn_continue;
     select_btn_continue.up = select_btn_quit;
     select_btn_quit.up = select_btn_more;
-    select_btn_more.up = select_btn_6;
-    select_btn_6.up = select_btn_5;
-    select_btn_5.up = select_btn_4;
-    select_btn_4.up = select_btn_3;
-    select_btn_3.up = select_btn_2;
-    select_btn_2.up = select_btn_1;
-    select_btn_1.up = select_btn_back;
+    select_btn_more.up = select_btn_sensitivity;
+    select_btn_sensitivity.up = select_btn_controls;
+    select_btn_controls.up = select_btn_graphics;
+    select_btn_graphics.up = select_btn_tutorials;
+    select_btn_tutorials.up = select_btn_music;
+    select_btn_music.up = select_btn_audio;
+    select_btn_audio.up = select_btn_back;
   }  
   
   void ShowSprite(Sprite sprite, bool show)
