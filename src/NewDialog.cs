@@ -65,35 +65,35 @@ public class NewDialog : ReloadableMonoBehaviour
   
   void ApplyIcon(DialogIcon icon, Anim anim)
   {
-    var img1 = anim.GetLayer("knight");
-    var img2 = anim.GetLayer("down");
-    var img3 = anim.GetLayer("up");
+    var knightLayer = anim.GetLayer("knight");
+    var downLayer = anim.GetLayer("down");
+    var upLayer = anim.GetLayer("up");
     
     switch (icon) {
       case DialogIcon.Dead:
-        img1.visible = false;
-        img2.currentSprite = img2.sprites[3];
-        img3.currentSprite = img3.sprites[3];
+        knightLayer.visible = false;
+        downLayer.currentSprite = downLayer.sprites[3];
+        upLayer.currentSprite = upLayer.sprites[3];
         break;
       case DialogIcon.Fire:
-        img1.visible = false;
-        img2.currentSprite = img2.sprites[2];
-        img3.currentSprite = img3.sprites[2];
+        knightLayer.visible = false;
+        downLayer.currentSprite = downLayer.sprites[2];
+        upLayer.currentSprite = upLayer.sprites[2];
         break;
       case DialogIcon.Cook:
-        img1.visible = false;
-        img2.currentSprite = img2.sprites[1];
-        img3.currentSprite = img3.sprites[1];
+        knightLayer.visible = false;
+        downLayer.currentSprite = downLayer.sprites[1];
+        upLayer.currentSprite = upLayer.sprites[1];
         break;
       case DialogIcon.Candle:
-        img1.visible = false;
-        img2.currentSprite = img2.sprites[0];
-        img3.currentSprite = img3.sprites[0];
+        knightLayer.visible = false;
+        downLayer.currentSprite = downLayer.sprites[0];
+        upLayer.currentSprite = upLayer.sprites[0];
         break;
       default:
-        img1.visible = false;
-        img2.currentSprite = img2.sprites[4];
-        img3.currentSprite = img3.sprites[4];
+        knightLayer.visible = false;
+        downLayer.currentSprite = downLayer.sprites[4];
+        upLayer.currentSprite = upLayer.sprites[4];
         break;
     }
   }
