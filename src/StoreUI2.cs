@@ -131,10 +131,10 @@ public class StoreUI2 : MonoBehaviour {
         anim = AnimUtil.AddChild(gameObject, costumeFlashPrefab);
         selectInfos = new SelectableButtonInfo[] {
             select_btn_buy = Button("buy", delegate { storeItems[focusedIndex].Buy(this); storeItems[focusedIndex].EquipOnCordy(this, focusedSubIndex); }),
-            select_btn_buyFullGame = Button("buyFullGame", delegate { Purchase.Inst.BuyFullGame(true, delegate { UpdateStuff(); }); }),
+            select_btn_buyFullGame = Button("buyFullGame", delegate { Purchase.Inst.BuyFullGame(true, delegate { ShowFocusedItem(); }); }),
             select_btn_continue = Button("continue", delegate { Hide(); }),
-            select_btn_arrowPrevious = Button("arrowPrevious", delegate { focusedIndex--; UpdateStuff(); }),
-            select_btn_arrowNext = Button("arrowNext", delegate { focusedIndex++; UpdateStuff(); }),
+            select_btn_arrowPrevious = Button("arrowPrevious", delegate { focusedIndex--; ShowFocusedItem(); }),
+            select_btn_arrowNext = Button("arrowNext", delegate { focusedIndex++; ShowFocusedItem(); }),
         };
         SelectableButtonInfo.AutoConnectSelectables(selectInfos);
 	}
@@ -189,7 +189,7 @@ public class StoreUI2 : MonoBehaviour {
     }
 
     // The focused item, wrapped round the ends, on the preview rigs.
-    private void UpdateStuff() {
+    private void ShowFocusedItem() {
         focusedIndex = (focusedIndex + storeItems.Length) % storeItems.Length;
         focusedSubIndex = 0;
         EquipRigs();
