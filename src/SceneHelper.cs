@@ -8,7 +8,7 @@ public static class SceneHelper {
 
 	public static void EnableRenderersRecursively(Component c, bool on) {
 		foreach (Renderer r in c.GetComponentsInChildren<Renderer>()) r.enabled = on;
-        Cordy cord = c.GetComponent<Cordy>(); if (cord != null) cord.gameObject.SetActive(on);
+        Cordy cordy = c.GetComponent<Cordy>(); if (cordy != null) cordy.gameObject.SetActive(on);
 	}
 
 	public static void ToggleRenderersRecursively(Component c) {
@@ -33,8 +33,8 @@ public static class SceneHelper {
 	}
 	
 	static void ActivateSceneInternal(Transform t, bool active) {
-	    var cord = t.GetComponent<Cordy>();
-        if (cord != null) cord.gameObject.SetActive(active);
+	    var cordy = t.GetComponent<Cordy>();
+        if (cordy != null) cordy.gameObject.SetActive(active);
 		var cam = t.GetComponent<Camera>();
 		if (cam != null) cam.enabled = active;
 		foreach (Transform child in t) {
