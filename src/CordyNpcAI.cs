@@ -470,10 +470,10 @@ public class CordyNpcAI : EnemyBody
 	{
         if (mPlayer.currentState is FallAnimation)
         {
-			var falledState = mPlayer.currentState as FallAnimation;
+			var fallState = mPlayer.currentState as FallAnimation;
 
-			falledState.level = 0;
-			falledState.Stop();
+			fallState.level = 0;
+			fallState.Stop();
 		}
 	}
 
