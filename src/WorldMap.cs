@@ -599,7 +599,7 @@ public partial class WorldMapSequence : Dispatcher
 		PopOutLevelLocked(levelNode.levelName);
 	}
 
-	public static void ForceReloadTexures()
+	public static void ForceReloadTextures()
 	{
 		if (Inst != null && Inst.textureUnloader != null)
 			Inst.textureUnloader.ReloadNow();
