@@ -37,7 +37,7 @@ public class Iris : ReloadableMonoBehaviour
     [System.NonSerialized] public bool done = false;
     [System.NonSerialized] public bool wait = false;
     private float mInnerRadius = 0.0f;
-    private float mOuterRadius = 1.5f;
+    private float mOuterRadius = kFullRadius;
     private Mesh mMesh;
     private Material mMat;
     private float mAspect = 1.7777f;
@@ -191,15 +191,15 @@ public class Iris : ReloadableMonoBehaviour
             else
             {
                 // At radius 1 or below, those same four slots are placed on the ring instead.
-                vertices[i] = new Vector3(center.x + (float)((Mathf.Cos(angleOffset + ((i - 1) * angle)) * mOuterRadius) * mAspect),
-                        center.y + (float)(Mathf.Sin(angleOffset + ((i - 1) * angle)) * mOuterRadius), 0.0f);
-                vertices[i + 1] = new Vector3(center.x + (float)((Mathf.Cos(angleOffset + ((i) * angle)) * mOuterRadius) * mAspect),
-                        center.y + (float)(Mathf.Sin(angleOffset + ((i) * angle)) * mOuterRadius), 0.0f);
+                vertices[i] = new Vector3(center.x + ((Mathf.Cos(angleOffset + ((i - 1) * angle)) * mOuterRadius) * mAspect),
+                        center.y + (Mathf.Sin(angleOffset + ((i - 1) * angle)) * mOuterRadius), 0.0f);
+                vertices[i + 1] = new Vector3(center.x + ((Mathf.Cos(angleOffset + ((i) * angle)) * mOuterRadius) * mAspect),
+                        center.y + (Mathf.Sin(angleOffset + ((i) * angle)) * mOuterRadius), 0.0f);
 
-                vertices[i + (resolution + 2)] = new Vector3(center.x + (float)((Mathf.Cos(angleOffset + ((i - 1) * angle)) * mOuterRadius) * mAspect),
-                        center.y + (float)(Mathf.Sin(angleOffset + ((i - 1) * angle)) * mOuterRadius), 0.0f);
-                vertices[i + 1 + (resolution + 2)] = new Vector3(center.x + (float)((Mathf.Cos(angleOffset + ((i) * angle)) * mOuterRadius) * mAspect),
-                        center.y + (float)(Mathf.Sin(angleOffset + ((i) * angle)) * mOuterRadius), 0.0f);
+                vertices[i + (resolution + 2)] = new Vector3(center.x + ((Mathf.Cos(angleOffset + ((i - 1) * angle)) * mOuterRadius) * mAspect),
+                        center.y + (Mathf.Sin(angleOffset + ((i - 1) * angle)) * mOuterRadius), 0.0f);
+                vertices[i + 1 + (resolution + 2)] = new Vector3(center.x + ((Mathf.Cos(angleOffset + ((i) * angle)) * mOuterRadius) * mAspect),
+                        center.y + (Mathf.Sin(angleOffset + ((i) * angle)) * mOuterRadius), 0.0f);
             }
         }
         else
@@ -207,8 +207,8 @@ public class Iris : ReloadableMonoBehaviour
             // Each vertex starts as a point on the circle + center offset
             for (int i = 1; i < resolution + 2; ++i)
             {
-                vertices[i] = new Vector3(center.x + (float)((Mathf.Cos(angleOffset + ((i - 1) * angle)) * mInnerRadius) * mAspect),
-                        center.y + (float)(Mathf.Sin(angleOffset + ((i - 1) * angle)) * mInnerRadius), 0.0f);
+                vertices[i] = new Vector3(center.x + ((Mathf.Cos(angleOffset + ((i - 1) * angle)) * mInnerRadius) * mAspect),
+                        center.y + (Mathf.Sin(angleOffset + ((i - 1) * angle)) * mInnerRadius), 0.0f);
             }
 
             // Each VBO will have the same translation/vector curve.
