@@ -50,9 +50,9 @@ public class LoadLevelReference : Dispatcher
 		
 		foreach(GameObject go in all)
 		{
-			LoadLevelReference[] reference = Interfaces.GetLevelReferences(Application.loadedLevelName, go);
+			LoadLevelReference[] references = Interfaces.GetLevelReferences(Application.loadedLevelName, go);
 			
-			foreach( LoadLevelReference lr in reference)
+			foreach( LoadLevelReference lr in references)
 			{
 				if( lr != this )
 				{
