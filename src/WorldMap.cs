@@ -291,7 +291,7 @@ public partial class WorldMapSequence : Dispatcher
 			}
 			else
 			{
-				initStuff_laziness(world);		// this is actually initButtons
+				initButtons_laziness(world);
 				world.UpdateCopyCam();
 			}
 		}
@@ -321,7 +321,7 @@ public partial class WorldMapSequence : Dispatcher
 		if (stop)
 			return;
 
-		float dBase = fovZoomInterpolator.Duration / zoomInterpolator.Duration;
+		float zoomRate = fovZoomInterpolator.Duration / zoomInterpolator.Duration;
 
 		if (levelSelectActive)
 		{
@@ -332,7 +332,7 @@ public partial class WorldMapSequence : Dispatcher
 				angle = MathUtil.LoopingMod(angle, 360);
 			}
 
-			zoomInterpolator.interpolant = Mathf.Min(1, ix + Time.deltaTime * dBase);
+			zoomInterpolator.interpolant = Mathf.Min(1, ix + Time.deltaTime * zoomRate);
 
 			mainCamera.fieldOfView = zoomedCamFOV;
 
@@ -362,7 +362,7 @@ public partial class WorldMapSequence : Dispatcher
 			}
 			else
 			{
-				zoomInterpolator.interpolant = Mathf.Max(0, ix - Time.deltaTime * dBase);
+				zoomInterpolator.interpolant = Mathf.Max(0, ix - Time.deltaTime * zoomRate);
 				zoomedCameraDisabled.fieldOfView = fovZoomInterpolator.Get().x;
 			}
 		}
@@ -414,7 +414,7 @@ public partial class WorldMapSequence : Dispatcher
 	}
 
 	// The first time a world is unlocked its title and buttons are readied by its status.
-	void initStuff_laziness(WorldMapWorld world)
+	void initButtons_laziness(WorldMapWorld world)
 	{
 		if (stuffInited.Add(world))
 		{
@@ -666,8 +666,7 @@ public partial class WorldMapSequence : Dispatcher
 	{
 		for (int i = recentTouchDeltas.Length - 1; i >= 1; i--)
 		{
-			var delta = recentTouchDeltas[i - 1];
-			recentTouchDeltas[i] = delta;
+			recentTouchDeltas[i] = recentTouchDeltas[i - 1];
 		}
 	}
 }
