@@ -49,7 +49,7 @@ public class SelectionUI : ReloadableMonoBehaviour
 
   public void TempEnableRendering(bool enable)
   {
-    foreach (var fx in fx)
-      fx.Value.TempEnableRendering(enable);
+    foreach (var pair in fx)
+      pair.Value.TempEnableRendering(enable);
   }
 }
