@@ -112,11 +112,11 @@ public partial class GamePrefs
     // http://stackoverflow.com/questions/7964498/c-sharp-convert-hashtable-to-json
     public static void Set<T>(string key, T value)
     {
-        #region Setter methdos
+        #region Setter methods
         Merge mergeMethod = null;
         if (sMergeMap.ContainsKey(key)) mergeMethod = sMergeMap[key];
 
-        T storeType = value;
+        T storeValue = value;
         if (sTypeMap.ContainsKey(key))
         {
             var hasCast = false;
@@ -125,7 +125,7 @@ public partial class GamePrefs
             if (mergeMethod != null)
             {
                 // First arg is always the new object (which is created from the second in this case)
-                storeType = (T) mergeMethod(System.Activator.CreateInstance(typeof(T)), value);
+                storeValue = (T) mergeMethod(System.Activator.CreateInstance(typeof(T)), value);
                 hasCast = true;
             }
             if (!hasCast)
@@ -137,12 +137,12 @@ public partial class GamePrefs
                         Debug.LogWarning(key + " has originally set as a " + sTypeMap[key] + " type, but " + originalVal.GetType() +
                              " is being written into it.");
                     }
-                    storeType = (T)Convert.ChangeType(value, Type.GetTypeCode(typeof(T)));
+                    storeValue = (T)Convert.ChangeType(value, Type.GetTypeCode(typeof(T)));
                 }
                 catch (OverflowException) { }
                 catch (InvalidCastException)
                 {
-                    storeType = (T)value;
+                    storeValue = value;
                 }
             }
         }
@@ -153,55 +153,55 @@ public partial class GamePrefs
         #endregion
 
         #region Write to the hashtable and writing methods
-        sCache[key] = new Node(true, storeType);
+        sCache[key] = new Node(true, storeValue);
 
         switch (Type.GetTypeCode(typeof(T)))
         {
             // This is all a big fucking hack because Merge will EXPLODE with an enum value.
             case TypeCode.SByte:
-                var b = (sbyte)Convert.ChangeType(storeType, TypeCode.SByte);
+                var b = (sbyte)Convert.ChangeType(storeValue, TypeCode.SByte);
 
                 if (mergeMethod != null)
                 {
                     mergeMethod(new sbyte(), (sbyte)Convert.ChangeType(value, TypeCode.SByte));
-                    b = (sbyte)Convert.ChangeType(storeType, TypeCode.SByte);
+                    b = (sbyte)Convert.ChangeType(storeValue, TypeCode.SByte);
 
-                    if (storeType.GetType().GetField("original") != null) storeType.GetType().GetField("original").SetValue(null, b);
+                    if (storeValue.GetType().GetField("original") != null) storeValue.GetType().GetField("original").SetValue(null, b);
                 }
                 PlayerPrefs.SetString(key, Convert.ToString(b));
 
-                DebugLog("Successfully wrote " + storeType + " to the cache and preferences under " + key);
+                DebugLog("Successfully wrote " + storeValue + " to the cache and preferences under " + key);
                 break;
             case TypeCode.Int32:
-                var i = (int)Convert.ChangeType(storeType, TypeCode.Int32);
+                var i = (int)Convert.ChangeType(storeValue, TypeCode.Int32);
 
                 if (mergeMethod != null)
 				{
                     mergeMethod(0, (int)Convert.ChangeType(value, TypeCode.Int32));
-                    i = (int)Convert.ChangeType(storeType, TypeCode.Int32);
+                    i = (int)Convert.ChangeType(storeValue, TypeCode.Int32);
 
-                    if (storeType.GetType().GetField("original") != null) storeType.GetType().GetField("original").SetValue(null, i);
+                    if (storeValue.GetType().GetField("original") != null) storeValue.GetType().GetField("original").SetValue(null, i);
                 }
                 PlayerPrefs.SetString(key, Convert.ToString(i));
 
-                DebugLog("Successfully wrote " + storeType + " to the cache and preferences under " + key);
+                DebugLog("Successfully wrote " + storeValue + " to the cache and preferences under " + key);
                 break;
             case TypeCode.Single:
-                var f = (float)Convert.ChangeType(storeType, TypeCode.Single);
+                var f = (float)Convert.ChangeType(storeValue, TypeCode.Single);
 
                 if (mergeMethod != null)
                 {
                     mergeMethod((float)0, (float)Convert.ChangeType(value, TypeCode.Single));
-                    f = (float)Convert.ChangeType(storeType, TypeCode.Single);
+                    f = (float)Convert.ChangeType(storeValue, TypeCode.Single);
 
-                    if (storeType.GetType().GetField("original") != null) storeType.GetType().GetField("original").SetValue(null, f);
+                    if (storeValue.GetType().GetField("original") != null) storeValue.GetType().GetField("original").SetValue(null, f);
                 }
                 PlayerPrefs.SetString(key, Convert.ToString(f));
 
-                DebugLog("Successfully wrote " + storeType + " to the cache and preferences under " + key);
+                DebugLog("Successfully wrote " + storeValue + " to the cache and preferences under " + key);
                 break;
             case TypeCode.Object:
-                if (storeType.GetType() == typeof(AssetMap.Entry))
+                if (storeValue.GetType() == typeof(AssetMap.Entry))
                 {
                     return;
                 }
@@ -229,7 +229,7 @@ public partial class GamePrefs
 #endif
 
                     PlayerPrefs.SetString(key, sw.ToString());
-                    DebugLog("Successfully wrote " + storeType + " to the cache and preferences under " + key);
+                    DebugLog("Successfully wrote " + storeValue + " to the cache and preferences under " + key);
                 }
                 if (added != null) sCache.Remove(added.key);
                 break;
@@ -331,14 +331,14 @@ public partial class GamePrefs
     {
         foreach (var pair in sCache)
         {
-            var obj = pair.Value;
-            if (!obj.isDirty || obj.isWriting) continue; 
+            var node = pair.Value;
+            if (!node.isDirty || node.isWriting) continue; 
 
-            obj.isWriting = true;
+            node.isWriting = true;
 
             SaveForce();
-            obj.isDirty = false;
-            obj.isWriting = false;
+            node.isDirty = false;
+            node.isWriting = false;
         }
     }
 
