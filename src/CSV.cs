@@ -16,77 +16,77 @@ public class CSV {
 	private static string[][] Deserialize(string source)
 	{			
 		// remove anything that the source might not start with
-		bool shouldBeginBracket = false;
-		bool shouldBeginBrace = false;
+		bool inBracket = false;
+		bool inBrace = false;
 		List<string[]> records = new List<string[]>();
-		bool delimeterHit = false;
-		string newString = "";
-		List<string> array = new List<string>();
+		bool recordEnded = false;
+		string field = "";
+		List<string> fields = new List<string>();
 		for(int i=0; i < source.Length; i++)
 		{
             if (source[i] == ',' || source[i] == '\n' || source[i] == '[' || source[i] == ']' || source[i] == '{' || source[i] == '}' || i+1 == source.Length)
 			{
-				if(shouldBeginBracket || shouldBeginBrace)
+				if(inBracket || inBrace)
 				{
-					newString += source[i];
-					if(newString.Length > 0 && source[i] == ']')
+					field += source[i];
+					if(field.Length > 0 && source[i] == ']')
 					{
-						shouldBeginBracket = false;
-						array.Add(newString);
-						newString = "";
-						delimeterHit = true;
+						inBracket = false;
+						fields.Add(field);
+						field = "";
+						recordEnded = true;
 					}
-					else if(newString.Length > 0 && source[i] == '}')
+					else if(field.Length > 0 && source[i] == '}')
 					{
-						shouldBeginBrace = false;
-						array.Add(newString);
-						newString = "";
-						delimeterHit = true;
+						inBrace = false;
+						fields.Add(field);
+						field = "";
+						recordEnded = true;
 					}
 				}
 				else
 				{
 					if(source[i] == '[')
 					{
-						shouldBeginBracket = true;
-						newString += source[i];
+						inBracket = true;
+						field += source[i];
 					}
 					else if(source[i] == '{')
 					{
-						shouldBeginBrace = true;
-						newString += source[i];
+						inBrace = true;
+						field += source[i];
 					}
-					else if(newString.Length > 0 && (source[i] == ',' || source[i] == '\n' || source[i] == ']' || source[i] == '}' || i+1 == source.Length))
+					else if(field.Length > 0 && (source[i] == ',' || source[i] == '\n' || source[i] == ']' || source[i] == '}' || i+1 == source.Length))
 					{
                         if (source[i] == ',' || source[i] == '\n' || source[i] == '}' || source[i] == ']' || i + 1 == source.Length)
                         {
-                            array.Add(newString);
-                            newString = "";
+                            fields.Add(field);
+                            field = "";
                             // A record ends with its line.
-                            delimeterHit = source[i] == '\n' || i + 1 == source.Length;
+                            recordEnded = source[i] == '\n' || i + 1 == source.Length;
                         }
                         else
                         {
-                            newString += source[i];
+                            field += source[i];
                         }
 					}
 					else if(source[i] == ']' || source[i] == '}')
 					{
-						delimeterHit = true;
+						recordEnded = true;
 					}
 				}
 			}
 			else
 			{
-				newString += source[i];
+				field += source[i];
 			}
 			
-			if(delimeterHit)
+			if(recordEnded)
 			{
-				records.Add(array.ToArray());
-				newString = "";
-				array = new List<string>();
-				delimeterHit = false;
+				records.Add(fields.ToArray());
+				field = "";
+				fields = new List<string>();
+				recordEnded = false;
 			}
 		}
 		return records.ToArray();
