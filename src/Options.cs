@@ -104,11 +104,11 @@ public partial class Options : IStorable {
 
 	private void ApplyNewGraphicsSetting() {
         if (Monster.instance != null) {
-            Material textureObstacle = null;
+            Material lookupMaterial = null;
             MaterialGroup mg = Monster.instance.GetComponentInChildren<MaterialGroup>();
             if (mg != null) {
-                if (mg.sceneryMaterials.Count > 0) textureObstacle = mg.sceneryMaterials[0];
-                if (mg.standardMaterials.Count > 0) textureObstacle = mg.standardMaterials[0];
+                if (mg.sceneryMaterials.Count > 0) lookupMaterial = mg.sceneryMaterials[0];
+                if (mg.standardMaterials.Count > 0) lookupMaterial = mg.standardMaterials[0];
             }
 
             switch (mGraphicSetting) {
@@ -123,7 +123,7 @@ public partial class Options : IStorable {
                 StartHueTime = DefaultHueTime;
                 FinalHueColor = DefaultHueColor;
                 FinalHueTime = DefaultHueTime;
-                if (textureObstacle != null) LookupShader.SetTexture("_LookupTable", textureObstacle.shader == null ? null : textureObstacle.GetTexture("_MainTex"));
+                if (lookupMaterial != null) LookupShader.SetTexture("_LookupTable", lookupMaterial.shader == null ? null : lookupMaterial.GetTexture("_MainTex"));
                 break;
             case GraphicSetting.Medium:
                 Shader.globalMaximumLOD = 300;
@@ -136,7 +136,7 @@ public partial class Options : IStorable {
                 StartHueTime = DefaultHueTime;
                 FinalHueColor = new Color(0.2f, 0.2f, 0.4f, 0.1f);
                 FinalHueTime = DefaultHueTime;
-                if (textureObstacle != null) LookupShader.SetTexture("_LookupTable", textureObstacle.shader == null ? null : textureObstacle.GetTexture("_Low"));
+                if (lookupMaterial != null) LookupShader.SetTexture("_LookupTable", lookupMaterial.shader == null ? null : lookupMaterial.GetTexture("_Low"));
                 break;
             case GraphicSetting.Low:
                 Shader.globalMaximumLOD = 0;
@@ -149,7 +149,7 @@ public partial class Options : IStorable {
                 StartHueTime = DefaultHueTime;
                 FinalHueColor = new Color(0.2f, 0.2f, 0.4f, 0.1f);
                 FinalHueTime = DefaultHueTime;
-                if (textureObstacle != null) LookupShader.SetTexture("_LookupTable", textureObstacle.shader == null ? null : textureObstacle.GetTexture("_Low"));
+                if (lookupMaterial != null) LookupShader.SetTexture("_LookupTable", lookupMaterial.shader == null ? null : lookupMaterial.GetTexture("_Low"));
                 break;
             }
         }
