@@ -399,10 +399,10 @@ public partial class Purchase : LocalizableText
 
     public void ApplyEquipped()
     {   
-        var first = PlayerSkin.Configs[savedData.equippedCostumeID];
-        Config.Inst.Set(first["CHARACTER"], first["SUB"] );
-        var second = PlayerColor.Configs[savedData.equippedColorID];
-        Config.Inst.Set(second["COLOR"], second["SUB"]);
+        var costume = PlayerSkin.Configs[savedData.equippedCostumeID];
+        Config.Inst.Set(costume["CHARACTER"], costume["SUB"] );
+        var color = PlayerColor.Configs[savedData.equippedColorID];
+        Config.Inst.Set(color["COLOR"], color["SUB"]);
     }
 
     /// <summary>
