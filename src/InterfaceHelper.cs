@@ -35,8 +35,8 @@ public class InterfaceHelper
 		
 		foreach( Transform child in go.transform )
 		{
-			foreach( InterfaceType orient in GetInterfaceRecursivelyAndSelf<InterfaceType>( child.gameObject ) )
-				yield return orient;
+			foreach( InterfaceType found in GetInterfaceRecursivelyAndSelf<InterfaceType>( child.gameObject ) )
+				yield return found;
 		}
 	}
 	
@@ -76,8 +76,8 @@ public class InterfaceHelper
 					continue;
 			}
 		
-			foreach( InterfaceType orient in GetInterfaceRecursivelyAndSelf<InterfaceType>( child.gameObject ) )
-				yield return orient;
+			foreach( InterfaceType found in GetInterfaceRecursivelyAndSelf<InterfaceType>( child.gameObject ) )
+				yield return found;
 		}
 	}
 	
