@@ -14,7 +14,7 @@ public class RealTime : ReloadableMonoBehaviour
         set { Time.fixedDeltaTime = mFixedDeltaTime = value; }
     }
 
-    private static RealTime mInst = null;
+    private static RealTime sInst = null;
     private float mPrevious;
     private float[] mCategorizedDeltas = new float[360];
     private float[] mCategorizedTimes = new float[360];
@@ -24,7 +24,7 @@ public class RealTime : ReloadableMonoBehaviour
         DontDestroyOnLoad(this);
         Time.fixedDeltaTime = mFixedDeltaTime;
 
-        mInst = this;
+        sInst = this;
         mPrevious = Time.realtimeSinceStartup;
 
         for( int i = 0, imax = mCategorizedDeltas.Length; i < imax; ++i )
@@ -36,7 +36,7 @@ public class RealTime : ReloadableMonoBehaviour
 
     void OnDestroy()
     {
-        mInst = null;
+        sInst = null;
     }
 
     void Update()
