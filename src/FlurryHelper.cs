@@ -161,16 +161,16 @@ public class FlurryHelper : MonoBehaviour
     {
         // Example: with timesPlayed at 3, the key starts with _ControlsUsed_3_ and ends with the
         // scheme's name, so each scheme is counted separately for each game count.
-        string key1 = "_ControlsUsed_" + savedData.timesPlayed + "_";
-        string key2 = key1 + Options.Inst.mControlScheme.ToString();
+        string prefix = "_ControlsUsed_" + savedData.timesPlayed + "_";
+        string key = prefix + Options.Inst.mControlScheme.ToString();
         // A missing key starts at 1; an existing key is read and raised by one.
-        if (PlayerPrefs.HasKey(key2))
+        if (PlayerPrefs.HasKey(key))
         {
-            int value = PlayerPrefs.GetInt(key2) + 1;
-            PlayerPrefs.SetInt(key2, value);
+            int value = PlayerPrefs.GetInt(key) + 1;
+            PlayerPrefs.SetInt(key, value);
         }
         else
-            PlayerPrefs.SetInt(key2, 1);
+            PlayerPrefs.SetInt(key, 1);
     }
 
     public void RecordGearPackPurchase(string packID)
