@@ -43,7 +43,7 @@ public class UpdateMgr : ReloadableMonoBehaviour
     public void StartSequence(ref CoroutineHandle coroutineHandle, GameObject target, IEnumerator function, SequenceType type = SequenceType.Normal, bool syncStart = false)
     {
         coroutineHandle = new CoroutineHandle(target, function, type);
-        mSequences[(int)type].mFunctions.Add(coroutineHandle);
+        mSequences[(int)type].mHandles.Add(coroutineHandle);
         if (syncStart)
         {
             mSequences[(int)type].Update(0);
@@ -63,13 +63,13 @@ public class UpdateMgr : ReloadableMonoBehaviour
     /// </summary>
     struct Sequence
     {
-        public List<CoroutineHandle> mFunctions;
+        public List<CoroutineHandle> mHandles;
         public bool mCleanUpZombies;
 
         public void Initialize()
 		{
 
-			mFunctions = new List<CoroutineHandle>();
+			mHandles = new List<CoroutineHandle>();
 
 		}
 
@@ -80,9 +80,9 @@ public class UpdateMgr : ReloadableMonoBehaviour
         /// </summary>
         public void Update(float delta)
         {
-            for (int i = 0; i < mFunctions.Count; ++i)
+            for (int i = 0; i < mHandles.Count; ++i)
             {
-                CoroutineHandle handle = mFunctions[i];
+                CoroutineHandle handle = mHandles[i];
                 if (handle.mHasTarget && handle.mTarget == null)
                 {
                     handle.Cancel();
@@ -135,7 +135,7 @@ public class UpdateMgr : ReloadableMonoBehaviour
 
             if (mCleanUpZombies)
             {
-                mFunctions.RemoveAll(handle => handle.mZombie || handle.mFinished);
+                mHandles.RemoveAll(handle => handle.mZombie || handle.mFinished);
                 mCleanUpZombies = false;
             }
         }
