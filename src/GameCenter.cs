@@ -51,7 +51,7 @@ public class GameCenter
 #endif
 
     #region iOS helper
-    public static void ShowAhievements()
+    public static void ShowAchievements()
     {
         GC_ShowAchievements();
     }
