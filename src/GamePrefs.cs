@@ -348,24 +348,24 @@ public partial class GamePrefs
         if (sAbort) return;
         FileArgs arg = null;
 
-        var r = new System.Random();
+        var random = new System.Random();
         {
-            var n = new System.Collections.Hashtable();
+            var table = new System.Collections.Hashtable();
             foreach (KeyValuePair<string, Node> pair in sCache)
             {
                 var val = pair.Value.data;
                 if (val is IndirectReference)	{
 					var reference = (IndirectReference) val;
 					if (!string.IsNullOrEmpty(reference.key))
-						n.Add(pair.Key, reference.key);
+						table.Add(pair.Key, reference.key);
 					continue;
 				}
-                n.Add(pair.Key, pair.Value.data);
+                table.Add(pair.Key, pair.Value.data);
             }
-            n["JSON_Encoding"] = r.Next(0, 20);
-            var sb = new StringWriter();
-            JSON.Output.toJson(n, sb);
-            arg = new FileArgs(GAME_NAME, Encoding.UTF8.GetBytes(sb.ToString()));
+            table["JSON_Encoding"] = random.Next(0, 20);
+            var writer = new StringWriter();
+            JSON.Output.toJson(table, writer);
+            arg = new FileArgs(GAME_NAME, Encoding.UTF8.GetBytes(writer.ToString()));
         }
         if (arg == null) return;
 
@@ -453,19 +453,19 @@ public partial class GamePrefs
             if (File.Exists(path))
             {
                 FileStream stream = File.OpenRead(path);
-                string s = null;
+                string text = null;
                 if (stream != null)
                 {
                     StreamReader reader = new StreamReader(stream);
-                    s = reader.ReadToEnd();
+                    text = reader.ReadToEnd();
                     stream.Close();
                 }
-                if (s != null)
+                if (text != null)
                 {
-                    var hh = JSON.Input.Json.fromJson(new StringReader(s)) as Hashtable;
-                    if (hh != null)
+                    var table = JSON.Input.Json.fromJson(new StringReader(text)) as Hashtable;
+                    if (table != null)
 					{
-						foreach (DictionaryEntry de in hh)
+						foreach (DictionaryEntry de in table)
 						{
 							string key = (string)de.Key;
 								var type = sTypeMap.ContainsKey(key) ? sTypeMap[key] : null;
