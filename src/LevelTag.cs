@@ -36,9 +36,9 @@ public class LevelTag : Dispatcher
         // Resumes on the next frame, after the current frame's Start calls have run.
         yield return 0;
         // An empty override means the current scene. The override must not be null.
-        string name = sceneNameOverride.Length == 0 ? Application.loadedLevelName : sceneNameOverride;
+        string sceneName = sceneNameOverride.Length == 0 ? Application.loadedLevelName : sceneNameOverride;
 	
-		bool has = GameStatusData.Inst.levelData[ Game.LevelIndex( name ) ].levelTags.Contains( tagName );
+		bool has = GameStatusData.Inst.levelData[ Game.LevelIndex( sceneName ) ].levelTags.Contains( tagName );
 		
 		if( has )
 			onHadTag( sender );
@@ -49,9 +49,9 @@ public class LevelTag : Dispatcher
 	// ---------------------------------
 	public void SetTag( Dispatcher sender )
 	{
-        string name = sceneNameOverride.Length == 0 ? Application.loadedLevelName : sceneNameOverride;
+        string sceneName = sceneNameOverride.Length == 0 ? Application.loadedLevelName : sceneNameOverride;
 		// Replaces the level's whole tag list with this one tag, then saves at once.
-		GameStatusData.Inst.levelData[ Game.LevelIndex( name ) ].levelTags = new string[1] {tagName};
+		GameStatusData.Inst.levelData[ Game.LevelIndex( sceneName ) ].levelTags = new string[1] {tagName};
 		
 		GameStatusData.Inst.Save();
 	}
@@ -59,9 +59,9 @@ public class LevelTag : Dispatcher
 	// ---------------------------------
 	public void ClearTag( Dispatcher sender )
 	{
-        string name = sceneNameOverride.Length == 0 ? Application.loadedLevelName : sceneNameOverride;
+        string sceneName = sceneNameOverride.Length == 0 ? Application.loadedLevelName : sceneNameOverride;
 		// Clears every tag on the level, not only tagName, then saves.
-		GameStatusData.Inst.levelData[ Game.LevelIndex( name ) ].levelTags = new string[0];
+		GameStatusData.Inst.levelData[ Game.LevelIndex( sceneName ) ].levelTags = new string[0];
 		
 		GameStatusData.Inst.Save();
 	}
