@@ -33,14 +33,14 @@ public class OnGUICaller : MonoBehaviour
 		
 		// Finds the single host or creates one. AddComponent runs Awake at once on a newly made
 		// active object, so calls already exists before the Add below.
-		OnGUICaller me = FindObjectOfType<OnGUICaller>();
-		if( me == null )
+		OnGUICaller host = FindObjectOfType<OnGUICaller>();
+		if( host == null )
 		{
 			GameObject go = new GameObject("OnGUICaller");
-			me = go.AddComponent<OnGUICaller>();
+			host = go.AddComponent<OnGUICaller>();
 			DontDestroyOnLoad( go );
 		}
-		me.calls.Add( entry );
+		host.calls.Add( entry );
 	}
 	
 	void Awake() { calls = new List<CallEntry>(); }
